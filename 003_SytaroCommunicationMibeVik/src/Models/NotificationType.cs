@@ -1,0 +1,11 @@
+namespace Sytaro.Communication.MibeVik.Models
+{
+    /// <summary>
+    /// Kinds of live notifications sent by the cloud.
+    /// </summary>
+    public enum NotificationType
+    {
+        NOTIFICATION_TEST,
+        PENDING_LOCK_DATA
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace Sytaro.Communication.Logging
+{
+    public class LogEntry
+    {
+        public readonly LoggingEventType Severity;
+        public readonly String Message;
+        public readonly Exception Exception;
+
+        public LogEntry(LoggingEventType severity, String message, Exception exception = null)
+        {
+            // Null is stored as an empty string, so Message is never null.
+            if (string.IsNullOrEmpty(message))
+                message = "";
+
+            Severity = severity;
+            Message = message;
+            Exception = exception;
+        }
+    }
+}

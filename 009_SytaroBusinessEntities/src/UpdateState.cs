@@ -1,0 +1,17 @@
+namespace Sytaro.Business.Entities
+{
+    /// <summary>
+    /// This indicated whether the controller is being updated
+    /// </summary>
+    public enum UpdateState : int
+    {
+        /// <summary>
+        /// Values are explicit, so they can be stored as integers; keep them unchanged when adding
+        /// states.
+        /// </summary>
+        NONE = 0,
+        UPDATING = 1,
+        ERROR = 2,
+        CANCELED = 3
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Security.Authentication;
+using System.Security.Cryptography;
+using System.Windows.Forms;
+using Newtonsoft.Json;
+using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.Business.Entities;
+using Sytaro.Business.Entities.Extensions;
+using Sytaro.Business.Events;
+using Sytaro.Communication.Logging;
+using Sytaro.Core;
+using Sytaro.Core.Helpers;
+using Sytaro.Core.Localization;
+using Sytaro.Core.MAF.ServiceFramework;
+using Sytaro.Core.Utils;
+using Sytaro.Repositories;
+using Sytaro.Repositories.EntityFramework;
+using Sytaro.Repositories.EntityFramework.Extensions;
+using Sytaro.Security;
+using Sytaro.Security.Identity;
+using Sytaro.Security.Permissions;
+
+namespace Sytaro.Business.Managers
+{
+    /// <summary>
+    /// Exported through MEF as the configuration service; the imported SystemId is set by the
+    /// container, not by callers.
+    /// </summary>
+    [Export(typeof(IApplicationConfigurationService))]
+    public class ApplicationConfigurationManager : ManagerBase, IApplicationConfigurationService
+    {
+        
+        public SytaroConfiguration GetApplicationConfiguration()
+        {
+			return ExecuteFaultHandledOperation(()=> App.Configuration);
+        }
+
+        public SytaroConfiguration SaveConfiguration(SytaroConfiguration configuration)
+        {
+            return ExecuteFaultHandledOperation(() =>
+            {
+                // Copies the incoming values onto the shared App.Configuration instance, so the
+                // write and the reply below both use that instance rather than the argument.
+                Sytaro.Core.Utils.SimpleMapper.PropertyMap(configuration, App.Configuration);
+                App.Configuration.Write();
+                // Listeners are told only after Write has persisted the new values.
+                ApplicationConfigurationEventManager.Instance.ApplicationConfigurationUpdatedAsync();
+                return App.Configuration;
+            });
+        }
+
+        #region IMPORTS
+        [Import("SytaroConfigurationLoader.SystemId")]
+        public Guid SystemId { get; set; }
+        
+        public Guid GetSystemId()
+        {
+            return SystemId;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,10 @@
+namespace Sytaro.Business.Managers
+{
+    /// <summary>
+    /// Populates initial data when Run is called.
+    /// </summary>
+    public interface ISeedService
+    {
+        void Run();
+    }
+}

@@ -1,0 +1,101 @@
+using System;
+using System.ComponentModel.Composition;
+using System.ServiceModel;
+using Sytaro.Business.Contracts.Managers;
+using Sytaro.Business.Entities;
+using Sytaro.Core.Contracts;
+using Sytaro.Repositories.Interfaces;
+using Sytaro.Security;
+using Sytaro.Communication.Logging;
+
+namespace Sytaro.Business.Managers
+{
+    [Export]
+    public class OrganizationCredentialUserManager : ManagerBase, ILoggable
+    {
+        #region Private Fields
+
+        [Import] private IRemovableDataRepositoryFactory _removableRepositoryFactory;
+        [Import] private IDataRepositoryFactory _dataRepositoryFactory;
+        [Import] OrganizationManager _organizationManager;
+
+        #endregion
+
+        #region Constructor
+
+        public OrganizationCredentialUserManager()
+        {
+        }
+        #endregion
+        [OperationBehavior(TransactionScopeRequired = true)]
+        public OrganizationCredentialUser UpdateOrganizationCredentialUser(OrganizationCredentialUser organizationCredentialUser)
+        {
+            return ExecuteFaultHandledOperation(() =>
+            {
+                Organization organization = _organizationManager.GetMasterOrganization();
+                if (organizationCredentialUser.OrganizationGuid == new Guid()) 
+                {
+                    organizationCredentialUser.OrganizationId = organization.OrganizationId;
+                    organizationCredentialUser.OrganizationGuid = organization.OrganizationGuid;
+
+                }
+                IOrganizationCredentialUserRepository organizationCredentialUserRepository = _removableRepositoryFactory.GetRepository<IOrganizationCredentialUserRepository>();
+                OrganizationCredentialUser returnOrganizationCredentialUser= null;
+                if (organizationCredentialUser.OrganizationCredentialUserId == 0)
+                {
+                    ClaimPermission.CheckAccess("users", "create", new Guid[] { organizationCredentialUser.OrganizationGuid });
+                    returnOrganizationCredentialUser = organizationCredentialUserRepository.Add(organizationCredentialUser);
+                
+                }
+                else
+                {
+                    ClaimPermission.CheckAccess("users", "update", new Guid[] { organizationCredentialUser.OrganizationGuid });
+                     returnOrganizationCredentialUser = organizationCredentialUserRepository.Update(organizationCredentialUser);
+                 }
+                return returnOrganizationCredentialUser;
+            });
+
+        }
+        public void RemoveOrganizationCredentialUser(int organizationCredentialUserId)
+        {
+            ExecuteFaultHandledOperation(() =>
+            {
+                IOrganizationCredentialUserRepository organizationCredentialUserRepository = _removableRepositoryFactory.GetRepository<IOrganizationCredentialUserRepository>();
+                organizationCredentialUserRepository.Remove(organizationCredentialUserId);
+            }); 
+        }
+        private void DeleteOrganizationCredentialUser(int organizationCredentialUserId)
+        {
+            ExecuteFaultHandledOperation(() =>
+            {
+                IOrganizationCredentialUserRepository organizationCredentialUserRepository = _removableRepositoryFactory.GetRepository<IOrganizationCredentialUserRepository>();
+                organizationCredentialUserRepository.Delete(organizationCredentialUserId);
+            }); 
+        }
+        public void RemoveOrganizationCredentialUser(int organizationCredentialUserId, bool fullDelete)
+        {
+            ExecuteFaultHandledOperation(() =>
+            {
+                if (fullDelete)
+                {
+                    DeleteOrganizationCredentialUser(organizationCredentialUserId);
+                }
+                else
+                {
+                    RemoveOrganizationCredentialUser(organizationCredentialUserId);
+                }
+            });
+        }
+
+        public OrganizationCredentialUser GetOrganizationCredentialUser(int userId, int organizationId)
+        {
+            return ExecuteFaultHandledOperation(() =>
+            {
+                IOrganizationCredentialUserRepository organizationCredentialUserRepository = _removableRepositoryFactory.GetRepository<IOrganizationCredentialUserRepository>();
+                OrganizationCredentialUser returnOrganizationCredentialUser = organizationCredentialUserRepository.GetByUserId(userId, organizationId);
+                return returnOrganizationCredentialUser;
+            });
+        }
+
+    }
+}

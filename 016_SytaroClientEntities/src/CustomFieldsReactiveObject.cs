@@ -1,0 +1,77 @@
+using NodaTime;
+using Sytaro.Client.Entities.Util;
+using Sytaro.Core.Enums;
+using Sytaro.Core.Messages;
+using Sytaro.Core.V2;
+using ReactiveUI;
+using System.Collections.ObjectModel;
+
+namespace Sytaro.Client.Entities
+{
+    public class CustomFieldsReactiveObject : ReactiveObject, ICustomFields
+    {
+        private string _externalData;
+        public string ExternalData 
+        {
+            get
+            {
+                return _externalData;
+            }
+
+            set 
+            {
+                this.RaiseAndSetIfChanged(ref _externalData, value);
+            }
+        }
+        private string _customFieldsJson;
+        public string CustomFieldsJson
+        {
+            get
+            {
+                return _customFieldsJson;
+            }
+
+            set
+            {
+                this.RaiseAndSetIfChanged(ref _customFieldsJson, value);
+            }
+        }
+
+        /// <summary>
+        /// This is false both when the collection is null and when it is empty.
+        /// </summary>
+        public bool HasCustomFields
+        {
+            get
+            {
+                return CustomFields != null && CustomFields.Count > 0;
+            }
+        }
+
+        private ObservableCollection<CustomField> _customFields;
+        public ObservableCollection<CustomField> CustomFields
+        {
+            get
+            {
+                return this._customFields;
+            }
+            set
+            {
+                this.RaiseAndSetIfChanged(ref _customFields, value);
+                // HasCustomFields depends on the collection reference, so it is raised only when
+                // the whole collection is replaced, not when items are added or removed.
+                this.RaisePropertyChanged(nameof(HasCustomFields));
+            }
+        }
+        /// <summary>
+        /// This converts CustomFields to and from text. It goes through the CustomFields setter, so
+        /// HasCustomFields is raised. It does not touch the CustomFieldsJson backing field.
+        /// </summary>
+        public string CustomFieldsJsonForWcf
+        {
+            get => ClientCustomFieldsHelper.SafeSerialize(CustomFields);
+
+            set => CustomFields = ClientCustomFieldsHelper.SafeDeserialize(value);
+        }
+    }
+}

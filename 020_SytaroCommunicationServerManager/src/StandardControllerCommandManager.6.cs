@@ -1,0 +1,755 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Data.Entity;
+using System.Linq;
+using DynamicData;
+using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.Business.Entities;
+using Sytaro.Business.Managers;
+using Sytaro.Business.Managers.Util;
+using Sytaro.Communication.Common.Server;
+using Sytaro.Communication.Common.Server.Cache;
+using Sytaro.Communication.Logging;
+using Sytaro.Communication.Network;
+
+using static Sytaro.Communication.Network.Common.Util;
+using Sytaro.Communication.Network.Common.Util;
+using Sytaro.Communication.Network.Common;
+using Models.AcsController;
+using Google.Protobuf;
+using OneOf;
+using System.ServiceModel;
+using static Sytaro.Communication.Common.Shared.Constants;
+using Sytaro.Communication.Common.Shared;
+using System.Threading.Tasks;
+using Sytaro.Security;
+
+namespace Sytaro.Communication.Server.Managers
+{
+    public partial class StandardControllerCommandManager : ControllerCommandManagerBase, IStandardControllerCommandManager, ILoggable
+    {
+        /// <summary>
+        /// Smart push method that decides between full push and optimized push based on change volume
+        /// </summary>
+        private async Task<bool> PushCredentialInfoOptimizedAsync(IChangeSet<CredentialInfo, ByteString> changes)
+        {
+            var connectedControllers = GetConnectedControllerGuids();
+            this.Log(new LogEntry(LoggingEventType.Debug, $"Found {connectedControllers.Count()} connected controllers to push credentials to"));
+
+            // Initial startup detection: push all credentials to all controllers for seeding
+            if (_isInitialStartupPush && !_hasCompletedInitialStartup && !_cardService.IsCacheBuilding)
+            {
+                this.Log(new LogEntry(LoggingEventType.Information, "Initial startup detected - pushing all credentials to all controllers for seeding"));
+                // Adding to the pool and then calling Distinct keeps at most one pending entry per
+                // controller, so overlapping triggers do not cause duplicate pushes.
+                lock (_credentialInfoPushPoolLock)
+                {
+                    _credentialInfoPushPool.AddRange(connectedControllers);
+                    _credentialInfoPushPool = _credentialInfoPushPool.Distinct().ToList();
+                }
+
+                await StartControllerPushTaskAsync();
+                _isInitialStartupPush = false;
+                _hasCompletedInitialStartup = true;
+                return true;
+            }
+
+            var changedCredentialsCount = changes.Count;
+            var totalCredentialsCount = _userCredentialInfoCacheManager.Items.Count;
+            // With an empty cache the ratio is 0, so only the count threshold can trigger a full
+            // push. For example, 30 changes out of 1,000 credentials gives 0.03.
+            var changePercentage = totalCredentialsCount > 0 ? (double)changedCredentialsCount / totalCredentialsCount : 0;
+
+            // Decide whether to use full push or optimized push
+            bool useFullPush = changePercentage > LARGE_CHANGE_PERCENTAGE_THRESHOLD ||
+                              changedCredentialsCount > LARGE_CHANGE_COUNT_THRESHOLD;
+
+            if (useFullPush)
+            {
+                // Check if this is a revalidation process (mostly updates, not many add/deletes)
+                var isRevalidationProcess = changedCredentialsCount > LARGE_CHANGE_COUNT_THRESHOLD &&
+                                           changes.All(c => c.Reason == ChangeReason.Update);
+
+                if (isRevalidationProcess)
+                {
+                    this.Log(new LogEntry(LoggingEventType.Information, $"Revalidation process detected ({changedCredentialsCount} of {totalCredentialsCount} credentials, {changePercentage:P1}) - using full push to all controllers"));
+                }
+                else
+                {
+                    this.Log(new LogEntry(LoggingEventType.Information, $"Large credential change detected ({changedCredentialsCount} of {totalCredentialsCount} credentials, {changePercentage:P1}) - using full push to all controllers"));
+                }
+                lock (_credentialInfoPushPoolLock)
+                {
+                    _credentialInfoPushPool.AddRange(connectedControllers);
+                    _credentialInfoPushPool = _credentialInfoPushPool.Distinct().ToList();
+                }
+
+                await StartControllerPushTaskAsync();
+                return true;
+            }
+
+            // Check which controllers support upserts
+            var controllersWithUpsertSupport = new List<Guid>();
+            var controllersWithoutUpsertSupport = new List<Guid>();
+
+            // Controllers that cannot be found are left out of both lists, so they get neither
+            // upserts nor a full push for this change set.
+            foreach (var controllerGuid in connectedControllers)
+            {
+                var controller = GetControllerByControllerGuid(controllerGuid);
+                if (controller != null)
+                {
+                    if (controller.SupportsUpserts())
+                    {
+                        controllersWithUpsertSupport.Add(controllerGuid);
+                    }
+                    else
+                    {
+                        controllersWithoutUpsertSupport.Add(controllerGuid);
+                    }
+                }
+            }
+
+            this.Log(new LogEntry(LoggingEventType.Debug, $"Small credential change ({changedCredentialsCount} credentials) - using optimized push: {controllersWithUpsertSupport.Count} controllers support upserts, {controllersWithoutUpsertSupport.Count} require full push"));
+
+            // Push upserts to controllers that support them
+            if (controllersWithUpsertSupport.Any())
+            {
+                // Upsert-capable controllers are sent only the delta. The rest are queued for a
+                // full credential push below.
+                await PushChangedCredentialsToControllersAsync(controllersWithUpsertSupport, changes);
+            }
+
+            // Push full sync to controllers that don't support upserts
+            if (controllersWithoutUpsertSupport.Any())
+            {
+                lock (_credentialInfoPushPoolLock)
+                {
+                    _credentialInfoPushPool.AddRange(controllersWithoutUpsertSupport);
+                    _credentialInfoPushPool = _credentialInfoPushPool.Distinct().ToList();
+                }
+
+                await StartControllerPushTaskAsync();
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Push only the changed credentials to controllers that support upserts
+        /// </summary>
+        private async Task PushChangedCredentialsToControllersAsync(List<Guid> controllerGuids, IChangeSet<CredentialInfo, ByteString> changes)
+        {
+            // Extract the changed credentials from the change set
+            var changedCredentials = new List<CredentialInfo>();
+
+            foreach (var change in changes)
+            {
+                switch (change.Reason)
+                {
+                    // Removed records are sent as upserts carrying their current values. No
+                    // separate delete command is built here.
+                    case ChangeReason.Add:
+                    case ChangeReason.Update:
+                    case ChangeReason.Remove:
+                        changedCredentials.Add(change.Current);
+                        break;
+                }
+            }
+
+            if (!changedCredentials.Any())
+            {
+                this.Log(new LogEntry(LoggingEventType.Debug, "No credential changes detected for upsert-capable controllers"));
+                return;
+            }
+
+            this.Log(new LogEntry(LoggingEventType.Debug, $"Pushing {changedCredentials.Count} changed credentials to {controllerGuids.Count} upsert-capable controllers"));
+
+            // Push the changed credentials to each controller that supports upserts
+            var tasks = controllerGuids.Select(async controllerGuid =>
+            {
+                try
+                {
+                    // Each controller gets its own copy of the array, because the batching code
+                    // reassigns its infos parameter.
+                    await PushChangedCredentialsToControllerAsync(controllerGuid, changedCredentials.ToArray());
+                }
+                catch (Exception ex)
+                {
+                    this.Log(new LogEntry(LoggingEventType.Error, $"Failed to push changed credentials to controller {controllerGuid}", ex));
+                }
+            });
+
+            await Task.WhenAll(tasks);
+        }
+
+        /// <summary>
+        /// Push changed credentials to a specific controller using upsert commands
+        /// </summary>
+        private async Task<bool> PushChangedCredentialsToControllerAsync(Guid controllerGuid, CredentialInfo[] changedCredentials)
+        {
+            var controller = GetControllerByControllerGuid(controllerGuid);
+            if (controller == null)
+            {
+                this.Log(new LogEntry(LoggingEventType.Warning, $"Controller {controllerGuid} not found for upsert push"));
+                return false;
+            }
+
+            this.Log(new LogEntry(LoggingEventType.Debug, $"Pushing {changedCredentials.Length} changed credentials to controller {controller.Name} using upsert"));
+
+            return await DoPushCredentialInfoToControllerWithUpsertAsync(controllerGuid, changedCredentials);
+        }
+
+        /// <summary>
+        /// Send credentials to a controller using upsert commands (SetUserCredentialCommand)
+        /// </summary>
+        private async Task<bool> DoPushCredentialInfoToControllerWithUpsertAsync(Guid controllerGuid, CredentialInfo[] infos)
+        {
+            // The controller is looked up again here. A controller that disconnected since it was
+            // picked would give null, and the logging in the catch would also dereference it.
+            var controller = GetControllerByControllerGuid(controllerGuid);
+            var start = 0;
+            var count = 500;
+            var pushTotal = (int)Math.Ceiling((double)infos.Count() / count);
+            var iteration = 0;
+            int maxFailedAttemptsCount = 3;
+            int failedAttempts = 0;
+            var sendSuccess = false;
+            var stopped = false;
+
+            try
+            {
+                this.Log($"Ready to send {infos.Count()} changed UserCredentials to controller {controller.Name} ({controller.ControllerGuid}) using upsert");
+
+                Func<ControllerCommand, ControllerCommand> sender = (ControllerCommand cc) =>
+                {
+                    // The lambda runs once per batch: each call takes the next 500 records and
+                    // then shrinks infos. After it runs, infos.Count() in the receiver counts only
+                    // the records not yet sent. With 1,200 records, the first call sends 500 and
+                    // leaves 700.
+                    IEnumerable<CredentialInfo> items = infos.Take(count);
+                    infos = infos.Skip(count).ToArray();
+                    var commands = new List<SetUserCredentialCommand>();
+                    foreach (var info in items)
+                    {
+                        commands.Add(new SetUserCredentialCommand()
+                        {
+                            CardNumber = info.CardNumber,
+                            PacsType = (uint)info.PacsType,
+                            PacsSystemId = info.PacsSystemId,
+                            MaxUsesCapability = 100,
+                            MaxUses = 100,
+                            ExpireType = (uint)info.ExpireType, // Converted from enum to uint
+                            Data = info.Data == null ? ByteString.Empty : info.Data, // Responsibility franchise Credential Data. Top 9 bits represent 0=Wildcard, 1-511 are Responsibility ID
+                        });
+                    }
+                    cc.SetUserCredentialCommands = commands.ToArray();
+                    // The plural list is set and the single command is cleared, so each request
+                    // carries only one form of the credential command.
+                    cc.SetUserCredentialCommand = null;
+
+                    // Use the new upsert push info for tracking
+                    controller.PushInfo.UpsertPushInfo.Add(new ControllerPushInfo.PushToController()
+                    {
+                        StartTime = DateTime.Now,
+                        StartId = cc.SetUserCredentialCommands.First().CardNumber.ToString("D11"),
+                        EndId = cc.SetUserCredentialCommands.Last().CardNumber.ToString("D11"),
+                        Count = cc.SetUserCredentialCommands.Length,
+                        IterationNumber = iteration + 1,
+                        Total = pushTotal,
+                    });
+                    ++iteration;
+                    return cc;
+                };
+
+                Func<ControllerResponse, bool> receiver = (ControllerResponse cr) =>
+                {
+                    bool hasError = false;
+
+                    if (cr.SetUserCredentialResponses != null)
+                    {
+                        foreach (var response in cr.SetUserCredentialResponses)
+                        {
+                            if (response.ResultId != ResultId.Ok)
+                            {
+                                hasError = true;
+                                // failedAttempts counts every non-Ok record response, not whole
+                                // batches. Three failed records in one response are enough to stop
+                                // the push.
+                                failedAttempts++;
+                                this.Log(new LogEntry(LoggingEventType.Error, $"Controller {controller.Name} returned error for upserted credential. Result ID {response.ResultId}, Result Data {BitConverter.ToString(response.ResultData)}"));
+
+                                // When the limit is hit, stopped is set and the loop breaks. The
+                                // log lists every card number in this response, including those
+                                // that succeeded.
+                                if (failedAttempts >= maxFailedAttemptsCount)
+                                {
+                                    stopped = true;
+                                    var credId = string.Join(",", cr.SetUserCredentialResponses.Select(c => c.CardNumber.ToString("D11")).ToList());
+                                    this.Log(new LogEntry(LoggingEventType.Error, $"Attempted to upsert credential to controller {controller.Name} {failedAttempts} times without success. Credentials: {credId}"));
+                                    break;
+                                }
+                            }
+                        }
+                    }
+
+                    if (!hasError)
+                    {
+                        // Update latest push
+                        controller.PushInfo.LatestUpsertPushInfo.StartTime = controller.PushInfo.UpsertPushInfo.LastOrDefault().StartTime;
+                        controller.PushInfo.LatestUpsertPushInfo.TotalUpsertsSent = controller.PushInfo.UpsertPushInfo.LastOrDefault().Count;
+
+                        controller.PushInfo.EndTime = DateTime.Now;
+                        controller.PushInfo.EndId = cr.SetUserCredentialCommandsCount.ToString().PadLeft(11, '0');
+                        controller.PushInfo.PushDurationSeconds = (int)(DateTime.Now - controller.PushInfo.StartTime).TotalSeconds;
+
+                        // A batch with no errors resets the failure counter, so the limit of three
+                        // applies only to errors that have not been cleared by a clean batch.
+                        failedAttempts = 0;
+                        this.Log($"Sent {controller.PushInfo.LatestUpsertPushInfo.TotalUpsertsSent} credential upserts at {controller.PushInfo.LatestUpsertPushInfo.StartTime} to controller {controller.Name} ({controller.ControllerGuid}) - Total {cr.SetUserCredentialCommandsCount}/{infos.Count()} Duration {controller.PushInfo.PushDurationSeconds}");
+                    }
+
+                    // start is compared against the remaining record count, not the original
+                    // total, so the end condition depends on how much infos has already shrunk.
+                    // Returning false ends the SendCommands exchange; returning true asks the
+                    // sender for another batch.
+                    if ((start + count) >= infos.Count() || stopped == true)
+                    {
+                        // stopped is cleared before this method returns, so the final "sendSuccess
+                        // && !stopped" cannot see a stop that was recorded here.
+                        stopped = false;
+                        this.Log(new LogEntry() { Message = $"Ending upsert push to controller {controller.Name} ({controller.ControllerGuid}) Total {(start + count)}/{infos.Count()}", Type = LoggingEventType.Advise });
+                        return false;
+                    }
+
+                    // Receive response
+                    if (cr.SetUserCredentialResponses != null)
+                    {
+                        // Response indexes are taken to run 0..n-1. Then the average plus one
+                        // equals the response count. For example, indexes 0..499 average 249.5,
+                        // and 249.5 + 1 = 250.5, which does not equal 500. Reordering or skipping
+                        // indexes also changes the result.
+                        if (cr.SetUserCredentialResponses.Average(a => a.Index) + 1 == cr.SetUserCredentialResponses.Count())
+                        {
+                            start = (int)cr.SetUserCredentialResponses.Average(a => a.Index) + 1;
+                        }
+                        else
+                        {
+                            this.Log(new LogEntry(LoggingEventType.Error, $"SetUserCredentialResponse Index to controller {controller.Name} didn't match. Expected Index {start}, but found {cr.SetUserCredentialResponses.Average(a => a.Index) + 1}"));
+                            // When the indexes do not match, start still moves ahead by one batch,
+                            // so the push goes on rather than resending the batch.
+                            start = start + count; // Done with this batch, move to the next one
+                        }
+                    }
+                    else
+                    {
+                        this.Log(new LogEntry(LoggingEventType.Error, $"{string.Format("No SetUserCredentialResponse received from controller {0}. Expected Index {1}", controller.Name, start)}"));
+                        start = start + count; // Done with this batch
+                    }
+
+                    // Check we are finished
+                    if ((start + count) >= infos.Count() || stopped == true)
+                    {
+                        stopped = false;
+                        this.Log(new LogEntry() { Message = $"Ending upsert push to controller {controller.Name} ({controller.ControllerGuid}) Total {(start + count)}/{infos.Count()}", Type = LoggingEventType.Advise });
+                        return false;
+                    }
+                    return true;
+                };
+
+                sendSuccess = await SendCommands(controller, sender, receiver);
+            }
+            catch (Exception e)
+            {
+                this.Log(new LogEntry(LoggingEventType.Error, $"Error sending credentials (upsert) to controller {controller.Name}", e));
+                sendSuccess = false;
+            }
+
+            return sendSuccess && !stopped;
+        }
+
+        public override async Task<bool> PushOnlineDoorInfoAsync()
+        {
+            var guids = base.GetConnectedControllerGuids();
+
+            Task task;
+            lock (_onlineDoorInfoPushPoolLock)
+            {
+                _onlineDoorInfoPushPool.AddRange(guids);
+                _onlineDoorInfoPushPool = _onlineDoorInfoPushPool.Distinct().ToList();
+                // The push task is started while the lock is held, and then awaited outside it, so
+                // the lock is never held across an await.
+                task = StartControllerPushTaskAsync();
+            }
+            await task;
+            return true;
+        }
+
+        public override async Task<bool> ConfigureConnectorsAsync()
+        {
+            var guids = base.GetConnectedControllerGuids();
+
+            Task task;
+            lock (_configureConnectorsPoolLock)
+            {
+                _configureConnectorsPool.AddRange(guids);
+                _configureConnectorsPool = _configureConnectorsPool.Distinct().ToList();
+                task = StartControllerPushTaskAsync();
+            }
+            await task;
+            return true;
+
+        }
+
+        private void AddControllerGuidToCredentialInfoPushPool(Guid controllerGuid)
+        {
+            lock (_credentialInfoPushPoolLock)
+            {
+                _credentialInfoPushPool.Add(controllerGuid);
+                _credentialInfoPushPool = _credentialInfoPushPool.Distinct().ToList();
+                // This is fire-and-forget: the returned task is not awaited, so the caller returns
+                // once the controller is queued.
+                var ret = StartControllerPushTaskAsync();
+            }
+        }
+
+        private void AddControllerGuidToOnlineDoorInfoPushPool(Guid controllerGuid)
+        {
+            lock (_onlineDoorInfoPushPoolLock)
+            {
+                _onlineDoorInfoPushPool.Add(controllerGuid);
+                _onlineDoorInfoPushPool = _onlineDoorInfoPushPool.Distinct().ToList();
+                var ret = StartControllerPushTaskAsync();
+            }
+        }
+
+        private void AddControllerGuidToConfigureConnectorsPool(Guid controllerGuid)
+        {
+            lock (_configureConnectorsPoolLock)
+            {
+                _configureConnectorsPool.Add(controllerGuid);
+                _configureConnectorsPool = _configureConnectorsPool.Distinct().ToList();
+                var ret = StartControllerPushTaskAsync();
+            }
+        }
+
+        internal virtual async Task<bool> TryPushIOConfigToControllerAsync(Guid controllerGuid)
+        {
+            var controller = GetControllerByControllerGuid(controllerGuid);
+            if (controller == null)
+            {
+                this.Log(new LogEntry(LoggingEventType.Warning,
+                    string.Format("*** Controller {0} not found ***", controllerGuid)));
+                return false;
+            }
+            else if (!controller.SupportsControllerIOConfig())
+            {
+                this.Log(new LogEntry(LoggingEventType.Warning,
+                    "***Controller " + controller.Name + " has firmware version " +
+                    $"{controller.FirmwareMajorVersion}.{controller.FirmwareMinorVersion}.{controller.FirmwareBuildVersion}. " +
+                    "It does not support controller IO configuration. Must be version " +
+                    ControllerExtensions.MIN_CONTROLLER_VERSION_TO_CONFIG_IO_STRING + " or greater.***"));
+                return false;
+            }
+
+            var inputsStatus = await GetControllerInputsAndOutputs(controllerGuid, controller);
+            // Both results are ignored. The method returns true once the version check passes,
+            // whatever the two sends return.
+            var outputsStatus = await PushControllerIOConfigToController(controllerGuid, controller);
+            return true;
+        }
+
+        internal async Task<bool> GetControllerInputsAndOutputs(Guid controllerGuid, Controller controller)
+        {
+            this.Log(new LogEntry(LoggingEventType.Verbose, $"Get controller inputs and outputs (ControllerGuid: {controllerGuid})"));
+
+            var sendSuccess = false;
+            var stopped = false;
+            try
+            {
+                Func<ControllerCommand, ControllerCommand> sender = (ControllerCommand cc) =>
+                {
+                    cc.GetControllerInputsAndOutputsCommand = new GetControllerInputsAndOutputsCommand();
+                    return cc;
+                };
+
+                Func<ControllerResponse, bool> receiver = (ControllerResponse cr) =>
+                {
+                    if (cr.GetControllerInputsAndOutputsResponse == null)
+                    {
+                        this.Log(new LogEntry(LoggingEventType.Verbose, "Controller " + controller.Name + " did not return inputs and outputs"));
+                    }
+                    else
+                    {
+                        var totalInputs = cr.GetControllerInputsAndOutputsResponse.TotalInputs;
+                        var totalOutputs = cr.GetControllerInputsAndOutputsResponse.TotalOutputs;
+                        this.Log(new LogEntry(LoggingEventType.Verbose, $"Controller {controller.Name} has {totalInputs} inputs and {totalOutputs} outputs"));
+                    }
+                    // The receiver always returns false, so only one request and response are
+                    // exchanged. The counts are only logged.
+                    return false;
+                };
+
+                this.Log(new LogEntry(LoggingEventType.Verbose, $"Getting inputs and outputs (ControllerGuid: {controllerGuid})"));
+                sendSuccess = await SendCommands(controller, sender, receiver);
+                this.Log(new LogEntry(LoggingEventType.Verbose, $"Done getting inputs and outputs (ControllerGuid: {controllerGuid}) - Success: {sendSuccess}"));
+            }
+            catch (Exception e)
+            {
+                this.Log("Exception when trying to send ConnectorConfig info - " + e.Message);
+                sendSuccess = false;
+            }
+
+            return sendSuccess && !stopped;
+        }
+
+        public void ScheduleControllerIOConfigUpdate(Guid controllerGuid)
+        {
+            var controller = GetControllerByControllerGuid(controllerGuid);
+            // This blocks the calling thread until the send finishes. The controller may be null
+            // here if the guid is unknown.
+            this.PushControllerIOConfigToController(controllerGuid, controller).Wait();
+            this.Log("PushControllerIOConfigToController ");
+        }
+
+        internal async Task<bool> PushControllerIOConfigToController(Guid controllerGuid, Controller controller)
+        {
+            this.Log(new LogEntry(LoggingEventType.Verbose, $"Push Controller IO Config (ControllerGuid: {controllerGuid})"));
+            var sendSuccess = false;
+            var stopped = false;
+            try
+            {
+                Func<ControllerCommand, ControllerCommand> sender = (ControllerCommand cc) =>
+                {
+                    cc.SetControllerInputsAndOutputsCommand = new SetControllerInputsAndOutputsCommand() {
+                        DefaultEntryTimer = controller.DefaultEntryTimer ?? ControllerData.DefaultEntryTimer,
+                        ExtendedAccessTime= controller.ExtendedAccessTime ?? ControllerData.DefaultExtendedAccessTime,
+                        PrivateMessageRuleOutput = controller.PrivateMessageRule.HasValue ? (uint)controller.PrivateMessageRule.Value : (uint)BadgeRuleOutput.FeedbackRelay,
+                        TimeBasedAntiPassbackMinutes = controller.TimeBasedAntiPasbackMins ?? ControllerData.DefaultTimeBasedAntiPassbackMinutes,
+                    };
+                    return cc;
+                };
+
+                Func<ControllerResponse, bool> receiver = (ControllerResponse cr) =>
+                {
+                    return false;
+                };
+
+                this.Log(new LogEntry(LoggingEventType.Verbose, $"Sending controller IO configuration (ControllerGuid: {controllerGuid})"));
+                sendSuccess = await SendCommands(controller, sender, receiver);
+                this.Log(new LogEntry(LoggingEventType.Verbose, $"Sent controller IO configuration (ControllerGuid: {controllerGuid}) - Success: {sendSuccess}"));
+            }
+            catch (Exception e)
+            {
+                this.Log("Exception when trying to send ConnectorConfig info - " + e.Message);
+                sendSuccess = false;
+            }
+
+            return sendSuccess && !stopped;
+        }
+        internal async Task<bool> SendSetOutputCommandsToController(Guid controllerGuid, Controller controller, SetOutputCommand setOuputCommand)
+        {
+
+            this.Log(new LogEntry(LoggingEventType.Verbose, $"Push Output Command (ControllerGuid: {controllerGuid})"));
+            var sendSuccess = false;
+            var stopped = false;
+            try
+            {
+                Func<ControllerCommand, ControllerCommand> sender = (ControllerCommand cc) =>
+                {
+                    cc.SetOutputCommand = setOuputCommand;
+                    return cc;
+                };
+
+                Func<ControllerResponse, bool> receiver = (ControllerResponse cr) =>
+                {
+                    return false;
+                };
+
+                this.Log(new LogEntry(LoggingEventType.Verbose, $"Sending output command (ControllerGuid: {controllerGuid})"));
+                sendSuccess = await SendCommands(controller, sender, receiver);
+                this.Log(new LogEntry(LoggingEventType.Verbose, $"Sent output command (ControllerGuid: {controllerGuid}) - Success: {sendSuccess}"));
+            }
+            catch (Exception e)
+            {
+                this.Log("Exception when trying to send output command - " + e.Message);
+                sendSuccess = false;
+            }
+
+            return sendSuccess && !stopped;
+        }
+
+        private byte[] GetDefaultInputsConfig()
+        {
+            // There are 30 input slots indexed by the DoorConnectorRuleInput value. Slots not set
+            // here stay 0.
+            byte[] ioConfigInputStates = Enumerable.Repeat((byte)0x00, 30).ToArray();
+            ioConfigInputStates[(int)DoorConnectorRuleInput.ExitDevice] = (byte)DoorConnectorState.NormallyClosedWithResistor;
+            ioConfigInputStates[(int)DoorConnectorRuleInput.DoorStatusMonitor] = (byte)DoorConnectorState.NormallyOpenWithResistor;
+            ioConfigInputStates[(int)DoorConnectorRuleInput.ForcedArming] = (byte)DoorConnectorState.NormallyOpenWithoutResistor;
+            return ioConfigInputStates;
+        }
+        private byte[] GetDefaultOutputsConfig()
+        {
+            byte defaultState = (byte)DoorOutputState.Room;
+            byte[] ioConfigOutputStates = Enumerable.Repeat(defaultState, 30).ToArray();
+            return ioConfigOutputStates;
+        }
+
+        internal async Task<bool> TryPushScanRequestToControllerAsync(Guid controllerGuid)
+        {
+            this.Log(new LogEntry(LoggingEventType.Verbose, $"BLE scan start (ControllerGuid: {controllerGuid})"));
+            var sendSuccess = false;
+            var stopped = false;
+            try
+            {
+                var controller = GetControllerByControllerGuid(controllerGuid);
+                if (controller.SupportsScanning() == false)
+                {
+                    this.Log(new LogEntry(LoggingEventType.Warning, "******************************************" +
+                    "Controller " + controller.Name + " has firmware version " +
+                    $"{controller.FirmwareMajorVersion}.{controller.FirmwareMinorVersion}.{controller.FirmwareBuildVersion}. " +
+                    "It does not support scanning. Must be version " +
+                    ControllerExtensions.MIN_CONTROLLER_VERSION_TO_SCAN_STRING + " or greater." +
+                    "******************************************"));
+                    return false;
+                }
+
+                // Remove previous BLE session information
+                _advertisementDataContextCache.RemoveAllConnectedToController(controller.ControllerId);
+
+                Func<ControllerCommand, ControllerCommand> sender = (ControllerCommand cc) =>
+                {
+                    cc.BleScanCommand = new Models.AcsController.BLE_ScanCommand
+                    {
+                        AllowAutoRestart = true,
+                        ScanSeconds = 15,
+                        PurgeAfterSeconds = 60,
+                    };
+                    return cc;
+                };
+
+                Func<ControllerResponse, bool> receiver = (ControllerResponse cr) =>
+                {
+                    if (cr.BleScanResponse == null)
+                    {
+                        this.Log(new LogEntry(LoggingEventType.Error, $"{controller.Name} ({controller.ControllerGuid}) BLE Scan Response is null"));
+                        return false;
+                    }
+                    else if (cr.BleScanResponse.BleSessionReset.ResultId != ResultId.Ok && cr.BleScanResponse.BleSessionReset.ResultId != ResultId.RestartStatus)
+                    {
+                        this.Log(new LogEntry(LoggingEventType.Error, $"{controller.Name} ({controller.ControllerGuid}) BLE Scan Failed to Start - Result {cr.BleScanResponse.BleSessionReset.ResultId}"));
+                    }
+                    else
+                    {
+                        if (controller.SupportsScanReset())
+                            this.Log(new LogEntry(LoggingEventType.Information, $"{controller.Name} ({controller.ControllerGuid}) scanning is resetting {cr.BleScanResponse.BleSessionReset.NumberOfDevicesInPreviousScan} BLE devices seen in the last scan"));
+                        else
+                            this.Log(new LogEntry(LoggingEventType.Information, $"{controller.Name} ({controller.ControllerGuid}) scanning started. Result {cr.BleScanResponse.BleSessionReset.ResultId}"));
+                    }
+                    return false;
+                };
+
+                this.Log(new LogEntry(LoggingEventType.Verbose, $"BLE scan sending (ControllerGuid: {controllerGuid})"));
+                sendSuccess = await SendCommands(controller, sender, receiver);
+                this.Log(new LogEntry(LoggingEventType.Verbose, $"BLE scan completed (ControllerGuid: {controllerGuid}) - Success: {sendSuccess}"));
+            }
+            catch (Exception e)
+            {
+                this.Log("Exception when trying to send ConnectorConfig info - " + e.Message);
+                sendSuccess = false;
+            }
+
+            return sendSuccess && !stopped;
+        }
+
+        private Task StartControllerPushTaskAsync()
+        {
+            // Only one push task runs at a time. A later request sets runAgain instead, and the
+            // running loop makes another full pass.
+            if (ControllerPushTask == null || ControllerPushTask.IsCompleted)
+            {
+                var task = Task.Run(async () =>
+                {
+                    // The loop repeats while runAgain is set during a pass, so work queued
+                    // mid-pass is picked up before the task ends.
+                    this.runAgain = true;
+                    while (this.runAgain == true)
+                    {
+                        this.runAgain = false;
+                        try
+                        {
+                            // Door info and connectors are pushed first. Credentials wait for the
+                            // cache to finish building and are polled every 3 seconds.
+                            await PushOnlineDoorInfosAsync();
+                            await PushConfigureConnectorsAsync();
+                            while (_cardService.IsCacheBuilding)
+                            {
+                                this.Log(new LogEntry(LoggingEventType.Debug, $"Credential cache is still building. Wait to PushCredentialInfos...", null));
+                                await Task.Delay(3000);
+                            }
+
+                            // only push cred after initial build
+                            await PushCredentialInfosAsync();
+                        }
+                        catch (Exception e)
+                        {
+                            this.Log(new LogEntry(LoggingEventType.Error, "Controller: Controller Push Task failure", e));
+                        }
+                        // The task reference is cleared after every pass, so a request that
+                        // arrives while the loop is still running may start a second task.
+                        this.ControllerPushTask = null;
+                    }
+                    return System.Reactive.Unit.Default;
+                });
+                this.ControllerPushTask = task;
+                return task;
+            }
+            else
+            {
+                this.runAgain = true;
+                return ControllerPushTask;
+            }
+        }
+
+        private async Task PushCredentialInfosAsync()
+        {
+            bool getAnother = true;
+            while (getAnother)
+            {
+                var guid = Guid.Empty;
+                lock (_credentialInfoPushPoolLock)
+                {
+                    if (_credentialInfoPushPool.Count > 0)
+                    {
+                        // The queue is drained one guid at a time, taking and removing under the
+                        // lock. The push itself runs outside the lock, so new guids can be added
+                        // while a push is in progress.
+                        guid = _credentialInfoPushPool.FirstOrDefault();
+                        _credentialInfoPushPool.RemoveAt(0);
+                    }
+                }
+                if (guid != Guid.Empty)
+                {
+                    await PushCredentialInfoToControllerAsync(guid);
+                }
+                // The loop checks the pool again after each push. It ends only when the pool is
+                // empty, including guids added during the push.
+                lock (_credentialInfoPushPoolLock)
+                {
+                    if (_credentialInfoPushPool.Count > 0)
+                    {
+                        getAnother = true;
+                    }
+                    else
+                    {
+                        getAnother = false;
+                    }
+                }
+            }
+
+            return;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Sytaro.Communication.VideoIntegration
+{
+    public interface IVideoIntegrationApiServiceFactory
+    {
+        IVideoIntegrationApiService GetApiService();
+    }
+}

@@ -1,0 +1,28 @@
+namespace Sytaro.Data.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.4.4")]
+    public sealed partial class LockExtendedModeSettings : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(LockExtendedModeSettings));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "202504222253345_LockExtendedModeSettings"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

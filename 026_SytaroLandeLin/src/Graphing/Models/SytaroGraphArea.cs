@@ -1,0 +1,10 @@
+using GraphX.Controls;
+using QuickGraph;
+
+namespace Sytaro.LandeLin.Graphing.Models
+{
+    /// <summary>
+    /// Fixes the vertex, edge and graph types used by the drawing control.
+    /// </summary>
+    public class SytaroGraphArea : GraphArea<DataVertex, DataEdge, BidirectionalGraph<DataVertex, DataEdge>> { }
+}

@@ -1,0 +1,44 @@
+using Splat;
+using ReactiveUI;
+using System.Reactive.Disposables;
+using Sytaro.Core.Extensions;
+using Sytaro.Client.Entities;
+using Sytaro.LandeLin.Providers;
+using System.Reactive;
+using System.Reactive.Subjects;
+using Sytaro.Core.Entities;
+using Sytaro.Core.Enums;
+using Sytaro.Core.ReactiveUIEnhanced;
+using Sytaro.LandeLin.Extensions.UserControls;
+using System.Reactive.Linq;
+namespace Sytaro.LandeLin.ViewModels
+{
+    /// <summary>
+    /// Pairs one door with one door group for the grid and builds the checkbox cell for that pair.
+    /// </summary>
+    public class DoorCheckWrapperViewModel : ReactiveObject
+    {
+        public SimpleDoor Door { get; }
+        public DoorGroup DoorGroup { get;  }
+
+        public DoorGroupCheckBoxControlViewModel DoorGroupCheckBoxVM { get; }
+
+        public DoorCheckWrapperViewModel(SimpleDoor door, DoorGroup doorGroup)
+        {
+            Door = door;
+
+            // Setting DoorId here starts the membership lookup. The other values are assigned in
+            // the same initializer.
+            DoorGroupCheckBoxVM = new DoorGroupCheckBoxControlViewModel()
+            {
+                DoorId = door.DoorId,
+                DoorName = door.Name,
+                DoorGroupId = doorGroup.DoorGroupId,
+                DoorGroupName = doorGroup.DoorGroupName
+            };
+
+
+        }
+    }
+
+}

@@ -1,0 +1,276 @@
+#pragma warning disable 1591, 0612, 3021
+#region Designer generated code
+
+using pb = global::Google.Protobuf;
+using pbc = global::Google.Protobuf.Collections;
+using pbr = global::Google.Protobuf.Reflection;
+using scg = global::System.Collections.Generic;
+namespace Models.Shared {
+
+  /// <summary>Holder for reflection information generated from AuditEvent.proto</summary>
+  public static class AuditEventReflection {
+    #region Descriptor
+    /// <summary>File descriptor for AuditEvent.proto</summary>
+    public static pbr::FileDescriptor Descriptor {
+      // Descriptor is the entry point for runtime reflection over every message and enum in this
+      // file. Code that needs a message descriptor by name can look it up here instead of holding
+      // a reference to a specific message type.
+      get { return descriptor; }
+    }
+    /// <summary>
+    /// This field is assigned only inside the static constructor and never reassigned, so it can be
+    /// read from any thread without further locking.
+    /// </summary>
+    private static pbr::FileDescriptor descriptor;
+
+    /// <summary>
+    /// The static constructor runs once, before the first access to Descriptor, so every reader of
+    /// the property sees the fully built file descriptor. If building it throws here, the runtime
+    /// wraps the error in a TypeInitializationException, and every later access to this class fails
+    /// the same way for the life of the AppDomain.
+    /// </summary>
+    static AuditEventReflection() {
+      // The payload is a serialized file descriptor split across many string literals and joined
+      // before decoding. Its bytes must stay exactly in step with the message and enum classes
+      // listed below, because the reflection layer matches descriptor entries to CLR types by
+      // position. Edit the schema and regenerate both together rather than patching this text by
+      // hand; a single changed character makes FromBase64String or descriptor parsing throw inside
+      // the type initializer.
+      byte[] descriptorData = global::System.Convert.FromBase64String(
+          string.Concat(
+            "ChBBdWRpdEV2ZW50LnByb3RvEg9nb29nbGUucHJvdG9idWYaDkRhdGVUaW1l",
+            "LnByb3RvIoIBCgVBdWRpdBIrCghkYXRlVGltZRgBIAEoCzIZLmdvb2dsZS5w",
+            "cm90b2J1Zi5EYXRlVGltZRIKCgJpZBgCIAEoDBIqCgVldmVudBgDIAEoCzIb",
+            "Lmdvb2dsZS5wcm90b2J1Zi5FdmVudFVuaW9uEhQKDGV2ZW50RGV0YWlscxgE",
+            "IAEoDSLyAwoKRXZlbnRVbmlvbhI0CgVncm91cBgBIAEoDjIlLmdvb2dsZS5w",
+            "cm90b2J1Zi5FdmVudFVuaW9uLkV2ZW50VHlwZRIxCgt2YWxpZEFjY2VzcxgC",
+            "IAEoDjIcLmdvb2dsZS5wcm90b2J1Zi5WYWxpZEFjY2VzcxI1Cg1pbnZhbGlk",
+            "QWNjZXNzGAMgASgOMh4uZ29vZ2xlLnByb3RvYnVmLkludmFsaWRBY2Nlc3MS",
+            "MwoMY29udGFjdFBvaW50GAQgASgOMh0uZ29vZ2xlLnByb3RvYnVmLkNvbnRh",
+            "Y3RQb2ludBItCglsb2NrRXZlbnQYBSABKA4yGi5nb29nbGUucHJvdG9idWYu",
+            "TG9ja0V2ZW50EjcKDmNvbW11bmljYXRpb25zGAYgASgOMh8uZ29vZ2xlLnBy",
+            "b3RvYnVmLkNvbW11bmljYXRpb25zEi0KCWRvb3JBbGVydBgHIAEoDjIaLmdv",
+            "b2dsZS5wcm90b2J1Zi5Eb29yQWxlcnQieAoJRXZlbnRUeXBlEhAKDFZBTElE",
+            "X0FDQ0VTUxAAEhIKDklOVkFMSURfQUNDRVNTEAESEQoNQ09OVEFDVF9QT0lO",
+            "VBACEg4KCkxPQ0tfRVZFTlQQAxISCg5DT01NVU5JQ0FUSU9OUxAEEg4KCkRP",
+            "T1JfQUxFUlQQFCK2BQoPVmFsaWRBY2Nlc3NNYXNrEg4KBmFjY2VzcxgBIAEo",
+            "CBINCgVlbnRyeRgCIAEoCBIMCgRleGl0GAMgASgIEhkKEWFjY2Vzc1VuZGVy",
+            "RHVyZXNzGAQgASgIEhgKEGVudHJ5VW5kZXJEdXJlc3MYBSABKAgSFwoPZXhp",
+            "dFVuZGVyRHVyZXNzGAYgASgIEhsKE2FjY2Vzc1VuZGVyTG9ja2Rvd24YByAB",
+            "KAgSGgoSZW50cnlVbmRlckxvY2tkb3duGAggASgIEhkKEWV4aXRVbmRlckxv",
+            "Y2tkb3duGAkgASgIEicKH2FjY2Vzc1VuZGVyRHVyZXNzRHVyaW5nTG9ja2Rv",
+            "d24YCiABKAgSJgoeZW50cnlVbmRlckR1cmVzc0R1cmluZ0xvY2tkb3duGAsg",
+            "ASgIEiUKHWV4aXRVbmRlckR1cmVzc0R1cmluZ0xvY2tkb3duGAwgASgIEhQK",
+            "DHRvZ2dsZVVubG9jaxgNIAEoCBIUCgx0b2dnbGVMb2NrZWQYDiABKAgSGwoT",
+            "bWVjaGFuaWNhbEtleUFjY2VzcxgPIAEoCBIZChFsb2NrZG93bkluaXRpYXRl",
+            "ZBgQIAEoCBIYChBsb2NrZG93bkNhbmNlbGVkGBEgASgIEh4KFnVua25vd25W",
+            "YWxpZEFjY2Nlc3NCMTcYEiABKAgSHgoWdW5rbm93blZhbGlkQWNjY2Vzc0Ix",
+            "OBgTIAEoCBIeChZ1bmtub3duVmFsaWRBY2NjZXNzQjE5GBQgASgIEh4KFnVu",
+            "a25vd25WYWxpZEFjY2Nlc3NCMjAYFSABKAgSHgoWdW5rbm93blZhbGlkQWNj",
+            "Y2Vzc0IyMRgWIAEoCBIeChZ1bmtub3duVmFsaWRBY2NjZXNzQjIyGBcgASgI",
+            "Eh4KFnVua25vd25WYWxpZEFjY2Nlc3NCMjMYGCABKAgitwYKEUludmFsaWRB",
+            "Y2Nlc3NNYXNrEh4KFmNhcmRGb3JtYXROb3RTdXBwb3J0ZWQYASABKAgSFwoP",
+            "aW52YWxpZFN5c3RlbUlkGAIgASgIEisKI2NyZWRlbnRpYWxOb3RJbkxvY2tQ",
+            "ZXJtaXNzaW9uc1RhYmxlGAMgASgIEh0KFWFudGlQYXNzYmFja1Zpb2xhdGlv",
+            "bhgEIAEoCBIhChljcmVkZW50aWFsTm90WWV0QWN0aXZhdGVkGAUgASgIEhwK",
+            "FGNyZWRlbnRpYWxIYXNFeHBpcmVkGAYgASgIEhoKEnJldmFsaWRhdGlvblBl",
+            "cmlvZBgHIAEoCBIhChlub0FjY2Vzc0dyYW50ZWRUb1RoaXNEb29yGAggASgI",
+            "Ei4KJmFjY2Vzc05vdFBlcm1pdHRlZEF0VGltZU9mUHJlc2VudGF0aW9uGAkg",
+            "ASgIEh8KF3JlcGVhdGVkSW52YWxpZEF0dGVtcHRzGAogASgIEh8KF3Vua25v",
+            "d25JbnZhbGlkQWNjZXNzQjEwGAsgASgIEh8KF3Vua25vd25JbnZhbGlkQWNj",
+            "ZXNzQjExGAwgASgIEh8KF3Vua25vd25JbnZhbGlkQWNjZXNzQjEyGA0gASgI",
+            "Eh8KF3Vua25vd25JbnZhbGlkQWNjZXNzQjEzGA4gASgIEh8KF3Vua25vd25J",
+            "bnZhbGlkQWNjZXNzQjE0GA8gASgIEh8KF3Vua25vd25JbnZhbGlkQWNjZXNz",
+            "QjE1GBAgASgIEh8KF3Vua25vd25JbnZhbGlkQWNjZXNzQjE2GBEgASgIEh8K",
+            "F3Vua25vd25JbnZhbGlkQWNjZXNzQjE3GBIgASgIEh8KF3Vua25vd25JbnZh",
+            "bGlkQWNjZXNzQjE4GBMgASgIEh8KF3Vua25vd25JbnZhbGlkQWNjZXNzQjE5",
+            "GBQgASgIEh8KF3Vua25vd25JbnZhbGlkQWNjZXNzQjIwGBUgASgIEh8KF3Vu",
+            "a25vd25JbnZhbGlkQWNjZXNzQjIxGBYgASgIEh8KF3Vua25vd25JbnZhbGlk",
+            "QWNjZXNzQjIyGBcgASgIEh8KF3Vua25vd25JbnZhbGlkQWNjZXNzQjIzGBgg",
+            "ASgIIpwFChBDb250YWN0UG9pbnRNYXNrEhEKCVJFWEFjdGl2ZRgBIAEoCBIR",
+            "CglSRVhTZWN1cmUYAiABKAgSFQoNUkVYRmF1bHRTaG9ydBgDIAEoCBIUCgxS",
+            "RVhGYXVsdE9wZW4YBCABKAgSEQoJRE9EQWN0aXZlGAUgASgIEhEKCURPRFNl",
+            "Y3VyZRgGIAEoCBIVCg1ET0RGYXVsdFNob3J0GAcgASgIEhQKDERPREZhdWx0",
+            "T3BlbhgIIAEoCBIUCgx0YW1wZXJBY3RpdmUYCSABKAgSFAoMdGFtcGVyU2Vj",
+            "dXJlGAogASgIEhYKDmVncmVzc0RldGVjdGVkGAsgASgIEh4KFnVua25vd25D",
+            "b250YWN0UG9pbnRCMTEYDCABKAgSHgoWdW5rbm93bkNvbnRhY3RQb2ludEIx",
+            "MhgNIAEoCBIeChZ1bmtub3duQ29udGFjdFBvaW50QjEzGA4gASgIEh4KFnVu",
+            "a25vd25Db250YWN0UG9pbnRCMTQYDyABKAgSHgoWdW5rbm93bkNvbnRhY3RQ",
+            "b2ludEIxNRgQIAEoCBIeChZ1bmtub3duQ29udGFjdFBvaW50QjE2GBEgASgI",
+            "Eh4KFnVua25vd25Db250YWN0UG9pbnRCMTcYEiABKAgSHgoWdW5rbm93bkNv",
+            "bnRhY3RQb2ludEIxOBgTIAEoCBIeChZ1bmtub3duQ29udGFjdFBvaW50QjE5",
+            "GBQgASgIEh4KFnVua25vd25Db250YWN0UG9pbnRCMjAYFSABKAgSHgoWdW5r",
+            "bm93bkNvbnRhY3RQb2ludEIyMRgWIAEoCBIeChZ1bmtub3duQ29udGFjdFBv",
+            "aW50QjIyGBcgASgIEh4KFnVua25vd25Db250YWN0UG9pbnRCMjMYGCABKAgi",
+            "3wUKDUxvY2tFdmVudE1hc2sSFAoMUG93ZXJPblJlc2V0GAEgASgIEhsKE0Zh",
+            "Y3RvcnlEZWZhdWx0UmVzZXQYAiABKAgSJgoeTG9ja1BhcmFtZXRlcnNQcm9n",
+            "cmFtbWVkVmlhQkxFGAMgASgIEiQKHExvY2tEYXRhYmFzZVByb2dyYW1tZWRW",
+            "aWFCTEUYBCABKAgSHgoWTG9ja1Byb2dyYW1Db2RlRmxhc2hlZBgFIAEoCBIZ",
+            "ChFMb3dCYXR0ZXJ5V2FybmluZxgGIAEoCBIeChZDcml0aWNhbEJhdHRlcnlX",
+            "YXJuaW5nGAcgASgIEh4KFkJhdHRlcnlGYWlsdXJlRmFpbEFzSXMYCCABKAgS",
+            "IAoYQmF0dGVyeUZhaWx1cmVGYWlsU2VjdXJlGAkgASgIEh4KFkJhdHRlcnlG",
+            "YWlsdXJlRmFpbFNhZmUYCiABKAgSGQoRQmF0dGVyaWVzUmVwbGFjZWQYCyAB",
+            "KAgSGQoRUmVhZGVyQ29tbVRpbWVvdXQYDCABKAgSGgoSRGVhZEJvbHRMb2Nr",
+            "ZWREb29yGA0gASgIEhwKFERlYWRCb2x0VW5sb2NrZWREb29yGA4gASgIEhsK",
+            "E3Vua25vd25Mb2NrRXZlbnRCMTQYDyABKAgSGwoTdW5rbm93bkxvY2tFdmVu",
+            "dEIxNRgQIAEoCBIbChN1bmtub3duTG9ja0V2ZW50QjE2GBEgASgIEhsKE3Vu",
+            "a25vd25Mb2NrRXZlbnRCMTcYEiABKAgSGwoTdW5rbm93bkxvY2tFdmVudEIx",
+            "OBgTIAEoCBIbChN1bmtub3duTG9ja0V2ZW50QjE5GBQgASgIEhsKE3Vua25v",
+            "d25Mb2NrRXZlbnRCMjAYFSABKAgSGwoTdW5rbm93bkxvY2tFdmVudEIyMRgW",
+            "IAEoCBIbChN1bmtub3duTG9ja0V2ZW50QjIyGBcgASgIEhsKE3Vua25vd25M",
+            "b2NrRXZlbnRCMjMYGCABKAgi1AYKEkNvbW11bmljYXRpb25zTWFzaxImCh5j",
+            "b21tdW5pY2F0aW9uTG9zdFRvUHJveGVzc0hvc3QYASABKAgSKgoiY29tbXVu",
+            "aWNhdGlvblJlc3RvcmVkVG9Qcm94ZXNzSG9zdBgCIAEoCBIhChljb21tdW5p",
+            "Y2F0aW9uTG9zdFRvUmVhZGVyGAMgASgIEiUKHWNvbW11bmljYXRpb25SZXN0",
+            "b3JlZFRvUmVhZGVyGAQgASgIEh8KF3Vua25vd25Db21tdW5pY2F0aW9uc0I0",
+            "GAUgASgIEh8KF3Vua25vd25Db21tdW5pY2F0aW9uc0I1GAYgASgIEh8KF3Vu",
+            "a25vd25Db21tdW5pY2F0aW9uc0I2GAcgASgIEh8KF3Vua25vd25Db21tdW5p",
+            "Y2F0aW9uc0I3GAggASgIEh8KF3Vua25vd25Db21tdW5pY2F0aW9uc0I4GAkg",
+            "ASgIEh8KF3Vua25vd25Db21tdW5pY2F0aW9uc0I5GAogASgIEiAKGHVua25v",
+            "d25Db21tdW5pY2F0aW9uc0IxMBgLIAEoCBIgChh1bmtub3duQ29tbXVuaWNh",
+            "dGlvbnNCMTEYDCABKAgSIAoYdW5rbm93bkNvbW11bmljYXRpb25zQjEyGA0g",
+            "ASgIEiAKGHVua25vd25Db21tdW5pY2F0aW9uc0IxMxgOIAEoCBIgChh1bmtu",
+            "b3duQ29tbXVuaWNhdGlvbnNCMTQYDyABKAgSIAoYdW5rbm93bkNvbW11bmlj",
+            "YXRpb25zQjE1GBAgASgIEiAKGHVua25vd25Db21tdW5pY2F0aW9uc0IxNhgR",
+            "IAEoCBIgChh1bmtub3duQ29tbXVuaWNhdGlvbnNCMTcYEiABKAgSIAoYdW5r",
+            "bm93bkNvbW11bmljYXRpb25zQjE4GBMgASgIEiAKGHVua25vd25Db21tdW5p",
+            "Y2F0aW9uc0IxORgUIAEoCBIgChh1bmtub3duQ29tbXVuaWNhdGlvbnNCMjAY",
+            "FSABKAgSIAoYdW5rbm93bkNvbW11bmljYXRpb25zQjIxGBYgASgIEiAKGHVu",
+            "a25vd25Db21tdW5pY2F0aW9uc0IyMhgXIAEoCBIgChh1bmtub3duQ29tbXVu",
+            "aWNhdGlvbnNCMjMYGCABKAgi7QUKDURvb3JBbGVydE1hc2sSHQoVZG9vckFs",
+            "ZXJ0RG9vckhlbGRPcGVuGAEgASgIEiMKG2Rvb3JBbGVydERvb3JIZWxkT3Bl",
+            "bkNhbmNlbBgCIAEoCBIfChdkb29yQWxlcnREb29yRm9yY2VkT3BlbhgDIAEo",
+            "CBIlCh1kb29yQWxlcnREb29yRm9yY2VkT3BlbkNhbmNlbBgEIAEoCBIfChdk",
+            "b29yQWxlcnREb29yVGFtcGVyT3BlbhgFIAEoCBIhChlkb29yQWxlcnREb29y",
+            "VGFtcGVyQ2xvc2VkGAYgASgIEiIKGmRvb3JBbGVydFJleER1cmluZ0xvY2tk",
+            "b3duGAcgASgIEhoKEnVua25vd25Eb29yQWxlcnRCNxgIIAEoCBIaChJ1bmtu",
+            "b3duRG9vckFsZXJ0QjgYCSABKAgSGgoSdW5rbm93bkRvb3JBbGVydEI5GAog",
+            "ASgIEhsKE3Vua25vd25Eb29yQWxlcnRCMTAYCyABKAgSGwoTdW5rbm93bkRv",
+            "b3JBbGVydEIxMRgMIAEoCBIbChN1bmtub3duRG9vckFsZXJ0QjEyGA0gASgI",
+            "EhsKE3Vua25vd25Eb29yQWxlcnRCMTMYDiABKAgSGwoTdW5rbm93bkRvb3JB",
+            "bGVydEIxNBgPIAEoCBIbChN1bmtub3duRG9vckFsZXJ0QjE1GBAgASgIEhsK",
+            "E3Vua25vd25Eb29yQWxlcnRCMTYYESABKAgSGwoTdW5rbm93bkRvb3JBbGVy",
+            "dEIxNxgSIAEoCBIbChN1bmtub3duRG9vckFsZXJ0QjE4GBMgASgIEhsKE3Vu",
+            "a25vd25Eb29yQWxlcnRCMTkYFCABKAgSGwoTdW5rbm93bkRvb3JBbGVydEIy",
+            "MBgVIAEoCBIbChN1bmtub3duRG9vckFsZXJ0QjIxGBYgASgIEhsKE3Vua25v",
+            "d25Eb29yQWxlcnRCMjIYFyABKAgSGwoTdW5rbm93bkRvb3JBbGVydEIyMxgY",
+            "IAEoCCqABQoLVmFsaWRBY2Nlc3MSCgoGQUNDRVNTEAASCQoFRU5UUlkQARII",
+            "CgRFWElUEAISFwoTQUNDRVNTX1VOREVSX0RVUkVTUxADEhYKEkVOVFJZX1VO",
+            "REVSX0RVUkVTUxAEEhUKEUVYSVRfVU5ERVJfRFVSRVNTEAUSGQoVQUNDRVNT",
+            "X1VOREVSX0xPQ0tET1dOEAYSGAoURU5UUllfVU5ERVJfTE9DS0RPV04QBxIX",
+            "ChNFWElUX1VOREVSX0xPQ0tET1dOEAgSJwojQUNDRVNTX1VOREVSX0RVUkVT",
+            "U19EVVJJTkdfTE9DS0RPV04QCRImCiJFTlRSWV9VTkRFUl9EVVJFU1NfRFVS",
+            "SU5HX0xPQ0tET1dOEAoSJQohRVhJVF9VTkRFUl9EVVJFU1NfRFVSSU5HX0xP",
+            "Q0tET1dOEAsSEwoPVE9HR0xFX1VOTE9DS0VEEAwSEQoNVE9HR0xFX0xPQ0tF",
+            "RBANEhkKFU1FQ0hBTklDQUxfS0VZX0FDQ0VTUxAOEhYKEkxPQ0tET1dOX0lO",
+            "SVRJQVRFRBAPEhUKEUxPQ0tET1dOX0NBTkNFTEVEEBASHAoYVU5LTk9XTl9W",
+            "QUxJRF9BQ0NFU1NfQjE3EBESHAoYVU5LTk9XTl9WQUxJRF9BQ0NFU1NfQjE4",
+            "EBISHAoYVU5LTk9XTl9WQUxJRF9BQ0NFU1NfQjE5EBMSHAoYVU5LTk9XTl9W",
+            "QUxJRF9BQ0NFU1NfQjIwEBQSHAoYVU5LTk9XTl9WQUxJRF9BQ0NFU1NfQjIx",
+            "EBUSHAoYVU5LTk9XTl9WQUxJRF9BQ0NFU1NfQjIyEBYSHAoYVU5LTk9XTl9W",
+            "QUxJRF9BQ0NFU1NfQjIzEBcqpwYKDUludmFsaWRBY2Nlc3MSHQoZQ0FSRF9G",
+            "T1JNQVRfTk9UX1NVUFBPUlRFRBAAEhUKEUlOVkFMSURfU1lTVEVNX0lEEAES",
+            "LAooQ1JFREVOVElBTF9OT1RfT05fTE9DS19QRVJNSVNTSU9OU19UQUJMRRAC",
+            "EhoKFkFOVElQQVNTQkFDS19WSU9MQVRJT04QAxIgChxDUkVERU5USUFMX05P",
+            "VF9ZRVRfQUNUSVZBVEVEEAQSGgoWQ1JFREVOVElBTF9IQVNfRVhQSVJFRBAF",
+            "EiMKH1JFVkFMSURBVElPTl9QRVJJT0RfSEFTX0VYUElSRUQQBhIiCh5OT19B",
+            "Q0NFU1NfR1JBTlRFRF9UT19USElTX0RPT1IQBxIwCixBQ0NFU1NfTk9UX1BF",
+            "Uk1JVFRFRF9BVF9USU1FX09GX1BSRVNFTlRBVElPThAIEh0KGVJFUEVBVEVE",
+            "X0lOVkFMSURfQVRURU1QVFMQCRIeChpVTktOT1dOX0lOVkFMSURfQUNDRVNT",
+            "X0IxMBAKEh4KGlVOS05PV05fSU5WQUxJRF9BQ0NFU1NfQjExEAsSHgoaVU5L",
+            "Tk9XTl9JTlZBTElEX0FDQ0VTU19CMTIQDBIeChpVTktOT1dOX0lOVkFMSURf",
+            "QUNDRVNTX0IxMxANEh4KGlVOS05PV05fSU5WQUxJRF9BQ0NFU1NfQjE0EA4S",
+            "HgoaVU5LTk9XTl9JTlZBTElEX0FDQ0VTU19CMTUQDxIeChpVTktOT1dOX0lO",
+            "VkFMSURfQUNDRVNTX0IxNhAQEh4KGlVOS05PV05fSU5WQUxJRF9BQ0NFU1Nf",
+            "QjE3EBESHgoaVU5LTk9XTl9JTlZBTElEX0FDQ0VTU19CMTgQEhIeChpVTktO",
+            "T1dOX0lOVkFMSURfQUNDRVNTX0IxORATEh4KGlVOS05PV05fSU5WQUxJRF9B",
+            "Q0NFU1NfQjIwEBQSHgoaVU5LTk9XTl9JTlZBTElEX0FDQ0VTU19CMjEQFRIe",
+            "ChpVTktOT1dOX0lOVkFMSURfQUNDRVNTX0IyMhAWEh4KGlVOS05PV05fSU5W",
+            "QUxJRF9BQ0NFU1NfQjIzEBcq7gQKDENvbnRhY3RQb2ludBIOCgpSRVhfQUNU",
+            "SVZFEAASDgoKUkVYX1NFQ1VSRRABEhMKD1JFWF9GQVVMVF9TSE9SVBACEhIK",
+            "DlJFWF9GQVVMVF9PUEVOEAMSDgoKRE9EX0FDVElWRRAEEg4KCkRPRF9TRUNV",
+            "UkUQBRITCg9ET0RfRkFVTFRfU0hPUlQQBhISCg5ET0RfRkFVTFRfT1BFThAH",
+            "EhEKDVRBTVBFUl9BQ1RJVkUQCBIRCg1UQU1QRVJfU0VDVVJFEAkSEwoPRUdS",
+            "RVNTX0RFVEVDVEVEEAoSHQoZVU5LTk9XTl9DT05UQUNUX1BPSU5UX0IxMRAL",
+            "Eh0KGVVOS05PV05fQ09OVEFDVF9QT0lOVF9CMTIQDBIdChlVTktOT1dOX0NP",
+            "TlRBQ1RfUE9JTlRfQjEzEA0SHQoZVU5LTk9XTl9DT05UQUNUX1BPSU5UX0Ix",
+            "NBAOEh0KGVVOS05PV05fQ09OVEFDVF9QT0lOVF9CMTUQDxIdChlVTktOT1dO",
+            "X0NPTlRBQ1RfUE9JTlRfQjE2EBASHQoZVU5LTk9XTl9DT05UQUNUX1BPSU5U",
+            "X0IxNxAREh0KGVVOS05PV05fQ09OVEFDVF9QT0lOVF9CMTgQEhIdChlVTktO",
+            "T1dOX0NPTlRBQ1RfUE9JTlRfQjE5EBMSHQoZVU5LTk9XTl9DT05UQUNUX1BP",
+            "SU5UX0IyMBAUEh0KGVVOS05PV05fQ09OVEFDVF9QT0lOVF9CMjEQFRIdChlV",
+            "TktOT1dOX0NPTlRBQ1RfUE9JTlRfQjIyEBYSHQoZVU5LTk9XTl9DT05UQUNU",
+            "X1BPSU5UX0IyMxAXKscFCglMb2NrRXZlbnQSEgoOUE9XRVJfT05fUkVTRVQQ",
+            "ABIZChVGQUNUT1JZX0RFRkFVTFRfUkVTRVQQARIoCiRMT0NLX1BBUkFNRVRF",
+            "UlNfUFJPR1JBTU1BQkxFX1ZJQV9CTEUQAhImCiJMT0NLX0RBVEFCQVNFX1BS",
+            "T0dSQU1NQUJMRV9WSUFfQkxFEAMSHQoZTE9DS19QUk9HUkFNX0NPREVfRkxB",
+            "U0hFRBAEEhcKE0xPV19CQVRURVJZX1dBUk5JTkcQBRIcChhDUklUSUNBTF9C",
+            "QVRURVJZX1dBUk5JTkcQBhIeChpCQVRURVJZX0ZBSUxVUkVfRkFJTF9BU19J",
+            "UxAHEh8KG0JBVFRFUllfRkFJTFVSRV9GQUlMX1NFQ1VSRRAIEh0KGUJBVFRF",
+            "UllfRkFJTFVSRV9GQUlMX1NBRkUQCRIWChJCQVRURVJJRVNfUkVQTEFDRUQQ",
+            "ChIdChlFVkVOVF9SRUFERVJfQ09NTV9USU1FT1VUEAsSGAoUREVBREJPTFRf",
+            "TE9DS0VEX0RPT1IQDBIaChZERUFEQk9MVF9VTkxPQ0tFRF9ET09SEA0SGgoW",
+            "VU5LTk9XTl9MT0NLX0VWRU5UX0IxNBAOEhoKFlVOS05PV05fTE9DS19FVkVO",
+            "VF9CMTUQDxIaChZVTktOT1dOX0xPQ0tfRVZFTlRfQjE2EBASGgoWVU5LTk9X",
+            "Tl9MT0NLX0VWRU5UX0IxNxAREhoKFlVOS05PV05fTE9DS19FVkVOVF9CMTgQ",
+            "EhIaChZVTktOT1dOX0xPQ0tfRVZFTlRfQjE5EBMSGgoWVU5LTk9XTl9MT0NL",
+            "X0VWRU5UX0IyMBAUEhoKFlVOS05PV05fTE9DS19FVkVOVF9CMjEQFRIaChZV",
+            "TktOT1dOX0xPQ0tfRVZFTlRfQjIyEBYSGgoWVU5LTk9XTl9MT0NLX0VWRU5U",
+            "X0IyMxAXKpIGCg5Db21tdW5pY2F0aW9ucxImCiJDT01NVU5JQ0FUSU9OX0xP",
+            "U1RfVE9fUFJPWEVTU19IT1NUEAASKgomQ09NTVVOSUNBVElPTl9SRVNUT1JF",
+            "RF9UT19QUk9YRVNTX0hPU1QQARIgChxDT01NVU5JQ0FUSU9OX0xPU1RfVE9f",
+            "UkVBREVSEAISJAogQ09NTVVOSUNBVElPTl9SRVNUT1JFRF9UT19SRUFERVIQ",
+            "AxIcChhVTktOT1dOX0NPTU1VTklDQVRJT05fQjQQBBIcChhVTktOT1dOX0NP",
+            "TU1VTklDQVRJT05fQjUQBRIcChhVTktOT1dOX0NPTU1VTklDQVRJT05fQjYQ",
+            "BhIcChhVTktOT1dOX0NPTU1VTklDQVRJT05fQjcQBxIcChhVTktOT1dOX0NP",
+            "TU1VTklDQVRJT05fQjgQCBIcChhVTktOT1dOX0NPTU1VTklDQVRJT05fQjkQ",
+            "CRIdChlVTktOT1dOX0NPTU1VTklDQVRJT05fQjEwEAoSHQoZVU5LTk9XTl9D",
+            "T01NVU5JQ0FUSU9OX0IxMRALEh0KGVVOS05PV05fQ09NTVVOSUNBVElPTl9C",
+            "MTIQDBIdChlVTktOT1dOX0NPTU1VTklDQVRJT05fQjEzEA0SHQoZVU5LTk9X",
+            "Tl9DT01NVU5JQ0FUSU9OX0IxNBAOEh0KGVVOS05PV05fQ09NTVVOSUNBVElP",
+            "Tl9CMTUQDxIdChlVTktOT1dOX0NPTU1VTklDQVRJT05fQjE2EBASHQoZVU5L",
+            "Tk9XTl9DT01NVU5JQ0FUSU9OX0IxNxAREh0KGVVOS05PV05fQ09NTVVOSUNB",
+            "VElPTl9CMTgQEhIdChlVTktOT1dOX0NPTU1VTklDQVRJT05fQjE5EBMSHQoZ",
+            "VU5LTk9XTl9DT01NVU5JQ0FUSU9OX0IyMBAUEh0KGVVOS05PV05fQ09NTVVO",
+            "SUNBVElPTl9CMjEQFRIdChlVTktOT1dOX0NPTU1VTklDQVRJT05fQjIyEBYS",
+            "HQoZVU5LTk9XTl9DT01NVU5JQ0FUSU9OX0IyMxAXKt0FCglEb29yQWxlcnQS",
+            "HAoYRE9PUkFMRVJUX0RPT1JfSEVMRF9PUEVOEAASIwofRE9PUkFMRVJUX0RP",
+            "T1JfSEVMRF9PUEVOX0NBTkNFTBABEh4KGkRPT1JBTEVSVF9ET09SX0ZPUkNF",
+            "RF9PUEVOEAISJQohRE9PUkFMRVJUX0RPT1JfRk9SQ0VEX09QRU5fQ0FOQ0VM",
+            "EAMSIwofRE9PUkFMRVJUX0VOQ0xPU1VSRV9UQU1QRVJfT1BFThAEEiUKIURP",
+            "T1JBTEVSVF9FTkNMT1NVUkVfVEFNUEVSX0NMT1NFRBAFEiEKHURPT1JBTEVS",
+            "VF9SRVhfRFVSSU5HX0xPQ0tET1dOEAYSGQoVVU5LTk9XTl9ET09SX0FMRVJU",
+            "X0I3EAcSGQoVVU5LTk9XTl9ET09SX0FMRVJUX0I4EAgSGQoVVU5LTk9XTl9E",
+            "T09SX0FMRVJUX0I5EAkSGgoWVU5LTk9XTl9ET09SX0FMRVJUX0IxMBAKEhoK",
+            "FlVOS05PV05fRE9PUl9BTEVSVF9CMTEQCxIaChZVTktOT1dOX0RPT1JfQUxF",
+            "UlRfQjEyEAwSGgoWVU5LTk9XTl9ET09SX0FMRVJUX0IxMxANEhoKFlVOS05P",
+            "V05fRE9PUl9BTEVSVF9CMTQQDhIaChZVTktOT1dOX0RPT1JfQUxFUlRfQjE1",
+            "EA8SGgoWVU5LTk9XTl9ET09SX0FMRVJUX0IxNhAQEhoKFlVOS05PV05fRE9P",
+            "Ul9BTEVSVF9CMTcQERIaChZVTktOT1dOX0RPT1JfQUxFUlRfQjE4EBISGgoW",
+            "VU5LTk9XTl9ET09SX0FMRVJUX0IxORATEhoKFlVOS05PV05fRE9PUl9BTEVS",
+            "VF9CMjAQFBIaChZVTktOT1dOX0RPT1JfQUxFUlRfQjIxEBUSGgoWVU5LTk9X",
+            "Tl9ET09SX0FMRVJUX0IyMhAWEhoKFlVOS05PV05fRE9PUl9BTEVSVF9CMjMQ",
+            "F0I8Chljb20ucHJveGVzcy5tb2RlbHMuc2hhcmVkQgpBdWRpdEV2ZW50UAGg",
+            "AQGqAg1Nb2RlbHMuU2hhcmVkYgZwcm90bzM="));
+      // The dependency array must hold the descriptor of every file this schema imports, here only
+      // the DateTime file. Reading DateTimeReflection.Descriptor first forces that class's own
+      // static constructor to run, so the imported types are resolved before this file's
+      // descriptor refers to them.
+      descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
+          new pbr::FileDescriptor[] { global::Models.Shared.DateTimeReflection.Descriptor, },
+          new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Models.Shared.ValidAccess), typeof(global::Models.Shared.InvalidAccess), typeof(global::Models.Shared.ContactPoint), typeof(global::Models.Shared.LockEvent), typeof(global::Models.Shared.Communications), typeof(global::Models.Shared.DoorAlert), }, null, new pbr::GeneratedClrTypeInfo[] {
+            new pbr::GeneratedClrTypeInfo(typeof(global::Models.Shared.Audit), global::Models.Shared.Audit.Parser, new[]{ "DateTime", "Id", "Event", "EventDetails" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Models.Shared.EventUnion), global::Models.Shared.EventUnion.Parser, new[]{ "Group", "ValidAccess", "InvalidAccess", "ContactPoint", "LockEvent", "Communications", "DoorAlert" }, null, new[]{ typeof(global::Models.Shared.EventUnion.Types.EventType) }, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Models.Shared.ValidAccessMask), global::Models.Shared.ValidAccessMask.Parser, new[]{ "Access", "Entry", "Exit", "AccessUnderDuress", "EntryUnderDuress", "ExitUnderDuress", "AccessUnderLockdown", "EntryUnderLockdown", "ExitUnderLockdown", "AccessUnderDuressDuringLockdown", "EntryUnderDuressDuringLockdown", "ExitUnderDuressDuringLockdown", "ToggleUnlock", "ToggleLocked", "MechanicalKeyAccess", "LockdownInitiated", "LockdownCanceled", "UnknownValidAcccessB17", "UnknownValidAcccessB18", "UnknownValidAcccessB19", "UnknownValidAcccessB20", "UnknownValidAcccessB21", "UnknownValidAcccessB22", "UnknownValidAcccessB23" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Models.Shared.InvalidAccessMask), global::Models.Shared.InvalidAccessMask.Parser, new[]{ "CardFormatNotSupported", "InvalidSystemId", "CredentialNotInLockPermissionsTable", "AntiPassbackViolation", "CredentialNotYetActivated", "CredentialHasExpired", "RevalidationPeriod", "NoAccessGrantedToThisDoor", "AccessNotPermittedAtTimeOfPresentation", "RepeatedInvalidAttempts", "UnknownInvalidAccessB10", "UnknownInvalidAccessB11", "UnknownInvalidAccessB12", "UnknownInvalidAccessB13", "UnknownInvalidAccessB14", "UnknownInvalidAccessB15", "UnknownInvalidAccessB16", "UnknownInvalidAccessB17", "UnknownInvalidAccessB18", "UnknownInvalidAccessB19", "UnknownInvalidAccessB20", "UnknownInvalidAccessB21", "UnknownInvalidAccessB22", "UnknownInvalidAccessB23" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Models.Shared.ContactPointMask), global::Models.Shared.ContactPointMask.Parser, new[]{ "REXActive", "REXSecure", "REXFaultShort", "REXFaultOpen", "DODActive", "DODSecure", "DODFaultShort", "DODFaultOpen", "TamperActive", "TamperSecure", "EgressDetected", "UnknownContactPointB11", "UnknownContactPointB12", "UnknownContactPointB13", "UnknownContactPointB14", "UnknownContactPointB15", "UnknownContactPointB16", "UnknownContactPointB17", "UnknownContactPointB18", "UnknownContactPointB19", "UnknownContactPointB20", "UnknownContactPointB21", "UnknownContactPointB22", "UnknownContactPointB23" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Models.Shared.LockEventMask), global::Models.Shared.LockEventMask.Parser, new[]{ "PowerOnReset", "FactoryDefaultReset", "LockParametersProgrammedViaBLE", "LockDatabaseProgrammedViaBLE", "LockProgramCodeFlashed", "LowBatteryWarning", "CriticalBatteryWarning", "BatteryFailureFailAsIs", "BatteryFailureFailSecure", "BatteryFailureFailSafe", "BatteriesReplaced", "ReaderCommTimeout", "DeadBoltLockedDoor", "DeadBoltUnlockedDoor", "UnknownLockEventB14", "UnknownLockEventB15", "UnknownLockEventB16", "UnknownLockEventB17", "UnknownLockEventB18", "UnknownLockEventB19", "UnknownLockEventB20", "UnknownLockEventB21", "UnknownLockEventB22", "UnknownLockEventB23" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Models.Shared.CommunicationsMask), global::Models.Shared.CommunicationsMask.Parser, new[]{ "CommunicationLostToSytaroHost", "CommunicationRestoredToSytaroHost", "CommunicationLostToReader", "CommunicationRestoredToReader", "UnknownCommunicationsB4", "UnknownCommunicationsB5", "UnknownCommunicationsB6", "UnknownCommunicationsB7", "UnknownCommunicationsB8", "UnknownCommunicationsB9", "UnknownCommunicationsB10", "UnknownCommunicationsB11", "UnknownCommunicationsB12", "UnknownCommunicationsB13", "UnknownCommunicationsB14", "UnknownCommunicationsB15", "UnknownCommunicationsB16", "UnknownCommunicationsB17", "UnknownCommunicationsB18", "UnknownCommunicationsB19", "UnknownCommunicationsB20", "UnknownCommunicationsB21", "UnknownCommunicationsB22", "UnknownCommunicationsB23" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Models.Shared.DoorAlertMask), global::Models.Shared.DoorAlertMask.Parser, new[]{ "DoorAlertDoorHeldOpen", "DoorAlertDoorHeldOpenCancel", "DoorAlertDoorForcedOpen", "DoorAlertDoorForcedOpenCancel", "DoorAlertDoorTamperOpen", "DoorAlertDoorTamperClosed", "DoorAlertRexDuringLockdown", "UnknownDoorAlertB7", "UnknownDoorAlertB8", "UnknownDoorAlertB9", "UnknownDoorAlertB10", "UnknownDoorAlertB11", "UnknownDoorAlertB12", "UnknownDoorAlertB13", "UnknownDoorAlertB14", "UnknownDoorAlertB15", "UnknownDoorAlertB16", "UnknownDoorAlertB17", "UnknownDoorAlertB18", "UnknownDoorAlertB19", "UnknownDoorAlertB20", "UnknownDoorAlertB21", "UnknownDoorAlertB22", "UnknownDoorAlertB23" }, null, null, null, null)
+          }));
+    }
+    #endregion
+  }
+}
+
+#endregion Designer generated code
