@@ -4,9 +4,15 @@ namespace Sytaro.Communication.Logging
 {
     public class LogEntry
     {
-        public readonly LoggingEventType Severity;
-        public readonly String Message;
+        public LoggingEventType Severity;
+        public String Message;
         public readonly Exception Exception;
+
+        public LoggingEventType Type { get => Severity; set => Severity = value; }
+
+        public LogEntry() : this(LoggingEventType.Information, "")
+        {
+        }
 
         public LogEntry(LoggingEventType severity, String message, Exception exception = null)
         {

@@ -30,6 +30,23 @@ namespace Sytaro.Communication.Logging
         //
         // Summary:
         //     Fatal conditions.
-        Fatal = 5
+        Fatal = 5,
+
+        // Other names callers use for the same levels.
+        Trace = Verbose,
+        Info = Information,
+        INFORMATION = Information,
+        Audit = Information,
+        Configuration = Information,
+        Success = Information,
+        Advise = Information,
+        Important = Information,
+        NewValue = Information,
+        Warn = Warning,
+        WARNING = Warning,
+        ERROR = Error,
+        Failure = Error,
+        Exception = Error,
+        Critical = Fatal
     }
 }

@@ -164,9 +164,9 @@ namespace Sytaro.Business.Entities
                 // Treats NULL as unset, so a stored or assigned NULL always reads back as ENUS.
                 // Because the getter writes the fallback into the field, the next save stores
                 // ENUS.
-                if (_currentLanguage == AvailableLanguages.NULL)
+                if (_currentLanguage == default(AvailableLanguages))
                 {
-                    _currentLanguage = AvailableLanguages.ENUS;
+                    _currentLanguage = AvailableLanguages.en_US;
                 }
                 return _currentLanguage;
             }
@@ -326,10 +326,10 @@ namespace Sytaro.Business.Entities
             UnlockTimeExtended = 30;
             DoorHeldOpenDetectTime = 30;
             DoorHeldOpenDetectTimeExtended = 60;
-            RequestToExitOption = REX_Options.None;
-            DoorPositionSwitchOption = DPS_Options.None;
-            DoorForcedOpenAlarmSetting = DoorAlarmOptions.None;
-            DoorHeldOpenAlarmSetting = DoorAlarmOptions.None;
+            RequestToExitOption = REX_Options.Disabled;
+            DoorPositionSwitchOption = DPS_Options.Disabled;
+            DoorForcedOpenAlarmSetting = DoorAlarmOptions.Disabled;
+            DoorHeldOpenAlarmSetting = DoorAlarmOptions.Disabled;
             SupervisionSeriesResistor = 5;
             SupervisionParallelResistor = 5;
             ToggleMaxDelayTime = 5;
@@ -348,7 +348,7 @@ namespace Sytaro.Business.Entities
             RecordContactPoints = true;
             RecordLockEvents = true;
             RecordCommunications = true;
-            AuditOverwritePolicy = OverwritePolicy.OverwriteOldest;
+            AuditOverwritePolicy = OverwritePolicy.Circular;
             LockMode = LockMode.QuaviVia;
             FailureCondition = FailureCondition.FailSecure;
             TimeZone = "US/Eastern";
@@ -386,7 +386,7 @@ namespace Sytaro.Business.Entities
             MECHANICAL_KEY_ACCESS = true;
             LOCKDOWN_INITIATED = true;
             LOCKDOWN_CANCELED = true;
-            CurrentLanguage = AvailableLanguages.ENUS;
+            CurrentLanguage = AvailableLanguages.en_US;
             // The values match the fallbacks in the DefaultActivationTime and
             // DefaultExpirationTime getters, "00:00" and "23:59". If the two are changed, keep
             // them in step.
@@ -535,10 +535,10 @@ namespace Sytaro.Business.Entities
                     // Enum keys that are missing or do not parse fall back to None. Enum.TryParse
                     // is case-sensitive here and also accepts numeric text, even a number that
                     // names no defined member.
-                    App.Configuration.RequestToExitOption = keyValuePairs.TryGetValue("RequestToExitOption", out var requestToExitOptionValue) && Enum.TryParse(requestToExitOptionValue, out REX_Options requestToExitOption) ? requestToExitOption : REX_Options.None;
-                    App.Configuration.DoorPositionSwitchOption = keyValuePairs.TryGetValue("DoorPositionSwitchOption", out var doorPositionSwitchOptionValue) && Enum.TryParse(doorPositionSwitchOptionValue, out DPS_Options doorPositionSwitchOption) ? doorPositionSwitchOption : DPS_Options.None;       
-                    App.Configuration.DoorForcedOpenAlarmSetting = keyValuePairs.TryGetValue("DoorForcedOpenAlarmSetting", out var doorForcedOpenAlarmSettingValue) && Enum.TryParse(doorForcedOpenAlarmSettingValue, out DoorAlarmOptions doorForcedOpenAlarmSetting) ? doorForcedOpenAlarmSetting : DoorAlarmOptions.None;
-                    App.Configuration.DoorHeldOpenAlarmSetting = keyValuePairs.TryGetValue("DoorHeldOpenAlarmSetting", out var doorHeldOpenAlarmSettingValue) && Enum.TryParse(doorHeldOpenAlarmSettingValue, out DoorAlarmOptions doorHeldOpenAlarmSetting) ? doorHeldOpenAlarmSetting : DoorAlarmOptions.None;
+                    App.Configuration.RequestToExitOption = keyValuePairs.TryGetValue("RequestToExitOption", out var requestToExitOptionValue) && Enum.TryParse(requestToExitOptionValue, out REX_Options requestToExitOption) ? requestToExitOption : REX_Options.Disabled;
+                    App.Configuration.DoorPositionSwitchOption = keyValuePairs.TryGetValue("DoorPositionSwitchOption", out var doorPositionSwitchOptionValue) && Enum.TryParse(doorPositionSwitchOptionValue, out DPS_Options doorPositionSwitchOption) ? doorPositionSwitchOption : DPS_Options.Disabled;       
+                    App.Configuration.DoorForcedOpenAlarmSetting = keyValuePairs.TryGetValue("DoorForcedOpenAlarmSetting", out var doorForcedOpenAlarmSettingValue) && Enum.TryParse(doorForcedOpenAlarmSettingValue, out DoorAlarmOptions doorForcedOpenAlarmSetting) ? doorForcedOpenAlarmSetting : DoorAlarmOptions.Disabled;
+                    App.Configuration.DoorHeldOpenAlarmSetting = keyValuePairs.TryGetValue("DoorHeldOpenAlarmSetting", out var doorHeldOpenAlarmSettingValue) && Enum.TryParse(doorHeldOpenAlarmSettingValue, out DoorAlarmOptions doorHeldOpenAlarmSetting) ? doorHeldOpenAlarmSetting : DoorAlarmOptions.Disabled;
                     // Unlike the enums around it, the fallback here is default, meaning the member
                     // with value 0. This may differ from the constructor default, OverwriteOldest.
                     App.Configuration.AuditOverwritePolicy = keyValuePairs.TryGetValue("AuditOverwritePolicy", out var logSettingValue) && Enum.TryParse(logSettingValue, out OverwritePolicy auditOverwritePolicy) ? auditOverwritePolicy : default;

@@ -15,7 +15,7 @@ namespace Sytaro.Business.Managers.Util
             // The seed is the identity element of the group's operator: True for AND and False for
             // OR. Adding conditions therefore never changes the result by itself. A group with no
             // filters and no subgroups matches every row under AND and no row under OR.
-            Expression<Func<T, bool>> expr = filterGroup.LogicalOperator == LogicalOperatorType.AND
+            Expression<Func<T, bool>> expr = filterGroup.LogicalOperator == LogicalOperatorType.And
                                                 ? PredicateBuilder.True<T>()
                                                 : PredicateBuilder.False<T>();
 
@@ -25,7 +25,7 @@ namespace Sytaro.Business.Managers.Util
             {
                 foreach (var sFilterGroup in filterGroup.SubFilterGroups)
                 {
-                    expr = filterGroup.LogicalOperator == LogicalOperatorType.AND
+                    expr = filterGroup.LogicalOperator == LogicalOperatorType.And
                             ? PredicateBuilder.And(expr, ParseFilter<T>(sFilterGroup).Expand())
                             : PredicateBuilder.Or(expr, ParseFilter<T>(sFilterGroup).Expand());
                 }
@@ -382,7 +382,7 @@ namespace Sytaro.Business.Managers.Util
                         throw new ArgumentException(string.Format("Need to code for type {0}", memberExpression.Type));
                     // Each leaf filter joins the running expression with the group's operator, in
                     // the same way as the subgroups above.
-                    expr = filterGroup.LogicalOperator == LogicalOperatorType.AND
+                    expr = filterGroup.LogicalOperator == LogicalOperatorType.And
                             ? PredicateBuilder.And(expr, filterExpression)
                             : PredicateBuilder.Or(expr, filterExpression);
                 }// end filters foreach

@@ -1,15 +1,18 @@
 namespace Sytaro.Core.Common
 {
     /// <summary>
-    /// Implicit values 0–5; UNKNOWN is 0 and so the default.
+    /// Implicit values 0–8; Unknown is 0 and so the default.
     /// </summary>
     public enum BeaconStatus
     {
-        UNKNOWN,
-        UNKNOWNBAD,
-        GOOD,
-        KEYEXCHANGETIMEOUT,
-        ACSUNREACHABLE,
-        KEYMISMATCH
+        Unknown,
+        UnknownBad,
+        Good,
+        KeyExchangeTimeout,
+        ACSUnreachable,
+        KeyMismatch,
+        Reboot_Done,
+        Scan_Done,
+        Discover_Done
     }
 }

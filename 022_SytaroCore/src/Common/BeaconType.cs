@@ -6,14 +6,14 @@ using Sytaro.Core.Properties;
 namespace Sytaro.Core.Common
 {
     /// <summary>
-    /// UNKNOWN is 0 and the default; neither member has a plain Description.
+    /// Unknown is 0 and the default; neither member has a plain Description.
     /// </summary>
     [TypeConverter(typeof(EnumDescriptionTypeConverter))]
     public enum BeaconType
     {
         [LocalizedDescription("BeaconTypeUNKNOWN", typeof(Resources))]
-        UNKNOWN,
+        Unknown,
         [LocalizedDescription("BeaconTypeCONTROLLER", typeof(Resources))]
-        CONTROLLER
+        Controller
     }
 }

@@ -5,7 +5,7 @@ namespace Sytaro.Core.Enums
     /// </summary>
     public enum DoorKeyType
     {
-        BUNDLE, //0, default
-        BLE_MESSAGE //1
+        Bundle, //0, default
+        BLE //1
     }
 }

@@ -1,4 +1,3 @@
-using Sytaro.Core.Attributes;
 using Sytaro.Core.Localization;
 using Sytaro.Core.Properties;
 using System.ComponentModel;

@@ -43,5 +43,14 @@ namespace Sytaro.Core.Events
             IDataEventManagerController evtManager = ObjectBase.Container.GetExportedValue<IDataEventManagerController>();
             return evtManager.GetRemovableDataEventManager<T>();
         }
+
+        /// <summary>
+        /// Makes the given manager the one that raises the data events of T.
+        /// </summary>
+        public static void RegisterDataEventManager<T>(IDataEventManager manager)
+            where T : class, IIdentifiableEntity
+        {
+            RootDataEventManager.Register(typeof(T), manager);
+        }
     }
 }

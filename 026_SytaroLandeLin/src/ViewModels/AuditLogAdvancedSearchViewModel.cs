@@ -82,7 +82,7 @@ namespace Sytaro.LandeLin.ViewModels
             ParentFilterGroupVM = new AuditLogAdvancedFilterGroupViewModel(
                 new AdvancedFilterGroup<AuditLogSearchableProperties, UsingRule, string>
                 {
-                    LogicalOperator = LogicalOperatorType.OR,
+                    LogicalOperator = LogicalOperatorType.Or,
                     SubFilterGroups = new List<AdvancedFilterGroup<AuditLogSearchableProperties, UsingRule, string>>
                     {
                         new AdvancedFilterGroup<AuditLogSearchableProperties, UsingRule,string>

@@ -85,7 +85,7 @@ namespace Sytaro.LandeLin.ViewModels
 			//Default base group
 			var advancedFilterGroup = new FilterGroup
 									  {
-										  LogicalOperator = LogicalOperatorType.OR,
+										  LogicalOperator = LogicalOperatorType.Or,
 										  SubFilterGroups =
 										  new List<FilterGroup>
 										  {

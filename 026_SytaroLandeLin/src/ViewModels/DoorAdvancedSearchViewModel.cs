@@ -80,7 +80,7 @@ namespace Sytaro.LandeLin.ViewModels
             // construct a base filtergroup to initilaise the fieldgroup list with
             var defaultFilterGroup = new AdvancedFilterGroup<DoorSearchableProperties, UsingRule, string>
             {
-                LogicalOperator = LogicalOperatorType.OR,
+                LogicalOperator = LogicalOperatorType.Or,
 
                 SubFilterGroups = new List<AdvancedFilterGroup<DoorSearchableProperties, UsingRule, string>>
                 {

@@ -56,7 +56,7 @@ namespace Sytaro.LandeLin.ViewModels
             // Contains filter whose value is empty.
             var filterGroup = new AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string>() 
             { 
-                LogicalOperator = LogicalOperatorType.OR,
+                LogicalOperator = LogicalOperatorType.Or,
                 SubFilterGroups = new List<AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string>>() { new AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string>() { Filters = new List<AdvancedFilter<CredentialSearchableProperties, UsingRule, string>>() { new AdvancedFilter<CredentialSearchableProperties, UsingRule, string>() { SearchProperty = CredentialSearchableProperties.Name, SelectedRule = UsingRule.Contains, SearchValue = "" } } } } 
             };
             

@@ -79,7 +79,7 @@ namespace Sytaro.LandeLin.ViewModels
             AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string> parentFilterGroup = new AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string>();
             // Sub-groups under the root are combined with OR, so an event matching any group is
             // returned.
-            parentFilterGroup.LogicalOperator = LogicalOperatorType.OR;
+            parentFilterGroup.LogicalOperator = LogicalOperatorType.Or;
 
             //Create Level 1 Filter Groups
             AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string> level1FilterGroup = new AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string>();

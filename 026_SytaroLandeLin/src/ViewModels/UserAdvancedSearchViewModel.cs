@@ -144,7 +144,7 @@ namespace Sytaro.LandeLin.ViewModels
             // condition.
             AdvancedFilterGroup<UserSearchableProperties, UsingRule, string> defaultFilter = new AdvancedFilterGroup<UserSearchableProperties, UsingRule, string>()
             {
-                LogicalOperator = LogicalOperatorType.OR,
+                LogicalOperator = LogicalOperatorType.Or,
                 SubFilterGroups = new List<AdvancedFilterGroup<UserSearchableProperties, UsingRule, string>>() 
                 {
                     new AdvancedFilterGroup<UserSearchableProperties, UsingRule, string>() 

@@ -14,12 +14,12 @@ namespace Sytaro.Core.Enums.AdvancedFilter
         /// The "AND" operator.
         /// </summary>
         [LocalizedDescription(nameof(Resources.LogicalOperatorTypeAND), typeof(Resources)), Description("AND (Exclusive)")]
-        AND,
+        And,
 
         /// <summary>
         /// The "OR" operator.
         /// </summary>
         [LocalizedDescription(nameof(Resources.LogicalOperatorTypeOR), typeof(Resources)), Description("OR (Inclusive)")]
-        OR
+        Or
     }
 }

@@ -10,7 +10,7 @@ namespace Sytaro.Core.Enums.AdvancedFilter
     public class PropertySearchTypeAttribute : Attribute
     {
         public readonly PropertySearchType[] PropertySearchType;
-        public PropertySearchTypeAttribute(PropertySearchType[] propertySearchType)
+        public PropertySearchTypeAttribute(params PropertySearchType[] propertySearchType)
         {
             PropertySearchType = propertySearchType;
         }

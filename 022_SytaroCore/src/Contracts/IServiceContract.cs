@@ -1,0 +1,6 @@
+namespace Sytaro.Core.Contracts
+{
+    public interface IServiceContract
+    {
+    }
+}

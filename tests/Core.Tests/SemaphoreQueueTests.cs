@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Sytaro.Core.Queue;
+using Xunit;
+
+namespace Core.Tests
+{
+    public class SemaphoreQueueTests
+    {
+        private class Message : ISemaphoreQueueMessage
+        {
+            public string Name;
+            public string Key = "door";
+            public DateTime? Expiration { get; set; }
+            public int Priority { get; set; }
+        }
+
+        [Fact]
+        public void HigherPriorityRunsFirstAndOneJobRunsPerKey()
+        {
+            var gate = new TaskCompletionSource<string>();
+            var order = new List<string>();
+            var allDone = new CountdownEvent(3);
+            var queue = new SemaphoreQueue<Message, string>(m => m.Key, m => m.Name == "first" ? gate.Task : Task.FromResult(m.Name));
+            queue.Started += (s, a) => { lock (order) order.Add(a.Message.Name); };
+            queue.Completed += (s, a) => allDone.Signal();
+
+            queue.AddMessage(new Message { Name = "first" });
+            queue.AddMessages(new Message { Name = "low", Priority = SemaphoreQueueMessagePriority.Low },
+                              new Message { Name = "high", Priority = SemaphoreQueueMessagePriority.High });
+            Assert.Equal(new[] { "first" }, order);
+
+            gate.SetResult("first");
+            Assert.True(allDone.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(new[] { "first", "high", "low" }, order);
+        }
+
+        [Fact]
+        public void AWaitingMessageExpiresWithoutRunning()
+        {
+            var gate = new TaskCompletionSource<string>();
+            var expired = new ManualResetEventSlim();
+            var ran = new List<string>();
+            var queue = new SemaphoreQueue<Message, string>(m => m.Key, m => gate.Task);
+            queue.Started += (s, a) => ran.Add(a.Message.Name);
+            queue.Expired += (s, a) => { if (a.Message.Name == "stale") expired.Set(); };
+
+            queue.AddMessage(new Message { Name = "busy" });
+            queue.AddMessage(new Message { Name = "stale", Expiration = DateTime.Now.AddMilliseconds(200) });
+
+            Assert.True(expired.Wait(TimeSpan.FromSeconds(10)));
+            gate.SetResult("busy");
+            Assert.DoesNotContain("stale", ran);
+        }
+
+        [Fact]
+        public void TheTaskLimitHoldsBackOtherKeys()
+        {
+            var gate = new TaskCompletionSource<string>();
+            var started = new List<string>();
+            var queue = new SemaphoreQueue<Message, string>(1, m => m.Key, m => gate.Task);
+            queue.Started += (s, a) => started.Add(a.Message.Key);
+
+            queue.AddMessages(new Message { Key = "a" }, new Message { Key = "b" });
+
+            Assert.Equal(new[] { "a" }, started);
+            gate.SetResult("done");
+        }
+    }
+}
