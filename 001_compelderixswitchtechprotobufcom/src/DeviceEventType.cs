@@ -102,9 +102,18 @@ namespace com.pelderix.switchtech.protobuf.compiled {
     /// SET_LED_INTENSITY operation.</summary>
     [pbr::OriginalName("DEVICE_EVENT_TYPE_SET_LED_INTENSITY")] SetLedIntensity = 76,
     /// <summary>
-    /// SetLedIntensity is 76 and its failure is 77, the last pair in the list.
+    /// SetLedIntensity is 76 and its failure is 77.
     /// </summary>
     [pbr::OriginalName("DEVICE_EVENT_TYPE_SET_LED_INTENSITY_FAILED")] SetLedIntensityFailed = 77,
+    /// <summary>Key and lock events that the Switch Tech event import maps to audits.</summary>
+    [pbr::OriginalName("DEVICE_EVENT_TYPE_KEY_AUTHORISED")] KeyAuthorised = 78,
+    [pbr::OriginalName("DEVICE_EVENT_TYPE_KEY_UNAUTHORISED")] KeyUnauthorised = 79,
+    [pbr::OriginalName("DEVICE_EVENT_TYPE_LEFT_OPEN")] LeftOpen = 80,
+    [pbr::OriginalName("DEVICE_EVENT_TYPE_MANUAL_LOCK")] ManualLock = 81,
+    [pbr::OriginalName("DEVICE_EVENT_TYPE_MANUAL_UNLOCK")] ManualUnlock = 82,
+    [pbr::OriginalName("DEVICE_EVENT_TYPE_ROTATION_LOCK")] RotationLock = 83,
+    [pbr::OriginalName("DEVICE_EVENT_TYPE_ROTATION_UNLOCK")] RotationUnlock = 84,
+    [pbr::OriginalName("DEVICE_EVENT_TYPE_LOCKING_FAIL")] LockingFail = 85,
   }
 
 }

@@ -12,8 +12,5 @@ namespace TelnoRo
         int Read(out byte[] buffer);
         bool Write(byte[] buffer);
         byte ConfirmRsp();
-        bool LoadFile(string filePath, BackgroundWorker backgroundWorker);
-        bool UploadFlashToFile(string filePath);
-        bool Clear();
     }
 }

@@ -19,6 +19,12 @@ namespace Models.Shared {
     [pbr::OriginalName("COMMAND_STATUS_TIME_ERROR")] TimeError = 3,
     [pbr::OriginalName("COMMAND_STATUS_ERROR")] Error = 4,
     [pbr::OriginalName("COMMAND_STATUS_INVALID_LOCK")] InvalidLock = 5,
+    [pbr::OriginalName("COMMAND_STATUS_SUCCESS")] Success = 6,
+    [pbr::OriginalName("COMMAND_STATUS_SYSTEM_ERROR")] SystemError = 7,
+    [pbr::OriginalName("COMMAND_STATUS_INVALID_AUTHENTICATION")] InvalidAuthentication = 8,
+    [pbr::OriginalName("COMMAND_STATUS_TIMESTAMP_TOO_OLD")] TimestampTooOld = 9,
+    [pbr::OriginalName("COMMAND_STATUS_UNKNOWN_TRANSMISSION_CODE")] UnknownTransmissionCode = 10,
+    [pbr::OriginalName("COMMAND_STATUS_BAD_TIME_STAMP")] BadTimeStamp = 11,
   }
 
 }

@@ -2,7 +2,7 @@ using Google.Protobuf;
 using Models.OfflineLock;
 using System.Collections.Generic;
 using System.Linq;
-using static Sytaro.Communication.Common.ModelConverters.PrimConverters;
+using Sytaro.Communication.Common.ModelConverters.PrimConverters;
 
 namespace Sytaro.Communication.Common.ModelConverters {
 	public class FirmwareBundleSerializer : BaseProtobufSerializer<FirmwareBundle> {

@@ -1,0 +1,76 @@
+using System;
+using DateTime = Models.Shared.DateTime;
+using Google.Protobuf;
+using LandeVex;
+using Models.Card;
+using Models.Shared;
+using Xunit;
+
+namespace Models.Tests
+{
+    public class CardFileTests
+    {
+        private static readonly byte[] CryptoCredentialId = { 0, 0, 0, 0, 0, 0, 0x75, 0x30 };
+
+        private static User NewUser()
+        {
+            return new User
+            {
+                FormatVersion = 1,
+                SystemId = ByteString.CopyFrom(new byte[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 0, 1, 2, 3, 4, 5, 6 }),
+                EncodedId = ByteString.CopyFrom(CryptoCredentialId),
+                OidBitCount = 26,
+                Oid = ByteString.CopyFrom(new byte[16] { 0x12, 0x34, 0x56, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 }),
+                ActivationDate = new DateTime { UnixDateTime = 1700000000 },
+                ExpirationDate = new DateTime { UnixDateTime = 1893456000 },
+                Pin = ByteString.CopyFrom(new byte[] { 1, 2, 3, 4 })
+            };
+        }
+
+        [Fact]
+        public void EncryptedCardFiles_CastBackToTheCard()
+        {
+            var privileges = new Privileges { RevalidationDate = new DateTime { UnixDateTime = 1710000000 } };
+            var privilege = new AccessPrivilege
+            {
+                DoorOrZone = new DoorZoneUnion { Type = DoorZoneUnion.Types.DZType.Zone, Number = 5 },
+                Attributes = new Attributes { Normal = true, FirstIn = true }
+            };
+            privilege.AccessIntervals.Add(new AccessInterval { StartTime = 291, Duration = 5, Sunday = true, Holiday = true });
+            privilege.AccessIntervals.Add(new AccessInterval());
+            privilege.AccessIntervals.Add(new AccessInterval());
+            privilege.AccessIntervals.Add(new AccessInterval());
+            privileges.AccessPrivileges.Add(privilege);
+            var audits = new Audits();
+            audits.Audits_.Add(new Audit
+            {
+                DateTime = new DateTime { UnixDateTime = 1700000100 },
+                Id = ByteString.CopyFrom(CryptoCredentialId),
+                Event = new EventUnion { Group = EventUnion.Types.EventType.ValidAccess, ValidAccess = ValidAccess.Entry },
+                EventDetails = 3
+            });
+            var key = CardCryptography.GetDerivedKey("site card key", CryptoCredentialId);
+
+            var card = ProtoBufCaster.StructToCard(
+                ProtoBufCaster.CreateUserFile(NewUser(), key),
+                ProtoBufCaster.CreatePrivilegeFile(privileges, key),
+                ProtoBufCaster.CreateAuditFile(audits),
+                null,
+                key);
+
+            Assert.Equal(NewUser(), card.User);
+            Assert.Equal(privileges, card.Privileges);
+            Assert.Equal(audits, card.Audits);
+        }
+
+        [Fact]
+        public void UserFile_ReadWithAnotherCredentialsKey_FailsItsCrc()
+        {
+            var userFile = ProtoBufCaster.CreateUserFile(NewUser(), CardCryptography.GetDerivedKey("site card key", CryptoCredentialId));
+            var otherKey = CardCryptography.GetDerivedKey("site card key", new byte[] { 0, 0, 0, 0, 0, 0, 0x75, 0x31 });
+
+            var error = Assert.Throws<Exception>(() => ProtoBufCaster.StructToCard(userFile, null, null, null, otherKey));
+            Assert.Equal("Bad Crc for user file", error.Message);
+        }
+    }
+}
