@@ -1,5 +1,4 @@
 using Sytaro.Communication.MibeVik.Models;
-using Sytaro.Core.Entities.LockData;
 using Sytaro.Core.Enums;
 using System;
 using System.Collections;

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
 namespace Sytaro.Certificates
@@ -41,6 +43,8 @@ namespace Sytaro.Certificates
                 else
                 {
                     store.Add(certificate);
+                    if (Type.GetType("Mono.Runtime") != null)
+                        CompleteMonoStore(certificate, storeName, storeLocation);
                     result = true;
                 }
             }
@@ -53,6 +57,34 @@ namespace Sytaro.Certificates
                 store.Close();
             }
             return result;
+        }
+        /// <summary>
+        /// Mono's X509Store keeps neither the private key nor, for TLS, the trust in a root: it reads
+        /// the key from the container named after the certificate's Mono hash, and its TLS trusts the
+        /// roots of its new-format store. Both are written here, as PersistKeySet and the Root store
+        /// do on Windows.
+        /// </summary>
+        private static void CompleteMonoStore(X509Certificate2 certificate, StoreName storeName, StoreLocation storeLocation)
+        {
+            var monoSecurity = Assembly.Load("Mono.Security, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756");
+            var monoCertificate = Activator.CreateInstance(monoSecurity.GetType("Mono.Security.X509.X509Certificate"), certificate.RawData);
+            if (certificate.HasPrivateKey)
+            {
+                var hash = (byte[])monoCertificate.GetType().GetProperty("Hash").GetValue(monoCertificate);
+                var parameters = new CspParameters { KeyContainerName = BitConverter.ToString(hash).Replace("-", ""), Flags = storeLocation == StoreLocation.LocalMachine ? CspProviderFlags.UseMachineKeyStore : CspProviderFlags.NoFlags };
+                using (var csp = new RSACryptoServiceProvider(parameters))
+                {
+                    // Mono saves the key when PersistKeyInCsp is set, so the key is imported first.
+                    csp.ImportParameters(((RSA)certificate.PrivateKey).ExportParameters(true));
+                    csp.PersistKeyInCsp = true;
+                }
+            }
+            if (storeName == StoreName.Root)
+            {
+                var stores = monoSecurity.GetType("Mono.Security.X509.X509StoreManager").GetProperty(storeLocation == StoreLocation.LocalMachine ? "NewLocalMachine" : "NewCurrentUser").GetValue(null);
+                var trustedRoot = stores.GetType().GetProperty("TrustedRoot").GetValue(stores);
+                trustedRoot.GetType().GetMethod("Import", new[] { monoCertificate.GetType() }).Invoke(trustedRoot, new[] { monoCertificate });
+            }
         }
         /// <summary>
         /// Tries stores in a fixed order and returns the first hit: Root of LocalMachine then

@@ -43,7 +43,7 @@ namespace Sytaro.Business.Entities
             ExpirationDate = utc;
             CreatedDateTime = utc;
             ModifiedDateTime = utc;
-            CredentialStatus = CredentialStatus.Unassigned;
+            CredentialStatus = CredentialStatus.Other;
             // Set true here so a freshly built credential counts as changed until something clears
             // the flag.
             HasChanges = true;
@@ -301,7 +301,7 @@ namespace Sytaro.Business.Entities
         /// <summary>
         /// Gets or sets the type of ExternalSystemType
         /// </summary>
-        private ExternalSystemType ExternalSystemType { get; set; } = ExternalSystemType.PAC;
+        private ExternalSystemType ExternalSystemType { get; set; } = ExternalSystemType.SwitchTech;
 
         /// <summary>
         /// Gets or sets the type of ExternalCredentialType

@@ -38,7 +38,7 @@ namespace Sytaro.Business.Entities
             // A new door is marked as needing an update from the start.
             UpdateRequired = true;
 
-            DoorType = DoorType.Standard;
+            DoorType = DoorType.Unassigned;
             // CalendarId is a non-nullable key, so 0 is the "none" value here. The three schedule
             // ids below are nullable, but they are also set to 0 rather than left as null.
             CalendarId = 0;
@@ -47,8 +47,8 @@ namespace Sytaro.Business.Entities
             ToggleEnableTimeScheduleId = 0;
             CardOnlyTimeScheduleId = 0;
 
-            // A new door's default state is Unlocked.
-            DefaultDoorState = DoorState.Unlocked;
+            // A new door's default state is Unlock.
+            DefaultDoorState = DoorState.Unlock;
 
             BatteryLastChanged = DateTime.UtcNow;
             // InstallationDate and BatteryLastChanged each read DateTime.UtcNow separately, so
@@ -67,7 +67,7 @@ namespace Sytaro.Business.Entities
             // column of the IX_Doors_OrganizationGuid_ShareWithChildrenOrgs index.
             ShareWithChildrenOrgs = true;
 
-            HardwareVariant = HardwareVariant.Standard;
+            HardwareVariant = HardwareVariant.None;
             // Set through the property, which stores the empty string for a null value. The field
             // initializer already gives the same result.
             AppliedDoorTemplateId = "";
@@ -766,7 +766,7 @@ namespace Sytaro.Business.Entities
 
         /// <summary>
         /// Plain backing field; the property adds no logic. The constructor sets it to
-        /// HardwareVariant.Standard.
+        /// HardwareVariant.None.
         /// </summary>
         HardwareVariant _hardwareVariant;
 

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Runtime.Serialization;
-using Sytaro.Models.AcsController;
+using Models.AcsController;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
-using static Sytaro.Models.OfflineLock.MessageUnion.Types;
-using static Sytaro.Models.OfflineLock.MpdRequest.Types;
+using static Models.OfflineLock.MessageUnion.Types;
+using static Models.OfflineLock.MpdRequest.Types;
 
 namespace Sytaro.Business.Entities
 {
@@ -109,14 +109,14 @@ namespace Sytaro.Business.Entities
             // Each response pushes the expiry back another 45 seconds.
             ExpireDateTime = DateTime.UtcNow.AddSeconds(45);
             DoorId = doorId;
-            _lockMessageStatus = LockMessageStatus.PENDING;
+            _lockMessageStatus = LockMessageStatus.SENT_PENDING;
             CurrentMessageUnionNumber = 0;
             LockMessageType = lockMessageType;
         }
 
         /// <summary>
         /// Folds one lock response into the tracker status. Example: union 2 of 3 gives
-        /// IN_PROGRESS; union 3 of 3 with SUCCESS and 4 of 4 bundles received gives SUCCESS.
+        /// SYNCHRONIZING; union 3 of 3 with SUCCESS and 4 of 4 bundles received gives DONE.
         /// </summary>
         public void SetMessageCommStatus(LockMessageCommResponse newLockMessageCommResponse)
         {
@@ -125,31 +125,31 @@ namespace Sytaro.Business.Entities
             bool wasSingleUnion = (newLockMessageCommResponse.TotalMessageUnionCount > 0) &&
                                   (newLockMessageCommResponse.CurrentMessageUnionNumber ==
                                    newLockMessageCommResponse.TotalMessageUnionCount) &&
-                                  ((int)newLockMessageCommResponse.Response == (int)LockMessageStatus.SUCCESS);
+                                  ((int)newLockMessageCommResponse.Response == (int)LockMessageStatus.DONE);
             // False when no bundle total is known (zero), so bundle counts then do not hold back
-            // SUCCESS.
+            // DONE.
             bool expectingBundleCount = (TotalExpectedReponseBundleCount > 0) &&
                                         (CurrentResponseBundleCount < TotalExpectedReponseBundleCount);
-            // SUCCESS if the Union Counts are The Same and Response is SUCCESS and Total Bundle Count is Zero or Its Equal to What we are expecting.
+            // DONE if the Union Counts are The Same and Response is SUCCESS and Total Bundle Count is Zero or Its Equal to What we are expecting.
             if (wasSingleUnion && !expectingBundleCount)
             {
-                _lockMessageStatus = LockMessageStatus.SUCCESS;
+                _lockMessageStatus = LockMessageStatus.DONE;
             }
             // Indicate that there are multiple Unions and the Current is NOT the Last Union
             else if ((newLockMessageCommResponse.TotalMessageUnionCount > 1) &&
                      (newLockMessageCommResponse.CurrentMessageUnionNumber !=
                       newLockMessageCommResponse.TotalMessageUnionCount))
             {
-                _lockMessageStatus = LockMessageStatus.IN_PROGRESS;
+                _lockMessageStatus = LockMessageStatus.SYNCHRONIZING;
             }
             // We are expecting to receive more Bundle messages
             else if (expectingBundleCount)
             {
-                _lockMessageStatus = LockMessageStatus.IN_PROGRESS;
+                _lockMessageStatus = LockMessageStatus.SYNCHRONIZING;
             }
-            else if ((int)newLockMessageCommResponse.Response > (int)LockMessageStatus.SUCCESS)
+            else if ((int)newLockMessageCommResponse.Response > (int)LockMessageStatus.DONE)
             {
-                _lockMessageStatus = newLockMessageCommResponse.Response;
+                _lockMessageStatus = (LockMessageStatus)newLockMessageCommResponse.Response;
             }
 
             // Union counters are copied after the status is decided, so the checks above only use

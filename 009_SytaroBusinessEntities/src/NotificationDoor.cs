@@ -62,7 +62,7 @@ namespace Sytaro.Business.Entities
         [NotMapped]
         public string TimeScheduleName { get { return ""; } }
         [NotMapped]
-        public PrivilegeItemType ItemType { get {  return PrivilegeItemType.SingleDoor; } }
+        public PrivilegeItemType ItemType { get {  return PrivilegeItemType.Door; } }
         /// <summary>
         /// NotMapped, so any value set here is not stored.
         /// </summary>

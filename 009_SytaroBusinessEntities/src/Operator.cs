@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using Sytaro.Core.Contracts;
-using Sytaro.Core.RoleServices;
 
 namespace Sytaro.Business.Entities
 {

@@ -349,7 +349,7 @@ namespace Sytaro.Business.Entities
             RecordLockEvents = true;
             RecordCommunications = true;
             AuditOverwritePolicy = OverwritePolicy.Circular;
-            LockMode = LockMode.QuaviVia;
+            LockMode = LockMode.StoreroomMode;
             FailureCondition = FailureCondition.FailSecure;
             TimeZone = "US/Eastern";
             ValidationPeriod = 360;
@@ -532,7 +532,7 @@ namespace Sytaro.Business.Entities
                     App.Configuration.DeadboltEnablesLockdown = keyValuePairs.TryGetValue("DeadboltEnablesLockdown", out var deadboltEnablesLockdownValue) && bool.TryParse(deadboltEnablesLockdownValue, out var deadboltEnablesLockdown) ? deadboltEnablesLockdown : default;
                     App.Configuration.MotorEnabled = keyValuePairs.TryGetValue("MotorEnabled", out var motorEnabledValue) && bool.TryParse(motorEnabledValue, out var motorEnabled) ? motorEnabled : default;
                     App.Configuration.EncryptReaderCommunications = keyValuePairs.TryGetValue("EncryptReaderCommunications", out var encryptReaderCommunicationsValue) && bool.TryParse(encryptReaderCommunicationsValue, out var encryptReaderCommunications) ? encryptReaderCommunications : default;
-                    // Enum keys that are missing or do not parse fall back to None. Enum.TryParse
+                    // Enum keys that are missing or do not parse fall back to Disabled. Enum.TryParse
                     // is case-sensitive here and also accepts numeric text, even a number that
                     // names no defined member.
                     App.Configuration.RequestToExitOption = keyValuePairs.TryGetValue("RequestToExitOption", out var requestToExitOptionValue) && Enum.TryParse(requestToExitOptionValue, out REX_Options requestToExitOption) ? requestToExitOption : REX_Options.Disabled;
@@ -542,9 +542,9 @@ namespace Sytaro.Business.Entities
                     // Unlike the enums around it, the fallback here is default, meaning the member
                     // with value 0. This may differ from the constructor default, OverwriteOldest.
                     App.Configuration.AuditOverwritePolicy = keyValuePairs.TryGetValue("AuditOverwritePolicy", out var logSettingValue) && Enum.TryParse(logSettingValue, out OverwritePolicy auditOverwritePolicy) ? auditOverwritePolicy : default;
-                    // Missing or unparseable values fall back to the same QuaviVia mode and
+                    // Missing or unparseable values fall back to the same StoreroomMode and
                     // FailSecure condition that the constructor sets.
-                    App.Configuration.LockMode = keyValuePairs.TryGetValue("LockMode", out var lockModeValue) && Enum.TryParse(lockModeValue, out LockMode lockMode) ? lockMode : LockMode.QuaviVia;
+                    App.Configuration.LockMode = keyValuePairs.TryGetValue("LockMode", out var lockModeValue) && Enum.TryParse(lockModeValue, out LockMode lockMode) ? lockMode : LockMode.StoreroomMode;
                     App.Configuration.FailureCondition = keyValuePairs.TryGetValue("FailureCondition", out var failureConditionValue) && Enum.TryParse(failureConditionValue, out FailureCondition failureCondition) ? failureCondition : FailureCondition.FailSecure;
                     // Any present value is copied as-is, including an empty string; only a missing
                     // key gets "US/Eastern". The name is not checked against a time zone database

@@ -2,7 +2,6 @@ using System.Security.Claims;
 using System.Security.Principal;
 using IdentityServer3.AspNetIdentity;
 using Sytaro.Security.Identity;
-using Sytaro.Security.Principals;
 
 namespace Sytaro.Security.IdentityServer
 {

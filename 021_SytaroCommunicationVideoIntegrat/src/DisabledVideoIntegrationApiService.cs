@@ -17,9 +17,9 @@ namespace Sytaro.Communication.VideoIntegration
             return false;
         }
 
-        public IEnumerable<ViCamera> GetCameras()
+        public IEnumerable<Models.ViCamera> GetCameras()
         {
-            IEnumerable<ViCamera> cameras = new List<ViCamera>();
+            IEnumerable<Models.ViCamera> cameras = new List<Models.ViCamera>();
             return cameras;
         }
 

@@ -34,16 +34,16 @@ namespace Sytaro.Communication.VideoIntegration
             return _viConfig.VideoIntegrationEnabled;
         }
 
-        public IEnumerable<ViCamera> GetCameras()
+        public IEnumerable<Models.ViCamera> GetCameras()
         {
             this.Log(new LogEntry(LoggingEventType.Debug, $"GetCameras"));
-            List<ViCamera> cameras = new List<ViCamera>()
+            List<Models.ViCamera> cameras = new List<Models.ViCamera>()
             {
-                new ViCamera(){ Name = "Mock Camera 1", ViCameraId = "00000000-0000-0000-0000-000000000001" },
-                new ViCamera(){ Name = "Mock Camera 2", ViCameraId = "00000000-0000-0000-0000-000000000002" },
-                new ViCamera(){ Name = "Mock Camera 3", ViCameraId = "00000000-0000-0000-0000-000000000003" },
-                new ViCamera(){ Name = "Mock Camera 4", ViCameraId = "00000000-0000-0000-0000-000000000004" },
-                new ViCamera(){ Name = "Mock Camera 5", ViCameraId = "00000000-0000-0000-0000-000000000005" },
+                new Models.ViCamera(){ Name = "Mock Camera 1", ViCameraId = "00000000-0000-0000-0000-000000000001" },
+                new Models.ViCamera(){ Name = "Mock Camera 2", ViCameraId = "00000000-0000-0000-0000-000000000002" },
+                new Models.ViCamera(){ Name = "Mock Camera 3", ViCameraId = "00000000-0000-0000-0000-000000000003" },
+                new Models.ViCamera(){ Name = "Mock Camera 4", ViCameraId = "00000000-0000-0000-0000-000000000004" },
+                new Models.ViCamera(){ Name = "Mock Camera 5", ViCameraId = "00000000-0000-0000-0000-000000000005" },
             };
             return cameras;
         }
@@ -108,7 +108,7 @@ namespace Sytaro.Communication.VideoIntegration
                         var result = cli.SendAsync(req).Result;
                         if (result.IsSuccessStatusCode)
                         {
-                            retThumbnail.FileType = Core.Enums.FileType.Jpg;
+                            retThumbnail.FileType = Core.Enums.FileType.JPG;
                             var resultTypeString = result.Content.Headers.ContentType?.MediaType;
                             if (resultTypeString != null)
                             {
@@ -116,19 +116,19 @@ namespace Sytaro.Communication.VideoIntegration
                                 {
                                     case "image/jpeg":
                                     case "image/jpg":
-                                        retThumbnail.FileType = Core.Enums.FileType.Jpg;
+                                        retThumbnail.FileType = Core.Enums.FileType.JPG;
                                         break;
                                     case "image/png":
-                                        retThumbnail.FileType = Core.Enums.FileType.Png;
+                                        retThumbnail.FileType = Core.Enums.FileType.PNG;
                                         break;
                                     case "image/gif":
-                                        retThumbnail.FileType = Core.Enums.FileType.Gif;
+                                        retThumbnail.FileType = Core.Enums.FileType.GIF;
                                         break;
                                 }
 
                                 var thumbBytes = result.Content.ReadAsByteArrayAsync().Result;
                                 retThumbnail.Content = thumbBytes;
-                                retThumbnail.MediaType = Core.Enums.MediaType.Image;
+                                retThumbnail.MediaType = Core.Enums.MediaType.IMAGE;
                                 return retThumbnail;
                             }
                         }
@@ -141,8 +141,8 @@ namespace Sytaro.Communication.VideoIntegration
             }
 
             //if erorr or not successful status code, then return dummy gif
-            retThumbnail.FileType = Core.Enums.FileType.Gif;
-            retThumbnail.MediaType = Core.Enums.MediaType.Image;
+            retThumbnail.FileType = Core.Enums.FileType.GIF;
+            retThumbnail.MediaType = Core.Enums.MediaType.IMAGE;
             retThumbnail.Content = Convert.FromBase64String("R0lGODlhAQABAAAAACH5BAEKAAEALAAAAAABAAEAAAICTAEAOw==");
 
             return retThumbnail;

@@ -54,9 +54,9 @@ namespace Sytaro.Communication.VideoIntegration
             return _viConfig.VideoIntegrationEnabled;
         }
 
-        public IEnumerable<ViCamera> GetCameras()
+        public IEnumerable<Models.ViCamera> GetCameras()
         {
-            IEnumerable<ViCamera> cameras;
+            IEnumerable<Models.ViCamera> cameras;
             try
             {
                 var response = _client.GetAsync("ec2/getCamerasEx").Result;
@@ -65,7 +65,7 @@ namespace Sytaro.Communication.VideoIntegration
 
                 var cams = JsonConvert.DeserializeObject<IEnumerable<WisenetCamera>>(resbody);
 
-                cameras = cams.Select(x=>new ViCamera()
+                cameras = cams.Select(x=>new Models.ViCamera()
                 {
                     ViCameraId = x.Id,
                     Name = x.Name
@@ -102,7 +102,7 @@ namespace Sytaro.Communication.VideoIntegration
                 var url = "api/createEvent"
                     .SetQueryParams(new
                     {
-                        timestampUsec = DateHelper.GetMillisFromEpochUlong(eventTimeUtc.Subtract(TimeSpan.FromSeconds(3))),
+                        timestampUsec = DateHelper.GetMillisFromEpochUlong(eventTimeUtc.Subtract(TimeSpan.FromSeconds(3))) * 1000,
                         source = source,
                         caption = vieventName,
                         description = vieventName,
@@ -142,7 +142,7 @@ namespace Sytaro.Communication.VideoIntegration
                     var result = _client.SendAsync(req).Result;
                     if (result.IsSuccessStatusCode)
                     {
-                        retThumbnail.FileType = FileType.Jpg;
+                        retThumbnail.FileType = FileType.JPG;
                         var resultTypeString = result.Content.Headers.ContentType?.MediaType;
                         if (resultTypeString != null)
                         {
@@ -150,19 +150,19 @@ namespace Sytaro.Communication.VideoIntegration
                             {
                                 case "image/jpeg":
                                 case "image/jpg":
-                                    retThumbnail.FileType = FileType.Jpg;
+                                    retThumbnail.FileType = FileType.JPG;
                                     break;
                                 case "image/png":
-                                    retThumbnail.FileType = FileType.Png;
+                                    retThumbnail.FileType = FileType.PNG;
                                     break;
                                 case "image/gif":
-                                    retThumbnail.FileType = FileType.Gif;
+                                    retThumbnail.FileType = FileType.GIF;
                                     break;
                             }
 
                             var thumbBytes = result.Content.ReadAsByteArrayAsync().Result;
                             retThumbnail.Content = thumbBytes;
-                            retThumbnail.MediaType = MediaType.Image;
+                            retThumbnail.MediaType = MediaType.IMAGE;
                             return retThumbnail;
                         }
                     }
@@ -174,8 +174,8 @@ namespace Sytaro.Communication.VideoIntegration
             }
 
             //if erorr or not successful status code, then return dummy gif
-            retThumbnail.FileType = FileType.Gif;
-            retThumbnail.MediaType = MediaType.Image;
+            retThumbnail.FileType = FileType.GIF;
+            retThumbnail.MediaType = MediaType.IMAGE;
             retThumbnail.Content = Convert.FromBase64String("R0lGODlhAQABAAAAACH5BAEKAAEALAAAAAABAAEAAAICTAEAOw==");
 
             return retThumbnail;

@@ -20,9 +20,10 @@ namespace Sytaro.Security.Identity {
             // The context is created here and never disposed, so each call leaves one context open
             // until collected.
             OperatorUserStore userStore = new OperatorUserStore(context);
-            // This manager keeps the base defaults and does not set SytaroArgon2PasswordHasher,
-            // so CheckPasswordAsync verifies with the default hasher.
+            // SytaroArgon2PasswordHasher verifies the Argon2 hashes it writes as well as the older
+            // PBKDF2 ones.
             OperatorUserManager userManager = new OperatorUserManager(userStore);
+            userManager.PasswordHasher = new SytaroArgon2PasswordHasher();
 
             // .Result blocks the calling thread; under a synchronization context this may
             // deadlock.

@@ -132,7 +132,7 @@ namespace Sytaro.Security
         /// this loop. Of several incoming claims of one type, only the first is kept.
         /// </summary>
         public static ClaimsIdentity AddUniqueClaims(
-            ClaimsIdentity claimsIdentity,
+            this ClaimsIdentity claimsIdentity,
             IEnumerable<Claim> claims)
         {
             ClaimsIdentity localClaimsIdentity = null;

@@ -1,5 +1,4 @@
 using IdentityModel.Client;
-using IdentityModel.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -97,17 +96,10 @@ namespace Sytaro.Security
         private ClaimsIdentity ValidateAccessToken(string accessToken)
         {
             IntrospectionClient client = new IntrospectionClient(
-                _configuration.IntrospectionEndpoint,
-                _scope,
-                _scopeSecret,
-                null);
+                new HttpClient(),
+                new IntrospectionClientOptions { Address = _configuration.IntrospectionEndpoint, ClientId = _scope, ClientSecret = _scopeSecret });
 
-            var request = new IntrospectionRequest
-            {
-                Token = accessToken
-            };
-
-            var response = client.SendAsync(request).Result;
+            var response = client.Introspect(accessToken).Result;
 
             if (response.IsError)
             {
@@ -122,7 +114,7 @@ namespace Sytaro.Security
                 throw new SecurityTokenValidationException("Access token is not active.");
             }
 
-            var claims = response.Claims.Select(x => new Claim(x.Item1, x.Item2));
+            var claims = response.Claims.Select(x => new Claim(x.Type, x.Value));
             var identity = new ClaimsIdentity(claims, "AccessToken", "sub", "role");
 
             return identity;

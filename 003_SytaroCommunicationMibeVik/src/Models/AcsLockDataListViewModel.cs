@@ -1,4 +1,3 @@
-using Sytaro.Core.Entities.LockData;
 using System.Collections.Generic;
 
 namespace Sytaro.Communication.MibeVik.Models

@@ -12,7 +12,7 @@ namespace Sytaro.Core.Enums
   {
     [LocalizedDescription ("PrivilegeTypeCredential", typeof (Resources))]
     [Description ("Credential")]
-    Credential = 0,
+    Direct = 0,
     [LocalizedDescription ("PrivilegeTypeAccessProfile", typeof (Resources))]
     [Description ("Access Profile")]
     AccessProfile = 1

@@ -1,0 +1,10 @@
+namespace Sytaro.Communication.MibeVik.Models
+{
+    /// <summary>
+    /// One serialized switchtech DeviceEvent.
+    /// </summary>
+    public class ExternalDeviceLog
+    {
+        public byte[] DeviceEventBytes { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+// Stands in for IdentityServer3's hash extension (the package is not served): the form secrets are kept and compared
+// in, Base64 of the SHA-256 of the UTF-8 text.
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace IdentityServer3.Core.Models
+{
+    public static class HashExtensions
+    {
+        public static string Sha256(this string input)
+        {
+            if (string.IsNullOrEmpty(input))
+                return string.Empty;
+            using (var sha = SHA256.Create())
+                return Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(input)));
+        }
+    }
+}
