@@ -10,7 +10,6 @@ using Sytaro.Business.Entities;
 using Sytaro.Communication.Logging;
 using Sytaro.Data.Contexts;
 using Sytaro.Security;
-using IdentityServer3.EntityFramework.Entities;
 using System.ComponentModel.DataAnnotations;
 
 namespace Sytaro.Data.Migrations

@@ -1,10 +1,6 @@
 using Sytaro.Business.Entities;
-using Sytaro.Business.Entities.DTO;
-using Sytaro.Business.Entities.Migrations;
 using Sytaro.Communication.Logging;
-using Sytaro.Core._Core;
 using Sytaro.Core.Localization;
-using Sytaro.Core.Utilities;
 using Sytaro.Data.Contexts;
 using Sytaro.Security;
 

@@ -1,4 +1,5 @@
 using Sytaro.Business.Entities;
+using Sytaro.Core.Contracts;
 using Sytaro.Core.Data;
 using Sytaro.Repositories.Interfaces;
 using Sytaro.Data.Contexts;

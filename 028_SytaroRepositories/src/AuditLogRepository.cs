@@ -20,7 +20,7 @@ namespace Sytaro.Repositories
     /// </summary>
     [Export(typeof(IAuditLogRepository))]
     [PartCreationPolicy(CreationPolicy.Shared)]
-    public class AuditLogRepository : DataRepositoryEventBase<AuditLog, CommonModelContext>, IAuditLogRepository
+    public class AuditLogRepository : DataRepositoryEventBase<AuditLog, CommonModelContext>, IAuditLogRepository, ILoggable
     {
         /// <summary>
         /// Both thresholds are in milliseconds because they are compared with
@@ -96,7 +96,7 @@ namespace Sytaro.Repositories
         private IQueryable<AuditLog> BuildGetAuditLogsQuery(CommonModelContext entityContext, Guid[] organizationGuidFilter, int maxReturnedRecords, int startIndex)
         {
             // With no organization filter, rows from every organization are candidates.
-            var query = entityContext.AuditLogs.AsNoTracking();
+            IQueryable<AuditLog> query = entityContext.AuditLogs.AsNoTracking();
 
             // Add organization filter if specified
             if (organizationGuidFilter != null && organizationGuidFilter.Length > 0)
@@ -141,13 +141,11 @@ namespace Sytaro.Repositories
         /// </summary>
         private IQueryable<AuditLog> BuildGetAuditLogsForUserQuery(CommonModelContext entityContext, int userId, int maxReturnedRecords, int startIndex)
         {
-            // Only Device-sourced rows for this credential holder are returned, and
-            // ForgiveAntiPassbackViolation entries are left out of the history.
+            // Only rows that the credential holder's locks reported are returned.
             return entityContext.AuditLogs
                 .AsNoTracking()
                 .Where(x => x.SourceCredentialUserId == userId && 
-                           x.EventSourceType == EventSourceType.Device &&
-                           x.EventCodeType != EventCodeType.ForgiveAntiPassbackViolation)
+                           x.EventSourceType == EventSourceType.LockAudit)
                 .OrderByDescending(x => x.EventDateTime)
                 .Skip(startIndex)
                 .Take(maxReturnedRecords);

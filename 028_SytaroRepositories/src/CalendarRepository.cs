@@ -11,7 +11,6 @@ using System.Data.Entity;
 using Sytaro.Data.Contexts;
 using Sytaro.Core.Data;
 using System.Data.SqlClient;
-using RefactorThis.GraphDiff;
 using System.Data;
 
 namespace Sytaro.Repositories

@@ -4,10 +4,10 @@ using System.Data.Entity;
 using System.Linq;
 using System.Threading.Tasks;
 using Sytaro.Business.Entities;
+using Sytaro.Core.Contracts;
 using Sytaro.Core.Data;
 using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
-using Sytaro.Core.Logging;
 
 namespace Sytaro.Repositories
 {

@@ -128,6 +128,10 @@ namespace Sytaro.Repositories
             }
         }
 
+        // Mono maps an interface that this class lists again to the first Remove(int) of the
+        // hierarchy when this class overrides a later one, so the interface is pointed here.
+        void IRemovableDataRepository<Credential>.Remove(int id) => Remove(id);
+
         /// <summary>
         /// The id must exist, because a missing credential makes GetEntity return null and the next
         /// line throws before anything is saved.
@@ -138,7 +142,7 @@ namespace Sytaro.Repositories
             // This is a soft delete: the row remains, and the flag keeps it visible to controller
             // processing for three months.
             entity.DeleteFlag = true;
-            entity.CredentialStatus = CredentialStatus.Disabled; // DCP0607 This is to set the credential status in the local embedded server, cloud server has its own similar lines
+            entity.CredentialStatus = CredentialStatus.Deactivated; // DCP0607 This is to set the credential status in the local embedded server, cloud server has its own similar lines
 
             // The save happens before the event is raised, so listeners never hear of a removal
             // that was not stored.

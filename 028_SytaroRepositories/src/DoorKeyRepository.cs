@@ -107,7 +107,7 @@ namespace Sytaro.Repositories
 
         protected override Task<IEnumerable<DoorKey>> GetEntitiesAsync(CommonModelContext entityContext)
         {
-            return Task.Run(() => base.GetEntities(entityContext));
+            return Task.Run(() => GetEntities(entityContext));
         }
 
         protected override DoorKey GetEntity(CommonModelContext entityContext, int id)

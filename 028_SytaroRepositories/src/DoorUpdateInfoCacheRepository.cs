@@ -87,7 +87,7 @@ namespace Sytaro.Repositories
         {
             // Only online doors are affected. Their version is also reset to 0, so each one is
             // treated as having no current cached version.
-            var data = entityContext.DoorUpdateInfoCaches.Where(e => e.Door.DoorType == Sytaro.Business.Enums.DoorType.Online).ToList();
+            var data = entityContext.DoorUpdateInfoCaches.Where(e => e.Door.DoorType == Sytaro.Core.Enums.DoorType.Online).ToList();
             data.ForEach(x => x.ForceUpdate = true);
             data.ForEach(x => x.LockUpdateInfoVersion = 0);
 
@@ -139,7 +139,7 @@ namespace Sytaro.Repositories
             var result = entityContext.DoorUpdateInfoCaches
                 .Include(d => d.Door)
                 .Include(d => d.Door.DoorExtendedProperties)
-                .Where(d => d.Door.DoorType == Sytaro.Business.Enums.DoorType.Offline && d.Door.DeleteFlag == false);
+                .Where(d => d.Door.DoorType == Sytaro.Core.Enums.DoorType.Offline && d.Door.DeleteFlag == false);
             // The list is built before the context is disposed. Deferring it would make the
             // parameterless overload enumerate on a closed context.
             return result.ToList();
@@ -167,7 +167,7 @@ namespace Sytaro.Repositories
             var result = entityContext.DoorUpdateInfoCaches
                 .Include(d => d.Door)
                 .Include(d => d.Door.DoorExtendedProperties)
-                .Where(d => d.Door.DoorType == Sytaro.Business.Enums.DoorType.Offline
+                .Where(d => d.Door.DoorType == Sytaro.Core.Enums.DoorType.Offline
                     && d.Door.DeleteFlag == false
                     && (d.Door.DoorExtendedProperties == null || d.Door.DoorExtendedProperties.LockBundleVersion <= d.LockUpdateInfoVersion));
 

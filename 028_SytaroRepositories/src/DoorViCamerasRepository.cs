@@ -45,7 +45,7 @@ namespace Sytaro.Repositories
 
         protected override Task<IEnumerable<DoorViCameras>> GetEntitiesAsync(CommonModelContext entityContext)
         {
-            return Task.Run(() => base.GetEntities(entityContext));
+            return Task.Run(() => GetEntities(entityContext));
         }
 
         protected override DoorViCameras GetEntity(CommonModelContext entityContext, int id)

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Sytaro.Business.Entities;
 using Sytaro.Core.Data;
-using Sytaro.Core.Logging;
 using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
 

@@ -10,8 +10,6 @@ using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
 using System.ComponentModel.Composition;
 using Sytaro.Core.Contracts;
-using Sytaro.Core.Extensions;
-using Sytaro.Core.Utilities;
 using System.ServiceModel;
 
 namespace Sytaro.Repositories

@@ -95,19 +95,19 @@ namespace Sytaro.Repositories
         #region IDataRepository<MobileCredentialChange>
 
         /// <summary>
-        /// A Change for a user who already has a pending Change is not added. The existing entry is
-        /// returned instead, so compare the returned id with your own. For example, if user 7
-        /// already has change 3 pending, a second Change for user 7 returns change 3. Other change
-        /// types, or a null UserId, are always added with a new id.
+        /// A USER_UPDATED change for a user who already has one pending is not added. The existing
+        /// entry is returned instead, so compare the returned id with your own. For example, if user
+        /// 7 already has change 3 pending, a second USER_UPDATED for user 7 returns change 3. Other
+        /// change types, or a null UserId, are always added with a new id.
         /// </summary>
         public MobileCredentialChange Add(MobileCredentialChange entity)
         {
             lock (_lock)
             {
-                if (entity.ChangeType == MobileCredentialChangeType.Change && entity.UserId.HasValue)
+                if (entity.ChangeType == MobileCredentialChangeType.USER_UPDATED && entity.UserId.HasValue)
                 {
                     var existing = _mobileCredentialChanges.Values.FirstOrDefault(x =>
-                        x.ChangeType == MobileCredentialChangeType.Change && x.UserId == entity.UserId);
+                        x.ChangeType == MobileCredentialChangeType.USER_UPDATED && x.UserId == entity.UserId);
                     if (existing != null)
                         return existing;
                 }

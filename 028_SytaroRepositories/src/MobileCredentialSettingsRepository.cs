@@ -4,10 +4,8 @@ using System.Data.Entity;
 using System.Linq;
 using System.Threading.Tasks;
 using Sytaro.Business.Entities;
-using Sytaro.Business.Entities.FormatBuilder;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Data;
-using Sytaro.Core.Logging;
 using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
 

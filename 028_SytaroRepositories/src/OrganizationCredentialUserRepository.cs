@@ -1,7 +1,7 @@
 using Sytaro.Business.Entities;
 using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
-using Sytaro.Repositories.Common;
+using Sytaro.Core.Data;
 using System.ComponentModel.Composition;
 using Sytaro.Core.Contracts;
 using System.Data.Entity;

@@ -10,10 +10,7 @@ using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
 using System.ComponentModel.Composition;
 using Sytaro.Core.Contracts;
-using Sytaro.Core.Utilities;
 using System.ServiceModel;
-using Sytaro.Core.Extensions;
-using RefactorThis.GraphDiff;
 
 namespace Sytaro.Repositories
 {

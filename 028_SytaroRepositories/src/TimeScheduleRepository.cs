@@ -238,6 +238,31 @@ namespace Sytaro.Repositories {
         }
 
         /// <inheritdoc />
+        public TimeSchedule UpdateAssignedTimeIntervals(TimeSchedule entity) {
+            using(var context = new CommonModelContext()) {
+                var timeSchedule = GetTimeScheduleWithIntervals(context, entity.TimeScheduleId);
+                var assigned = entity.TimeIntervals ?? new List<TimeInterval>();
+                // Intervals the caller no longer lists are removed, listed ones are copied onto the
+                // stored rows, and ones without an id are added to the schedule.
+                foreach(var timeInterval in timeSchedule.TimeIntervals.Where(x => !assigned.Any(a => a.TimeIntervalId == x.TimeIntervalId)).ToList()) {
+                    context.TimeIntervals.Remove(timeInterval);
+                }
+                foreach(var timeInterval in assigned) {
+                    timeInterval.TimeScheduleId = timeSchedule.TimeScheduleId;
+                    var stored = timeSchedule.TimeIntervals.FirstOrDefault(x => x.TimeIntervalId == timeInterval.TimeIntervalId);
+                    if(stored == null) {
+                        context.TimeIntervals.Add(timeInterval);
+                    } else {
+                        SimpleMapper.PropertyMap(timeInterval, stored);
+                    }
+                }
+                timeSchedule.ModifiedDateTime = DateTime.UtcNow;
+                context.SaveChanges();
+                return timeSchedule;
+            }
+        }
+
+        /// <inheritdoc />
         public TimeSchedule GetTimeScheduleByExternalId(string externalId) {
             TimeSchedule entity = null;
             using(var context = new CommonModelContext()) {

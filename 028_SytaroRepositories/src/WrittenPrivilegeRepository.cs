@@ -7,9 +7,7 @@ using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
 using System.ComponentModel.Composition;
 using Sytaro.Core.Contracts;
-using Sytaro.Core.Utilities;
 using System.ServiceModel;
-using Sytaro.Core.Extensions;
 
 namespace Sytaro.Repositories
 {

@@ -25,7 +25,7 @@ namespace Security.Tests
             }
         }
 
-        [WifFact]
+        [Fact]
         public void CheckAccessDemandsTheClaimOfTheCurrentPrincipal()
         {
             var organization = Guid.NewGuid();
@@ -36,7 +36,7 @@ namespace Security.Tests
                 SytaroClaimTypes.ResourceActionClaimType("calendars", "read"));
         }
 
-        [WifFact]
+        [Fact]
         public void StackedAttributesDemandEveryResourceAlsoAfterTheirXmlForm()
         {
             var credentials = new ClaimPermissionAttribute(SecurityAction.Demand) { Resource = "credentials", Operation = "read" };

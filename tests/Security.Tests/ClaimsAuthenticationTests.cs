@@ -37,7 +37,7 @@ namespace Security.Tests
             return principal.Claims.Single(x => x.Type == template.Type);
         }
 
-        [WifFact]
+        [Fact]
         public void OperatorRoleClaimsAndTheirDependantsCarryTheOperatorsOrganizations()
         {
             var organization = Guid.NewGuid();
@@ -64,7 +64,7 @@ namespace Security.Tests
             }
         }
 
-        [WifFact]
+        [Fact]
         public void AdministratorsGetEveryModuleCommandAndMpdClaimForEveryOrganization()
         {
             var organizations = new List<Guid> { Guid.NewGuid(), Guid.NewGuid() };
@@ -81,7 +81,7 @@ namespace Security.Tests
             }
         }
 
-        [WifFact]
+        [Fact]
         public void TheAccountNamedAdministratorIsMadeAdministrator()
         {
             var provider = new RoleClaims { All = new List<Guid> { Guid.NewGuid() } };

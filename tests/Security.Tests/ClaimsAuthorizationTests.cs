@@ -24,7 +24,7 @@ namespace Security.Tests
             return new SytaroClaimsAuthorizationManager().CheckAccess(context);
         }
 
-        [WifFact]
+        [Fact]
         public void ResourceActionClaimGrantsItsOwnActionOnly()
         {
             var principal = Operator(SytaroClaimTypes.ResourceActionClaimType("doors", "update"));
@@ -34,7 +34,7 @@ namespace Security.Tests
             Assert.False(Allows(principal, "calendars", "update"));
         }
 
-        [WifFact]
+        [Fact]
         public void ModuleManageClaimGrantsReadCreateUpdateDeleteButNoOtherAction()
         {
             var principal = Operator(SytaroClaimTypes.ModuleActionClaimType("doors", "manage"));
@@ -46,7 +46,7 @@ namespace Security.Tests
             Assert.False(Allows(principal, "doors", "unlock"));
         }
 
-        [WifFact]
+        [Fact]
         public void ClientPrefixedClaimsOfRegisteredClientsGrantToo()
         {
             var principal = Operator(
@@ -58,7 +58,7 @@ namespace Security.Tests
             Assert.False(Allows(principal, "doors", "lockdown"));
         }
 
-        [WifFact]
+        [Fact]
         public void LocalPrincipalPassesAndOthersNeedAuthenticationAndTheActionClaimType()
         {
             Assert.True(Allows(new SytaroClaimsAuthorizationManager.LocalClaimsPrincipal(), "operators", "delete"));

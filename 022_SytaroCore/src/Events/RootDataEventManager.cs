@@ -32,7 +32,7 @@ namespace Sytaro.Core.Events
             var singleton = AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => !a.IsDynamic)
                 .SelectMany(LoadableTypes)
-                .Where(t => t.IsClass && !t.IsAbstract && managerBase.IsAssignableFrom(t))
+                .Where(t => IsManager(t, managerBase))
                 .Select(t => t.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static))
                 .FirstOrDefault(p => p != null && p.PropertyType.IsAssignableFrom(p.DeclaringType));
             if (singleton != null)
@@ -41,6 +41,20 @@ namespace Sytaro.Core.Events
             var managerType = typeof(IRemovableEntity).IsAssignableFrom(entityType)
                 ? typeof(RemovableDataEventManager<>) : typeof(DataEventManager<>);
             return (IDataEventManager)Activator.CreateInstance(managerType.MakeGenericType(entityType));
+        }
+
+        private static bool IsManager(Type type, Type managerBase)
+        {
+            // Mono cannot place a type whose members name a framework type it lacks (WIF's
+            // Saml2Attribute, for one); such a type is no manager.
+            try
+            {
+                return type.IsClass && !type.IsAbstract && managerBase.IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         private static Type[] LoadableTypes(Assembly assembly)

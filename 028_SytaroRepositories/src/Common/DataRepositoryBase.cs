@@ -7,9 +7,9 @@ using System.Data.Entity;
 using Sytaro.Core.Common;
 using Sytaro.Core.Utils;
 
-namespace Sytaro.Repositories.Common
+namespace Sytaro.Core.Data
 {
-    public abstract class DataRepositoryBase<T> : DataRepositoryBase<T, Data.Contexts.CommonModelContext>
+    public abstract class DataRepositoryBase<T> : DataRepositoryBase<T, Sytaro.Data.Contexts.CommonModelContext>
         where T : class, IIdentifiableEntity, IObjectWithState, new()
     {
 

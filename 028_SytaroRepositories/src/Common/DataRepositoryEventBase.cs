@@ -1,4 +1,4 @@
-namespace Sytaro.Repositories.Common
+namespace Sytaro.Core.Data
 {
     using System.Data.Entity;
     using System.Data.Entity.Infrastructure;

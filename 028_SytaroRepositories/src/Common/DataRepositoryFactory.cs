@@ -1,4 +1,4 @@
-namespace Sytaro.Repositories.Common
+namespace Sytaro.Core.Data
 {
     using System.ComponentModel.Composition;
     using Sytaro.Core.Common;

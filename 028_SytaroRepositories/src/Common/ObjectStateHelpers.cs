@@ -15,7 +15,7 @@ namespace Sytaro.Repositories.Common
             {
                 case Sytaro.Core.Common.ObjectState.Added:
                     return System.Data.Entity.EntityState.Added;
-                case Sytaro.Core.Common.ObjectState.Changed:
+                case Sytaro.Core.Common.ObjectState.Modified:
                     return System.Data.Entity.EntityState.Modified;
                 case Sytaro.Core.Common.ObjectState.Deleted:
                     return System.Data.Entity.EntityState.Deleted;

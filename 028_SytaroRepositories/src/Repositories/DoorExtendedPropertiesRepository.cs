@@ -4,7 +4,6 @@ using Sytaro.Core;
 using Sytaro.Core.Data;
 using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
-using RefactorThis.GraphDiff;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -21,7 +20,7 @@ namespace Sytaro.Repositories.Repositories
     /// </summary>
     [Export(typeof(IDoorExtendedPropertiesRepository))]
     [PartCreationPolicy(CreationPolicy.Shared)]
-    public class DoorExtendedPropertiesRepository : DataRepositoryEventBase<DoorExtendedProperties, CommonModelContext>, IDoorExtendedPropertiesRepository
+    public class DoorExtendedPropertiesRepository : DataRepositoryEventBase<DoorExtendedProperties, CommonModelContext>, IDoorExtendedPropertiesRepository, ILoggable
     {
         protected override DoorExtendedProperties AddEntity(CommonModelContext entityContext, DoorExtendedProperties entity)
         {

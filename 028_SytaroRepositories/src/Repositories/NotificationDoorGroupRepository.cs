@@ -3,7 +3,6 @@ using Sytaro.Core;
 using Sytaro.Core.Data;
 using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
-using RefactorThis.GraphDiff;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;

@@ -5,6 +5,7 @@ using System.Data.Entity;
 using System.Linq;
 using Sytaro.Business.Entities;
 using Sytaro.Core.Data;
+using Sytaro.Core.Enums;
 using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
 
@@ -71,7 +72,7 @@ namespace Sytaro.Repositories.Repositories
       using (var entityContext = new CommonModelContext())
       {
         var result =
-          entityContext.NotificationEvents.Where( e => e.DeleteFlag == false && e.SendState == NotificationSendState.PENDING ).ToList();
+          entityContext.NotificationEvents.Where( e => e.DeleteFlag == false && e.SendState == SendState.PENDING ).ToList();
         return result;
       }
     }

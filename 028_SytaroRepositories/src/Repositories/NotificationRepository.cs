@@ -1,5 +1,6 @@
 using Sytaro.Business.Entities;
 using Sytaro.Core.Data;
+using Sytaro.Core.Enums;
 using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
 using System.Collections.Generic;

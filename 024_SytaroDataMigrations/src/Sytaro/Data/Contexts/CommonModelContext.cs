@@ -4,9 +4,11 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Configuration;
+using System.Data.Common;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure.Annotations;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 
 namespace Sytaro.Data.Contexts
@@ -14,7 +16,7 @@ namespace Sytaro.Data.Contexts
     public class CommonModelContext : DbContext
     {
         public CommonModelContext()
-            : base(GetConnectionStringWithDefaultMaxPoolSize())
+            : base(GetConnectionWithDefaultMaxPoolSize(), true)
         {
             // Disable lazy loading.
             Configuration.LazyLoadingEnabled = false;
@@ -28,6 +30,21 @@ namespace Sytaro.Data.Contexts
         }
 
         private static object locker = new object();
+
+        /// <summary>
+        /// The first context built in a process brings the database to the latest migration and seeds
+        /// it: the migrations Configuration does both when it is constructed. Only those migrations
+        /// change the schema, so no database initializer runs for this context.
+        /// </summary>
+        static CommonModelContext()
+        {
+            Database.SetInitializer<CommonModelContext>(null);
+            lock (locker)
+            {
+                new Migrations.Configuration();
+                Initialized = true;
+            }
+        }
 
         /// <summary>
         /// Gets a value indicating whether the CommonModelContext has been successfully initialized or not.
@@ -116,6 +133,8 @@ namespace Sytaro.Data.Contexts
         public DbSet<AuditPullScheduleFilter> AuditPullScheduleFilters { get; set; }
 
         public DbSet<ControllerAuxInputTrigger> ControllerAuxInputTriggers { get; set; }
+
+        public DbSet<OrganizationCredentialUser> OrganizationCredentialUsers { get; set; }
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
@@ -437,10 +456,14 @@ namespace Sytaro.Data.Contexts
             return result;
         }
 
-        private static string GetConnectionStringWithDefaultMaxPoolSize()
+        /// <summary>
+        /// Builds the connection of the "CommonModelContext" connection string with the ADO.NET provider
+        /// that its providerName names; the context owns and opens it.
+        /// </summary>
+        private static DbConnection GetConnectionWithDefaultMaxPoolSize()
         {
-            string connectionString =
-                ConfigurationManager.ConnectionStrings["CommonModelContext"]?.ConnectionString;
+            ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings["CommonModelContext"];
+            string connectionString = settings?.ConnectionString;
             // Fails at construction, before any query, when the "CommonModelContext" entry is
             // absent or has an empty connection string.
             if (string.IsNullOrEmpty(connectionString))
@@ -448,15 +471,20 @@ namespace Sytaro.Data.Contexts
                 throw new ConfigurationErrorsException("The connection string 'CommonModelContext' was not found in the configuration file.");
             }
 
-            var connectionStringBuilder = new System.Data.SqlClient.SqlConnectionStringBuilder(connectionString);
+            DbProviderFactory factory = DbProviderFactories.GetFactory(settings.ProviderName);
+            DbConnectionStringBuilder connectionStringBuilder = factory.CreateConnectionStringBuilder();
+            connectionStringBuilder.ConnectionString = connectionString;
             // A MaxPoolSize given in the connection string is kept unless it is 0, in which case
             // the pool is raised to 200 connections.
-            if (connectionStringBuilder.MaxPoolSize == 0)
+            PropertyInfo maxPoolSize = connectionStringBuilder.GetType().GetProperty("MaxPoolSize");
+            if (maxPoolSize != null && (int)maxPoolSize.GetValue(connectionStringBuilder) == 0)
             {
-                connectionStringBuilder.MaxPoolSize = 200;
+                maxPoolSize.SetValue(connectionStringBuilder, 200);
             }
 
-            return connectionStringBuilder.ConnectionString;
+            DbConnection connection = factory.CreateConnection();
+            connection.ConnectionString = connectionStringBuilder.ConnectionString;
+            return connection;
         }
 
         /// <summary>
