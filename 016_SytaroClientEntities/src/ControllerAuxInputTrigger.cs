@@ -1,14 +1,10 @@
 using Sytaro.Client;
 using Sytaro.Client.Entities;
-using Sytaro.Core.Client;
-using Sytaro.Core.Controller;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Events;
-using Sytaro.Core.Messages;
 using ReactiveUI;
 using System;
 using System.Reactive.Linq;
-using System.Windows.Interop;
 
 namespace Sytaro.Client.Entities
 {

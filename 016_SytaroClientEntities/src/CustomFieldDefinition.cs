@@ -2,8 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.Serialization;
-using DigitalIdPackages.Models;
-using Sytaro.Core.Client;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Custom;
 using Sytaro.Core.Enums;
@@ -25,7 +23,7 @@ namespace Sytaro.Client.Entities
         private string _displayName = "";
         private string _propertyName = "";
         private bool _isPropertyNameLocked = false;
-        private CustomFieldJsonEntityScope _entityJsonScope = CustomFieldJsonEntityScope.CustomFieldJsonSingleEntityScope;
+        private CustomFieldJsonEntityScope _entityJsonScope = CustomFieldJsonEntityScope.None;
         private bool _canMutateCustomFieldData = true;
 
         #endregion
@@ -178,14 +176,14 @@ namespace Sytaro.Client.Entities
         public string Id { get; set; } = Guid.NewGuid().ToString();
 
         private string _defaultValue = "";
-        private CustomFieldDefinitionType _type = CustomFieldDefinitionType.Standard;
-        private CustomFieldDefinitionSource _source = CustomFieldDefinitionSource.CustomField;
+        private CustomFieldDefinitionType _type = CustomFieldDefinitionType.String;
+        private CustomFieldDefinitionSource _source = CustomFieldDefinitionSource.CustomFieldsJson;
 
         #endregion
 
         #region ICustomFieldDefinition
 
-        public FieldDefinitionType DefinitionType { get { return FieldDefinitionType.CustomFieldDefinition; } }
+        public FieldDefinitionType DefinitionType { get { return FieldDefinitionType.CustomField; } }
 
         #endregion
     }

@@ -1,14 +1,13 @@
-using NodaTime;
 using Sytaro.Client.Entities.Util;
 using Sytaro.Core.Enums;
-using Sytaro.Core.Messages;
-using Sytaro.Core.V2;
 using ReactiveUI;
 using System.Collections.ObjectModel;
+using System.Runtime.Serialization;
 
 namespace Sytaro.Client.Entities
 {
-    public class CustomFieldsReactiveObject : ReactiveObject, ICustomFields
+    [DataContract]
+    public class CustomFieldsReactiveObject : ReactiveEntityBase, ICustomFields
     {
         private string _externalData;
         public string ExternalData 

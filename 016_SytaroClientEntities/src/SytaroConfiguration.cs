@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;
+using Sytaro.Core.DigitalId;
 using Sytaro.Core.Enums;
 using ReactiveUI;
 

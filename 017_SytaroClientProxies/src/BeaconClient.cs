@@ -1,3 +1,4 @@
+using Sytaro.Client.Contracts;
 using Sytaro.Core.Common;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.ServiceModel;

@@ -6,8 +6,6 @@ using System.ServiceModel.Channels;
 using Sytaro.Core.Common;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.ServiceModel;
-using Sytaro.Core.Utility;
-using Sytaro.Core.Model;
 using Sytaro.Client.Contracts;
 using Sytaro.Client.Entities;
 using Sytaro.Security.Identity;

@@ -6,7 +6,6 @@ using System.ServiceModel.Channels;
 using Sytaro.Client.Contracts;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.ServiceModel;
-using Sytaro.Core.Utility;
 using Sytaro.Security.Identity;
 using Sytaro.Core.Common;
 using Sytaro.Client.Entities;

@@ -3,7 +3,7 @@ using System.ServiceModel.Channels;
 using Sytaro.Client.Contracts;
 using Sytaro.Client.Entities;
 using Sytaro.Core;
-using Sytaro.Core.Enums;
+using Sytaro.Core.Enums.AdvancedFilter;
 using Sytaro.Core.ServiceModel;
 
 namespace Sytaro.Client.Proxies
@@ -66,7 +66,7 @@ namespace Sytaro.Client.Proxies
 			return Channel.SaveMobileCredentialUserDto(mcu);
 		}
 
-		public IEnumerable<MobileCredentialUserDTO> GetMobileCredentialUsersUsingFilters(AdvancedFilterGroup<AdvancedFilter.MobileCredentialUserSearchableProperties, AdvancedFilter.UsingRule, string> filterGroup)
+		public IEnumerable<MobileCredentialUserDTO> GetMobileCredentialUsersUsingFilters(AdvancedFilterGroup<MobileCredentialUserSearchableProperties, UsingRule, string> filterGroup)
 		{
 			return Channel.GetMobileCredentialUsersUsingFilters(filterGroup);
 		}

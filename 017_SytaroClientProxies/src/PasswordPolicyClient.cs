@@ -2,7 +2,6 @@ using Sytaro.Client.Contracts;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.ServiceModel;
-using Sytaro.Security.Identity;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 

@@ -1,10 +1,8 @@
 using Sytaro.Client.Contracts;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Lookup;
 using Sytaro.Core;
 using Sytaro.Core.Common;
 using Sytaro.Core.Contracts;
-using Sytaro.Core.Entities;
 using Sytaro.Core.Enums;
 using Sytaro.Core.ServiceModel;
 using Sytaro.Security.Identity;

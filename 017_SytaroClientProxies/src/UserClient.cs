@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Sytaro.Client.Contracts;
 using Sytaro.Client.Entities;
 using Sytaro.Core;
-using Sytaro.Core.Enums;
+using Sytaro.Core.Enums.AdvancedFilter;
 using Sytaro.Core.ServiceModel;
 
 namespace Sytaro.Client.Proxies
@@ -113,12 +113,12 @@ namespace Sytaro.Client.Proxies
 		/// <summary>
 		/// Takes the same filter shape as GetUsersUsingFilters but returns only the matching ids.
 		/// </summary>
-		public IEnumerable<int> GetUsersByIdUsingFilters(AdvancedFilterGroup<AdvancedFilter.UserSearchableProperties, AdvancedFilter.UsingRule, string> filterGroup)
+		public IEnumerable<int> GetUsersByIdUsingFilters(AdvancedFilterGroup<UserSearchableProperties, UsingRule, string> filterGroup)
 		{
 			return Channel.GetUsersByIdUsingFilters(filterGroup);
 		}
 
-		public IEnumerable<User> GetUsersUsingFilters(AdvancedFilterGroup<AdvancedFilter.UserSearchableProperties, AdvancedFilter.UsingRule, string> filterGroup)
+		public IEnumerable<User> GetUsersUsingFilters(AdvancedFilterGroup<UserSearchableProperties, UsingRule, string> filterGroup)
 		{
 			return Channel.GetUsersUsingFilters(filterGroup);
 		}

@@ -47,12 +47,21 @@ namespace Sytaro.Core.ServiceModel
                     }
 
                     var token = GetSecurityTokenWithRetry().GetAwaiter().GetResult();
-                    return ChannelFactory.CreateChannelWithIssuedToken(token);
+                    return CreateChannelWithIssuedToken(token);
                 }
 
                 // Fall back to normal behavior
                 return base.CreateChannel();
             }
+        }
+
+        /// <summary>
+        /// Kept out of CreateChannel: Mono's ChannelFactory has no CreateChannelWithIssuedToken, and
+        /// there a method that names it fails as a whole, the plain path without a token included.
+        /// </summary>
+        private T CreateChannelWithIssuedToken(GenericXmlSecurityToken token)
+        {
+            return ChannelFactory.CreateChannelWithIssuedToken(token);
         }
 
         private async Task<GenericXmlSecurityToken> GetSecurityTokenWithRetry()

@@ -2,7 +2,6 @@ using CsvHelper.Configuration;
 using Sytaro.LandeLin.Classmaps;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Enums;
-using Sytaro.Core.Extensions;
 using Sytaro.LandeLin.Providers;
 
 namespace Sytaro.LandeLin.Classmaps

@@ -14,7 +14,6 @@ using Sytaro.Client.Contracts;
 using Sytaro.Client.Entities;
 using Sytaro.Client.Proxies;
 using Sytaro.Core.Contracts;
-using Sytaro.Core.Entities;
 using Sytaro.Core.Exceptions;
 using Sytaro.LandeLin.Providers;
 using Sytaro.Security;
@@ -42,6 +41,7 @@ internal sealed class IdentityManager : IEnableLogger
     private ClaimsPrincipal _cachedPrincipal = null; // Cached principal with transformed claims
     private readonly object _principalLock = new object(); // Synchronization for _cachedPrincipal
     private const string TokenRefreshErrorJson = "{\"error\":\"invalid_grant\",\"error_description\":\"Failed to refresh token.\"}";
+    private static readonly HttpClient _httpClient = new HttpClient();
     #endregion
 
     #region Constructor
@@ -153,11 +153,10 @@ internal sealed class IdentityManager : IEnableLogger
             _tokenContainer = null;
         }
 
-        var tokenRevocationClient = new TokenRevocationClient(_configuration.TokenRevocationEndpoint, _clientId,
-            _clientSecret, AuthenticationStyle.BasicAuthentication);
-
-        await tokenRevocationClient.RevokeAccessTokenAsync(accessToken);
-        await tokenRevocationClient.RevokeRefreshTokenAsync(refreshToken);
+        await _httpClient.RevokeTokenAsync(new TokenRevocationRequest { Address = _configuration.TokenRevocationEndpoint, ClientId = _clientId,
+            ClientSecret = _clientSecret, Token = accessToken, TokenTypeHint = OidcConstants.TokenTypes.AccessToken });
+        await _httpClient.RevokeTokenAsync(new TokenRevocationRequest { Address = _configuration.TokenRevocationEndpoint, ClientId = _clientId,
+            ClientSecret = _clientSecret, Token = refreshToken, TokenTypeHint = OidcConstants.TokenTypes.RefreshToken });
         
         // Clear cached principal on logout
         lock (_principalLock)
@@ -234,11 +233,11 @@ internal sealed class IdentityManager : IEnableLogger
     private async Task<TokenResponse> RequestTokenAsync(string userName, string password)
     {
         // Request additional scopes expected by the IQ API (offline_access for refresh tokens).
-        var tokenClient = new TokenClient(_configuration.TokenEndpoint, _clientId, _clientSecret, AuthenticationStyle.BasicAuthentication);
+        var tokenClient = NewTokenClient();
         var scopes = new[] { "openid", "profile", "roles", "adminservices", "offline_access" };
         try
         {
-            return await tokenClient.RequestResourceOwnerPasswordAsync(userName, password, string.Join(" ", scopes));
+            return ThrowOnTransportError(await tokenClient.RequestPasswordTokenAsync(userName, password, string.Join(" ", scopes)));
         }
         catch (HttpRequestException e)
         {
@@ -251,7 +250,7 @@ internal sealed class IdentityManager : IEnableLogger
                 ServicePointManager.ServerCertificateValidationCallback +=
                     (sender, certificate, chain, sslPolicyErrors) => true;
 
-                return await tokenClient.RequestResourceOwnerPasswordAsync(userName, password,
+                return await tokenClient.RequestPasswordTokenAsync(userName, password,
                     string.Join(" ", scopes));
             }
 
@@ -261,22 +260,21 @@ internal sealed class IdentityManager : IEnableLogger
 
     private async Task<TokenResponse> RefreshTokenAsync(string refreshToken)
     {
-        var tokenClient = new TokenClient(_configuration.TokenEndpoint, _clientId, _clientSecret,
-            AuthenticationStyle.BasicAuthentication);
+        var tokenClient = NewTokenClient();
         try
         {
-            return await tokenClient.RequestRefreshTokenAsync(refreshToken);
+            return ThrowOnTransportError(await tokenClient.RequestRefreshTokenAsync(refreshToken));
         }
         catch (HttpRequestException)
         {
             // Transport-level failure contacting the token endpoint; treat as refresh failure
-            return new TokenResponse(TokenRefreshErrorJson);
+            return await RefreshErrorResponseAsync();
         }
         catch (System.InvalidOperationException ex) when (ex.Message?.IndexOf("Invalid JSON", StringComparison.OrdinalIgnoreCase) >= 0)
         {
             // Token endpoint returned non-JSON (invalid grant page etc.) - treat as refresh failure
             this.Log().Warn($"[RefreshTokenAsync] Token endpoint returned non-JSON response: {ex.Message}");
-            return new TokenResponse(TokenRefreshErrorJson);
+            return await RefreshErrorResponseAsync();
         }
     }
 
@@ -298,13 +296,12 @@ internal sealed class IdentityManager : IEnableLogger
         // Call UserInfo endpoint if we have an access token
         if (currentToken is not null)
         {
-            var userInfoClient = new UserInfoClient(new Uri(_configuration.UserInfoEndpoint), currentToken);
             UserInfoResponse response;
 
             try
             {
                 this.Log().Debug($"[RefreshIdentityAsync] Calling UserInfo endpoint...");
-                response = await userInfoClient.GetAsync().ConfigureAwait(true);
+                response = (UserInfoResponse)ThrowOnTransportError(await _httpClient.GetUserInfoAsync(new UserInfoRequest { Address = _configuration.UserInfoEndpoint, Token = currentToken }).ConfigureAwait(true));
                 this.Log().Debug($"[RefreshIdentityAsync] UserInfo response received. IsError: {response.IsError}");
             }
             catch (HttpRequestException ex)
@@ -328,7 +325,7 @@ internal sealed class IdentityManager : IEnableLogger
             else
             {
                 // Parse claims from UserInfo response
-                var claims = response.Claims.Select(x => new Claim(x.Item1, x.Item2)).ToList();
+                var claims = response.Claims.Select(x => new Claim(x.Type, x.Value)).ToList();
                 this.Log().Debug($"[RefreshIdentityAsync] Received {claims.Count} claims from UserInfo");
                 
                 var subjectClaim = claims.FirstOrDefault(c => c.Type == "sub");
@@ -370,6 +367,31 @@ internal sealed class IdentityManager : IEnableLogger
             this.Log().Debug($"[RefreshIdentityAsync] END. Cached principal updated: {oldPrincipal} ({oldClaimsCount} claims) -> {newPrincipal} ({newClaimsCount} claims)");
         }
     }
+
+    private TokenClient NewTokenClient() => new TokenClient(_httpClient, new TokenClientOptions
+    {
+        Address = _configuration.TokenEndpoint,
+        ClientId = _clientId,
+        ClientSecret = _clientSecret,
+        ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader,
+    });
+
+    /// <summary>
+    /// IdentityModel 4 reports a failed request in the response; the callers here expect the transport
+    /// exception itself, as the 3.x clients threw it.
+    /// </summary>
+    private static T ThrowOnTransportError<T>(T response) where T : ProtocolResponse
+    {
+        if (response.ErrorType == ResponseErrorType.Exception && response.Exception is HttpRequestException transportError)
+        {
+            throw transportError;
+        }
+
+        return response;
+    }
+
+    private static Task<TokenResponse> RefreshErrorResponseAsync() =>
+        ProtocolResponse.FromHttpResponseAsync<TokenResponse>(new HttpResponseMessage(HttpStatusCode.BadRequest) { Content = new StringContent(TokenRefreshErrorJson) });
 
     public async Task<string> RefreshAccessTokenAsync()
     {

@@ -1,5 +1,4 @@
 using System;
-using Sytaro.Client.Proxies.Security;
 using Sytaro.Security;
 using ReactiveUI;
 using Splat;
@@ -29,10 +28,10 @@ namespace Sytaro.LandeLin.Identity
         {
             this.Log().Debug($"[IdentityServerLoginService] AuthenticateUserAsync START for user: {userName}");
 
-            await Sytaro.Security.IdentityManager.Instance.SignInAsync(userName, password);
+            await IdentityManager.Instance.SignInAsync(userName, password);
             // The principal comes from the singleton, not from the sign-in call, so it may be left
             // from an earlier session.
-            var principal = Sytaro.Security.IdentityManager.Instance.CurrentPrincipal;
+            var principal = IdentityManager.Instance.CurrentPrincipal;
             
             this.Log().Debug($"[IdentityServerLoginService] Retrieved principal: {principal?.Identity?.Name}, Authenticated: {principal?.Identity?.IsAuthenticated}, Claims: {principal?.Claims?.Count() ?? 0}");
             

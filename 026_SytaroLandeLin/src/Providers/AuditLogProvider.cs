@@ -1,6 +1,4 @@
 using Akavache;
-using Sytaro.LandeLin.Common;
-using Sytaro.LandeLin.Infrastructure;
 using DynamicData;
 using DynamicData.Binding;
 using Sytaro.Client.Entities;

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Akavache;
 using DynamicData;
 using DynamicData.Alias;
-using LandeVex.Records;
 using Sytaro.Client.Contracts;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Common;

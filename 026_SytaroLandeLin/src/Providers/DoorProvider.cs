@@ -3,20 +3,13 @@ using DynamicData;
 using DynamicData.Kernel;
 using Sytaro.Client.Contracts;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.FilterEntities;
 using Sytaro.Client.Proxies;
 using Sytaro.Core;
 using Sytaro.Core.Contracts;
-using Sytaro.Core.DynamicData;
-using Sytaro.Core.Entities.Exceptions;
 using Sytaro.Core.Enums;
-using Sytaro.Core.Extensions;
 using Sytaro.Core.Helpers;
-using Sytaro.Core.ServiceModel.Callbacks;
-using Sytaro.Core.ServiceModel.Clients.IQ;
 using Sytaro.Core.UI;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 using Splat;
 using System;
 using System.Collections.Generic;
@@ -28,7 +21,6 @@ using System.Reactive.Subjects;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static Sytaro.Core.Enums.AdvancedFilter;
 using AdvancedFilterGroup = Sytaro.Client.Entities.AdvancedFilterGroup<Sytaro.Core.Enums.AdvancedFilter.DoorSearchableProperties, Sytaro.Core.Enums.AdvancedFilter.UsingRule, string>;
 
 namespace Sytaro.LandeLin.Providers
@@ -751,7 +743,7 @@ namespace Sytaro.LandeLin.Providers
                 HasUpdates = door.DoorType != DoorType.Online && (doorExtendedProperties == null || doorExtendedProperties.HasUpdates),
                 ControllerId = door.ControllerId,
                 LockType = door.LockType,
-                IsDPSEnabled = DoorSupportsDPS(door) && door.DoorPositionSwitchOption.ComputedValue != ClosedPositionSwitch.NOT_USED
+                IsDPSEnabled = DoorSupportsDPS(door) && door.DoorPositionSwitchOption.ComputedValue != DPS_Options.Disabled
             };
             return simpleDoor;
         }
@@ -818,6 +810,25 @@ namespace Sytaro.LandeLin.Providers
             {
                 return SendRequestLockInfoUpdateMessage(doorId, messageUuid);
             });
+        }
+
+        /// <summary>
+        /// Shows the cached door's lock state as PENDING until the next state notification for it replaces it.
+        /// </summary>
+        private void SetPendingLockState(int doorId)
+        {
+            var door = _source.Lookup(doorId);
+            if (!door.HasValue)
+            {
+                return;
+            }
+
+            if (door.Value.DoorStateNotification is null)
+            {
+                door.Value.DoorStateNotification = new DoorStateNotification { DoorId = doorId };
+            }
+
+            door.Value.DoorStateNotification.LockState = LockState.PENDING;
         }
 
         /// <summary>

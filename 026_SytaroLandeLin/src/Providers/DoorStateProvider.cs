@@ -1,14 +1,9 @@
 using Newtonsoft.Json;
 using Sytaro.Client.Contracts;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Proxy;
 using Sytaro.Core;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Enums;
-using Sytaro.LandeLin.Providers.API;
-using Sytaro.Security.Services.Contracts;
-using Sytaro.ServiceModel.Messages;
-using Sytaro.Util;
 using Serilog;
 using System;
 using System.ServiceModel;

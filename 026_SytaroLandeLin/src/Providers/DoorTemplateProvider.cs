@@ -6,7 +6,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using DynamicData;
-using Sytaro.ClientUtil.Shared;
 using Sytaro.Core.Contracts;
 using Sytaro.LandeLin.Providers;
 using Splat;

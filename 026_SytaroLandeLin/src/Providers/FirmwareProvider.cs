@@ -3,7 +3,6 @@ using Sytaro.Client.Entities;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Firmware;
-using Sytaro.Core.Security;
 using Splat;
 using System;
 using System.Collections.Generic;

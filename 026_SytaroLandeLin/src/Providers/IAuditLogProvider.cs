@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Reactive;
 using System.Threading.Tasks;
-using static Sytaro.Core.Enums.AdvancedFilter.AdvancedFilter;
 
 namespace Sytaro.LandeLin.Providers
 {

@@ -8,7 +8,6 @@ using Sytaro.LandeLin.Providers;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static Sytaro.Core.Enums.AdvancedFilter.AdvancedFilter;
 
 namespace Sytaro.LandeLin.Providers
 {

@@ -9,7 +9,6 @@ using Google.Protobuf;
 using System;
 using Sytaro.Security;
 using Sytaro.Core.Enums.AdvancedFilter;
-using static Sytaro.Core.Enums.AdvancedFilter.AdvancedFilter;
 
 namespace Sytaro.LandeLin.Providers
 {

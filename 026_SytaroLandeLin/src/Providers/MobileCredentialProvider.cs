@@ -4,7 +4,6 @@ using Sytaro.Client.Entities;
 using Sytaro.Client.Contracts;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Enums.AdvancedFilter;
-using Sytaro.Core.Extensions;
 using Sytaro.Core.UI;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using Sytaro.Client.Entities;
 using Sytaro.Core;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.UI;
-using Sytaro.Core.UI.Contracts;
 using Splat;
 
 namespace Sytaro.LandeLin.Providers

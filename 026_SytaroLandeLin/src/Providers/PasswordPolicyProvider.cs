@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Sytaro.ClientUtil.Shared;
 using Sytaro.Core.Contracts;
 using Sytaro.LandeLin.Providers;
 using Splat;

@@ -4,7 +4,6 @@ using Sytaro.Client.Proxies;
 using Sytaro.Core.Common;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Enums;
-using Sytaro.Core.Security;
 using Splat;
 using System.Collections.Generic;
 using System.Linq;

@@ -10,6 +10,7 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
+using Splat;
 
 namespace Sytaro.LandeLin.Providers {
     /// <summary>

@@ -4,7 +4,6 @@ using Sytaro.Client.Contracts;
 using Sytaro.Client.Entities;
 using Sytaro.Client.Proxies;
 using Sytaro.Core.Contracts;
-using Sytaro.Core.Entities.ClientProvider;
 using Sytaro.Core.Enums.AdvancedFilter;
 using Sytaro.Core.UI;
 using System;
@@ -14,13 +13,14 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
+using Splat;
 
 namespace Sytaro.LandeLin.Providers
 {
     /// <summary>
     /// This class handles all communication to the Sytaro Core Service concerning the Users
     /// </summary>
-    public class UserProvider : BaseProvider, Sytaro.LandeLin.Contracts.IUserProvider
+    public class UserProvider : BaseProvider, Sytaro.LandeLin.Providers.IUserProvider
     {
         #region members
         private readonly IObservableCache<Sytaro.Client.Entities.User, int> _all;
@@ -28,7 +28,7 @@ namespace Sytaro.LandeLin.Providers
         private readonly Sytaro.Core.Contracts.IServiceFactory _serviceFactory;
         private readonly IDisposable _cleanup;
         private readonly object _locker = new object();
-        private Sytaro.LandeLin.Contracts.ICredentialProvider _credentialProvider;
+        private Sytaro.LandeLin.Providers.ICredentialProvider _credentialProvider;
         #endregion
         #region constructors
         /// <summary>
@@ -40,7 +40,7 @@ namespace Sytaro.LandeLin.Providers
             _serviceFactory = serviceFactory ?? Splat.Locator.Current.GetService<Sytaro.Core.Contracts.IServiceFactory>();
             // The credential provider is resolved once here and kept for the provider's lifetime.
             // Unlike the service factory, it is always taken from the locator.
-            _credentialProvider = Splat.Locator.Current.GetService<Sytaro.LandeLin.Contracts.ICredentialProvider>();
+            _credentialProvider = Splat.Locator.Current.GetService<Sytaro.LandeLin.Providers.ICredentialProvider>();
 
             // Users are keyed by UserId, so AddOrUpdate replaces any entry with the same id rather
             // than adding a second one.

@@ -3,6 +3,7 @@ using Sytaro.Client.Entities;
 using Sytaro.Core.Contracts;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Splat;
 
 namespace Sytaro.LandeLin.Providers {
 

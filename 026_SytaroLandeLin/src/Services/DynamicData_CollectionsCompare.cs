@@ -1,7 +1,5 @@
-using Sytaro.LandeLin.Services.Dashboard;
 using Sytaro.LandeLin.ViewModels;
 using Sytaro.LandeLin.Views;
-using Sytaro.LandeLin.Views.Dashboard;
 using DynamicData;
 using ReactiveUI;
 using System;

@@ -1,7 +1,6 @@
 using DynamicData;
 using DynamicData.Binding;
 using ReactiveUI;
-using Sytaro.LandeLin.App.Services;
 using System.Reactive.Linq;
 using System.Reactive;
 using Splat;

@@ -1,6 +1,5 @@
 using System.Reactive.Linq;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 using Splat;
 using System.Collections.Generic;
 using System.Reactive;
@@ -112,7 +111,7 @@ namespace Sytaro.LandeLin.ViewModels
             // default exception handler.
             SubmitSearch.ThrownExceptions.Subscribe(ex =>
             {
-                this.FatalException("Error Log Advanced Search Error", ex);
+                LogHost.Default.Fatal(ex, "Error Log Advanced Search Error");
             });
 
             SaveAdvancedSearchCriteria = ReactiveCommand.CreateFromTask(async _ =>
@@ -142,12 +141,12 @@ namespace Sytaro.LandeLin.ViewModels
 
             SaveAdvancedSearchCriteria.Subscribe(result =>
             {
-                this.Debug("Finished saving event log advanced search criteria");
+                LogHost.Default.Debug("Finished saving event log advanced search criteria");
             });
 
             SaveAdvancedSearchCriteria.ThrownExceptions.Subscribe(ex =>
             {
-                this.ErrorException("Error saving event log advanced search criteria", ex);
+                LogHost.Default.Error(ex, "Error saving event log advanced search criteria");
             });
 
             LoadSelectedSavedAdvancedSearch = ReactiveCommand.Create(

@@ -1,11 +1,11 @@
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;
+using System;
+using System.Collections.Generic;
 using Splat;
-using Splat.Serilog;
 using System.Reactive;
 using System.Reactive.Linq;
-using Sytaro.Core.Attributes;
 using Sytaro.Core.Enums;
 using Sytaro.LandeLin.Views;
 using System.Linq;
@@ -13,7 +13,6 @@ using DynamicData;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
 using System.Reactive.Disposables;
-using Sytaro.LandeLin.Providers.Settings;
 
 namespace Sytaro.LandeLin.ViewModels
 {

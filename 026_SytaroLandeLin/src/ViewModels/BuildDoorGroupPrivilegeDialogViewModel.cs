@@ -268,23 +268,23 @@ namespace Sytaro.LandeLin.ViewModels
                 p => p.CurrentDoorGroupPrivilege.PassThrough,
                 (f, t, p) => f == false && t == false && p == false
             )
-           .ToProperty(this, x => x.CanBeLockdown, out _canBeLockdown, false);
+           .ToProperty(this, x => x.CanBeLockdown, out _canBeLockdown);
 
             // Setting Lockdown disables the other three options, so lockdown and those options
             // exclude each other in both directions.
             _ = this.WhenAnyValue(x => x.CurrentDoorGroupPrivilege.Lockdown)
                 .Select(x => !x)
-                 .ToProperty(this, x => x.CanBeFirstPersonIn, out _canBeFirstPersonIn, false);
+                 .ToProperty(this, x => x.CanBeFirstPersonIn, out _canBeFirstPersonIn);
 
             _ = this.WhenAnyValue(x => x.CurrentDoorGroupPrivilege.Lockdown)
                 .Select(x => !x)
-             .ToProperty(this, x => x.CanBeToggle, out _canBeToggle, false);
+             .ToProperty(this, x => x.CanBeToggle, out _canBeToggle);
 
             _ = this.WhenAnyValue(x => x.CurrentDoorGroupPrivilege.Lockdown)
-                .Select(x => !x).ToProperty(this, x => x.CanBePassThrough, out _canBePassThrough, false);
+                .Select(x => !x).ToProperty(this, x => x.CanBePassThrough, out _canBePassThrough);
 
             _ = this.WhenAnyValue(x => x.CurrentDoorGroupPrivilege.Lockdown)
-                .Select(x => !x).ToProperty(this, x => x.CanBePassThrough, out _canBePassThrough, false);
+                .Select(x => !x).ToProperty(this, x => x.CanBePassThrough, out _canBePassThrough);
 
         }
 

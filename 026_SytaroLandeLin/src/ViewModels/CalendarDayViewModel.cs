@@ -2,7 +2,6 @@ using System;
 using System.Reactive;
 using System.Reactive.Linq;
 using Sytaro.Client.Entities;
-using Sytaro.LandeLin.DAL;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Views;
 using ReactiveUI;
@@ -184,7 +183,7 @@ namespace Sytaro.LandeLin.ViewModels
 
             // Permission has a private setter and is only set in the constructor, so
             // SetCalendarEvent's can-execute state stays fixed for this cell.
-            IObservable<bool> whenManagementPermissionsChange = this.WhenAnyValue(x => x.HasManagementPermissions, (hasPerm) => hasPerm);
+            IObservable<bool> whenManagementPermissionsChange = this.WhenAnyValue(x => x.HasManagementPermissions);
 
             // With no parameter, or a day without an event, the dialog opens on a new all-day
             // event for this date (00:00 to 23:59) in the parent calendar.

@@ -16,7 +16,6 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Resources;
 using System.Reactive.Subjects;
-using Sytaro.Core.Extensions;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
 
@@ -347,8 +346,8 @@ namespace Sytaro.LandeLin.ViewModels
 
         private static List<TimeItem> GetTimeOptions(int startTimeInMinutes, bool isStart, bool isEnd)
         {
-            var start = LocalTime.Midnight.Add(Period.FromMinutes(startTimeInMinutes));
-            var end = start.Add(Period.FromHours(24));
+            var start = LocalTime.Midnight.Plus(Period.FromMinutes(startTimeInMinutes));
+            var end = start.Plus(Period.FromHours(24));
             return GetTimeOptions(start, end, isStart, isEnd);
         }
 
@@ -381,7 +380,7 @@ namespace Sytaro.LandeLin.ViewModels
                 var displayTime = new TimeItem
                 {
                     DisplayName = time.ToString("HH:mm", format24),
-                    TimeInMinutes = Period.Between(startTime, time, PeriodUnits.Minutes).Minutes,
+                    TimeInMinutes = (int)Period.Between(startTime, time, PeriodUnits.Minutes).Minutes,
                     LocalTime = time,
                     IsDefault = false,
                 };
@@ -395,7 +394,7 @@ namespace Sytaro.LandeLin.ViewModels
                     displayTime.DisplayName += time.ToString(" (hh:mm tt)", format24);
 
                 options.Add(displayTime);
-                time = time.Add(Period.FromMinutes(15));
+                time = time.Plus(Period.FromMinutes(15));
             } while (time != endTime);
 
             return options;

@@ -1,6 +1,5 @@
 using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
-using Sytaro.LandeLin.DAL;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Views;
 using ReactiveUI;

@@ -4,7 +4,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using ReactiveUI;
 using System.Threading.Tasks;
-using ReactiveUI.Fody.Helpers;
 using System.IO;
 using Sytaro.LandeLin.Providers;
 using System.Xml;

@@ -1,7 +1,6 @@
 using System;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 using Akavache;
 using System.Reactive;
 using Sytaro.Client.Entities;

@@ -22,7 +22,7 @@ namespace Sytaro.LandeLin.ViewModels
     /// Dashboard for cloud services. It shows one group holding the mobile credential and
     /// notification tiles.
     /// </summary>
-    public class CloudSubDashboardViewModel : DisposableReactiveObject, ICloudSubDashboardViewModel, IContainsHeader
+    public class CloudSubDashboardViewModel : DisposableReactiveObject, ICloudSubDashboardViewModel, IContainsHeader, IActivatableViewModel, IDisposable
     {
         #region Interface Properties
         /// <summary>

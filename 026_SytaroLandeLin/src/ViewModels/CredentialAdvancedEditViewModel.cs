@@ -9,7 +9,6 @@ using System.Reactive.Linq;
 using ReactiveUI;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
-using ReactiveUI.Fody.Helpers;
 using Sytaro.Core;
 using Sytaro.Core.ServiceModel;
 using Sytaro.Core.Enums.AdvancedEdit;

@@ -2,7 +2,6 @@ using DynamicData;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Enums.AdvancedFilter;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -37,8 +36,8 @@ namespace Sytaro.LandeLin.ViewModels
             set => this.RaiseAndSetIfChanged(ref _groupLogicalOperator, value);
         }
 
-        [Reactive]
-        public bool ShowFilters { get; set; } = true;
+        private bool _showFilters = true;
+        public bool ShowFilters { get => _showFilters; set => this.RaiseAndSetIfChanged(ref _showFilters, value); }
 
         private AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string> _filterGroup;
         public AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string> FilterGroup

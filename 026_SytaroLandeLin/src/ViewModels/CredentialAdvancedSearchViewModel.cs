@@ -11,7 +11,6 @@ namespace Sytaro.LandeLin.ViewModels
 	using Sytaro.LandeLin.Providers;
 	using ReactiveUI;
 	using Splat;
-	using Core.Extensions;
 	using Core.Enums;
 	using Core.Enums.AdvancedFilter;
 	using FilteredProperties = Client.Entities.AdvancedFilter<Core.Enums.AdvancedFilter.CredentialSearchableProperties, Core.Enums.AdvancedFilter.UsingRule, string>;

@@ -7,7 +7,6 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using GongSolutions.Wpf.DragDrop;
 using Sytaro.Client.Entities;
-using Sytaro.LandeLin.Data;
 using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.Services;
 using Sytaro.LandeLin.Support;

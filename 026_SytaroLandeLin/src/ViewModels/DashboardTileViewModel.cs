@@ -3,14 +3,10 @@ using Microsoft.Win32;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Localization;
-using Sytaro.Core.UI.Controls;
-using Sytaro.LandeLin.Extensions.ClientState;
 using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.Support;
-using Sytaro.LandeLin.Support.Helpers;
 
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 
 using Splat;
 
@@ -21,6 +17,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows.Media;
+using NavigationEnums = Sytaro.LandeLin.Support.NavigationEnums;
 
 namespace Sytaro.LandeLin.ViewModels
 {
@@ -43,10 +40,13 @@ namespace Sytaro.LandeLin.ViewModels
 
         #region Observable Properties
 
-        [Reactive] public string TileTitle               { get; set; }
-        [Reactive] public string TileCodeName            { get; set; }
-        [ObservableAsProperty] public IconPackType TileIconPackType { get; }
-        [Reactive] public string IconName                { get; set; }
+        private string _tileTitle;
+        public string TileTitle { get => _tileTitle; set => this.RaiseAndSetIfChanged(ref _tileTitle, value); }
+        private string _tileCodeName;
+        public string TileCodeName { get => _tileCodeName; set => this.RaiseAndSetIfChanged(ref _tileCodeName, value); }
+        public IconPackType TileIconPackType { get; }
+        private string _iconName;
+        public string IconName { get => _iconName; set => this.RaiseAndSetIfChanged(ref _iconName, value); }
         private ObservableAsPropertyHelper<bool> _isMaterialIcon;
 
         public bool IsMaterialIcon => _isMaterialIcon.Value;
@@ -56,13 +56,20 @@ namespace Sytaro.LandeLin.ViewModels
         private ObservableAsPropertyHelper<bool> _isFontAwesomeIcon;
 
         public bool IsFontAwesomeIcon => _isFontAwesomeIcon.Value;
-        [Reactive] public bool Enabled { get; set; }
-        [Reactive] public string TileBackgroundColorResourceKey { get; set; }
-        [Reactive] public string TileForegroundColorResourceKey { get; set; }
-        [Reactive] public SolidColorBrush TileBackgroundColor { get; set; }
-        [Reactive] public SolidColorBrush TileForegroundColor { get; set; }
-        [Reactive] public int SortOrder { get; set; }
-        [Reactive] public bool ExistsOnDashboard { get; set; }
+        private bool _enabled;
+        public bool Enabled { get => _enabled; set => this.RaiseAndSetIfChanged(ref _enabled, value); }
+        private string _tileBackgroundColorResourceKey;
+        public string TileBackgroundColorResourceKey { get => _tileBackgroundColorResourceKey; set => this.RaiseAndSetIfChanged(ref _tileBackgroundColorResourceKey, value); }
+        private string _tileForegroundColorResourceKey;
+        public string TileForegroundColorResourceKey { get => _tileForegroundColorResourceKey; set => this.RaiseAndSetIfChanged(ref _tileForegroundColorResourceKey, value); }
+        private SolidColorBrush _tileBackgroundColor;
+        public SolidColorBrush TileBackgroundColor { get => _tileBackgroundColor; set => this.RaiseAndSetIfChanged(ref _tileBackgroundColor, value); }
+        private SolidColorBrush _tileForegroundColor;
+        public SolidColorBrush TileForegroundColor { get => _tileForegroundColor; set => this.RaiseAndSetIfChanged(ref _tileForegroundColor, value); }
+        private int _sortOrder;
+        public int SortOrder { get => _sortOrder; set => this.RaiseAndSetIfChanged(ref _sortOrder, value); }
+        private bool _existsOnDashboard;
+        public bool ExistsOnDashboard { get => _existsOnDashboard; set => this.RaiseAndSetIfChanged(ref _existsOnDashboard, value); }
 
         /// <summary>
         /// Runs whenever LicenseFilePath changes to a non-blank path; it is not gated on Enabled.

@@ -13,7 +13,6 @@ using DynamicData;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
 using Sytaro.Core.UI;
-using Sytaro.LandeLin.Extensions.ClientState;
 using Sytaro.LandeLin.Identity;
 using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.Support;

@@ -1,13 +1,10 @@
 using DynamicData;
 using MahApps.Metro.Controls.Dialogs;
 using Sytaro.Client.Entities;
-using Sytaro.Core.Entities;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Providers;
-using Sytaro.LandeLin.Validators;
 using ReactiveUI;
 using Splat;
-using Splat.Serilog;
 using System;
 using System.Linq.Expressions;
 using System.Reactive;

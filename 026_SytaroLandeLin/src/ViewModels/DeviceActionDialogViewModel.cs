@@ -1,4 +1,3 @@
-using Sytaro.Client.Contracts.Enums;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums;

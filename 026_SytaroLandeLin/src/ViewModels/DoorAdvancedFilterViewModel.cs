@@ -11,7 +11,6 @@ using Newtonsoft.Json;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Enums.AdvancedFilter;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Messages;
 using Sytaro.LandeLin.Providers;
 using NodaTime;
 

@@ -1,15 +1,11 @@
 using Splat;
 using ReactiveUI;
 using System.Reactive.Disposables;
-using Sytaro.Core.Extensions;
 using Sytaro.Client.Entities;
 using Sytaro.LandeLin.Providers;
 using System.Reactive;
 using System.Reactive.Subjects;
-using Sytaro.Core.Entities;
 using Sytaro.Core.Enums;
-using Sytaro.Core.ReactiveUIEnhanced;
-using Sytaro.LandeLin.Extensions.UserControls;
 using System.Reactive.Linq;
 namespace Sytaro.LandeLin.ViewModels
 {

@@ -16,10 +16,6 @@ using TranslationSourceLocalizator = Sytaro.Core.Localization.TranslationSource;
 
 namespace Sytaro.LandeLin.ViewModels;
 
-public interface IEditAssistanceButtonGeneralViewModel : ITabViewModel
-{
-}
-
 public class EditAssistanceButtonGeneralViewModel : TabReactiveObject, IRoutableViewModel, IEditAssistanceButtonGeneralViewModel
 {
     private readonly CompositeDisposable _disposables = new();

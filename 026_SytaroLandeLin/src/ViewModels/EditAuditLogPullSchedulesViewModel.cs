@@ -13,18 +13,12 @@ using Sytaro.Core.Common;
 using Sytaro.Core.UI;
 using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.Extensions.Dialogs;
-using Sytaro.LandeLin.ViewModels.Dialogs;
-using Protocol = Sytaro.Communication.Common.Protocol;
 using System.Windows.Interop;
 using Splat;
 using System.Reactive.Subjects;
-using Sytaro.LandeLin.Api;
-using MediaDevices;
 using System.Reactive.Linq;
 using Sytaro.Core.Enums;
-using Sytaro.Client.Entities.Split;
 using Sytaro.Security;
-using MahApps.Metro.Actions;
 
 
 namespace Sytaro.LandeLin.ViewModels

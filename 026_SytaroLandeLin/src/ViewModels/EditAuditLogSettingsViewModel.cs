@@ -106,7 +106,7 @@ namespace Sytaro.LandeLin.ViewModels
             // Save can run only while HasManagementPermissions is true. The selector passes the
             // flag through unchanged, so a user without rights sees a disabled Save button.
             IObservable<bool> saveConfigurationCommandCanExecute =
-                            this.WhenAnyValue(hasPerm => hasPerm.HasManagementPermissions, (hasPerm) => hasPerm);
+                            this.WhenAnyValue(hasPerm => hasPerm.HasManagementPermissions);
 
             SaveCommand = ReactiveCommand.CreateFromTask(() =>
             {

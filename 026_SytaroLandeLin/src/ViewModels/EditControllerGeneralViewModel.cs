@@ -4,8 +4,6 @@ using Sytaro.Client.Entities;
 using Sytaro.Core.UI;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Identity;
-using Sytaro.LandeLin.ViewModels.Dialogs;
-using Sytaro.LandeLin.Views.Controllers;
 using ReactiveUI;
 using System;
 using System.Collections.Generic;
@@ -25,7 +23,6 @@ using Sytaro.Core.Contracts;
 using Sytaro.Security;
 using System.Windows.Forms;
 using Splat;
-using Sytaro.LandeLin.Management.Firmware;
 using MessageBox = System.Windows.MessageBox;
 using Clipboard = System.Windows.Clipboard;
 

@@ -9,7 +9,6 @@ using Sytaro.Core.UI;
 using Sytaro.Core.Common;
 using Splat;
 using System.Reactive.Subjects;
-using Sytaro.LandeLin.Providers.Common;
 using Sytaro.LandeLin.Providers;
 
 namespace Sytaro.LandeLin.ViewModels

@@ -7,11 +7,8 @@ using System.Threading.Tasks;
 using NodaTime;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
-using Sytaro.Core.Common.Extensions;
 using Sytaro.Core.Localization;
-using Sytaro.Core.Resources;
 using Sytaro.Core.UI;
-using Sytaro.LandeLin.Common;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;
 using Splat;
@@ -301,10 +298,10 @@ namespace Sytaro.LandeLin.ViewModels
 
             // The initial value is false and stays so until a configuration arrives, because
             // WhenAnyValue skips chains through a null Configuration.
-            this.WhenAnyValue(x => x.Configuration.ValidationPeriod, (l) => l <= 3650 && l > 0).ToProperty(this, x => x.HasValidPeriod, out _validPeriod, false);
+            this.WhenAnyValue(x => x.Configuration.ValidationPeriod, (l) => l <= 3650 && l > 0).ToProperty(this, x => x.HasValidPeriod, out _validPeriod);
 
             // The allowed ExpirationPeriod range is 1 to 1200.
-            this.WhenAnyValue(x => x.Configuration.ExpirationPeriod, (l) => l <= 1200 && l > 0).ToProperty(this, x => x.HasValidExpirationPeriod, out _validExpirationPeriod, false);
+            this.WhenAnyValue(x => x.Configuration.ExpirationPeriod, (l) => l <= 1200 && l > 0).ToProperty(this, x => x.HasValidExpirationPeriod, out _validExpirationPeriod);
 
             // WhenAnyValue emits the current value on subscription and on every change, true or
             // false. So both lists load once at construction and again each time visibility

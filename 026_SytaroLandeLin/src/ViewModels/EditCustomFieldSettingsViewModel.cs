@@ -70,7 +70,7 @@ namespace Sytaro.LandeLin.ViewModels
             _saveConfirmation = new Interaction<string, bool>();
             _validationError = new Interaction<string, bool>();
             // Save is enabled only while HasManagementPermissions is true.
-            IObservable<bool> enableSave = this.WhenAnyValue(hasPerm => hasPerm.HasManagementPermissions, hasPerm => hasPerm);
+            IObservable<bool> enableSave = this.WhenAnyValue(hasPerm => hasPerm.HasManagementPermissions);
 
             SaveCommand = ReactiveCommand.CreateFromTask(async () =>
             {
@@ -175,7 +175,7 @@ namespace Sytaro.LandeLin.ViewModels
         {
             return new EditCustomFieldDefinitionListViewModel(
                 entityJsonScope,
-                saveAsync: SaveConfigurationAsync,
+                saveChangesAsync: SaveConfigurationAsync,
                 _settingsProvider
             );
         }

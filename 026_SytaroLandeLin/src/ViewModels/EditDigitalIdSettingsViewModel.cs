@@ -4,7 +4,6 @@ using Sytaro.Core.Enums;
 using Sytaro.Core.Localization;
 using Sytaro.Core.UI;
 using Sytaro.LandeLin.Providers;
-using Sytaro.LandeLin.UIHelpers;
 using ReactiveUI;
 using Splat;
 using System;
@@ -123,7 +122,7 @@ namespace Sytaro.LandeLin.ViewModels
             _saveConfirmation = new Interaction<string, bool>();
 
             IObservable<bool> saveConfigurationCommandCanExecute =
-                            this.WhenAnyValue(hasPerm => hasPerm.HasManagementPermissions, (hasPerm) => hasPerm);
+                            this.WhenAnyValue(hasPerm => hasPerm.HasManagementPermissions);
 
             SaveCommand = ReactiveCommand.CreateFromTask(() =>
             {

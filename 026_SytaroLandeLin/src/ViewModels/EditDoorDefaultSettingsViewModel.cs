@@ -1,10 +1,7 @@
 using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
-using Sytaro.Core.Entities;
 using Sytaro.Core.Enums;
-using Sytaro.Core.Licensing;
 using Sytaro.Core.UI;
-using Sytaro.LandeLin.Communication;
 using Sytaro.LandeLin.Identity;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;
@@ -136,7 +133,7 @@ namespace Sytaro.LandeLin.ViewModels
             _saveConfirmation = new Interaction<string, bool>();
             // HasManagementPermissions is only set in the constructor, so Save stays enabled or
             // disabled for the life of this tab.
-            var canSave = this.WhenAnyValue(x => x.HasManagementPermissions, hasPerm => hasPerm);
+            var canSave = this.WhenAnyValue(x => x.HasManagementPermissions);
 
             SaveCommand = ReactiveCommand.CreateFromTask(() => _settingsProvider.SaveAsync(Configuration), canSave);
             SaveCommand.Subscribe(async result =>

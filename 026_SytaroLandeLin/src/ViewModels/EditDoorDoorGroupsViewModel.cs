@@ -11,7 +11,6 @@ using Splat;
 using System.Collections.ObjectModel;
 using DynamicData;
 using DynamicData.Aggregation;
-using Sytaro.LandeLin.ViewModels.Item;
 using Sytaro.Core.UI;
 using Sytaro.Core.Properties;
 using Sytaro.Core.Localization;

@@ -10,15 +10,11 @@ using DynamicData.Binding;
 using IdentityModel;
 using Sytaro.Client.Entities;
 using Sytaro.Client.Proxies;
-using Sytaro.Client.Proxies.Controlz;
 using Sytaro.Core.Events;
 using Sytaro.Core.UI;
-using Sytaro.Core.UI.Controls;
-using Sytaro.Core.UI.ViewModels;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using ReactiveUI;
 using Splat;
-using static Sytaro.LandeLin.Extensions.Dialogs.CustomDialog;
 
 namespace Sytaro.LandeLin.ViewModels
 {

@@ -12,15 +12,9 @@ using System.Windows;
 using Sytaro.Core.UI;
 using Sytaro.Core.Enums;
 using System.Windows.Controls.Primitives;
-using SytaroWpf;
 using NodaTime;
 using Sytaro.Core.Common;
-using Sytaro.Display.Common.Enums;
-using LandeVex.Common;
-using SytaroACS.Services;
 using Sytaro.LandeLin.Extensions.Dialogs;
-using Sytaro.FW.Common.Definitions.V1.DoorPresenter;
-using Sytaro.LandeLin.Comparer;
 using Sytaro.Security;
 
 namespace Sytaro.LandeLin.ViewModels

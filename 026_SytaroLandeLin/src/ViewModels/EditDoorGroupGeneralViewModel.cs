@@ -1,7 +1,6 @@
 using DynamicData;
 using Sytaro.Client.Entities;
 using Sytaro.Core.UI;
-using Sytaro.Core.Utility;
 using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.Support;
 using ReactiveUI;

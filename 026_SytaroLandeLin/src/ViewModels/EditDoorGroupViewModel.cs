@@ -1,10 +1,7 @@
 using DynamicData;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
-using Sytaro.Core.Device;
-using Sytaro.Core.Extensions;
 using Sytaro.Core.UI;
-using Sytaro.Core.Utility;
 using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.Support;
 using ReactiveUI;

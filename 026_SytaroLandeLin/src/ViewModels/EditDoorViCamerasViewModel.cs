@@ -1,15 +1,10 @@
 using DynamicData.Binding;
-using MahApps.Metro.SimpleChildWindow;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Localization;
 using Sytaro.Core.UI;
 using Sytaro.LandeLin.Providers;
-using Sytaro.LandeLin.UIHelpers;
 using Sytaro.LandeLin.Views;
-using Sytaro.QuaviVia.Client;
-using SytaroWPFUI;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 using Splat;
 using System;
 using System.Collections.Generic;

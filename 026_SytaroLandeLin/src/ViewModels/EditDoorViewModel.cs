@@ -10,9 +10,7 @@ using Sytaro.Core.Enums;
 using Sytaro.Core.Properties;
 using Sytaro.Core.UI;
 using Sytaro.Security;
-using Sytaro.LandeLin.Enums;
 using Sytaro.LandeLin.Extensions.Dialogs;
-using Sytaro.LandeLin.Helpers;
 using Sytaro.LandeLin.Identity;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;
@@ -26,7 +24,7 @@ namespace Sytaro.LandeLin.ViewModels
     /// only for a door that is not new. Child view models created here go into _disposables so they
     /// are released together.
     /// </summary>
-    public class EditDoorViewModel : DisposableReactiveObject, IRoutableViewModel, IEditDoorViewModel
+    public class EditDoorViewModel : DisposableReactiveObject, IRoutableViewModel, IEditDoorViewModel, IActivatableViewModel
     {
         private readonly CompositeDisposable _disposables = new CompositeDisposable();
         private Door _door;

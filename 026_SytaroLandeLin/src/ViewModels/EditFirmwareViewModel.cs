@@ -15,20 +15,15 @@ using ReactiveUI;
 using DynamicData;
 using Sytaro.Core.Contracts;
 using Sytaro.Client.Entities;
-using Sytaro.LandeLin.Helpers;
 using Sytaro.Core.UI;
 using System.Reactive.Subjects;
-using Sytaro.Core.UI.Validation;
 
 
-using Sytaro.Client.Contracts.Responses;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Common;
 using Sytaro.Core.Localization;
 using Splat;
 using System.Reactive.Concurrency;
-using Sytaro.Core.Messages;
-using Sytaro.Core.Extensions;
 
 namespace Sytaro.LandeLin.ViewModels
 {

@@ -21,20 +21,11 @@ using Sytaro.LandeLin.Providers;
 using ReactiveUI;
 using Serilog;
 using Splat;
-using Sytaro.LandeLin.Messages;
 using MessageBox = System.Windows.MessageBox;
 using ThreadState = System.Threading.ThreadState;
 
 namespace Sytaro.LandeLin.ViewModels
 {
-    /// <summary>
-    /// This interface has no members.
-    /// </summary>
-    public interface IEditNotificationGeneralViewModel
-    {
-            
-    }
-    
     public partial class EditNotificationGeneralViewModel : TabReactiveObject, IEditNotificationGeneralViewModel, IActivatableViewModel
     {
         /// <summary>
@@ -223,7 +214,7 @@ namespace Sytaro.LandeLin.ViewModels
                 Notification = await _notificationProvider.SaveNotificationPartial(
                     Notification.Modified(), recipients: _recipients.ToList());
 
-                eventArgs = new GenericSaveEventArgs() { IsValid = true, Status = GenericSaveStatus.SAVE_SUCCESS, Data = Notification };
+                eventArgs = new GenericSaveEventArgs() { IsValid = true, Status = GenericSaveStatus.SAVE_SUCCESS, SavedObject = Notification };
                 return eventArgs;
             }); 
 

@@ -2,17 +2,12 @@ using DynamicData;
 using DynamicData.Binding;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Providers;
-using Sytaro.LandeLin.ViewModels.Dialogs;
-using Sytaro.Communication.Common.ServiceModel;
 using Sytaro.Client.Contracts;
 using Sytaro.Client.Entities;
-using Sytaro.LandeLin.App.Services;
-using Sytaro.LandeLin.App.ViewModels.Dialogs;
 using Sytaro.Core.Common;
 using Sytaro.Core.Localization;
 using Sytaro.Core.Properties;
 using Sytaro.Core.UI;
-using Sytaro.Core.UI.Interactions;
 using Splat;
 using System;
 using System.Linq;
@@ -24,8 +19,6 @@ using System.Threading.Tasks;
 using NodaTime;
 using Sytaro.Client.Proxies;
 using ReactiveUI;
-using Sytaro.Core.ServiceModel.Core;
-using FilterAction = Sytaro.Client.Entities.FilterAction;
 using User = Sytaro.Client.Entities.User;
 
 namespace Sytaro.LandeLin.ViewModels

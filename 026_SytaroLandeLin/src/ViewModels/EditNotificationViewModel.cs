@@ -1,25 +1,19 @@
 using DynamicData;
 using DynamicData.Binding;
-using Sytaro.Communication.Common.ServiceModel;
 using Sytaro.Client.Contracts;
 using Sytaro.Client.Entities;
-using Sytaro.LandeLin.App.Services;
-using Sytaro.LandeLin.App.ViewModels.Dialogs;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Providers;
 using Sytaro.Core.Common;
 using Sytaro.Core.Localization;
 using Sytaro.Core.Properties;
 using Sytaro.Core.UI;
-using Sytaro.Core.UI.Interactions;
 using Splat;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using Sytaro.Client.Proxies;
 using ReactiveUI;
-using Sytaro.Core.Logging;
-using Sytaro.Core.ServiceModel.Core;
 using System.Runtime.CompilerServices;
 using SimpleKeyValuePair = Sytaro.Client.Entities.SimpleKeyValuePair;
 

@@ -1,7 +1,5 @@
 using Sytaro.Core.Common;
-using Sytaro.Core.Licensing;
 using Sytaro.Core.UI;
-using Sytaro.LandeLin.Communication;
 using Sytaro.LandeLin.Identity;
 using Sytaro.LandeLin.Providers;
 using Sytaro.Security;

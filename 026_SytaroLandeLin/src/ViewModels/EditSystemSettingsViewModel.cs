@@ -49,7 +49,7 @@ namespace Sytaro.LandeLin.ViewModels
 
             _saveConfirmation = new Interaction<string, bool>();
             // Save is enabled only while HasManagementPermissions is true.
-            IObservable<bool> enableSave = this.WhenAnyValue(x => x.HasManagementPermissions, hasPerm => hasPerm);
+            IObservable<bool> enableSave = this.WhenAnyValue(x => x.HasManagementPermissions);
 
             SaveCommand = ReactiveCommand.CreateFromTask(() =>
             {

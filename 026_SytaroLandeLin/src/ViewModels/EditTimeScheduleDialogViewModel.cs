@@ -6,10 +6,8 @@ using Sytaro.Core.Enums;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.Support;
-using SytaroAcsClient;
 using ReactiveUI;
 using Splat;
-using Sytaro.ACS.Common.Contracts.Data;
 using Sytaro.Client.Entities;
 using Sytaro.Security;
 using System;
@@ -19,7 +17,6 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Windows;
-using Sytaro.LandeLin.ViewModels.Dialogs;
 
 namespace Sytaro.LandeLin.ViewModels
 {

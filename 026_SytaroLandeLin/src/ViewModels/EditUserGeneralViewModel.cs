@@ -16,15 +16,10 @@ using ReactiveUI;
 using Splat;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
-using Sytaro.Core.Metadata;
 using Sytaro.Core.Properties;
 using Sytaro.Core.UI;
-using Sytaro.Core.ViewModels;
-using Sytaro.Core.Validation;
 using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.Support;
-using Sytaro.LandeLin.UIHelpers;
-using Sytaro.LandeLin.Validation;
 using Sytaro.Security;
 using Entities = Sytaro.Client.Entities;
 

@@ -6,7 +6,6 @@ using Sytaro.Core.ServiceModel;
 using Sytaro.Core.UI;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 using Splat;
 using System;
 using System.Collections.Generic;

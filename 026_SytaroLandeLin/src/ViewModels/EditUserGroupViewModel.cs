@@ -3,7 +3,6 @@ using Sytaro.Core.Common;
 using Sytaro.Core.UI;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 using Splat;
 using System.Reactive;
 
@@ -20,7 +19,8 @@ namespace Sytaro.LandeLin.ViewModels
 
         private bool _hasManagementPermissions = false;
 
-        [Reactive] public HeaderViewModel Header { get; set; }
+        private HeaderViewModel _header;
+        public HeaderViewModel Header { get => _header; set => this.RaiseAndSetIfChanged(ref _header, value); }
 
         public string Title => Sytaro.Core.Properties.Resources.ResourceManager.GetString("UserGroupEdit", Sytaro.Core.Localization.TranslationSource.Instance.CurrentCulture);
 

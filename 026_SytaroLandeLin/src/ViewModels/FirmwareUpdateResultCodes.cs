@@ -1,4 +1,3 @@
-using MediaDevices;
 using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.ViewModels;
 

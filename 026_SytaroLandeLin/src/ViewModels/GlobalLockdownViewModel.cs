@@ -6,7 +6,6 @@ using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Localization;
 using Sytaro.LandeLin.Extensions.Dialogs;
-using Sytaro.LandeLin.Extensions.ReactiveUIExtensions;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;
 using Splat;

@@ -2,7 +2,6 @@ using Sytaro.Client.Entities;
 using ReactiveUI;
 using System.Reactive;
 using System.Windows.Media.Imaging;
-using Sytaro.LandeLin.Devices.USB;
 using Sytaro.Core.Common;
 using DynamicData.Binding;
 using System.Collections.ObjectModel;

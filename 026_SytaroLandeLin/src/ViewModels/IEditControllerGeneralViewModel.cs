@@ -1,21 +1,16 @@
 #if TXSYTARO || FUTUREPROOF_PROX || !SYTARO && !HID && !VALAUTHENTICATION && !LOGICALACCESS
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Sytaro.LandeLin.Devices.Communication;
-using Sytaro.LandeLin.ViewModels.Tables;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Services;
 using Sytaro.Core.Common;
 using Sytaro.Core.UI;
 using ReactiveUI;
 using Splat;
 
-using Sytaro.LandeLin.Devices.USB;
 using System.Reactive;
 using DynamicData.Binding;
-
-using Sytaro.Security.Cryptography.CardCredential;
 using LandeVex;
+
 
 namespace Sytaro.LandeLin.ViewModels
 {

@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using Sytaro.Core.Common;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Services;
 using Sytaro.Core.UI;
 using ReactiveUI;
 using Splat;

@@ -1,9 +1,6 @@
 #if TXSYTARO || FUTUREPROOF_PROX || !SYTARO && !HID && !VALAUTHENTICATION && !LOGICALACCESS
 using System.Windows.Controls;
-using Sytaro.LandeLin.Devices.USB;
-using Sytaro.LandeLin.ViewModels.Tables;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Services;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
 using Sytaro.Core.UI;

@@ -3,7 +3,6 @@ using System.Reactive;
 using Sytaro.Core.Enums;
 using Sytaro.LandeLin.ViewModels.Settings;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Services;
 using Sytaro.Core.UI;
 using ReactiveUI;
 using Splat;

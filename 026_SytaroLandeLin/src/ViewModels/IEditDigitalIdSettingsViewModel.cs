@@ -1,5 +1,4 @@
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Services;
 using Sytaro.Core.Enums;
 using Sytaro.Core.UI;
 using ReactiveUI;

@@ -1,9 +1,7 @@
 #if TXSYTARO || FUTUREPROOF_PROX || !SYTARO && !HID && !VALAUTHENTICATION && !LOGICALACCESS
 using System;
 using System.Reactive;
-using Sytaro.LandeLin.Devices.Communication;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Services;
 using Sytaro.Core.UI;
 using ReactiveUI;
 using Splat;

@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using Sytaro.Core.Enums;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Services;
 using Sytaro.Core.Common;
 using Sytaro.Core.UI;
 using ReactiveUI;

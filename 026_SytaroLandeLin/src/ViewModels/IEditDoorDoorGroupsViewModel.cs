@@ -1,9 +1,7 @@
 #if TXSYTARO || FUTUREPROOF_PROX || !SYTARO && !HID && !VALAUTHENTICATION && !LOGICALACCESS
 using System.Collections.ObjectModel;
 using System.Reactive;
-using Sytaro.LandeLin.ViewModels.Tables;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Services;
 using Sytaro.Core.UI;
 using ReactiveUI;
 using Splat;

@@ -1,8 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Reactive;
-using Sytaro.LandeLin.ViewModels.Tables;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Services;
 using Sytaro.Core.Common;
 using Sytaro.Core.UI;
 using ReactiveUI;

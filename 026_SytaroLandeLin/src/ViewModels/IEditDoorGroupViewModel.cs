@@ -1,9 +1,7 @@
 using System.Reactive;
 using System.Windows;
 using System.Windows.Controls;
-using Sytaro.LandeLin.ViewModels.Api;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Services;
 using Sytaro.Core.Common;
 using Sytaro.Core.UI;
 using ReactiveUI;

@@ -1,9 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Reactive;
 using System.Windows.Media.Imaging;
-using Sytaro.LandeLin.ViewModels.Tables;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Services;
 using Sytaro.Core.UI;
 using ReactiveUI;
 using Splat;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Reactive;
 using System.Windows.Media.Imaging;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Services;
 using Sytaro.Core.UI;
 using ReactiveUI;
 using Splat;

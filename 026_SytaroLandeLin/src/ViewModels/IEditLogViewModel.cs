@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Entities.Services;
 using Sytaro.Core.Common;
 using Sytaro.Core.UI;
 using ReactiveUI;

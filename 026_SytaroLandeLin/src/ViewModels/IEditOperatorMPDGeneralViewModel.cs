@@ -1,7 +1,7 @@
 using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
 using Sytaro.Core.UI;
-using Sytaro.LandeLin.Models.AcsMpd;
+using Models.AcsMpd;
 using ReactiveUI;
 using Splat;
 using System.Collections.Generic;

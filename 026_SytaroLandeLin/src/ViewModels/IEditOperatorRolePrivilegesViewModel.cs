@@ -4,7 +4,7 @@ using Splat;
 using System.Collections.Generic;
 using System.Reactive;
 using System.Security.Claims;
-using static Sytaro.LandeLin.Support.OperatorRolePermissionEnums;
+using Sytaro.LandeLin.Support.OperatorRolePermissionEnums;
 
 namespace Sytaro.LandeLin.ViewModels
 {

@@ -3,15 +3,12 @@ using System.Collections.ObjectModel;
 using System.Reactive;
 using Sytaro.Core.UI;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 using Splat;
 using Sytaro.Client.Entities;
 using System.Reactive.Linq;
-using Sytaro.LandeLin.Common;
 using Serilog;
 using Sytaro.LandeLin.Support;
 using DynamicData.Binding;
-using Sytaro.Common;
 using System.Windows;
 
 namespace Sytaro.LandeLin.ViewModels

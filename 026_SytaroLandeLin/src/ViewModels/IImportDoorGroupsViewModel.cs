@@ -5,10 +5,8 @@ using DynamicData.Binding;
 using Sytaro.Core.Common;
 using Sytaro.Core.UI;
 using ReactiveUI;
-using Sytaro.Core.DTOs;
 using Sytaro.Client.Entities;
 using Sytaro.LandeLin.Support;
-using Sytaro.LandeLin.Common;
 
 namespace Sytaro.LandeLin.ViewModels
 {

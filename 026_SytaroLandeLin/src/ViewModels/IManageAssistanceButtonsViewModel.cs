@@ -8,16 +8,9 @@ using System.Collections.ObjectModel;
 using System.Reactive;
 using System.Reactive.Linq;
 using Sytaro.Core.UI;
-using Sytaro.Common;
-using Sytaro.Client.Contracts.Services;
 using Splat;
-using Transponder;
-using Sytaro.Client.Components.Services;
-using ReactiveUI.Fody.Helpers;
 using DynamicData;
 using System.ServiceModel;
-using Sytaro.Communication.Enums;
-using Sytaro.LandeLin.Common;
 
 namespace Sytaro.LandeLin.ViewModels
 {

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Reactive;
 using Sytaro.Core.Common;
-using Sytaro.LandeLin.Parameters;
 using ReactiveUI;
 
 namespace Sytaro.LandeLin.ViewModels

@@ -4,7 +4,6 @@ using Sytaro.Core.Common;
 using ReactiveUI;
 using System.Collections.Generic;
 using DynamicData.Binding;
-using ReactiveUI.Fody.Helpers;
 
 namespace Sytaro.LandeLin.ViewModels
 {

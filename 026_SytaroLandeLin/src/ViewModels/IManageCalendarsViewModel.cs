@@ -1,5 +1,4 @@
 using Sytaro.Client.Entities;
-using Sytaro.Client.UI.Entities;
 using Sytaro.Core.UI;
 using ReactiveUI;
 using System.Collections.Generic;
@@ -7,19 +6,10 @@ using System.Collections.ObjectModel;
 using System.Reactive;
 using System.Reactive.Linq;
 using Sytaro.Communication.Common;
-using Transponder;
-using ReactiveUI.Fody.Helpers;
 using DynamicData.Binding;
-using Sytaro.UI.Client.Main.ViewModels;
-using Utility = Sytaro.Client.UI.Entities.Utility;
 using DynamicData;
 
-using Sytaro.Communication.Enums;
-using Sytaro.LandeLin.Common;
 
-using static Sytaro.Core.UI.Utility;
-using Sytaro.Client.Contracts.Services;
-using Sytaro.Client.Components.Services;
 using Splat;
 
 namespace Sytaro.LandeLin.ViewModels

@@ -5,9 +5,7 @@ using ReactiveUI;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Reactive;
-using Sytaro.Client.Components.Services;
 using Splat;
-using Transponder;
 
 namespace Sytaro.LandeLin.ViewModels
 {

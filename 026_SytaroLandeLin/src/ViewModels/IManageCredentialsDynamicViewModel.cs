@@ -3,7 +3,6 @@ using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums.AdvancedFilter;
 using Sytaro.Core.UI;
-using Sytaro.UI.Client.Main.ViewModels;
 using ReactiveUI;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -5,7 +5,6 @@ using ReactiveUI;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Reactive;
-using Sytaro.Communication.Enums;
 using Sytaro.Core.Common;
 
 namespace Sytaro.LandeLin.ViewModels

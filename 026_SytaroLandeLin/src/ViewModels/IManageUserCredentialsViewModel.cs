@@ -6,7 +6,6 @@ using DynamicData;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
-using ReactiveUI.Fody.Helpers;
 using Splat;
 using DynamicData.Binding;
 using ReactiveUI;
@@ -14,15 +13,11 @@ using Sytaro.Core.Common;
 using Newtonsoft.Json;
 using Sytaro.Core.Enums;
 using Sytaro.LandeLin.Views;
-using Sytaro.Core.ServiceModel.List;
 using Sytaro.LandeLin.Support;
 using Sytaro.Client.Proxies;
-using Sytaro.Core.Extensions;
-using Sytaro.Core.UI.Themes;
 using System.Windows;
 using System.Windows.Media.Animation;
 using System.Diagnostics.Eventing.Reader;
-using Sytaro.LandeLin.Search;
 
 namespace Sytaro.LandeLin.ViewModels
 {

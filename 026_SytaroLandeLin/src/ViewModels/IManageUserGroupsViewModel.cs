@@ -5,8 +5,6 @@ using DynamicData.Binding;
 using Splat;
 using ReactiveUI;
 using Sytaro.Client.Proxies;
-using Sytaro.Core.ServiceModel.List;
-using ReactiveUI.Fody.Helpers;
 using System.Reactive;
 using Sytaro.Client.Entities;
 using DynamicData;
@@ -14,10 +12,8 @@ using System.Collections.ObjectModel;
 using Sytaro.Core;
 using Sytaro.LandeLin.Support;
 using Sytaro.Core.UI;
-using Sytaro.Core.Extensions;
 using Sytaro.LandeLin.Views;
 using MahApps.Metro.IconPacks;
-using Sytaro.LandeLin.CSV;
 
 namespace Sytaro.LandeLin.ViewModels
 {

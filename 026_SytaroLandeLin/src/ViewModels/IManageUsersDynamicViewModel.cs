@@ -8,18 +8,14 @@ using System.Reactive.Disposables;
 using UserEntity = Sytaro.Client.Entities.User;
 using Sytaro.Client.Entities;
 using Sytaro.Client.Proxies;
-using Sytaro.LandeLin.CSV;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Enums.AdvancedFilter;
-using Sytaro.Core.ServiceModel.List;
 using Newtonsoft.Json;
 using Sytaro.Core.Common;
-using Sytaro.Core.Extensions;
 using Sytaro.Core.UI;
 using Sytaro.LandeLin.Support;
 using Sytaro.LandeLin.Views;
 using DynamicData;
-using Sytaro.LandeLin.Search;
 
 namespace Sytaro.LandeLin.ViewModels
 {

@@ -3,7 +3,6 @@ using Sytaro.Client.Proxies;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Enums.AdvancedEdit;
-using Sytaro.Core.Extensions;
 using ReactiveUI;
 using Splat;
 using System;
@@ -12,8 +11,6 @@ using System.Reactive;
 using UserEntity = Sytaro.Client.Entities.User;
 using DynamicData;
 using System.Reactive.Linq;
-using Sytaro.Core.ServiceModel.List;
-using Sytaro.Core.UI.Themes;
 using Sytaro.LandeLin.Views;
 
 namespace Sytaro.LandeLin.ViewModels

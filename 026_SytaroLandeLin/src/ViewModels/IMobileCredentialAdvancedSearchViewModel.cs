@@ -9,18 +9,12 @@ using System.Reactive.Linq;
 using System.Reactive;
 using Sytaro.LandeLin.Views;
 using Sytaro.LandeLin.Support;
-using Sytaro.Core.ServiceModel.List;
-using Sytaro.Core.Extensions;
-using Sytaro.Core.Behavior;
-using Sytaro.LandeLin.Security;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Enums.AdvancedFilter;
 using DynamicData;
 using System.Reactive.Threading.Tasks;
 using Newtonsoft.Json;
-using Sytaro.Core.UI.Themes;
-using Sytaro.LandeLin.CSV;
 using Serilog;
 using System.ComponentModel.Design;
 

@@ -3,8 +3,6 @@ using Sytaro.Client.Proxies;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Enums.AdvancedFilter;
-using Sytaro.Core.Extensions;
-using Sytaro.Core.Behavior;
 using ReactiveUI;
 using Splat;
 using System.Collections.Generic;
@@ -14,15 +12,10 @@ using DynamicData;
 using Newtonsoft.Json;
 using System.Reactive.Threading.Tasks;
 using System.Reactive.Disposables;
-using SL = Sytaro.LandeLin.Security.SecurityUtils;
 using System.Windows;
-using Sytaro.Core.UI.Themes;
 using Sytaro.LandeLin.Views;
 using DynamicData.Binding;
-using Sytaro.LandeLin.CSV;
 using Serilog;
-using Native;
-using Sytaro.Core.ServiceModel.List;
 
 namespace Sytaro.LandeLin.ViewModels
 {

@@ -10,14 +10,11 @@ using System.Reactive.Linq;
 using Sytaro.LandeLin.Support;
 using MahApps.Metro.IconPacks;
 using Sytaro.Client.Proxies;
-using Sytaro.Core.Behavior;
 using Sytaro.Core.Common;
-using Sytaro.Core.Extensions;
 using Sytaro.LandeLin.Views;
 using DynamicData;
 using System.Windows;
 using Newtonsoft.Json;
-using Sytaro.Core.ServiceModel.List;
 
 namespace Sytaro.LandeLin.ViewModels
 {

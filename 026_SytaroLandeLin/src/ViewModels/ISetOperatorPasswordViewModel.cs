@@ -2,7 +2,6 @@ using ReactiveUI;
 using Sytaro.Core;
 using Sytaro.Core.UI;
 using System.Reactive;
-using Sytaro.LandeLin.Security;
 using Sytaro.Client.Proxies;
 using Sytaro.Client.Entities;
 using System.Reactive.Linq;

@@ -6,7 +6,6 @@ using System.Reactive.Threading.Tasks;
 using System.Reactive;
 using Sytaro.Client.Entities;
 using Sytaro.Client.Proxies;
-using Sytaro.Core.Extensions;
 using Sytaro.Core.Enums;
 
 namespace Sytaro.LandeLin.ViewModels

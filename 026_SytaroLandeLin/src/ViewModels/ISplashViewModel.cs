@@ -12,8 +12,6 @@ using Sytaro.Core.Enums;
 using Newtonsoft.Json;
 using Sytaro.Client.Entities;
 using Sytaro.Security;
-using Native;
-using Sytaro.LandeLin.Utility.Configuration;
 using MahApps.Metro.IconPacks;
 
 namespace Sytaro.LandeLin.ViewModels

@@ -3,23 +3,17 @@ using Sytaro.Client.Proxies;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Enums.AdvancedFilter;
-using Sytaro.Core.Extensions;
-using Sytaro.Core.Behavior;
 using ReactiveUI;
 using Splat;
 using System.Collections.Generic;
 using System.Reactive;
 using System.Reactive.Linq;
-using Sytaro.Core.UI.Themes;
 using DynamicData;
-using ControlzEx.Standard;
 using Newtonsoft.Json;
 using System.Reactive.Threading.Tasks;
 using System.Reactive.Disposables;
-using Sytaro.LandeLin.Security;
 using NodaTime.Extensions;
 using UserEntity = Sytaro.Client.Entities.User;
-using SL = Sytaro.LandeLin.Security.SecurityUtils;
 using System.Windows;
 
 namespace Sytaro.LandeLin.ViewModels

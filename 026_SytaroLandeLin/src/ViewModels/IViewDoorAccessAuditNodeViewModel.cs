@@ -5,7 +5,7 @@ using Sytaro.Client.Proxies;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
 using Sytaro.Core.UI;
-using QuickGraph;
+using QuikGraph;
 using Serilog;
 using System.Reactive;
 using System.Reactive.Disposables;
@@ -17,9 +17,7 @@ using UserEntity = Sytaro.Client.Entities.User;
 using System.Windows;
 using ReactiveUI;
 using Splat;
-using Sytaro.Core.Extensions;
 using Newtonsoft.Json;
-using Sytaro.Core.UI.Themes;
 using Sytaro.LandeLin.Views;
 
 namespace Sytaro.LandeLin.ViewModels

@@ -15,13 +15,11 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using UserEntity = Sytaro.Client.Entities.User;
-using Sytaro.Core.Extensions;
 using System.Reactive.Threading.Tasks;
 using GraphX.Controls;
 using Newtonsoft.Json;
 using System.Windows.Annotations;
 using System.Windows;
-using Sytaro.Core.UI.Themes;
 using Sytaro.LandeLin.Views;
 
 namespace Sytaro.LandeLin.ViewModels

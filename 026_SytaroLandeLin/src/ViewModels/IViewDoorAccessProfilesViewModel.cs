@@ -2,7 +2,6 @@ using DynamicData;
 using Sytaro.Client.Entities;
 using Sytaro.Client.Proxies;
 using Sytaro.Core.Common;
-using Sytaro.Core.ServiceModel.List;
 using Sytaro.Core.UI;
 using ReactiveUI;
 using Serilog;
@@ -12,15 +11,12 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using UserEntity = Sytaro.Client.Entities.User;
-using Sytaro.Core.Extensions;
 using System.Reactive.Threading.Tasks;
 using Sytaro.Core.Enums;
 using GraphX.Controls;
 using Sytaro.LandeLin.Graphing.Models;
 using DynamicData.Binding;
 using Newtonsoft.Json;
-using GraphX.Logic.Algorithms.OverlapRemoval;
-using Sytaro.Core.UI.Themes;
 using Sytaro.LandeLin.Views;
 
 namespace Sytaro.LandeLin.ViewModels

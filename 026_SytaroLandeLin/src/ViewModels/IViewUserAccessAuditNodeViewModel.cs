@@ -6,7 +6,7 @@ using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
 using Sytaro.Core.UI;
 using ReactiveUI;
-using QuickGraph;
+using QuikGraph;
 using Serilog;
 using Splat;
 using System.Reactive;
@@ -16,10 +16,8 @@ using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;
 using Sytaro.LandeLin.Graphing.Models;
 using UserEntity = Sytaro.Client.Entities.User;
-using Sytaro.Core.Extensions;
 using Newtonsoft.Json;
 using System.Windows;
-using Sytaro.Core.UI.Themes;
 using Sytaro.LandeLin.Views;
 
 namespace Sytaro.LandeLin.ViewModels

@@ -12,7 +12,6 @@ using Sytaro.Core.Enums;
 using Sytaro.Core.Localization;
 using Sytaro.Core.UI;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 using Splat;
 using System;
 using System.Collections.Generic;
@@ -27,15 +26,9 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
-using Sytaro.Client.Common;
-using Sytaro.Security.Extensions;
-using Sytaro.LandeLin.Common;
-using LandeLin.Views.Dialogs;
-using LandeLin.Views.Controls;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using System.Windows.Media.Animation;
-using Sytaro.LandeLin.Views.Controls.Access;
 
 namespace Sytaro.LandeLin.ViewModels
 {

@@ -1,7 +1,6 @@
 using CsvHelper.Configuration;
 using CsvHelper.Configuration.Attributes;
 using CsvHelper.TypeConversion;
-using Sytaro.LandeLin.UIHelpers;
 using Sytaro.Client.Entities;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
 using Sytaro.Client.Entities;
-using Sytaro.Core.ServiceModel.Rx;
 using Sytaro.LandeLin.Extensions.Dialogs;
-using Sytaro.LandeLin.Service;
 using Sytaro.LandeLin.Support;
 using Sytaro.Security;
 using ReactiveUI;

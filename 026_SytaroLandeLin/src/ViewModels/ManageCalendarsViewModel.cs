@@ -23,7 +23,7 @@ using Splat;
 
 namespace Sytaro.LandeLin.ViewModels
 {
-    public class ManageCalendarsViewModel : DisposableReactiveObject, IManageCalendarsViewModel
+    public class ManageCalendarsViewModel : DisposableReactiveObject, IManageCalendarsViewModel, IActivatableViewModel
     {
         private readonly CompositeDisposable disposables;
 

@@ -7,7 +7,6 @@ using Sytaro.Communication;
 using Sytaro.Core;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums.AdvancedFilter;
-using Sytaro.Core.Enums.Devices;
 using Sytaro.Core.Localization;
 using Sytaro.Core.Properties;
 using Sytaro.LandeLin.Extensions.Dialogs;

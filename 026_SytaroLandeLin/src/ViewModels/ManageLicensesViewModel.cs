@@ -5,26 +5,21 @@ using Sytaro.Communication.Common;
 using Sytaro.Core.Localization;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Providers;
-using Sytaro.LandeLin.UIHelpers;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 using LandeVex;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
-using GongSolutions.Wpf.DragDrop.Utilities;
 using Splat;
 using Microsoft.Win32;
 using System.IO;
-using Sytaro.Core.Dialogs;
 using System.Windows;
 using Sytaro.LandeLin.Views;
 using Sytaro.Client.Contracts;
 using Sytaro.LandeLin.Extensions;
 using System.Security.Cryptography.X509Certificates;
-using static Sytaro.LandeLin.ViewModels.MatchTypeViewModel;
 using Sytaro.Core.UI;
 
 namespace Sytaro.LandeLin.ViewModels

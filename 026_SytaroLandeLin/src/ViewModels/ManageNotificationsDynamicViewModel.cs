@@ -6,9 +6,7 @@ using Sytaro.LandeLin.Providers;
 using Sytaro.Client.Entities;
 using Sytaro.Core;
 using Sytaro.Core.UI;
-using Sytaro.Core.Views;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 using Splat;
 using System;
 using System.Collections.Generic;
@@ -22,7 +20,7 @@ using System.Threading.Tasks;
 namespace Sytaro.LandeLin.ViewModels
 {
     public class ManageNotificationsDynamicViewModel : DisposableReactiveObject,
-        IDisposableRoutableViewModel, IManageNotificationsDynamicViewModel
+        IDisposableRoutableViewModel, IManageNotificationsDynamicViewModel, IActivatableViewModel
     {
         private INotificationProvider _notificationProvider;
         private readonly Interaction<string, bool> _confirmRemove;

@@ -31,7 +31,7 @@ namespace Sytaro.LandeLin.ViewModels
     /// Lists operator roles sorted by name, tracks the selection, and creates, opens and removes
     /// roles. Removing a role also clears it from every operator.
     /// </summary>
-    public class ManageOperatorRolesViewModel : DisposableReactiveObject, IManageOperatorRolesViewModel
+    public class ManageOperatorRolesViewModel : DisposableReactiveObject, IManageOperatorRolesViewModel, IActivatableViewModel
     {
         private IOperatorRoleProvider _operatorRoleProvider;
         private IOperatorProvider _operatorProvider;

@@ -1,5 +1,4 @@
 using Sytaro.Core.Common;
-using Sytaro.Core.Extensions;
 using Sytaro.Core.UI;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Identity;

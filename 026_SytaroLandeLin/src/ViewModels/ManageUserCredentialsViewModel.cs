@@ -13,21 +13,15 @@ using DynamicData;
 using DynamicData.Binding;
 using MahApps.Metro;
 using Sytaro.Client.Entities;
-using Sytaro.Client.Proxies.Credentials;
 using Sytaro.Core.Localization;
 using Sytaro.Core.UI;
-using Sytaro.Core.UI.Controls;
-using Sytaro.LandeLin.Devices.USB;
 using Sytaro.LandeLin.Extensions.Dialogs;
-using Sytaro.LandeLin.Hardware.PACprox;
 using Sytaro.LandeLin.Identity;
 using Sytaro.LandeLin.Providers;
-using Sytaro.LandeLin.Views.DialogViews;
 using Sytaro.Core.Properties;
 using Sytaro.LandeLin.Views;
 using Sytaro.Security;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 using Splat;
 
 namespace Sytaro.LandeLin.ViewModels

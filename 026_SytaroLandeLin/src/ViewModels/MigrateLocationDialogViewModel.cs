@@ -7,7 +7,6 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Providers;
-using Sytaro.LandeLin.Validation;
 using Sytaro.Client.Entities;
 using DynamicData;
 using DynamicData.Binding;

@@ -6,7 +6,6 @@ using NLog;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Enums.AdvancedFilter;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 using Splat;
 using System;
 using System.Collections.Generic;

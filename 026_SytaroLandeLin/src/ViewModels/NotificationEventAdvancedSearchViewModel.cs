@@ -1,4 +1,3 @@
-using ControlzEx.Standard;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Enums.AdvancedFilter;
 using Sytaro.Core.Localization;

@@ -18,7 +18,6 @@ using Splat;
 using Sytaro.Core.UI;
 using Sytaro.Core.Localization;
 using Sytaro.Core.Properties;
-using ReactiveUI.Events.WPF;
 
 namespace Sytaro.LandeLin.ViewModels
 {

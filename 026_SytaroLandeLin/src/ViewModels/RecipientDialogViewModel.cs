@@ -1,7 +1,6 @@
 using NLog;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Enums;
-using Sytaro.Core.Extensions;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;

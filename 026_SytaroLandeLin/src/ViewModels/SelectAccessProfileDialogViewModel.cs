@@ -1,6 +1,5 @@
 using DynamicData.Binding;
 using Sytaro.Client.Entities;
-using Sytaro.Core.UI.ViewModels;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;

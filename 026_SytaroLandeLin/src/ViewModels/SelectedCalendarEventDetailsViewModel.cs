@@ -35,7 +35,7 @@ namespace Sytaro.LandeLin.ViewModels
             // argument right away.
             IObservable<bool> hasEvent = this.WhenAnyValue(x => x.CalendarEvent).Select(x => x != null);
 
-            hasEvent.ToProperty(this, x => x.HasEvent, out _hasEvent, false);
+            hasEvent.ToProperty(this, x => x.HasEvent, out _hasEvent);
 
         }
     }

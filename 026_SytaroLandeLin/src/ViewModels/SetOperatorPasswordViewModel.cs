@@ -7,7 +7,6 @@ using System.Reactive.Subjects;
 using System.Text;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
-using Sytaro.LandeLin.Models;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;
 using Splat;
@@ -15,7 +14,6 @@ using Sytaro.Core;
 using Sytaro.Core.Localization;
 using Sytaro.Core.Properties;
 using Sytaro.Client.Entities;
-using Sytaro.Core.Client.ViewModels;
 
 namespace Sytaro.LandeLin.ViewModels
 {
@@ -166,34 +164,34 @@ namespace Sytaro.LandeLin.ViewModels
             // Configure validation for each requirement - with null checks
             this.WhenAnyValue(x => x.NewPassword)
                 .Select(n => !string.IsNullOrEmpty(n) && n.Length >= _policySettings.MinimumLength && n.Length <= _policySettings.MaximumLength)
-                .ToProperty(this, x => x.MeetsLengthRequirement, out _meetsLengthRequirement, false);
+                .ToProperty(this, x => x.MeetsLengthRequirement, out _meetsLengthRequirement);
 
             // The classes are ASCII only, so 'é' does not count as a lowercase letter here. The
             // uppercase and digit checks below follow the same rule.
             this.WhenAnyValue(x => x.NewPassword)
                 .Select(n => !_policySettings.RequireLowercase || (!string.IsNullOrEmpty(n) && Regex.IsMatch(n, @"[a-z]")))
-                .ToProperty(this, x => x.ContainsLowercase, out _containsLowercase, false);
+                .ToProperty(this, x => x.ContainsLowercase, out _containsLowercase);
 
             this.WhenAnyValue(x => x.NewPassword)
                 .Select(n => !_policySettings.RequireUppercase || (!string.IsNullOrEmpty(n) && Regex.IsMatch(n, @"[A-Z]")))
-                .ToProperty(this, x => x.ContainsUppercase, out _containsUppercase, false);
+                .ToProperty(this, x => x.ContainsUppercase, out _containsUppercase);
 
             this.WhenAnyValue(x => x.NewPassword)
                 .Select(n => !_policySettings.RequireDigit || (!string.IsNullOrEmpty(n) && Regex.IsMatch(n, @"\d")))
-                .ToProperty(this, x => x.ContainsDigit, out _containsDigit, false);
+                .ToProperty(this, x => x.ContainsDigit, out _containsDigit);
 
             // Anything outside ASCII letters and digits counts as special, including a space and
             // non-ASCII letters such as 'é'.
             this.WhenAnyValue(x => x.NewPassword)
                 .Select(n => !_policySettings.RequireNonLetterOrDigit || (!string.IsNullOrEmpty(n) && Regex.IsMatch(n, @"[^a-zA-Z0-9]")))
-                .ToProperty(this, x => x.ContainsSpecialChar, out _containsSpecialChar, false);
+                .ToProperty(this, x => x.ContainsSpecialChar, out _containsSpecialChar);
 
             // Characters are compared exactly and case-sensitively. "aAbB" has 4 unique characters
             // and "aaaa" has 1.
             this.WhenAnyValue(x => x.NewPassword)
                 .Select(n => _policySettings.MinimumUniqueCharacters <= 0 ||
                             (!string.IsNullOrEmpty(n) && n.Distinct().Count() >= _policySettings.MinimumUniqueCharacters))
-                .ToProperty(this, x => x.MeetsUniqueCharRequirement, out _meetsUniqueCharRequirement, false);
+                .ToProperty(this, x => x.MeetsUniqueCharRequirement, out _meetsUniqueCharRequirement);
 
             // The name check is a case-insensitive substring test. It passes when both names are
             // empty, and an empty first or last name is skipped. An empty password fails while the
@@ -204,7 +202,7 @@ namespace Sytaro.LandeLin.ViewModels
                             && string.IsNullOrEmpty(_operator?.LastName)) ||
                             ((string.IsNullOrEmpty(_operator.FirstName) || !n.ToLower().Contains(_operator.FirstName.ToLower())) &&
                             (string.IsNullOrEmpty(_operator.LastName) || !n.ToLower().Contains(_operator.LastName.ToLower()))))))
-                .ToProperty(this, x => x.NoOperatorNameInPassword, out _noOperatorNameInPassword, false);
+                .ToProperty(this, x => x.NoOperatorNameInPassword, out _noOperatorNameInPassword);
 
             // This is a case-insensitive substring test. It passes when the operator has no user
             // name.
@@ -212,7 +210,7 @@ namespace Sytaro.LandeLin.ViewModels
                 .Select(n => !_policySettings.PreventOperatorUsernameInPassword ||
                             (!string.IsNullOrEmpty(n) && (string.IsNullOrEmpty(_operator?.UserName) ||
                             !n.ToLower().Contains(_operator.UserName.ToLower()))))
-                .ToProperty(this, x => x.NoOperatorUsernameInPassword, out _noOperatorUsernameInPassword, false);
+                .ToProperty(this, x => x.NoOperatorUsernameInPassword, out _noOperatorUsernameInPassword);
 
             // Banned words match as case-insensitive substrings anywhere in the password. An empty
             // or null list disables the rule.
@@ -228,7 +226,7 @@ namespace Sytaro.LandeLin.ViewModels
                     return !_policySettings.PasswordBannedWordsList.Any(word =>
                         lowerPassword.Contains(word.ToLower()));
                 })
-                .ToProperty(this, x => x.NoBannedWords, out _noBannedWords, false);
+                .ToProperty(this, x => x.NoBannedWords, out _noBannedWords);
 
             // Each character of BannedCharacters is banned on its own, with an exact match, so
             // banning 'a' does not ban 'A'.
@@ -242,7 +240,7 @@ namespace Sytaro.LandeLin.ViewModels
 
                     return !n.Any(c => _policySettings.BannedCharacters.Contains(c));
                 })
-                .ToProperty(this, x => x.NoBannedCharacters, out _noBannedCharacters, false);
+                .ToProperty(this, x => x.NoBannedCharacters, out _noBannedCharacters);
 
             // Calculate password strength
             this.WhenAnyValue(
@@ -355,7 +353,7 @@ namespace Sytaro.LandeLin.ViewModels
                 x => x.NoBannedCharacters,
                 (length, lower, upper, digit, special, unique, noName, noUsername, noBanned, noChars) =>
                     length && lower && upper && digit && special && unique && noName && noUsername && noBanned && noChars)
-                .ToProperty(this, x => x.HasValidPassword, out _validPassword, false);
+                .ToProperty(this, x => x.HasValidPassword, out _validPassword);
 
             var passwordsMatch =
                 this.WhenAnyValue(
@@ -365,7 +363,7 @@ namespace Sytaro.LandeLin.ViewModels
                                     && !string.IsNullOrWhiteSpace(np)
                                     && np == vp);
 
-            passwordsMatch.ToProperty(this, x => x.PasswordsMatch, out _passwordsMatch, false);
+            passwordsMatch.ToProperty(this, x => x.PasswordsMatch, out _passwordsMatch);
 
             // Built once from the policy at construction. The bullet order follows the order of
             // the checks above. Observable.Return emits a single value, so RequirementsDescription
@@ -412,7 +410,7 @@ namespace Sytaro.LandeLin.ViewModels
                  x => x.NewPassword,
                  x => x.VerifyPassword,
                  (password, verifyPassword) => !string.IsNullOrEmpty(verifyPassword) && password == verifyPassword)
-                .ToProperty(this, x => x.PasswordsMatch, out _passwordsMatch, false);
+                .ToProperty(this, x => x.PasswordsMatch, out _passwordsMatch);
 
             // An empty password yields an empty message, so nothing shows before typing starts.
             // All failures are listed, joined by ", ", with a mismatch first. When nothing fails,

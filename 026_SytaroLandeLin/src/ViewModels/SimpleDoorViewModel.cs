@@ -4,8 +4,6 @@ using Sytaro.Core.Localization;
 using Sytaro.Core.Properties;
 using Sytaro.LandeLin.Extensions;
 using Sytaro.LandeLin.Extensions.Dialogs;
-using Sytaro.LandeLin.Extensions.Rx;
-using Sytaro.LandeLin.Helpers;
 using Sytaro.LandeLin.Identity;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;

@@ -168,7 +168,7 @@ namespace Sytaro.LandeLin.ViewModels
                 SelectedIntervalType = IntervalType.Minutes;
             }
 
-            var weekObservable = this.WhenAnyValue(x => x.EveryDay, x => x.Mon, x => x.Tue, x => x.Wed, x => x.Thur, x => x.Fri, x => x.Sat, x => x.Sun)
+            var weekObservable = this.WhenAnyValue(x => x.EveryDay, x => x.Mon, x => x.Tue, x => x.Wed, x => x.Thur, x => x.Fri, x => x.Sat, x => x.Sun, (everyDay, mon, tue, wed, thur, fri, sat, sun) => Unit.Default)
                 .Select(_ => Unit.Default);
             var timeObservable = this.WhenAnyValue(x => x.AllDay, x => x.SpecificTime)
                 .Select(_ => Unit.Default);

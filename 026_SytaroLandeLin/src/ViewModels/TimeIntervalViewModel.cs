@@ -507,7 +507,7 @@ namespace Sytaro.LandeLin.ViewModels
             do
             {
                 // Offset from the start time, folded into [0, 1440).
-                var timeInMinutes = Period.Between(startTime, localTime, PeriodUnits.Minutes).Minutes;
+                var timeInMinutes = (int)Period.Between(startTime, localTime, PeriodUnits.Minutes).Minutes;
                 // After the list passes midnight, localTime is earlier in the day than startTime
                 // and the difference is negative. For example, start 22:00 and item 01:00 give
                 // -1260, which becomes 180.

@@ -1,6 +1,5 @@
 using DynamicData;
 using DynamicData.Binding;
-using Sytaro.LandeLin.Dialogs;
 using Sytaro.LandeLin.Extensions;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Providers;

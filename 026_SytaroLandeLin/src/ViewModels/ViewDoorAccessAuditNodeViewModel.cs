@@ -3,7 +3,6 @@ using System.Linq;
 using Sytaro.LandeLin.Providers;
 using System;
 using ReactiveUI;
-using Sytaro.LegacyClient.Core;
 using Sytaro.LandeLin.Graphing.Models;
 using Splat;
 using System.Reactive;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;
-using Sytaro.LegacyClient.Core;
 using Sytaro.LandeLin.Graphing.Models;
 using Splat;
 using System.Reactive;

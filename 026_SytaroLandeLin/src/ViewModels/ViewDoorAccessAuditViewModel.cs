@@ -10,7 +10,6 @@ using Sytaro.Core.UI;
 using Sytaro.LandeLin.Providers;
 using System.Reactive.Linq;
 using MahApps.Metro.IconPacks;
-using Sytaro.QuaviVia.Client.UI.ViewModels;
 
 namespace Sytaro.LandeLin.ViewModels
 {

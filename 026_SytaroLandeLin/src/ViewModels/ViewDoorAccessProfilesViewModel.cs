@@ -1,8 +1,6 @@
-using Sytaro.Client.DomainEvents;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
-using Sytaro.Core.Extensions.Services;
 using Sytaro.Core.Localization;
 using Sytaro.Core.UI;
 using Sytaro.LandeLin.Providers;
@@ -13,11 +11,7 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Windows;
-using Sytaro.Core.Extensions;
 using Splat;
-using DeviceSpecification = Sytaro.Client.Entities.DeviceSpecification;
-using PasswordDeliveryMethod = Sytaro.Client.Entities.PasswordDeliveryMethod;
-using RegistryItem = Sytaro.Client.Entities.RegistryItem;
 
 namespace Sytaro.LandeLin.ViewModels
 {

@@ -10,7 +10,6 @@ using DynamicData.Binding;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;
 using Splat;
-using Sytaro.LandeLin.Runners;
 using Sytaro.Communication.Common;
 using Sytaro.Core.Enums;
 using Sytaro.Client.Entities;

@@ -12,8 +12,8 @@ using ReactiveUI;
 using Splat;
 
 using Sytaro.Client.Entities;
-
 using Sytaro.Communication.Common;
+
 
 using Sytaro.Core;
 using Sytaro.Core.Enums;

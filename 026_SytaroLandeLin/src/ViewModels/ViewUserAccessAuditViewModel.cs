@@ -10,7 +10,6 @@ using Sytaro.Core.Exceptions;
 using Sytaro.Core.ServiceModel;
 using Sytaro.Core.UI;
 using Sytaro.LandeLin.Providers;
-using Sytaro.LandeLin.Validators;
 using Sytaro.Security;
 using ReactiveUI;
 using Splat;

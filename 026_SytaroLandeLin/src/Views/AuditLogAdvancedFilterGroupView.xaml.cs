@@ -16,7 +16,7 @@ namespace Sytaro.LandeLin.Views
             // Bindings live only while the view is active and are disposed on deactivation.
             this.WhenActivated(d =>
             {
-                d(this.BindTo(this, x => x.ViewModel, x => x.DataContext));
+                d(this.WhenAnyValue(x => x.ViewModel).BindTo(this, x => x.DataContext));
                 // The XAML sets no ItemTemplate here, so ReactiveUI supplies a view-host template.
                 // Each condition and each subgroup is then shown through its own registered view.
                 d(this.OneWayBind(ViewModel, vm => vm.FilterVMs, v => v.filters.ItemsSource));

@@ -14,7 +14,7 @@ namespace Sytaro.LandeLin.Views
             InitializeComponent();
             this.WhenActivated(d =>
             {
-                d(this.BindTo(this, x => x.ViewModel, x => x.DataContext));
+                d(this.WhenAnyValue(x => x.ViewModel).BindTo(this, x => x.DataContext));
                 
                 d(this.Bind(ViewModel, vm => vm.Filter.SearchProperty, v => v.comboProperty.SelectedItem));
                 d(this.OneWayBind(ViewModel, vm => vm.AvailableUsingRules, v => v.comboUsingRule.ItemsSource));

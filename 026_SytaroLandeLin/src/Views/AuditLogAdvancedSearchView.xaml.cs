@@ -17,7 +17,7 @@ namespace Sytaro.LandeLin.Views
             InitializeComponent();
             this.WhenActivated(d =>
             {
-                d(this.BindTo(this, x => x.ViewModel, x => x.DataContext));
+                d(this.WhenAnyValue(x => x.ViewModel).BindTo(this, x => x.DataContext));
                 d(this.OneWayBind(ViewModel, vm => vm.ParentFilterGroupVM, v => v.parentFilterGroupViewHost.ViewModel));
                 // The handler is registered on activation and removed on deactivation. Handling
                 // SavePrompt while no handler is registered throws.

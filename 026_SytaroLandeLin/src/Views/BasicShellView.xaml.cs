@@ -1,7 +1,6 @@
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using Sytaro.Core.Enums;
-using Sytaro.Core.Interfaces.UI;
 using Sytaro.Core.Localization;
 using Sytaro.Core.Properties;
 using Sytaro.LandeLin.Extensions.ReactiveUI.Custom;

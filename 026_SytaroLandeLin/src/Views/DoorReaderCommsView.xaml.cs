@@ -2,7 +2,6 @@ using ReactiveUI;
 using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Sytaro.Core.UI.Extensions;
 using MahApps.Metro.Controls;
 using Sytaro.Client.Entities;
 using Sytaro.LandeLin.ViewModels;

@@ -112,13 +112,13 @@ namespace Sytaro.LandeLin.Views
                     // time the dialog opens, so they follow a language change.
                     var settings = new MetroDialogSettings()
                     {
-                        AffirmativeButtonText = Resources.ResourceManager.GetString("Ok", TranslationSource.Instance.CurrentCulture),
+                        AffirmativeButtonText = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Ok", TranslationSource.Instance.CurrentCulture),
                         ColorScheme = MetroDialogColorScheme.Theme,
                     };
 
                     // ReSharper disable once PossibleNullReferenceException
-                    var r = await metroWindow.ShowMessageAsync(Resources.ResourceManager.GetString("Saved", TranslationSource.Instance.CurrentCulture),
-                        Resources.ResourceManager.GetString("AssistanceButtonSaved", TranslationSource.Instance.CurrentCulture), MessageDialogStyle.Affirmative, settings);
+                    var r = await metroWindow.ShowMessageAsync(Sytaro.Core.Properties.Resources.ResourceManager.GetString("Saved", TranslationSource.Instance.CurrentCulture),
+                        Sytaro.Core.Properties.Resources.ResourceManager.GetString("AssistanceButtonSaved", TranslationSource.Instance.CurrentCulture), MessageDialogStyle.Affirmative, settings);
 
                     // Reports true only when the dialog closed through its OK button. Any other
                     // result reports false.

@@ -90,9 +90,9 @@ namespace Sytaro.LandeLin.Views
                     var mainWindow = System.Windows.Application.Current.MainWindow as MahApps.Metro.Controls.MetroWindow;
                     // Button text is looked up in the culture currently selected in
                     // TranslationSource, so the dialog follows the language switch.
-                    var settings = new MetroDialogSettings() { AffirmativeButtonText = Resources.ResourceManager.GetString("Ok", TranslationSource.Instance.CurrentCulture), ColorScheme = MetroDialogColorScheme.Theme };
-                    var result = await MahApps.Metro.Controls.Dialogs.DialogManager.ShowMessageAsync(mainWindow, Resources.ResourceManager.GetString("ControllerSaved", TranslationSource.Instance.CurrentCulture),
-                        string.Format(Resources.ResourceManager.GetString("ControllerSavedDesc", TranslationSource.Instance.CurrentCulture)), MessageDialogStyle.Affirmative, settings);
+                    var settings = new MetroDialogSettings() { AffirmativeButtonText = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Ok", TranslationSource.Instance.CurrentCulture), ColorScheme = MetroDialogColorScheme.Theme };
+                    var result = await MahApps.Metro.Controls.Dialogs.DialogManager.ShowMessageAsync(mainWindow, Sytaro.Core.Properties.Resources.ResourceManager.GetString("ControllerSaved", TranslationSource.Instance.CurrentCulture),
+                        string.Format(Sytaro.Core.Properties.Resources.ResourceManager.GetString("ControllerSavedDesc", TranslationSource.Instance.CurrentCulture)), MessageDialogStyle.Affirmative, settings);
                    
                     // The output is true only when the user pressed OK; any other close gives
                     // false. Both branches call SetOutput, so the view model's Handle call always
@@ -112,17 +112,17 @@ namespace Sytaro.LandeLin.Views
                     // anything else the firmware error texts.
                     if (interaction.Input == true)
                     {
-                        title = Resources.ResourceManager.GetString("Success", TranslationSource.Instance.CurrentCulture);
-                       message = Resources.ResourceManager.GetString("ControllerSuccess", TranslationSource.Instance.CurrentCulture);
+                        title = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Success", TranslationSource.Instance.CurrentCulture);
+                       message = Sytaro.Core.Properties.Resources.ResourceManager.GetString("ControllerSuccess", TranslationSource.Instance.CurrentCulture);
                     }
                     else
                     {
-                        title = Resources.ResourceManager.GetString("Error", TranslationSource.Instance.CurrentCulture);
-                        message = Resources.ResourceManager.GetString("ControllerFirmwareError", TranslationSource.Instance.CurrentCulture);
+                        title = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Error", TranslationSource.Instance.CurrentCulture);
+                        message = Sytaro.Core.Properties.Resources.ResourceManager.GetString("ControllerFirmwareError", TranslationSource.Instance.CurrentCulture);
                     }
 
                     var mainWindow = System.Windows.Application.Current.MainWindow as MahApps.Metro.Controls.MetroWindow;
-                    var settings = new MetroDialogSettings() { AffirmativeButtonText = Resources.ResourceManager.GetString("Ok", TranslationSource.Instance.CurrentCulture), ColorScheme = MetroDialogColorScheme.Theme };
+                    var settings = new MetroDialogSettings() { AffirmativeButtonText = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Ok", TranslationSource.Instance.CurrentCulture), ColorScheme = MetroDialogColorScheme.Theme };
                     var result = await MahApps.Metro.Controls.Dialogs.DialogManager.ShowMessageAsync(mainWindow, title, message, MessageDialogStyle.Affirmative, settings);
 
                     if (result == MessageDialogResult.Affirmative)
@@ -135,12 +135,12 @@ namespace Sytaro.LandeLin.Views
                 d(this.ViewModel.ControllerPasswordConfirmation.RegisterHandler(async interaction =>
                 {
                     var mainWindow = System.Windows.Application.Current.MainWindow as MahApps.Metro.Controls.MetroWindow;
-                    var settings = new MetroDialogSettings() { AffirmativeButtonText = Resources.ResourceManager.GetString("Copy", TranslationSource.Instance.CurrentCulture), 
-                        NegativeButtonText = Resources.ResourceManager.GetString("Close", TranslationSource.Instance.CurrentCulture), ColorScheme = MetroDialogColorScheme.Theme };
+                    var settings = new MetroDialogSettings() { AffirmativeButtonText = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Copy", TranslationSource.Instance.CurrentCulture), 
+                        NegativeButtonText = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Close", TranslationSource.Instance.CurrentCulture), ColorScheme = MetroDialogColorScheme.Theme };
                     // Input is the controller password, shown as the dialog body. Copy is the
                     // affirmative button, so an output of true means the user chose Copy and false
                     // means Close.
-                    var result = await MahApps.Metro.Controls.Dialogs.DialogManager.ShowMessageAsync(mainWindow, Resources.ResourceManager.GetString("ControllerPassword", TranslationSource.Instance.CurrentCulture),
+                    var result = await MahApps.Metro.Controls.Dialogs.DialogManager.ShowMessageAsync(mainWindow, Sytaro.Core.Properties.Resources.ResourceManager.GetString("ControllerPassword", TranslationSource.Instance.CurrentCulture),
                         string.Format("{0}", interaction.Input), MessageDialogStyle.AffirmativeAndNegative, settings);
 
                     if (result == MessageDialogResult.Affirmative)
@@ -156,7 +156,7 @@ namespace Sytaro.LandeLin.Views
                     var settings = new MetroDialogSettings()
                     {
                         AffirmativeButtonText = "Continue",
-                        NegativeButtonText = Resources.ResourceManager.GetString("Cancel", TranslationSource.Instance.CurrentCulture),
+                        NegativeButtonText = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Cancel", TranslationSource.Instance.CurrentCulture),
                         ColorScheme = MetroDialogColorScheme.Theme
                     };
                     // Input is the message text for the dialog. An output of true means the user

@@ -35,7 +35,7 @@ namespace Sytaro.LandeLin.Views
 
             // Everything passed to d is disposed when the view deactivates and bound again on the
             // next activation.
-            this.WhenActivated((Action<Action<IDisposable>> d) =>
+            this.WhenActivated((Action<IDisposable> d) =>
             {
 
                 this.WhenAnyValue(x => x.ViewModel).BindTo(this, x => x.DataContext);

@@ -81,11 +81,11 @@ namespace Sytaro.LandeLin.Views
                         var metroWindow = Application.Current.MainWindow as MetroWindow;
                         var settings = new MetroDialogSettings
                         {
-                            AffirmativeButtonText = Resources.ResourceManager.GetString("Ok", TranslationSource.Instance.CurrentCulture),
+                            AffirmativeButtonText = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Ok", TranslationSource.Instance.CurrentCulture),
                             ColorScheme = MetroDialogColorScheme.Theme
                         };
 
-                        var r = await DialogManager.ShowMessageAsync(metroWindow, Resources.ResourceManager.GetString("SettingsDigitalIdSettingsSaved", TranslationSource.Instance.CurrentCulture), string.Format(Resources.ResourceManager.GetString("SettingsDigitalIdSettingsSavedDesc", TranslationSource.Instance.CurrentCulture)), MessageDialogStyle.Affirmative, settings);
+                        var r = await DialogManager.ShowMessageAsync(metroWindow, Sytaro.Core.Properties.Resources.ResourceManager.GetString("SettingsDigitalIdSettingsSaved", TranslationSource.Instance.CurrentCulture), string.Format(Sytaro.Core.Properties.Resources.ResourceManager.GetString("SettingsDigitalIdSettingsSavedDesc", TranslationSource.Instance.CurrentCulture)), MessageDialogStyle.Affirmative, settings);
                         interaction.SetOutput(r == MessageDialogResult.Affirmative);
                     }));
                 });

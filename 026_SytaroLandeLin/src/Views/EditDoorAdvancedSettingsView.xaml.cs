@@ -12,7 +12,6 @@ using Sytaro.Core.UI;
 using Sytaro.LandeLin.ViewModels;
 using Sytaro.Core.Properties;
 using ReactiveUI;
-using Sytaro.LandeLin.Views.ViewDialogs;
 using MahApps.Metro.Controls;
 
 namespace Sytaro.LandeLin.Views

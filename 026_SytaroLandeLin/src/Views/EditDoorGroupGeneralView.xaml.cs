@@ -5,7 +5,6 @@ namespace Sytaro.LandeLin.Views
     using ViewModels;
     using ReactiveUI;
     using MahApps.Metro.Controls;
-    using Entities;
     using MahApps.Metro.Controls.Dialogs;
     using Sytaro.Core.Properties;
     using Core.Localization;
@@ -75,10 +74,10 @@ namespace Sytaro.LandeLin.Views
                     var metroWindow = Application.Current.MainWindow as MetroWindow;
                     MetroDialogSettings settings = new MetroDialogSettings
                     {
-                        AffirmativeButtonText = Resources.ResourceManager.GetString("Ok", TranslationSource.Instance.CurrentCulture),
+                        AffirmativeButtonText = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Ok", TranslationSource.Instance.CurrentCulture),
                         ColorScheme = MetroDialogColorScheme.Theme
                     };
-                    var r = await DialogManager.ShowMessageAsync(metroWindow, Resources.ResourceManager.GetString("DoorGroupSaved", TranslationSource.Instance.CurrentCulture), string.Format(Resources.ResourceManager.GetString("DoorSaved", TranslationSource.Instance.CurrentCulture)), MessageDialogStyle.Affirmative, settings);
+                    var r = await DialogManager.ShowMessageAsync(metroWindow, Sytaro.Core.Properties.Resources.ResourceManager.GetString("DoorGroupSaved", TranslationSource.Instance.CurrentCulture), string.Format(Sytaro.Core.Properties.Resources.ResourceManager.GetString("DoorSaved", TranslationSource.Instance.CurrentCulture)), MessageDialogStyle.Affirmative, settings);
                     // The dialog has only an OK button, so the output is true unless the dialog
                     // ends without it.
                     interaction.SetOutput(r == MessageDialogResult.Affirmative);

@@ -12,7 +12,6 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Splat;
 using System.Windows;
-using Sytaro.Client.Entities.Lite;
 
 namespace Sytaro.LandeLin.Views
 {

@@ -3,18 +3,13 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using MahApps.Metro.Controls.Dialogs;
-using Sytaro.Client.Contracts.Responses;
 using Sytaro.Client.Entities;
-using Sytaro.Common;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Localization;
-using Sytaro.Core.UI.Helpers;
 using Sytaro.Firmware.Common;
 using Sytaro.LandeLin.Converters;
-using Sytaro.LandeLin.Helpers;
 using Sytaro.LandeLin.ViewModels;
 using ReactiveUI;
-using static Sytaro.Core.Common.LogManager;
 
 
 

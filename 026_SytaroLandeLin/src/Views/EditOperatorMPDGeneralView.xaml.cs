@@ -7,7 +7,6 @@ using Sytaro.Core.Common;
 using Sytaro.Core.Localization;
 using Sytaro.Core.Properties;
 using Sytaro.Core.UI;
-using Sytaro.LandeLin.Models.AcsMpd;
 using Sytaro.LandeLin.ViewModels;
 using Sytaro.LandeLin.Views.Common;
 using ReactiveUI;

@@ -48,16 +48,16 @@ namespace Sytaro.LandeLin.Views
 																			 v => v.tabs.SelectedItem).DisposeWith(d);
 
 														// Breadcrumbs
-														d(this.WhenAnyValue(v => v.ViewModel.SelectedItem.Breadcrumbs).Subscribe(b =>
+														this.WhenAnyValue(v => v.ViewModel.SelectedItem.Breadcrumbs).Subscribe(b =>
 														{
 															// The header takes the selected tab's breadcrumbs;
 															// this runs again whenever SelectedItem or its
 															// Breadcrumbs changes.
 															this.ViewModel.Header.Breadcrumbs = b;
-														}));
+														}).DisposeWith(d);
 
 														// Commands
-														d(this.WhenAnyValue(v => v.ViewModel.SelectedItem.HeaderCommands).Subscribe(commands =>
+														this.WhenAnyValue(v => v.ViewModel.SelectedItem.HeaderCommands).Subscribe(commands =>
 														{
 															// A tab without commands clears the header instead
 															// of leaving the previous tab's commands.
@@ -75,7 +75,7 @@ namespace Sytaro.LandeLin.Views
 																	this.ViewModel.Header.HeaderCommands.Add(c);
 																}
 															}
-														}));
+														}).DisposeWith(d);
 													});
 		}
 	}

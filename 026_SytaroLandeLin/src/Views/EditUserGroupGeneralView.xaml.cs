@@ -61,11 +61,11 @@ namespace Sytaro.LandeLin.Views
                     MetroWindow parentWindow = Application.Current.MainWindow as MetroWindow;
                     var settings = new MetroDialogSettings()
                     {
-                        AffirmativeButtonText = Resources.ResourceManager.GetString("Ok", TranslationSource.Instance.CurrentCulture),
+                        AffirmativeButtonText = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Ok", TranslationSource.Instance.CurrentCulture),
                         ColorScheme = MetroDialogColorScheme.Theme
                     };
 
-                    var r = await DialogManager.ShowMessageAsync(parentWindow, Resources.ResourceManager.GetString("UserGroupSaved", TranslationSource.Instance.CurrentCulture), String.Format(Resources.ResourceManager.GetString("UserGroupSaveConfirm", TranslationSource.Instance.CurrentCulture)), MessageDialogStyle.Affirmative, settings);
+                    var r = await DialogManager.ShowMessageAsync(parentWindow, Sytaro.Core.Properties.Resources.ResourceManager.GetString("UserGroupSaved", TranslationSource.Instance.CurrentCulture), String.Format(Sytaro.Core.Properties.Resources.ResourceManager.GetString("UserGroupSaveConfirm", TranslationSource.Instance.CurrentCulture)), MessageDialogStyle.Affirmative, settings);
                     interaction.SetOutput(r == MessageDialogResult.Affirmative);
                 }));
             });

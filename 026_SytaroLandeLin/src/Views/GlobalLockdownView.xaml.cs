@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using ReactiveUI;
 using Sytaro.Client.Entities;
 using Sytaro.LandeLin.ViewModels;
-using Sytaro.LandeLin.Utilities;
 using Splat;
 
 

@@ -1,6 +1,5 @@
 using System.Reactive.Disposables;
 using System.Windows;
-using Sytaro.Core.UI.Common;
 using Sytaro.LandeLin.Converters;
 using Sytaro.LandeLin.ViewModels;
 using ReactiveUI;

@@ -1,8 +1,5 @@
-using Sytaro.LandeLin.Components;
 using Sytaro.LandeLin.Converters;
-using Sytaro.LandeLin.Helpers;
 using Sytaro.LandeLin.ViewModels;
-using Sytaro.LandeLin.ViewModels.Dialogs;
 using ReactiveUI;
 using System.Reactive.Linq;
 

@@ -2,7 +2,6 @@ using System.Windows;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using ReactiveUI;
-using Sytaro.LandeLin.ViewModels.Dialogs;
 
 namespace Sytaro.LandeLin.Views
 {

@@ -1,7 +1,6 @@
 using System.Reactive.Disposables;
 using System.Windows;
 using Sytaro.Core.Enums;
-using Sytaro.Core.UI.Common;
 using Sytaro.LandeLin.Converters;
 using Sytaro.LandeLin.ViewModels;
 using ReactiveUI;

@@ -11,7 +11,6 @@ using System.Reactive.Linq;
 using Sytaro.Core.Enums;
 using Sytaro.LandeLin.ViewModels;
 using System.Reactive;
-using Sytaro.Core.Interfaces;
 using System.Windows.Data;
 using DynamicData;
 using DynamicData.Binding;

@@ -9,7 +9,6 @@ using MahApps.Metro.Controls.Dialogs;
 using System.Reactive;
 using Sytaro.Client.Entities;
 
-using Sytaro.LandeLin.Utilities;
 
 namespace Sytaro.LandeLin.Views
 {

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using Sytaro.Client.Entities;
-using Sytaro.Core.Extensions;
 using Sytaro.Core.Localization;
 using Sytaro.Core.Properties;
 using Sytaro.LandeLin.ViewModels;

@@ -4,7 +4,6 @@ using MahApps.Metro.Controls.Dialogs;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Localization;
 using Sytaro.Core.Properties;
-using Sytaro.LandeLin.Dialogs;
 using Sytaro.LandeLin.ViewModels;
 using ReactiveUI;
 using System;

@@ -1,5 +1,4 @@
 using Sytaro.Core.Enums;
-using Sytaro.Core.UI.Common;
 using Sytaro.LandeLin.Converters;
 using Sytaro.LandeLin.ViewModels;
 using ReactiveUI;

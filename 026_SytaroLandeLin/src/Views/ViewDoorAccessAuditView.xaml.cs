@@ -2,7 +2,6 @@ using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
 using Sytaro.LandeLin.ViewModels;
 using ReactiveUI;
-using ReactiveUI.Events;
 using System;
 using System.CodeDom.Compiler;
 using System.Linq;

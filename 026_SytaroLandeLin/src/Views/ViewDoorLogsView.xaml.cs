@@ -5,7 +5,6 @@ using Sytaro.Core.ServiceModel;
 using Sytaro.LandeLin.Support;
 using Sytaro.LandeLin.ViewModels;
 using ReactiveUI;
-using ReactiveUI.Events;
 using Splat;
 using System;
 using System.CodeDom.Compiler;

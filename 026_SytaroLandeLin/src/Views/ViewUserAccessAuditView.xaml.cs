@@ -1,6 +1,5 @@
 using MahApps.Metro.IconPacks;
 using Sytaro.Client.Entities;
-using Sytaro.Core.UI.Support;
 using Sytaro.LandeLin.Support;
 using Sytaro.LandeLin.ViewModels;
 using ReactiveUI;

@@ -2,7 +2,6 @@ using MahApps.Metro.Controls;
 using MahApps.Metro.IconPacks;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
-using Sytaro.Core.UI.Support;
 using Sytaro.LandeLin.Support;
 using Sytaro.LandeLin.ViewModels;
 using ReactiveUI;

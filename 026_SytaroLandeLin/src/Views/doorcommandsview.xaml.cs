@@ -34,7 +34,7 @@ public partial class DoorCommandsView : ReactiveUserControl<ISimpleDoorViewModel
             // Asks the operator before a lockdown. The handler is disposed with the activation, so
             // a reactivated view does not stack a second handler. ViewModel must already be set
             // when the view activates.
-            d(ViewModel!.ConfirmLockdown.RegisterHandler(async interaction =>
+            ViewModel!.ConfirmLockdown.RegisterHandler(async interaction =>
             {
                 var metroWindow = Application.Current.MainWindow as MetroWindow;
 
@@ -57,7 +57,7 @@ public partial class DoorCommandsView : ReactiveUserControl<ISimpleDoorViewModel
                 // and the lockdown is not confirmed.
                 interaction.SetOutput(result == MessageDialogResult.Affirmative);
 
-            }));
+            }).DisposeWith(d);
                 this.BindCommand(ViewModel, vm => vm.CancelLockdownOnlineDoorCommand, v => v.btnCancelLockdown)
                 .DisposeWith(d);
             this.OneWayBind(ViewModel, vm => vm.CanCancelLockdown,

@@ -1,4 +1,4 @@
-using QuickGraph;
+using QuikGraph;
 
 namespace Sytaro.LandeLin.Graphing.Models
 {

@@ -20,7 +20,7 @@ namespace Sytaro.LandeLin.ViewModels.CsvImport
             Map(m => m.Notes).Default("");
             Map(m => m.LockType).Default("Cylindrical");
 
-            Map(m => m.HardwareVariant).Optional().Default(null);
+            Map(m => m.HardwareVariant).Optional().Default((HardwareVariant?)null);
 
             Map(m => m.LocationName).Default("");
             Map(m => m.CalendarName).Default("");

@@ -11,12 +11,12 @@ using Sytaro.Core.Custom;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Localization;
 using Sytaro.Core.UI;
-using Sytaro.LandeLin.Dialogs;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;
 using Splat;
 using Application = System.Windows.Application;
+using CustomFieldDefinition = Sytaro.Client.Entities.CustomFieldDefinition;
 
 namespace Sytaro.LandeLin.ViewModels.Settings;
 

@@ -10,12 +10,12 @@ using Sytaro.Core.Custom;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Localization;
 using Sytaro.Core.UI;
-using Sytaro.LandeLin.Dialogs;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.LandeLin.Providers;
 using ReactiveUI;
 using Splat;
 using Application = System.Windows.Application;
+using CustomFieldDefinition = Sytaro.Client.Entities.CustomFieldDefinition;
 
 namespace Sytaro.LandeLin.ViewModels.Settings;
 
@@ -103,7 +103,7 @@ public class EditCustomFieldDefinitionRowViewModel : ReactiveObject
             title,
             description,
             oldName,
-            forbiddenValues: forbidden);
+            forbiddenStrings: forbidden);
 
         var dialogManager = Locator.Current.GetService<ICustomDialogManager>();
         var newName = await dialogManager.ShowDialogAsync(dialogVm);

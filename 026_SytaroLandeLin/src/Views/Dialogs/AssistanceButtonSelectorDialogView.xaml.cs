@@ -2,7 +2,6 @@ using System.Reactive.Disposables;
 using System.Windows;
 using System.Windows.Controls;
 using MahApps.Metro.Controls.Dialogs;
-using Sytaro.LandeLin.ViewModels.Dialogs;
 using ReactiveUI;
 
 namespace Sytaro.LandeLin.Views.Dialogs

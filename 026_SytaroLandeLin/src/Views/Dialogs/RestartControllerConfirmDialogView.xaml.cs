@@ -1,5 +1,4 @@
 using MahApps.Metro.Controls.Dialogs;
-using Sytaro.LandeLin.ViewModels.Dialogs;
 using ReactiveUI;
 using System.Reactive.Linq;
 

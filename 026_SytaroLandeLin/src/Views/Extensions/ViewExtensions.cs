@@ -1,4 +1,3 @@
-using Sytaro.Core.Common.Logging;
 using Sytaro.LandeLin.ViewModels;
 using ReactiveUI;
 using System;

@@ -3,6 +3,7 @@ using DynamicData;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Custom;
+using Sytaro.Core.DigitalId;
 using Sytaro.Core.Enums;
 using System;
 using System.Collections.Generic;

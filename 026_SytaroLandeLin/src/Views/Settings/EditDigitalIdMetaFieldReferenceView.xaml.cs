@@ -3,6 +3,7 @@ using DynamicData;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Custom;
+using Sytaro.Core.DigitalId;
 using Sytaro.Core.Enums;
 using System;
 using System.Collections.Generic;
@@ -10,6 +11,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using CustomFieldDefinition = Sytaro.Core.Custom.CustomFieldDefinition;
 
 namespace Sytaro.LandeLin.Views.Settings
 {

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Sytaro.Client.Entities;
+using Sytaro.Core.UI;
+
+namespace Sytaro.LandeLin.Providers
+{
+    /// <summary>
+    /// Access profiles; the cache holds them with their privileges.
+    /// </summary>
+    public interface IAccessProfileProvider : IDynamicDataProvider<AccessProfile>
+    {
+        Task<IEnumerable<AccessProfile>> GetAccessProfileListAsync();
+        Task<IEnumerable<AccessProfile>> GetAccessProfileListWithPrivilegesAsync();
+        Task<GenericSaveEventArgs> SaveAccessProfileAsync(AccessProfile newAccessProfile);
+    }
+}
