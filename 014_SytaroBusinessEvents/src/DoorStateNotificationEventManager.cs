@@ -60,7 +60,7 @@ namespace Sytaro.Business.Events
         }
 
         /// <summary>
-        /// The battery state is always passed on here, so the Good default of the args constructor
+        /// The battery state is always passed on here, so the Normal default of the args constructor
         /// is never used on this path.
         /// </summary>
         public async Task DoorStateChangeAsync(int doorId, DoorStateChangeCommand doorStateChange, DoorBatteryState doorBatteryState)
@@ -85,10 +85,10 @@ namespace Sytaro.Business.Events
         protected DoorStateChangeCommand _doorStateChange;
         protected DoorBatteryState _doorBatteryState;
         /// <summary>
-        /// When doorBatteryState is left out it is Good, so a caller that omits it reports a good
+        /// When doorBatteryState is left out it is Normal, so a caller that omits it reports a good
         /// battery.
         /// </summary>
-        public DoorStateNotificationEventArgs(int doorId, DoorStateChangeCommand doorStateChange, DoorBatteryState doorBatteryState = DoorBatteryState.Good)
+        public DoorStateNotificationEventArgs(int doorId, DoorStateChangeCommand doorStateChange, DoorBatteryState doorBatteryState = DoorBatteryState.Normal)
         {
             _doorId = doorId;
             _doorStateChange = doorStateChange;

@@ -1,6 +1,5 @@
 using Sytaro.Core.Events;
 using Sytaro.Communication.Logging;
-using Sytaro.Business.Entities.MobileCredential;
 using System;
 
 namespace Sytaro.Business.Events

@@ -371,7 +371,7 @@ namespace Sytaro.Communication.Common.Server
 
                             OnControllerReaderStateEvent(e_args);
                             var acs_resp_push = new global::Models.AcsController.PushReaderCommStateResponse();
-                            acs_resp_push.Response = global::Models.AcsController.PushReaderCommStateResponse.Types.Response.Ok;
+                            acs_resp_push.Response = global::Models.AcsController.PushReaderCommStateResponse.Types.Response.Success;
                             r.PushReaderCommStateResponse = acs_resp_push;
                         }
                         else if (command.GetCredentialInfoCommand != null)
@@ -543,7 +543,7 @@ namespace Sytaro.Communication.Common.Server
             global::Models.AcsController.ConnectorConfig cc = new global::Models.AcsController.ConnectorConfig();
             var it = new global::Models.AcsController.ConnectorConfig.Types.InputType();
             it.AssignedDoorIndex = 0;
-            it.InputTypeOption = global::Models.AcsController.ConnectorConfig.Types.InputType.Types.InputTypeOption.Ignore;
+            it.InputTypeOption = global::Models.AcsController.ConnectorConfig.Types.InputType.Types.InputTypeOption.InputNotUsed;
             cc.InputTypes.Add(it);
             global::Models.AcsController.AcsControllerResponsePackage resp = new global::Models.AcsController.AcsControllerResponsePackage();
 

@@ -4,7 +4,6 @@ using Sytaro.Communication.Common.Models.Adv;
 using Sytaro.Core.Context;
 using System;
 using Sytaro.Core.Enums;
-using Sytaro.Core.Utilities.Concurrency;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using NetMQ.Sockets;
-using Sytaro.Communication.Common.Job;
 using Sytaro.Communication.Logging;
 using System;
 using Sytaro.Core.Context;

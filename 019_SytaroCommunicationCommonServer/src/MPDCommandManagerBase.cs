@@ -3,6 +3,7 @@ using Google.Protobuf;
 using Sytaro.Communication.Logging;
 using Models.AcsMpd;
 using Models.Shared;
+using DateTime = System.DateTime;
 using System.Threading.Tasks;
 
 namespace Sytaro.Communication.Common.Server

@@ -10,8 +10,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Sytaro.Core.Common;
-using Sytaro.Framework.Security;
-using Sytaro.Framework.Security.Persistence;
 using Google.Protobuf;
 
 namespace Sytaro.Communication.Common.Server.Beacon
@@ -520,7 +518,7 @@ namespace Sytaro.Communication.Common.Server.Beacon
 			ControllerCommand cmd = new ControllerCommand();
 			cmd.Time = DateHelper.GetMillisFromEpochUlong(DateTime.UtcNow);
 
-			cmd.AcsInfoCommand = new Models.AcsController.AcsInfoCommand();
+			cmd.AcsInfoCommand = new global::Models.AcsController.AcsInfoCommand();
 			cmd.AcsInfoCommand.Ip = m_host;
 			cmd.AcsInfoCommand.Port = (uint)m_port;
 

@@ -18,5 +18,27 @@ namespace Sytaro.Communication.Common
             var utc = dateTime.Kind == DateTimeKind.Local ? dateTime.ToUniversalTime() : dateTime;
             return (ulong)(utc - EPOCH).TotalMilliseconds;
         }
+
+        public static DateTime GetDateTimeFromMillis(ulong millis)
+        {
+            return EPOCH.AddMilliseconds(millis);
+        }
+
+        /// <summary>
+        /// Whole seconds since the Unix epoch, as the 32-bit field the cards and locks hold; a local
+        /// time is converted to UTC first. Times before the epoch give 0 and times after
+        /// 2106-02-07 06:28:15 UTC give uint.MaxValue.
+        /// </summary>
+        public static uint GetSecondsFromEpochUint32(DateTime dateTime)
+        {
+            var utc = dateTime.Kind == DateTimeKind.Local ? dateTime.ToUniversalTime() : dateTime;
+            var seconds = Math.Floor((utc - EPOCH).TotalSeconds);
+            return (uint)Math.Max(0, Math.Min(uint.MaxValue, seconds));
+        }
+
+        public static DateTime GetDateTimeFromSeconds(uint seconds)
+        {
+            return EPOCH.AddSeconds(seconds);
+        }
     }
 }
