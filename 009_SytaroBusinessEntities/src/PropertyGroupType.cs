@@ -29,6 +29,17 @@ namespace Sytaro.Business.Entities
         /// <summary>
         /// None for no group filtering
         /// </summary>
-        MX_NONE
+        MX_NONE,
+        /// <summary>
+        /// The groups of door template settings: operation, interior button, deadbolt, interior and
+        /// exterior LED behaviour, sound and light.
+        /// </summary>
+        OperationsBehavior,
+        InteriorButtonBehavior,
+        DeadboltBehavior,
+        InteriorLEDBehavior,
+        ExteriorLEDBehavior,
+        SoundSettings,
+        LightSettings
     }
 }

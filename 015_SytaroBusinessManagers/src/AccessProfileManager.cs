@@ -64,7 +64,7 @@ namespace Sytaro.Business.Managers
                         && (x.ShareWithChildrenOrgs == true || orgGuids.Contains(x.OrganizationGuid))
                         && (string.IsNullOrEmpty(anySearch) ? true : x.Name.Contains(anySearch)));
 
-                    var list2 = list.OrderBy(x => x.Name + " " + x.AccessProfileId);
+                    IQueryable<AccessProfile> list2 = list.OrderBy(x => x.Name + " " + x.AccessProfileId);
 
                     if (skip > 0)
                     {
@@ -82,7 +82,7 @@ namespace Sytaro.Business.Managers
 
         public IEnumerable<AccessProfile> GetAccessProfilesWithPrivileges()
         {
-            this.Log(LoggingEventType.Information, "Get Access Profiles With Privileges");
+            this.Log(new LogEntry(LoggingEventType.Information, "Get Access Profiles With Privileges"));
             IAccessProfileRepository accessProfileRepository =
                 _repositoryFactory.GetRepository<IAccessProfileRepository>();
             var claims = ClaimsPrincipal.Current.Claims;
@@ -191,7 +191,7 @@ namespace Sytaro.Business.Managers
         {
             return ExecuteFaultHandledOperation(() =>
             {
-                this.Log(LoggingEventType.Critical, "Saving changes to Access Profile " + accessProfile.Name);
+                this.Log(new LogEntry(LoggingEventType.Critical, "Saving changes to Access Profile " + accessProfile.Name));
                 IAccessProfileRepository accessProfileRepository =
                     _repositoryFactory.GetRepository<IAccessProfileRepository>();
 
@@ -251,7 +251,7 @@ namespace Sytaro.Business.Managers
         {
             ExecuteFaultHandledOperation(() =>
             {
-                this.Log(LoggingEventType.Critical, string.Format("Removing Access Profile Id: {0}", accessProfileId));
+                this.Log(new LogEntry(LoggingEventType.Critical, string.Format("Removing Access Profile Id: {0}", accessProfileId)));
                 IAccessProfileRepository accessProfileRepository =
                     _repositoryFactory.GetRepository<IAccessProfileRepository>();
 
@@ -264,8 +264,8 @@ namespace Sytaro.Business.Managers
         {
             return ExecuteFaultHandledOperation(() =>
             {
-                this.Log(LoggingEventType.Critical,
-                    string.Format("Saving privilege item : {0} | Type: {1}", privilege.ItemName, privilege.PrivilegeType));
+                this.Log(new LogEntry(LoggingEventType.Critical,
+                    string.Format("Saving privilege item : {0} | Type: {1}", privilege.ItemName, privilege.PrivilegeType)));
                 var doorPrivRepo =
                     _dataRepositoryFactory.GetRepository<IAccessProfileDoorPrivilegeRepository>();
                 var doorGroupPrivRepo =
@@ -306,7 +306,7 @@ namespace Sytaro.Business.Managers
         [ClaimPermission(SecurityAction.Demand, Resource = "accessprofiles", Operation = "update")]
         public void RemoveDoorPrivilege(int privilegeId)
         {
-            this.Log(LoggingEventType.Critical, string.Format("Removing Door Privilege : {0}", privilegeId));
+            this.Log(new LogEntry(LoggingEventType.Critical, string.Format("Removing Door Privilege : {0}", privilegeId)));
             var doorPrivRepo = _dataRepositoryFactory.GetRepository<IAccessProfileDoorPrivilegeRepository>();
             doorPrivRepo.Delete(privilegeId);
 
@@ -316,7 +316,7 @@ namespace Sytaro.Business.Managers
         [ClaimPermission(SecurityAction.Demand, Resource = "accessprofiles", Operation = "update")]
         public void RemoveDoorGroupPrivilege(int privilegeId)
         {
-            this.Log(LoggingEventType.Critical, string.Format("Removing Door Group Privilege : {0}", privilegeId));
+            this.Log(new LogEntry(LoggingEventType.Critical, string.Format("Removing Door Group Privilege : {0}", privilegeId)));
             var doorGroupPrivRepo = _dataRepositoryFactory.GetRepository<IAccessProfileDoorGroupPrivilegeRepository>();
             doorGroupPrivRepo.Delete(privilegeId);
 

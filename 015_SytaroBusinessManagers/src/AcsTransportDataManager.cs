@@ -75,7 +75,7 @@ namespace Sytaro.Business.Managers
                     BluetoothAddress = "",
                     DoorGroupIds = associatedDoorGroupIds,
                     DoorId = door.DoorId,
-                    IsOnline = door.DoorType == DoorType.Lock,
+                    IsOnline = door.DoorType == DoorType.Offline,
                     Name = door.Name,
                     LockType = door.LockType,
                     
@@ -160,7 +160,7 @@ namespace Sytaro.Business.Managers
                                 vms.Add(new AcsExternalCredentialViewModel
                                 {
                                     CredentialId = cred.CredentialId,
-                                    ExternalKeyRole = ExternalKeyRole.Regular,
+                                    ExternalKeyRole = ExternalKeyRole.User,
                                     Pin = user.KeyPadCode.Trim()
                                 });
                             }
@@ -294,7 +294,7 @@ namespace Sytaro.Business.Managers
             {
                 var calendarVmList = new List<AcsCalendarViewModel>();
 
-                var calendars = _calendarManager.GetCalendars();
+                var calendars = _calendarManager.GetCalendarsWithEvents();
                 foreach (Calendar cal in calendars)
                 {
                     // A null filter means every calendar. An empty filter means none.

@@ -14,7 +14,6 @@ using System.ComponentModel.Composition;
 using Sytaro.Business.Contracts.ServiceContracts;
 using Sytaro.Business.Managers;
 using System.Timers;
-using Sytaro.Identity;
 
 namespace Sytaro.Business.Managers
 {
@@ -29,7 +28,7 @@ namespace Sytaro.Business.Managers
         private Timer timer;
         private List<IDisposable> taskDisposables = new List<IDisposable>();
         private ActiveDirectory.ADIntegration adHelper;
-        ActiveDirectoryDisableBehavior disableBehavior = ActiveDirectoryDisableBehavior.IGNORE;
+        ActiveDirectoryDisableBehavior disableBehavior = ActiveDirectoryDisableBehavior.NONE;
         ActiveDirectoryCredentialBehavior credentialBehavior = default(ActiveDirectoryCredentialBehavior);
 
         [Import]
@@ -238,23 +237,23 @@ namespace Sytaro.Business.Managers
                 {
                     switch (disableBehavior)
                     {
-                        case ActiveDirectoryDisableBehavior.BLACKLIST_CREDS:
+                        case ActiveDirectoryDisableBehavior.BLACKLIST:
                             _credentialService.SetBlacklistOnUserCredentials(importResults.ImportObject.UserId, true);
                             break;
-                        case ActiveDirectoryDisableBehavior.DELETE_ALL_CREDENTIALS:
-                        // Both delete behaviors deactivate every credential of the user in the
+                        case ActiveDirectoryDisableBehavior.DISABLE:
+                        // Both disable behaviors deactivate every credential of the user in the
                         // same way here.
-                        case ActiveDirectoryDisableBehavior.DELETE_AND_BLOCK_ACCESS:
+                        case ActiveDirectoryDisableBehavior.ENABLE_DISABLE:
                             _credentialService.DeactivateAllUserCredentials(importResults.ImportObject.UserId);
                             break;
-                        case ActiveDirectoryDisableBehavior.IGNORE:
+                        case ActiveDirectoryDisableBehavior.NONE:
                             //Don't modify their credentials
                             break;
                     }
                 }
 
                 if(!domainUser.Disabled && importResults.ImportStatus == ImportStatus.Updated
-                    && object.Equals(disableBehavior, "ENABLE_DISABLE"))
+                    && disableBehavior == ActiveDirectoryDisableBehavior.ENABLE_DISABLE)
                 {
                     _credentialService.ReactivateAllUserCredentials(importResults.ImportObject.UserId);
                 }
@@ -282,9 +281,9 @@ namespace Sytaro.Business.Managers
                     credential = _credentialService.UpdateCredential(credential);
                 }
 
-                // SYNC_ACCESS clears every assigned profile first so the credential ends up with
-                // only the profiles matching current groups; APPEND only adds.
-                if (this.credentialBehavior == ActiveDirectoryCredentialBehavior.SYNC_ACCESS)
+                // ADD_REMOVE clears every assigned profile first so the credential ends up with
+                // only the profiles matching current groups; ADD only adds.
+                if (this.credentialBehavior == ActiveDirectoryCredentialBehavior.ADD_REMOVE)
                 {
                     //Remove all profiles from credential, as the credential needs to match their AD groups
                     var oldProfiles = _credentialService.GetAssignedAccessProfiles(credential.CredentialId);
@@ -294,7 +293,7 @@ namespace Sytaro.Business.Managers
                     }
                 }
 
-                if(credentialBehavior == ActiveDirectoryCredentialBehavior.SYNC_ACCESS || credentialBehavior == ActiveDirectoryCredentialBehavior.APPEND)
+                if(credentialBehavior == ActiveDirectoryCredentialBehavior.ADD_REMOVE || credentialBehavior == ActiveDirectoryCredentialBehavior.ADD)
                 {
                     //Assign access profiles based on AD group name
                     foreach (var group in domainUser.Groups)

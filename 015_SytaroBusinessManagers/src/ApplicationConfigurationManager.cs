@@ -6,20 +6,15 @@ using System.Windows.Forms;
 using Newtonsoft.Json;
 using Sytaro.Business.Contracts.ServiceContracts;
 using Sytaro.Business.Entities;
-using Sytaro.Business.Entities.Extensions;
 using Sytaro.Business.Events;
 using Sytaro.Communication.Logging;
 using Sytaro.Core;
 using Sytaro.Core.Helpers;
 using Sytaro.Core.Localization;
-using Sytaro.Core.MAF.ServiceFramework;
 using Sytaro.Core.Utils;
 using Sytaro.Repositories;
-using Sytaro.Repositories.EntityFramework;
-using Sytaro.Repositories.EntityFramework.Extensions;
 using Sytaro.Security;
 using Sytaro.Security.Identity;
-using Sytaro.Security.Permissions;
 
 namespace Sytaro.Business.Managers
 {

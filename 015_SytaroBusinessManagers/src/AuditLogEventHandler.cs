@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Sytaro.Business.Managers;
 using Sytaro.Business.Entities;
 using Sytaro.Core.Events;
-using Sytaro.Core.Logging;
 using System.Reactive.Linq;
 using System.ComponentModel.Composition;
 using Sytaro.Core.Enums;
@@ -57,10 +56,10 @@ namespace Sytaro.Business.Managers
 
             // The subscriptions are not kept, so they stay live as long as the source managers
             // raise events.
-            addedObservable.Subscribe(item => { HandleLogEvent(item as System.Reactive.EventPattern<DataEventArgs>, EventCodeType.AddEntity); });
-            updatedObservable.Subscribe(item => { HandleLogEvent(item as System.Reactive.EventPattern<DataEventArgs>, EventCodeType.UpdateEntity); });
-            removedObservable.Subscribe(item => { HandleLogEvent(item as System.Reactive.EventPattern<DataEventArgs>, EventCodeType.RemoveEntity); });
-            deletedObservable.Subscribe(item => { HandleLogEvent(item as System.Reactive.EventPattern<DataEventArgs>, EventCodeType.DeleteEntity); });
+            addedObservable.Subscribe(item => { HandleLogEvent(item as System.Reactive.EventPattern<DataEventArgs>, EventCodeType.ITEM_CREATED); });
+            updatedObservable.Subscribe(item => { HandleLogEvent(item as System.Reactive.EventPattern<DataEventArgs>, EventCodeType.ITEM_UPDATED); });
+            removedObservable.Subscribe(item => { HandleLogEvent(item as System.Reactive.EventPattern<DataEventArgs>, EventCodeType.ITEM_REMOVED); });
+            deletedObservable.Subscribe(item => { HandleLogEvent(item as System.Reactive.EventPattern<DataEventArgs>, EventCodeType.ITEM_DELETED); });
         }
 
 
@@ -81,7 +80,7 @@ namespace Sytaro.Business.Managers
 
             // Only updates pass both the new and the original entity, so the log can record the
             // difference. Other event kinds log just the original entity.
-            if (eventCodeType == EventCodeType.UpdateEntity)
+            if (eventCodeType == EventCodeType.ITEM_UPDATED)
             {
                 _auditLogService.LogEvent(eventCode, eventItem.EventArgs.UpdatedEntity,  eventItem.EventArgs.OriginalEntity, sourceNetworkAddressInformation);
             }
@@ -167,7 +166,7 @@ namespace Sytaro.Business.Managers
                 case "Credential": return EventSourceType.Credential;
                 case "Controller": return EventSourceType.Controller;
                 case "Operator": return EventSourceType.Operator;
-                case "OperatorMPD": return EventSourceType.OperatorMultiPartDsp;
+                case "OperatorMPD": return EventSourceType.OperatorMPD;
                 case "AccessProfile": return EventSourceType.AccessProfile;
                 case "Calendar": return EventSourceType.Calendar;
                 case "TimeSchedule": return EventSourceType.TimeSchedule;

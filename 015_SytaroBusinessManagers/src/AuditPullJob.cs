@@ -43,7 +43,7 @@ namespace Sytaro.Business.Managers
         private readonly ISourceContext _sourceContext = new SourceContext()
         {
             Name = "",
-            ContextType = Core.Context.ContextType.Audit
+            ContextType = Core.Context.ContextType.SystemScheduled
         };
 
         public AuditPullJob()
@@ -82,10 +82,10 @@ namespace Sytaro.Business.Managers
                 case Core.Enums.AuditPullItemType.DoorGroup:
                     doorList.AddRange(doorRepository.GetDoorsByDoorGroup(schedule.SelectedItemId));
                     break;
-                case Core.Enums.AuditPullItemType.DoorLocation:
+                case Core.Enums.AuditPullItemType.Location:
                     doorList.AddRange(doorRepository.GetDoorsByLocation(schedule.SelectedItemId));
                     break;
-                case Core.Enums.AuditPullItemType.DoorOrganization:
+                case Core.Enums.AuditPullItemType.Organization:
                     doorList.AddRange(doorRepository.GetDoorsByOrganization(schedule.SelectedItemId));
                     break;
 

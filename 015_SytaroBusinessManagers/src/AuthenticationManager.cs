@@ -8,7 +8,6 @@ using Sytaro.Business.Entities;
 using Sytaro.Repositories;
 
 using Sytaro.Repositories.Interfaces;
-using Sytaro.Security.RoleManagement;
 using Sytaro.Business.Contracts.ServiceContracts;
 using System.Reactive.Linq;
 

@@ -4,7 +4,6 @@ using Sytaro.Business.Contracts.ServiceContracts;
 using Sytaro.Business.Entities;
 using Sytaro.Business.Managers.Util;
 using Sytaro.Communication.Common;
-using Sytaro.Communication.Common.Converters;
 using Sytaro.Communication.Common.Helpers;
 using Sytaro.Communication.Logging;
 using Sytaro.Core.Common;
@@ -12,7 +11,6 @@ using Sytaro.Core.Contracts;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Helpers;
 using Sytaro.Data.Contexts;
-using Sytaro.Repositories.Concrete;
 using Sytaro.Repositories.Interfaces;
 using LandeVex;
 using ZalvoLio.Utils;
@@ -610,8 +608,8 @@ namespace Sytaro.Business.Managers
 						DoorOrZone = new DoorZoneUnion
 						{
 							Type = privilege.ItemType == PrivilegeItemType.Door
-								? DoorZoneUnion.Types.DZType.DoorType
-								: DoorZoneUnion.Types.DZType.ZoneType,
+								? DoorZoneUnion.Types.DZType.Door
+								: DoorZoneUnion.Types.DZType.Zone,
 							Number = (uint)privilege.ItemId
 						},
 						Attributes = new Attributes
@@ -829,7 +827,7 @@ namespace Sytaro.Business.Managers
 								// Only valid credentials need their privileges
 								bool shouldCheckPrivileges = !credential.Blacklist &&
 																			!credential.DeleteFlag &&
-																			credential.CredentialStatus == CredentialStatus.Issued;
+																			credential.CredentialStatus == CredentialStatus.Active;
 
 								if (shouldCheckPrivileges)
 								{
@@ -986,7 +984,7 @@ namespace Sytaro.Business.Managers
 			Credential credential = requirements.Credential;
 			User user = requirements.User;
 
-			bool credentialValid = !credential.DeleteFlag && credential.CredentialStatus == CredentialStatus.Issued && !credential.Blacklist;
+			bool credentialValid = !credential.DeleteFlag && credential.CredentialStatus == CredentialStatus.Active && !credential.Blacklist;
 
 			// Card and app must have matching card privileges and revalidation date for cards to update properly.
 			IEnumerable<AccessPrivilege> cardPrivileges = new List<AccessPrivilege>();
@@ -1130,6 +1128,14 @@ namespace Sytaro.Business.Managers
 
 
 		/// <summary>
+		/// The card of the credential, with the time schedules as they are now.
+		/// </summary>
+		public byte[] BuildCard(int credentialId)
+		{
+			return BuildCard(credentialId, BuildTimeScheduleCache());
+		}
+
+		/// <summary>
 		/// Creates a byte array of a card for a given credential Id. This method is used to create cards for the card designer and test card cmd-line.
 		/// Important Note: Currently the card update process uses BuildCardUpdates() To create card bytes for the controller.
 		/// All changes to BuildCard() or its pipeline need to be duplicated to BuildCardUpdates()
@@ -1206,7 +1212,7 @@ namespace Sytaro.Business.Managers
 			// Only valid credentials get privileges
 			IEnumerable<IPrivilegeItem> missingPrivileges = new List<IPrivilegeItem>();
 
-			if (!credential.Blacklist && !credential.DeleteFlag && credential.CredentialStatus == CredentialStatus.Issued)
+			if (!credential.Blacklist && !credential.DeleteFlag && credential.CredentialStatus == CredentialStatus.Active)
 			{
 				missingPrivileges = _credentialService.GetAllPrivileges(credentialId);
 			}
@@ -1223,7 +1229,7 @@ namespace Sytaro.Business.Managers
 				{
 					DoorOrZone = new Models.Card.DoorZoneUnion()
 					{
-						Type = privilege.ItemType == Core.Enums.PrivilegeItemType.Door ? Models.Card.DoorZoneUnion.Types.DZType.DoorType : Models.Card.DoorZoneUnion.Types.DZType.ZoneType,
+						Type = privilege.ItemType == Core.Enums.PrivilegeItemType.Door ? Models.Card.DoorZoneUnion.Types.DZType.Door : Models.Card.DoorZoneUnion.Types.DZType.Zone,
 						Number = (uint)privilege.ItemId
 					},
 					Attributes = new Models.Card.Attributes()

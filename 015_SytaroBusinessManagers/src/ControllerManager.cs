@@ -14,7 +14,6 @@ using Sytaro.Repositories.Interfaces;
 using Sytaro.Security;
 using Sytaro.Communication.Logging;
 using Sytaro.Communication.Common.Server;
-using Sytaro.Business.Contracts.Models;
 using Sytaro.Business.Managers.Util;
 using Models.AcsController;
 using Sytaro.Communication.CloudServerProxy;
@@ -209,9 +208,9 @@ namespace Sytaro.Business.Managers
 				this.Log(new LogEntry(LoggingEventType.Information, "Controller " + c.Name + " does not have ControllerIO Inputs defined. Setting defaults...",
 				  null));
 				c.ControllerIO.ControllerInputs = new List<ControllerInput>();
-				c.ControllerIO.ControllerInputs.Add(new ControllerInput() { InputType = ControllerInputTypeConfig.XE_DOOR_CALL_CONTROLLER_INPUT, Port = 1 });
-				c.ControllerIO.ControllerInputs.Add(new ControllerInput() { InputType = ControllerInputTypeConfig.DOOR_POSITION_SWITCH_CONTROLLER_INPUT, Port = 2 });
-				c.ControllerIO.ControllerInputs.Add(new ControllerInput() { InputType = ControllerInputTypeConfig.REQUEST_TO_EXIT_CONTROLLER_INPUT, Port = 3 });
+				c.ControllerIO.ControllerInputs.Add(new ControllerInput() { InputType = ControllerInputTypeConfig.AUX, Port = 1 });
+				c.ControllerIO.ControllerInputs.Add(new ControllerInput() { InputType = ControllerInputTypeConfig.DPS, Port = 2 });
+				c.ControllerIO.ControllerInputs.Add(new ControllerInput() { InputType = ControllerInputTypeConfig.REX, Port = 3 });
 			}
 
 			if (c.ControllerIO == null || c.ControllerIO.ControllerOutputs == null || c.ControllerIO.ControllerOutputs.Count == 0)
@@ -219,9 +218,9 @@ namespace Sytaro.Business.Managers
 				this.Log(new LogEntry(LoggingEventType.Information, "Controller " + c.Name + " does not have ControllerIO Outputs defined. Setting defaults...",
 				  null));
 				c.ControllerIO.ControllerOutputs = new List<ControllerOutput>();
-				c.ControllerIO.ControllerOutputs.Add(new ControllerOutput() { OutputType = ControllerOutputTypeConfig.ANY_DOOR_ACCESS_CONTROL_OUTPUT, Port = 1, DriveTimeMillis = 500 , DriveOutputHigh = true});
-				c.ControllerIO.ControllerOutputs.Add(new ControllerOutput() { OutputType = ControllerOutputTypeConfig.ANY_DOOR_ACCESS_CONTROL_OUTPUT, Port = 2, DriveTimeMillis = 500, DriveOutputHigh = true });
-				c.ControllerIO.ControllerOutputs.Add(new ControllerOutput() { OutputType = ControllerOutputTypeConfig.ANY_DOOR_ACCESS_CONTROL_OUTPUT, Port = 3, DriveTimeMillis = 500, DriveOutputHigh = true });
+				c.ControllerIO.ControllerOutputs.Add(new ControllerOutput() { OutputType = ControllerOutputTypeConfig.Door1, Port = 1, DriveTimeMillis = 500 , DriveOutputHigh = true});
+				c.ControllerIO.ControllerOutputs.Add(new ControllerOutput() { OutputType = ControllerOutputTypeConfig.Door1, Port = 2, DriveTimeMillis = 500, DriveOutputHigh = true });
+				c.ControllerIO.ControllerOutputs.Add(new ControllerOutput() { OutputType = ControllerOutputTypeConfig.Door1, Port = 3, DriveTimeMillis = 500, DriveOutputHigh = true });
 			}
 
 			return c;
@@ -275,6 +274,12 @@ namespace Sytaro.Business.Managers
 		public IEnumerable<Door> GetAssignedOnlineDoors(int controllerId)
 		{
 			return GetAssignedDoors(controllerId, DoorType.Online);
+		}
+
+		[ClaimPermissionAttribute(SecurityAction.Demand, Resource = "doors", Operation = "read")]
+		public IEnumerable<Door> GetAssignedOfflineDoors(int controllerId)
+		{
+			return GetAssignedDoors(controllerId, DoorType.Offline);
 		}
 
 		/// <summary>
@@ -524,6 +529,20 @@ namespace Sytaro.Business.Managers
 			am.CreateEvent(Core.Enums.EventCodes.CONTROLLER_PASSWORD_ACCESSED, con.ControllerId, con.Name, "", Core.Data.HelperFunctions.GetSourceNetworkAddressInformation());
 
 			return con.GetPassword(DBKey);
+		}
+
+		/// <summary>
+		/// Gives the controller a new password (the controller command manager makes it when the
+		/// controller is saved with its codes reset); false when there is no such controller.
+		/// </summary>
+		[ClaimPermissionAttribute(SecurityAction.Demand, Resource = "controllers", Operation = "update")]
+		public bool GenerateNewPassword(Guid controllerGuid)
+		{
+			return ExecuteFaultHandledOperation(() =>
+			{
+				var controller = GetControllerByControllerGuid(controllerGuid);
+				return controller != null && _controllerCommandManager.UpdateController(controller, true, false) != null;
+			});
 		}
 
 		public string GetControllerPasswordForHandshake(Guid controllerId)

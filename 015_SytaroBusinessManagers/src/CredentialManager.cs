@@ -1,10 +1,7 @@
 using Sytaro.Business.Contracts.ServiceContracts;
 using Sytaro.Business.Entities;
-using Sytaro.Business.Entities.Away;
 using Sytaro.Business.Entities.Util;
-using Sytaro.Business.Managers.Adapters;
 using Sytaro.Communication.Logging;
-using Sytaro.Communication.Logging.Loggers;
 using Sytaro.Core;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Enums;
@@ -12,9 +9,6 @@ using Sytaro.Core.Enums.AdvancedFilter;
 using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
 using Sytaro.Security;
-using Sytaro.Security.Contracts;
-using LandeVex.Common.BindingItems;
-using LandeVex.Common.Map;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -25,21 +19,17 @@ using System.Security.Permissions;
 using System.ServiceModel;
 using System.Threading;
 using System.Transactions;
-using Sytaro.Core.Acs.Device.FixedProfile;
-using Sytaro.Core.Geometry;
 using Sytaro.Core.Helpers;
 using Sytaro.Business.Events;
 using Sytaro.Business.Managers.Util;
 using LinqKit;
+using LinqKit.Core;
 using Sytaro.Communication.MibeVik;
-using Sytaro.Communication.MibeVik.SytaroCloud.Services;
 using IPrivilegeItem = Sytaro.Business.Entities.IPrivilegeItem;
 using AccessProfile = Sytaro.Business.Entities.AccessProfile;
 using PrivilegeItem = Sytaro.Business.Entities.PrivilegeItem;
-using AccessProfileLookupDTO = Sytaro.Business.Entities.AccessProfileLookupDTO;
 using DoorGroup = Sytaro.Business.Entities.DoorGroup;
 using EntityConverter = Sytaro.Business.Entities.Util.EntityConverter;
-using Sytaro.Data.Entities.Acs;
 
 namespace Sytaro.Business.Managers
 {
@@ -538,7 +528,7 @@ namespace Sytaro.Business.Managers
                     if (havePersmittedCredential)
                     {
                         // only privilege they need is to exit the building, default to a schedule that has pass through so the event above the door qualifies
-                        privilegeItems.Add(new Business.Entities.PrivilegeItem { PrivilegeId = 0, ItemType = PrivilegeItemType.Group, TimeScheduleId = 1, PassThrough = true });
+                        privilegeItems.Add(new Business.Entities.PrivilegeItem { PrivilegeId = 0, ItemType = PrivilegeItemType.DoorGroup, TimeScheduleId = 1, PassThrough = true });
                         return privilegeItems;
                     }
                 }
@@ -639,7 +629,10 @@ namespace Sytaro.Business.Managers
                 var profileDoorGroupPrivileges = credentialRepo.GetDoorGroupPrivilegesForAllAssignedAccessProfiles(credentialId);
 
                 privilegeDoorIds.AddRange(profileDoorPrivileges.Where(x => x.Door.DeleteFlag == false).Select(x => x.DoorId));
-                privilegeDoorIds.AddRange(profileDoorGroupPrivileges.SelectMany(x => x.DoorGroup.AssignedDoors.Where(y => y.DeleteFlag == false).Select(y => y.DoorId)));
+                // The profiles' door group privileges come without the groups' doors; those are
+                // read per group.
+                var doorGroupRepo = _removableDataRepositoryFactory.GetRepository<IDoorGroupRepository>();
+                privilegeDoorIds.AddRange(profileDoorGroupPrivileges.SelectMany(x => doorGroupRepo.GetAssignedDoors(x.DoorGroupId).Where(y => y.DeleteFlag == false).Select(y => y.DoorId)));
 
                 privilegeDoorIds = privilegeDoorIds.Distinct().ToList();
                 return privilegeDoorIds;
@@ -660,7 +653,7 @@ namespace Sytaro.Business.Managers
                 {
                     if (credential.CredentialStatus == CredentialStatus.Active)
                     {
-                        credential.CredentialStatus = CredentialStatus.InactiveByDeactivateUser;
+                        credential.CredentialStatus = CredentialStatus.Deactivated;
                         UpdateCredential(credential);
                     }
                 }
@@ -679,7 +672,7 @@ namespace Sytaro.Business.Managers
 
                 foreach (var credential in credentials)
                 {
-                    if (credential.CredentialStatus == CredentialStatus.InactiveByDeactivateUser)
+                    if (credential.CredentialStatus == CredentialStatus.Deactivated)
                     {
                         credential.CredentialStatus = CredentialStatus.Active;
                         UpdateCredential(credential);
@@ -767,9 +760,9 @@ namespace Sytaro.Business.Managers
             var doorGroupIds = doorGroups.Select(x => x.DoorGroupId);
 
             retVal.AddRange(credentialRepo.GetCredentialsForDoor(doorId).Select(x => ConvertCredential(x, PrivilegeItemType.Door, PrivilegeType.Direct)));
-            retVal.AddRange(credentialRepo.GetCredentialsForDoorGroups(doorGroupIds).Select(x => ConvertCredential(x, PrivilegeItemType.Group, PrivilegeType.Direct)));
+            retVal.AddRange(credentialRepo.GetCredentialsForDoorGroups(doorGroupIds).Select(x => ConvertCredential(x, PrivilegeItemType.DoorGroup, PrivilegeType.Direct)));
             retVal.AddRange(credentialRepo.GetCredentialsForDoorFromAccessProfiles(doorId).Select(x => ConvertCredential(x, PrivilegeItemType.Door, PrivilegeType.AccessProfile)));
-            retVal.AddRange(credentialRepo.GetCredentialsForDoorGroupsFromAccessProfiles(doorGroupIds).Select(x => ConvertCredential(x, PrivilegeItemType.Group, PrivilegeType.AccessProfile)));
+            retVal.AddRange(credentialRepo.GetCredentialsForDoorGroupsFromAccessProfiles(doorGroupIds).Select(x => ConvertCredential(x, PrivilegeItemType.DoorGroup, PrivilegeType.AccessProfile)));
 
             return retVal;
         }
@@ -811,8 +804,8 @@ namespace Sytaro.Business.Managers
             var doorRepo = _removableDataRepositoryFactory.GetRepository<IDoorRepository>();
             var doorGroups = new List<int>{ doorGroupId };
 
-            retVal.AddRange(credentialRepo.GetCredentialsForDoorGroups(doorGroups).Select(x => ConvertCredential(x, PrivilegeItemType.Group, PrivilegeType.Direct)));
-            retVal.AddRange(credentialRepo.GetCredentialsForDoorGroupsFromAccessProfiles(doorGroups).Select(x => ConvertCredential(x, PrivilegeItemType.Group, PrivilegeType.AccessProfile)));
+            retVal.AddRange(credentialRepo.GetCredentialsForDoorGroups(doorGroups).Select(x => ConvertCredential(x, PrivilegeItemType.DoorGroup, PrivilegeType.Direct)));
+            retVal.AddRange(credentialRepo.GetCredentialsForDoorGroupsFromAccessProfiles(doorGroups).Select(x => ConvertCredential(x, PrivilegeItemType.DoorGroup, PrivilegeType.AccessProfile)));
 
             return retVal;
         }
@@ -848,7 +841,7 @@ namespace Sytaro.Business.Managers
 
                     foreach (var door in doorGroup.AssignedDoors)
                     {
-                        var doorAccessAudit = BuildDoorAccessAuditDTO(credWithPrivileges, door, doorGroup, null, PrivilegeItemType.Group, PrivilegeType.Direct);
+                        var doorAccessAudit = BuildDoorAccessAuditDTO(credWithPrivileges, door, doorGroup, null, PrivilegeItemType.DoorGroup, PrivilegeType.Direct);
                         retVal.Add(doorAccessAudit);
                     }
                 }
@@ -871,7 +864,7 @@ namespace Sytaro.Business.Managers
 
                         foreach (var door in doorGroup.AssignedDoors)
                         {
-                            var doorAccessAudit = BuildDoorAccessAuditDTO(credWithPrivileges, door, doorGroup, accessProfile, PrivilegeItemType.Group, PrivilegeType.AccessProfile);
+                            var doorAccessAudit = BuildDoorAccessAuditDTO(credWithPrivileges, door, doorGroup, accessProfile, PrivilegeItemType.DoorGroup, PrivilegeType.AccessProfile);
                             retVal.Add(doorAccessAudit);
                         }
                     }
@@ -1031,7 +1024,7 @@ namespace Sytaro.Business.Managers
                         var doorPrivilege = privilege.ConvertToCredentialDoorPrivilege();
                         retVal = cdp.Add(doorPrivilege);
                     }
-                    else if (privilege.ItemType == PrivilegeItemType.Group)
+                    else if (privilege.ItemType == PrivilegeItemType.DoorGroup)
                     {
                         var doorGroupPrivilege = privilege.ConvertToCredentialDoorGroupPrivilege();
                         retVal = cgp.Add(doorGroupPrivilege);
@@ -1044,7 +1037,7 @@ namespace Sytaro.Business.Managers
                         var doorPrivilege = privilege.ConvertToCredentialDoorPrivilege();
                         retVal = cdp.Update(doorPrivilege);
                     }
-                    else if (privilege.ItemType == PrivilegeItemType.Group)
+                    else if (privilege.ItemType == PrivilegeItemType.DoorGroup)
                     {
                         var doorGroupPrivilege = privilege.ConvertToCredentialDoorGroupPrivilege();
                         retVal = cgp.Update(doorGroupPrivilege);
@@ -1101,6 +1094,35 @@ namespace Sytaro.Business.Managers
         {
             var credentialRepo = _removableDataRepositoryFactory.GetRepository<ICredentialRepository>();
             return (credentialRepo).GetCredentialIdsWithAssignedAccessProfile(accessProfileId);
+        }
+
+        /// <summary>
+        /// Gives the credential the crypto ids read from its card; a crypto credential id another
+        /// credential has already is refused.
+        /// </summary>
+        [ClaimPermission(SecurityAction.Demand, Resource = "credentials", Operation = "update")]
+        public Credential AssignCryptoCredentialId(int credentialId, byte[] cryptoCredentialId, byte[] cryptoExternallyPrintedNumber)
+        {
+            return ExecuteFaultHandledOperation(() =>
+            {
+                var credentialRepo = _removableDataRepositoryFactory.GetRepository<ICredentialRepository>();
+                var credential = credentialRepo.Get(credentialId);
+                if (credential == null)
+                {
+                    var notFoundException = new Core.Exceptions.NotFoundException(String.Format("A credential with an ID of {0} was not found", credentialId));
+                    throw new FaultException<Core.Exceptions.NotFoundException>(notFoundException, notFoundException.Message);
+                }
+
+                var existing = credentialRepo.GetCredentialByCryptoCredentialId(cryptoCredentialId);
+                if (existing != null && existing.CredentialId != credentialId)
+                {
+                    throw new InvalidOperationException($"The card is already assigned to credential {existing.Name}.");
+                }
+
+                credential.CryptoCredentialId = cryptoCredentialId;
+                credential.CryptoExternallyPrintedNumber = cryptoExternallyPrintedNumber;
+                return UpdateCredential(credential);
+            });
         }
 
         [ClaimPermission(SecurityAction.Demand, Resource = "credentials", Operation = "update")]

@@ -6,6 +6,7 @@ using System.Security.Claims;
 using System.ServiceModel;
 using System.Data.Entity;
 using LinqKit;
+using LinqKit.Core;
 using Sytaro.Business.Contracts.ServiceContracts;
 using Sytaro.Business.Entities;
 using Sytaro.Business.Events;
@@ -24,7 +25,6 @@ using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
 
 using System.ComponentModel.Composition;
-using Models = Sytaro.Communication.MibeVik.Models;
 using Sytaro.Security;
 
 namespace Sytaro.Business.Managers
@@ -220,7 +220,7 @@ namespace Sytaro.Business.Managers
 		{
 			if(door == null)
 				return;
-			if (door.LockType == LockType.SwitchTech)
+			if (door.LockType == LockType.SwitchTechCore)
 			{
 				door.DoorExtendedProperties = GetSwitchTechExtendedProperties(door.DoorId);
 			}
@@ -678,7 +678,7 @@ namespace Sytaro.Business.Managers
 			var doorExtendedPropertyRepo = _dataRepositoryFactory.GetRepository<IDoorExtendedPropertiesRepository>();
 			var doorRepo = _removableRepositoryFactory.GetRepository<IDoorRepository>();
 			var door = doorRepo.Get(doorId);
-			if (door != null && door.LockType == LockType.SwitchTech)
+			if (door != null && door.LockType == LockType.SwitchTechCore)
 			{
 				return GetSwitchTechExtendedProperties(door.DoorId);
 			}
@@ -851,7 +851,7 @@ namespace Sytaro.Business.Managers
 			var allControllerIds = controllerRepo.GetAsQueryable(cmc).Select(con => con.ControllerId).ToList();
 			var doorsQueryable = repo.GetIQueryable(cmc).OrderBy(x => x.DoorId)
 				.Where(d => d.DeleteFlag == false &&
-						   d.ControllerId.HasValue && d.DoorType == DoorType.Door &&
+						   d.ControllerId.HasValue && d.DoorType == DoorType.Online &&
 						   allControllerIds.Contains(d.ControllerId.Value)); // There needs to be a corresponding controller Id
 			
 			return doorsQueryable;
@@ -965,7 +965,7 @@ namespace Sytaro.Business.Managers
 				// if the door in question does support scanning, filter through these to see which ones are connectable: d.ControllerId.HasValue &&  connectableControllers.Contains(d.ControllerId.Value))
 				var results = repo.GetIQueryable(context).Where(d =>
 					d.ControllerId.HasValue && connectedControllerIds.Contains(d.ControllerId.Value) &&
-					(d.DoorType == DoorType.Door  ||
+					(d.DoorType == DoorType.Online  ||
 					!controllerThatSupportScanningIds.Contains(d.ControllerId.Value) ||
 					adcsIds.Contains(d.DoorId))).Select(door => door.DoorId).ToList();
 
@@ -1499,7 +1499,7 @@ namespace Sytaro.Business.Managers
 					}
 					else
 					{
-						return new ImportResults<ImportDoorDTO>(returnDoorDTO, ImportStatus.Created);
+						return new ImportResults<ImportDoorDTO>(returnDoorDTO, ImportStatus.Imported);
 					}
 				}
 				else
@@ -1670,7 +1670,7 @@ namespace Sytaro.Business.Managers
 		private SimpleDoor ConvertToSimpleDoor(Door door, Dictionary<Guid, string> orgNameCache)
 		{
 			bool hasUpdates = true;
-			if (door.DoorType == DoorType.Lock && door.LockType != LockType.SwitchTech)
+			if (door.DoorType == DoorType.Offline && door.LockType != LockType.SwitchTechCore)
 			{
 
 				if (door.DoorExtendedProperties == null)
@@ -1683,7 +1683,7 @@ namespace Sytaro.Business.Managers
 					hasUpdates = door.DoorExtendedProperties.HasUpdates;
 				}
 			}
-			else if (door.LockType == LockType.SwitchTech)
+			else if (door.LockType == LockType.SwitchTechCore)
 			{
 				var switchTechExtended = GetSwitchTechExtendedProperties(door.DoorId);
 				hasUpdates = (switchTechExtended == null || switchTechExtended.HasUpdates);

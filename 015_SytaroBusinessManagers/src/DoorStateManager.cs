@@ -134,7 +134,7 @@ namespace Sytaro.Business.Managers
                                     // so three readers reported Online, Offline, Offline log as
                                     // "Online,Offline".
                                     if (states.Count >= 2 &&
-                                        readerState.CommState == LockReaderCommState.Offline)
+                                        readerState.CommState == LockReaderCommState.COMM_STATE_UNRESPONSIVE)
                                     {
                                     }
                                     else
@@ -242,9 +242,9 @@ namespace Sytaro.Business.Managers
             }
 
             doorStateNotification.DoorId = eventItem.DoorId;
-            doorStateNotification.LockState = eventItem.DoorStateChange.State;
-            doorStateNotification.Mues = eventItem.DoorStateChange.Mues;
-            doorStateNotification.Stimuli = eventItem.DoorStateChange.Stimuli;
+            doorStateNotification.LockState = (LockState)eventItem.DoorStateChange.State;
+            doorStateNotification.Mues = (LockState)eventItem.DoorStateChange.Mues;
+            doorStateNotification.Stimuli = (Stimuli)eventItem.DoorStateChange.Stimuli;
             doorStateNotification.SensorState = new SensorState()
             {
                 REX = eventItem.DoorStateChange.Rex,
@@ -254,18 +254,12 @@ namespace Sytaro.Business.Managers
                 AlertCode = eventItem.DoorStateChange.AlertCode
             };
             // A set DPS flag counts as Closed and a cleared flag as Open.
-            doorStateNotification.DoorPositionState = eventItem.DoorStateChange.Dps ? DoorPositionState.Closed : DoorPositionState.Open;
-            // Missing means the event carried no battery reading, so the previous value is kept
+            doorStateNotification.DoorPositionState = eventItem.DoorStateChange.Dps ? DoorPositionState.DOOR_CLOSED : DoorPositionState.DOOR_OPEN;
+            // Unknown means the event carried no battery reading, so the previous value is kept
             // instead of being overwritten.
-            if (eventItem.DoorBatteryState != DoorBatteryState.Missing)
+            if (eventItem.DoorBatteryState != DoorBatteryState.Unknown)
             {
                 doorStateNotification.DoorBatteryState = eventItem.DoorBatteryState;
-            }
-
-            // NotSet likewise means no value arrived, so the last known SIA lock state is kept.
-            if (eventItem.LockState != SiaLockState.NotSet)
-            {
-                doorStateNotification.SiaLockState = eventItem.LockState;
             }
 
             _sourceCache.AddOrUpdate(doorStateNotification);
@@ -287,7 +281,7 @@ namespace Sytaro.Business.Managers
                 eventItem.ReaderCommStates.Select(x => new ReaderState()
                 {
                     ReaderId = (int)x.ReaderId,
-                    CommState = x.CommState,
+                    CommState = (LockReaderCommState)x.CommState,
                     SupportsEncryption = x.SupportsEncryption,
                     EncryptionEnabled = x.EncryptionEnabled
                 }).ToList();

@@ -336,7 +336,7 @@ namespace Sytaro.Business.Managers
                             GetPropertySetting("EnableExteriorUnlockedLEDNotification", false.ToString()),
                             GetPropertySetting("LockCancelTimerSeconds", "360"),
                             GetPropertySetting("LockCancelWarningTimerSeconds", "60"),
-                            GetPropertySetting("LockCancelWarningColorMask", LEDColorMask.Ambar.ToString()),
+                            GetPropertySetting("LockCancelWarningColorMask", LEDColorMask.Yellow.ToString()),
                             GetPropertySetting("LockCancelWarningLEDOnTimeMS", "5"),
                             GetPropertySetting("LockCancelWarningLEDDelayMS", "700"),
                             GetPropertySetting("UnlockedNotificationColorMask", LEDColorMask.Green.ToString()),

@@ -212,7 +212,7 @@ namespace Sytaro.Business.Managers
             {
                 switch (groupType)
                 {
-                    case PropertyGroupType.Shared:
+                    case PropertyGroupType.SHARED:
                         ApplySharedPropertyToDoor(door, setting);
                         break;
 
@@ -220,7 +220,7 @@ namespace Sytaro.Business.Managers
                         ApplyCXPropertyToDoor(door, setting);
                         break;
 
-                    case PropertyGroupType.MXDeadbolt:
+                    case PropertyGroupType.MX_DEADBOLT:
                         ApplyMXDeadboltPropertyToDoor(door, setting);
                         break;
 

@@ -4,35 +4,23 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using Sytaro.Business.Contracts;
 using Sytaro.Business.Entities;
-using Sytaro.Business.Managers.Models.OfflineLock;
-using Sytaro.Business.Managers.Models.Shared;
+using Models.OfflineLock;
+using Models.Shared;
 using Sytaro.Communication.Logging;
 using Sytaro.Communication.MibeVik.Models;
 using Sytaro.Core.Contracts;
-using Sytaro.Core.Contracts.Dependencies;
-using Sytaro.Business.Entities.Base;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Events;
-using Sytaro.Core.Events.Entities;
 using Sytaro.Data.Contexts;
-using Sytaro.Repositories.Indentity;
 using Sytaro.Repositories.Interfaces;
-using Sytaro.Security.Dependencies;
-using Sytaro.Security.Extensions;
 using Microsoft.AspNet.Identity;
 using DynamicData;
 using com.pelderix.switchtech.protobuf.compiled;
-using Sytaro.Business.Managers.Models.Base;
-using Sytaro.Business.Managers.Models.Configuration;
-using Sytaro.Communication.Common.Contracts;
-using Sytaro.Communication.Common.Dependencies;
 using Sytaro.Communication.Common.Models;
 using Sytaro.Communication.VideoIntegration;
 using Sytaro.Core;
 using Sytaro.Security;
 using Newtonsoft.Json;
-using Sytaro.Communication.CloudServerProxy.Model;
-using static Sytaro.Business.Managers.ScheduleManager;
 
 namespace Sytaro.Business.Managers
 {
@@ -187,12 +175,12 @@ namespace Sytaro.Business.Managers
 
         public void RaiseSwitchTechCredentialEvent(int credentialId, bool enable )
         {
-            // Only the id and role are set here. enable=true maps to the Master role and false to
-            // Standard; the other credential fields keep their defaults for subscribers.
+            // Only the id and role are set here. enable=true maps to the Admin role and false to
+            // User; the other credential fields keep their defaults for subscribers.
             var externalCredentials = new AcsExternalCredentialViewModel()
             {
                 CredentialId = credentialId,
-                ExternalKeyRole = enable ? ExternalKeyRole.Master : ExternalKeyRole.Standard
+                ExternalKeyRole = enable ? ExternalKeyRole.Admin : ExternalKeyRole.User
             };
 
             this.Log(new Communication.Logging.LogEntry(Communication.Logging.LoggingEventType.Debug, $"RaiseSwitchTechCredentialEvent" ));
@@ -267,7 +255,7 @@ namespace Sytaro.Business.Managers
                             buildingEvent.Event = new EventUnion
                             {
                                 Group = EventUnion.Types.EventType.InvalidAccess,
-                                InvalidAccess = InvalidAccess.Whitelist
+                                InvalidAccess = InvalidAccess.CredentialNotOnLockPermissionsTable
                             };
                             isValid = true;
                             break;
@@ -275,15 +263,15 @@ namespace Sytaro.Business.Managers
                             buildingEvent.Event = new EventUnion
                             {
                                 Group = EventUnion.Types.EventType.ValidAccess,
-                                ValidAccess = ValidAccess.ValidWhitelist
+                                ValidAccess = ValidAccess.Access
                             };
                             isValid = true;
                             break;
                         case DeviceEventType.LeftOpen:
                             buildingEvent.Event = new EventUnion
                             {
-                                Group = EventUnion.Types.EventType.LockEvent,
-                                LockEvent = LockEvent.LeftOpen
+                                Group = EventUnion.Types.EventType.DoorAlert,
+                                DoorAlert = DoorAlert.DoorHeldOpen
                             };
                             isValid = true;
                             break;
@@ -291,7 +279,7 @@ namespace Sytaro.Business.Managers
                             buildingEvent.Event = new EventUnion
                             {
                                 Group = EventUnion.Types.EventType.LockEvent,
-                                LockEvent = LockEvent.Locked
+                                LockEvent = LockEvent.DeadboltLockedDoor
                             };
                             isValid = true;
                             break;
@@ -299,7 +287,7 @@ namespace Sytaro.Business.Managers
                             buildingEvent.Event = new EventUnion
                             {
                                 Group = EventUnion.Types.EventType.LockEvent,
-                                LockEvent = LockEvent.Unlocked
+                                LockEvent = LockEvent.DeadboltUnlockedDoor
                             };
                             isValid = true;
                             break;
@@ -307,7 +295,7 @@ namespace Sytaro.Business.Managers
                             buildingEvent.Event = new EventUnion
                             {
                                 Group = EventUnion.Types.EventType.LockEvent,
-                                LockEvent = LockEvent.RotationLocked
+                                LockEvent = LockEvent.DeadboltLockedDoor
                             };
                             isValid = true;
                             break;
@@ -315,15 +303,15 @@ namespace Sytaro.Business.Managers
                             buildingEvent.Event = new EventUnion
                             {
                                 Group = EventUnion.Types.EventType.LockEvent,
-                                LockEvent = LockEvent.RotationUnlocked
+                                LockEvent = LockEvent.DeadboltUnlockedDoor
                             };
                             isValid = true;
                             break;
                         case DeviceEventType.LockingFail:
                             buildingEvent.Event = new EventUnion
                             {
-                                Group = EventUnion.Types.EventType.PasswordEvent,
-                                LockEvent = LockEvent.RepeatLockAttempts,
+                                Group = EventUnion.Types.EventType.InvalidAccess,
+                                InvalidAccess = InvalidAccess.RepeatedInvalidAttempts,
                             };
                             isValid =  true;
                             break;

@@ -108,7 +108,7 @@ namespace Sytaro.Business.Managers
                 // A null repository result passes through as null rather than an empty sequence.
                 if (controllerFirmwares == null) return null;
                 // Filtered in memory after loading every firmware record.
-                return controllerFirmwares.Where(x => x.FirmwareType == FirmwareType.ControllerFirmware);
+                return controllerFirmwares.Where(x => x.FirmwareType == FirmwareType.Controller);
             });
         }
 
@@ -123,7 +123,7 @@ namespace Sytaro.Business.Managers
                 if (controllerFirmwares == null) return null;
                 // Interior and exterior lock images are returned together; controller images are
                 // excluded.
-                return controllerFirmwares.Where(x => x.FirmwareType == FirmwareType.LockExteriorFirmware || x.FirmwareType == FirmwareType.LockInteriorFirmware);
+                return controllerFirmwares.Where(x => x.FirmwareType == FirmwareType.LockExterior || x.FirmwareType == FirmwareType.LockInterior);
             });
         }
 
@@ -160,9 +160,9 @@ namespace Sytaro.Business.Managers
         [ClaimPermission(SecurityAction.Demand, Resource = "controllerfirmware", Operation = "create")]
         public FirmwareProcessed<FirmwareFile> UploadControllerFirmware(Media media)
         {
-            // Starts as Fail so any early exit, thrown error or hash mismatch reports failure.
+            // Starts as FIRMWARE_INVALID so any early exit, thrown error or hash mismatch reports failure.
             FirmwareProcessed<FirmwareFile> firmwareProcessed = new FirmwareProcessed<FirmwareFile>();
-            firmwareProcessed.FirmwareProcessedState = FirmwareProcessedState.Fail;
+            firmwareProcessed.FirmwareProcessedState = FirmwareProcessedState.FIRMWARE_INVALID;
             try
             {
                 using (Stream stream = new MemoryStream(media.Content))
@@ -204,8 +204,8 @@ namespace Sytaro.Business.Managers
                     {
                         stream.CopyTo(ms);
                         media.Content = ms.ToArray();
-                        media.MediaType = MediaType.Controller;
-                        media.FileType = FileType.Bin;
+                        media.MediaType = MediaType.CONTROLLER_FIRMWARE;
+                        media.FileType = FileType.SWU;
                     }
                     string hashString = FirmwareHelper.GetHashFromBinary(media.Content);
                     // The record and binary are saved only when the hash of the stored payload
@@ -222,7 +222,7 @@ namespace Sytaro.Business.Managers
 
 
                         // Duplicate still means the binary and hash were rewritten.
-                        firmwareProcessed.FirmwareProcessedState = newFirmware == true ? FirmwareProcessedState.Success : FirmwareProcessedState.Duplicate;
+                        firmwareProcessed.FirmwareProcessedState = newFirmware == true ? FirmwareProcessedState.FIRMWARE_CREATED : FirmwareProcessedState.FIRMWARE_UPDATED;
                     }
                 }
             }
@@ -239,7 +239,7 @@ namespace Sytaro.Business.Managers
         {
             this.Log(new LogEntry(LoggingEventType.Information, string.Format("New Lock Firmware Uploaded")));
             FirmwareProcessed<FirmwareFile> firmwareProcessed = new FirmwareProcessed<FirmwareFile>();
-            firmwareProcessed.FirmwareProcessedState = FirmwareProcessedState.Fail;
+            firmwareProcessed.FirmwareProcessedState = FirmwareProcessedState.FIRMWARE_INVALID;
             try
             {
                 using (Stream stream = new MemoryStream(media.Content))
@@ -247,17 +247,17 @@ namespace Sytaro.Business.Managers
                     {
                         var lockFirmwareFile = FirmwareHelper.ReadOfflineLockFirmwareProtoFromStream(stream);
 
-                        FirmwareType firmwareType = FirmwareType.LockInteriorFirmware;
+                        FirmwareType firmwareType = FirmwareType.LockInterior;
                         // Spaces are removed before matching, so "Lock Exterior" and
                         // "LockExterior" both count. Exterior names are checked first; a name
                         // matching neither keeps the interior default.
                         if (lockFirmwareFile.Name.Replace(" ", "").Contains("LockReaderModule") || lockFirmwareFile.Name.Replace(" ", "").Contains("LockExterior"))
                         {
-                            firmwareType = FirmwareType.LockExteriorFirmware;
+                            firmwareType = FirmwareType.LockExterior;
                         }
                         else if (lockFirmwareFile.Name.Replace(" ", "").Contains("LockFirmware") || lockFirmwareFile.Name.Replace(" ", "").Contains("LockInterior"))
                         {
-                            firmwareType = FirmwareType.LockInteriorFirmware;
+                            firmwareType = FirmwareType.LockInterior;
                         }
 
                         // Shares the lookup with controller firmware, so a lock file whose raw
@@ -295,8 +295,8 @@ namespace Sytaro.Business.Managers
                         {
                             stream.CopyTo(ms);
                             media.Content = ms.ToArray();
-                            media.MediaType = MediaType.Lock;
-                            media.FileType = FileType.Bin;
+                            media.MediaType = MediaType.LOCK_FIRMWARE;
+                            media.FileType = FileType.SWU;
                         }
 
                         string hashString = FirmwareHelper.GetHashFromBinary(media.Content);
@@ -308,7 +308,7 @@ namespace Sytaro.Business.Managers
                             firmwareProcessed.Firmware = firmwareFile;
 
 
-                            firmwareProcessed.FirmwareProcessedState = newFirmware==true ? FirmwareProcessedState.Success : FirmwareProcessedState.Duplicate;
+                            firmwareProcessed.FirmwareProcessedState = newFirmware==true ? FirmwareProcessedState.FIRMWARE_CREATED : FirmwareProcessedState.FIRMWARE_UPDATED;
                         }
                     }
                 }
@@ -363,7 +363,7 @@ namespace Sytaro.Business.Managers
                 try
                 {
                     var media = mediaManager.GetMedia(firmware.MediaId.GetValueOrDefault());
-                    if (media.MediaType == MediaType.Controller || media.MediaType == MediaType.Lock)
+                    if (media.MediaType == MediaType.CONTROLLER_FIRMWARE || media.MediaType == MediaType.LOCK_FIRMWARE)
                         return media;
                 }
                 catch (Exception)
@@ -388,7 +388,7 @@ namespace Sytaro.Business.Managers
                 media.MediaId = loadedControllerFirmware.MediaId.GetValueOrDefault();
                 // Only firmware media types are accepted; the check runs after the id is assigned
                 // but before anything is saved.
-                if (media.MediaType != MediaType.Controller && media.MediaType != MediaType.Lock)
+                if (media.MediaType != MediaType.CONTROLLER_FIRMWARE && media.MediaType != MediaType.LOCK_FIRMWARE)
                 {
                     throw new Exception("Invalid Media Type for Firmware");
                 }

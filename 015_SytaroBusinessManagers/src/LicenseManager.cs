@@ -290,7 +290,7 @@ namespace Sytaro.Business.Managers
                         newLicense.LicenseType = Core.Enums.LicenseType.Trial;
                         break;
                     case Portable.Licensing.LicenseType.Standard:
-                        newLicense.LicenseType = Core.Enums.LicenseType.Subscription;
+                        newLicense.LicenseType = Core.Enums.LicenseType.Standard;
                         break;
                 }
 

@@ -450,7 +450,7 @@ namespace Sytaro.Business.Managers
                     LockModel = door.LockModel ?? "",
                     LockMode = (int)door.LockMode.ComputedValue,
                     HasUpdates = hasUpdates,
-                    DoorType = door.DoorType
+                    DoorType = (Models.AcsMpd.DoorType)door.DoorType
                 };
                 
                 if (door != null)

@@ -57,9 +57,9 @@ namespace Sytaro.Business.Managers
 
         public LockMessageTrackerItem GetLatestLockMessageTrackerItem(int doorId, LockMessageType lockMessageType)
         {
-            // LockMessageType.Unknown acts as a wildcard that matches any message type for the
+            // LockMessageType.LM_GENERIC acts as a wildcard that matches any message type for the
             // door. Returns null when nothing matches.
-            var item = Items.OrderByDescending(x => x.LastUpdatedDateTime).Where(x => x.DoorId == doorId && (lockMessageType == LockMessageType.Unknown || x.LockMessageType == lockMessageType)).FirstOrDefault();
+            var item = Items.OrderByDescending(x => x.LastUpdatedDateTime).Where(x => x.DoorId == doorId && (lockMessageType == LockMessageType.LM_GENERIC || x.LockMessageType == lockMessageType)).FirstOrDefault();
 
             if(item != null)
                 this.Log(new LogEntry(Communication.Logging.LoggingEventType.Debug, $"Returning LockMessageTrackerItem DoorId: {item.DoorId} MessageUuid: {item.LockMessageUUID} LastUpdatedDateTime: {item.LastUpdatedDateTime} ExpireDateTime: {item.ExpireDateTime}"));

@@ -4,7 +4,6 @@ using Sytaro.Core.Contracts;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Exceptions;
 using Sytaro.Repositories.Interfaces;
-using Sytaro.Security.Attributes;
 using System.ComponentModel.Composition;
 using System.Collections.Generic;
 using System.ServiceModel;

@@ -6,7 +6,6 @@ using Sytaro.Core;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Exceptions;
-using Sytaro.Core.Extensions;
 using Sytaro.Data.Contexts;
 using Sytaro.Repositories;
 using Sytaro.Security;
@@ -789,11 +788,11 @@ namespace Sytaro.Business.Managers
 			{
 				var allOrgs = context.OperatorOrganizations;
 				var orgGuids = new List<Guid>();
-				// This query runs while the context is still open, because the foreach enumerates
-				// it inside the using block.
+				// Read in full before the loop: the database (PostgreSQL) runs one query at a time
+				// on a connection, and the loop queries the organizations again.
 				var assignedOrgs = context.OrganizationOperatorUsers.Include(x => x.OperatorOrganization).
 						Where(x => x.OperatorUserId == operatorUserId).
-						Select(y => y.OperatorOrganization.OperatorOrganizationGuid);
+						Select(y => y.OperatorOrganization.OperatorOrganizationGuid).ToList();
 				foreach (var org in assignedOrgs)
 				{
 					orgGuids.Add(org);

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.Composition;
 using System.ServiceModel;
-using Sytaro.Business.Contracts.Managers;
 using Sytaro.Business.Entities;
 using Sytaro.Core.Contracts;
 using Sytaro.Repositories.Interfaces;

@@ -1,21 +1,10 @@
 using LandeVex;
-using LandeVex.Caching;
-using LandeVex.Caching.Interfaces;
-using LandeVex.Contracts;
-using LandeVex.CredentialCalculator;
-using Sytaro.Business.Contracts.Repositories;
 using Sytaro.Business.Contracts.ServiceContracts;
-using Sytaro.Business.Contracts.UtilityContracts.Firmware;
-using Sytaro.Business.Contracts.UtilityContracts.Messaging;
-using Sytaro.Business.Contracts.UtilityContracts.Notification;
-using Sytaro.Communication.Common.Server.Security;
 using Sytaro.Core;
 using Sytaro.Core.Common;
-using Sytaro.Core.Configuration;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Exceptions;
 using Sytaro.Core.Helpers;
-using Sytaro.Data.Caching;
 using Sytaro.Repositories.Interfaces;
 using Sytaro.Security;
 using System;
@@ -82,7 +71,7 @@ namespace Sytaro.Business.Managers
                 if (existorg != null && existorg.OrganizationGuid != organization.OrganizationGuid)  organization.ExternalId = organization.ExternalId + "_" + HexGenerator.GenerateRandomHex(6);
                 if (organization.OrganizationId == 0)
                 {
-                    var licMger = Container.GetExportedValue<ILicenseService>();
+                    var licMger = ObjectBase.Container.GetExportedValue<ILicenseService>();
                     //default to one for starter
                     var licenseValidation = licMger.GetServerLicense();
                     var maxOrg = 1;
@@ -165,6 +154,11 @@ namespace Sytaro.Business.Managers
         #endregion
 
         #region Discover and Load operators
+        public Organization GetOrganization(Guid organizationGuid)
+        {
+            return GetOrganizationByGuid(organizationGuid);
+        }
+
         public Organization GetOrganizationByGuid(Guid organizationGuid)
         {
             return ExecuteFaultHandledOperation(() =>

@@ -12,9 +12,7 @@ using System.ServiceModel;
 using Sytaro.ActiveDirectory;
 using Sytaro.Security;
 using Microsoft.AspNet.Identity.EntityFramework;
-using Sytaro.Business.Managers.Identity;
 using System.Security.Permissions;
-using Sytaro.Core.Configuration;
 using System.Data.Entity;
 
 namespace Sytaro.Business.Managers
@@ -78,7 +76,7 @@ namespace Sytaro.Business.Managers
                 ExternalId = door.ExternalId,
                 LastUpdateDateTime = door.LastUpdateDateTime,
                 CreatedDateTime = door.CreatedDateTime,
-                BatteryPowerRemaining = door.DoorExtendedProperties != null && door.DoorType != Core.Enums.DoorType.SWITCH ? String.Format("{0}%", door.DoorExtendedProperties.BatteryPowerRemaining) : string.Empty,
+                BatteryPowerRemaining = door.DoorExtendedProperties != null && door.LockType != Core.Enums.LockType.SwitchTechCore ? String.Format("{0}%", door.DoorExtendedProperties.BatteryPowerRemaining) : string.Empty,
                 DoorType = door.DoorType,
                 BluetoothAddresses = door.DoorExtendedProperties?.BluetoothAddresses?.FirstOrDefault(),
             };

@@ -1,7 +1,6 @@
 using Sytaro.Business.Contracts.ServiceContracts;
 using Sytaro.Business.Entities;
 using Sytaro.Business.Events;
-using Sytaro.Core.Configuration;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Events;
@@ -172,6 +171,11 @@ namespace Sytaro.Business.Managers
 
                     return timeSchedules;
                 });
+        }
+
+        public string Ping()
+        {
+            return "Pong";
         }
 
         /// <summary>

@@ -1099,5 +1099,10 @@ namespace Sytaro.Business.Managers
         }
 
         #endregion
+
+        private void Log(LogEntry logEntry)
+        {
+            LoggerExtensions.Log(this, logEntry);
+        }
     }
 }

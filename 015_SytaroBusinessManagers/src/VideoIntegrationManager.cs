@@ -15,7 +15,6 @@ namespace Sytaro.Business.Managers
     using Sytaro.Core.Enums;
     using System.Linq;
     using Sytaro.Security;
-    using Sytaro.Repositories.Data;
     using System.Data.SqlClient;
     using Sytaro.Repositories;
     using Sytaro.Communication.Logging;
@@ -127,9 +126,10 @@ namespace Sytaro.Business.Managers
                             var eventCode = auditLog.EventCode.Value;
                             switch (eventCode.EventCodeType)
                             {
-                                case EventCodeType.Access:
-                                case EventCodeType.Alarm:
-                                case EventCodeType.Inform:
+                                case EventCodeType.VALID_ACCESS:
+                                case EventCodeType.INVALID_ACCESS:
+                                case EventCodeType.EVENT_GROUP_DOOR_ALERTS:
+                                case EventCodeType.REMOTE_ADMIN_ACTION:
                                     {
                                         this.Log($"Event added - hash:{auditLog.EventHash} {auditLog.EventDateTime}");
 
@@ -152,13 +152,13 @@ namespace Sytaro.Business.Managers
                                         }
 
                                         success = _viService.PostGenericEvent(
-                                            eventDateTime: auditLog.EventDateTime,
-                                            eventSource: auditLog.SourceEntityName,
+                                            eventTimeUtc: auditLog.EventDateTime,
+                                            source: auditLog.SourceEntityName,
                                             eventCodeType: (EventCodeType)auditLog.EventCodeType,
-                                            event_: eventCode.EventCodeName,
-                                            shouldShowVideoById: door.DoorType == DoorType.Reader,
+                                            eventCodeName: eventCode.EventCodeName,
+                                            isOnline: door.DoorType == DoorType.Online,
                                             cameraIds: cameraIds,
-                                            credentialUser: credentialUser
+                                            userSlug: credentialUser
                                             );
                                         break;
                                     }

@@ -13,7 +13,7 @@ namespace Sytaro.Business.Entities.Util
         /// Unlike the other overloads, this one does not copy ExternalId, so a door credential
         /// privilege converts with no external id.
         /// </summary>
-        public static IPrivilegeItem ConvertToPrivilegeItem(CredentialDoorPrivilege privilege)
+        public static IPrivilegeItem ConvertToPrivilegeItem(this CredentialDoorPrivilege privilege)
         {            
            return new PrivilegeItem 
             {
@@ -33,7 +33,7 @@ namespace Sytaro.Business.Entities.Util
             };
         }
 
-        public static IPrivilegeItem ConvertToPrivilegeItem(CredentialDoorGroupPrivilege privilege)
+        public static IPrivilegeItem ConvertToPrivilegeItem(this CredentialDoorGroupPrivilege privilege)
         {
             return new PrivilegeItem
             {
@@ -54,7 +54,7 @@ namespace Sytaro.Business.Entities.Util
             };
         }
 
-        public static IPrivilegeItem ConvertToPrivilegeItem(AccessProfileDoorPrivilege privilege)
+        public static IPrivilegeItem ConvertToPrivilegeItem(this AccessProfileDoorPrivilege privilege)
         {
             var apPrivilege = new PrivilegeItem
             {
@@ -76,7 +76,7 @@ namespace Sytaro.Business.Entities.Util
             return apPrivilege;
         }
 
-        public static IPrivilegeItem ConvertToPrivilegeItem(AccessProfileDoorGroupPrivilege privilege)
+        public static IPrivilegeItem ConvertToPrivilegeItem(this AccessProfileDoorGroupPrivilege privilege)
         {
             var apgPrivilege = new PrivilegeItem
             {
@@ -102,7 +102,7 @@ namespace Sytaro.Business.Entities.Util
         /// The reverse converters set only foreign keys; navigation properties stay null, and
         /// ItemName and ItemExternalId are dropped.
         /// </summary>
-        public static AccessProfileDoorPrivilege ConvertToAccessProfileDoorPrivilege(IPrivilegeItem privilege)
+        public static AccessProfileDoorPrivilege ConvertToAccessProfileDoorPrivilege(this IPrivilegeItem privilege)
         {
             var apPrivilege = new AccessProfileDoorPrivilege
             {
@@ -119,7 +119,7 @@ namespace Sytaro.Business.Entities.Util
             return apPrivilege;
         }
 
-        public static AccessProfileDoorGroupPrivilege ConvertToAccessProfileDoorGroupPrivilege(IPrivilegeItem privilege)
+        public static AccessProfileDoorGroupPrivilege ConvertToAccessProfileDoorGroupPrivilege(this IPrivilegeItem privilege)
         {
             return new AccessProfileDoorGroupPrivilege
             {
@@ -135,7 +135,7 @@ namespace Sytaro.Business.Entities.Util
             };
         }
 
-        public static CredentialDoorPrivilege ConvertToCredentialDoorPrivilege(IPrivilegeItem privilege)
+        public static CredentialDoorPrivilege ConvertToCredentialDoorPrivilege(this IPrivilegeItem privilege)
         {
             return new CredentialDoorPrivilege
             {
@@ -151,7 +151,7 @@ namespace Sytaro.Business.Entities.Util
             };
         }
 
-        public static CredentialDoorGroupPrivilege ConvertToCredentialDoorGroupPrivilege(IPrivilegeItem privilege)
+        public static CredentialDoorGroupPrivilege ConvertToCredentialDoorGroupPrivilege(this IPrivilegeItem privilege)
         {
             return new CredentialDoorGroupPrivilege
             {

@@ -66,7 +66,7 @@ namespace Sytaro.Business.Managers.Util
                     {
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.EqualTo:
+                            case UsingRule.Equal:
                                 stringExpression = (ex, value) => value == localFilter.SearchValue;
                                 break;
                             case UsingRule.StartsWith:
@@ -107,13 +107,13 @@ namespace Sytaro.Business.Managers.Util
                         Expression<Func<T, int?, bool>> ex2 = null;
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.EqualTo:
+                            case UsingRule.Equal:
                                 // Comparisons with a lifted null follow C# nullable rules, so rows
                                 // where the column is null never match equality or ordering
                                 // against a number.
                                 ex2 = (ex, value) => value == numberConvertedValue;
                                 break;
-                            case UsingRule.NotEqualTo:
+                            case UsingRule.NotEqual:
                                 ex2 = (ex, value) => value != numberConvertedValue;
                                 break;
                             case UsingRule.GreaterThan:
@@ -138,7 +138,7 @@ namespace Sytaro.Business.Managers.Util
                         Expression<Func<T, int, bool>> ex2 = null;
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.EqualTo:
+                            case UsingRule.Equal:
                                 ex2 = (ex, value) => value == numberConvertedValue;
                                 break;
                             case UsingRule.GreaterThan:
@@ -171,7 +171,7 @@ namespace Sytaro.Business.Managers.Util
 
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.EqualTo:
+                            case UsingRule.Equal:
                                 // The stored "Local" value takes priority, and the configured
                                 // default applies only when it is null. With a local value of
                                 // null, a configured default of 30 and a search of 30, the row
@@ -204,7 +204,7 @@ namespace Sytaro.Business.Managers.Util
                         Expression<Func<T, decimal, bool>> ex2 = null;
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.EqualTo:
+                            case UsingRule.Equal:
                                 ex2 = (ex, value) => value == decimalConvertedValue;
                                 break;
                             case UsingRule.GreaterThan:
@@ -227,12 +227,12 @@ namespace Sytaro.Business.Managers.Util
 
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.True:
+                            case UsingRule.IsTrue:
                                 // Yes/no filters use the True and False rules, and the search
                                 // value is ignored.
                                 ex2 = (ex, value) => value == true;
                                 break;
-                            case UsingRule.False:
+                            case UsingRule.IsFalse:
                                 ex2 = (ex, value) => value == false;
                                 break;
                             default:
@@ -253,13 +253,13 @@ namespace Sytaro.Business.Managers.Util
                         var configdefaultValue = (bool)PropertyHelper.GetPropertyValue(App.Configuration, localFilter.SearchProperty.ToString());
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.True:
+                            case UsingRule.IsTrue:
                                 // A null local value falls back to the configured flag. For
                                 // example, with a null local value and a configured default of
                                 // true, the True rule matches the row.
                                 ex2 = (ex, localValue, defaultValue) => (localValue ?? configdefaultValue) == true;
                                 break;
-                            case UsingRule.False:
+                            case UsingRule.IsFalse:
                                 ex2 = (ex, localValue, defaultValue) => (localValue ?? configdefaultValue) == false;
                                 break;
                             default:
@@ -281,7 +281,7 @@ namespace Sytaro.Business.Managers.Util
                         Expression<Func<T, DateTime, bool>> ex2 = null;
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.EqualTo:
+                            case UsingRule.Equal:
                                 // A date match covers the whole calendar day of the search value.
                                 // For example, "2024-03-05 14:00" gives a lower bound of
                                 // 2024-03-05 00:00 and an upper bound of 2024-03-06 00:00. Both
@@ -325,14 +325,14 @@ namespace Sytaro.Business.Managers.Util
                         Expression<Func<T, Nullable<EventCodeType>, bool>> ex2 = null;
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.EqualTo:
+                            case UsingRule.Equal:
                                 // Both sides are cast to int? so the comparison becomes an integer
                                 // comparison. A row with a null event code never equals a defined
-                                // value, and it does not pass NotEqualTo either, because null
+                                // value, and it does not pass NotEqual either, because null
                                 // comparisons are false after SQL translation.
                                 ex2 = (ex, value) => (int?)convertedValue == (int?)value;
                                 break;
-                            case UsingRule.NotEqualTo:
+                            case UsingRule.NotEqual:
                                 ex2 = (ex, value) => (int?)convertedValue != (int?)value;
                                 break;
                             default:
@@ -363,10 +363,10 @@ namespace Sytaro.Business.Managers.Util
                         Expression<Func<T, Nullable<EventSourceType>, bool>> ex2 = null;
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.EqualTo:
+                            case UsingRule.Equal:
                                 ex2 = (ex, value) => (int?)convertedValue == (int?)value;
                                 break;
-                            case UsingRule.NotEqualTo:
+                            case UsingRule.NotEqual:
                                 ex2 = (ex, value) => (int?)convertedValue != (int?)value;
                                 break;
                             default:

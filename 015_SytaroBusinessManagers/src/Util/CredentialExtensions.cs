@@ -70,7 +70,7 @@ namespace Sytaro.Business.Managers.Util
             // The expiration date gets a one-day grace period. For example, an expiration date of
             // 10 June 00:00 stays valid until 11 June 00:00 local time. All four conditions must
             // hold.
-            return !cred.Blacklist && cred.ExpirationDate.AddDays(1) >= DateTime.Now && cred.CredentialStatus == CredentialStatus.Assigned && !cred.DeleteFlag;
+            return !cred.Blacklist && cred.ExpirationDate.AddDays(1) >= DateTime.Now && cred.CredentialStatus == CredentialStatus.Active && !cred.DeleteFlag;
         }
 
         public static bool IsValidMobileCredential(this Credential cred)

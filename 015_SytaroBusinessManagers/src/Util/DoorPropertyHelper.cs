@@ -55,7 +55,7 @@ namespace Sytaro.Business.Managers.Util
                     {
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.Equals:
+                            case UsingRule.Equal:
                                 eA = (ex, value) => value == localFilter.SearchValue;
                                 break;
                             case UsingRule.StartsWith:
@@ -64,10 +64,10 @@ namespace Sytaro.Business.Managers.Util
                             case UsingRule.EndsWith:
                                 eA = (ex, value) => value.EndsWith(localFilter.SearchValue);
                                 break;
-                            case UsingRule.GreaterThanAlpha:
+                            case UsingRule.GreaterThan:
                                 eA = (ex, value) => String.Compare(value, localFilter.SearchValue) > 0;
                                 break;
-                            case UsingRule.LessThanAlpha:
+                            case UsingRule.LessThan:
                                 eA = (ex, value) => String.Compare(value, localFilter.SearchValue) < 0;
                                 break;
                             case UsingRule.Contains:
@@ -93,13 +93,13 @@ namespace Sytaro.Business.Managers.Util
                         Expression<Func<T, int?, bool>> eNullableInt;
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.Equals:
+                            case UsingRule.Equal:
                                 eNullableInt = (ex, value) => value == numberConvertedValue;
                                 break;
-                            case UsingRule.GreaterThanAlpha:
+                            case UsingRule.GreaterThan:
                                 eNullableInt = (ex, value) => value > numberConvertedValue;
                                 break;
-                            case UsingRule.LessThanAlpha:
+                            case UsingRule.LessThan:
                                 eNullableInt = (ex, value) => value < numberConvertedValue;
                                 break;
                             default:
@@ -121,13 +121,13 @@ namespace Sytaro.Business.Managers.Util
 
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.Equals:
+                            case UsingRule.Equal:
                                 eInt = (ex, value) => value == numberConvertedValue;
                                 break;
-                            case UsingRule.GreaterThanAlpha:
+                            case UsingRule.GreaterThan:
                                 eInt = (ex, value) => value > numberConvertedValue;
                                 break;
-                            case UsingRule.LessThanAlpha:
+                            case UsingRule.LessThan:
                                 eInt = (ex, value) => value < numberConvertedValue;
                                 break;
                             default:
@@ -154,16 +154,16 @@ namespace Sytaro.Business.Managers.Util
                         Expression<Func<T, int?, int, bool>> eIntWithDefault;
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.Equals:
+                            case UsingRule.Equal:
                                 // A door with no local value is compared by the configured
                                 // default. For example, local null, default 5 and search 5 is a
                                 // match.
                                 eIntWithDefault = (ex, localValue, defaultValue) => (localValue ?? configDefaultValue) == numberConvertedValue;
                                 break;
-                            case UsingRule.GreaterThanAlpha:
+                            case UsingRule.GreaterThan:
                                 eIntWithDefault = (ex, localValue, defaultValue) => (localValue ?? configDefaultValue) > numberConvertedValue;
                                 break;
-                            case UsingRule.LessThanAlpha:
+                            case UsingRule.LessThan:
                                 eIntWithDefault = (ex, localValue, defaultValue) => (localValue ?? configDefaultValue) < numberConvertedValue;
                                 break;
                             default:
@@ -181,13 +181,13 @@ namespace Sytaro.Business.Managers.Util
 
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.Equals:
+                            case UsingRule.Equal:
                                 eDecimal = (ex, value) => value == decimalConvertedValue;
                                 break;
-                            case UsingRule.GreaterThanAlpha:
+                            case UsingRule.GreaterThan:
                                 eDecimal = (ex, value) => value > decimalConvertedValue;
                                 break;
-                            case UsingRule.LessThanAlpha:
+                            case UsingRule.LessThan:
                                 eDecimal = (ex, value) => value < decimalConvertedValue;
                                 break;
                             default:
@@ -203,10 +203,10 @@ namespace Sytaro.Business.Managers.Util
                         Expression<Func<T, bool, bool>> eBool;
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.True:
+                            case UsingRule.IsTrue:
                                 eBool = (ex, value) => value == true;
                                 break;
-                            case UsingRule.False:
+                            case UsingRule.IsFalse:
                                 eBool = (ex, value) => value == false;
                                 break;
                             default:
@@ -228,10 +228,10 @@ namespace Sytaro.Business.Managers.Util
 
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.True:
+                            case UsingRule.IsTrue:
                                 eBoolWithDefault = (ex, localValue, defaultValue) => (localValue ?? configDefaultValue) == true;
                                 break;
-                            case UsingRule.False:
+                            case UsingRule.IsFalse:
                                 eBoolWithDefault = (ex, localValue, defaultValue) => (localValue ?? configDefaultValue) == false;
                                 break;
                             default:
@@ -251,18 +251,18 @@ namespace Sytaro.Business.Managers.Util
                         Expression<Func<T, DateTime, bool>> eDate;
                         switch (filter.SelectedRule)
                         {
-                            case UsingRule.Equals:
+                            case UsingRule.Equal:
                                 // Equals matches the whole calendar day, from midnight up to but
                                 // excluding the next midnight. For example, "2/3" matches any time
                                 // on that day.
                                 eDate = (ex, value) => value >= dateConvertedValue.Date && value < convertedValue_NextDay;
                                 break;
-                            case UsingRule.GreaterThanAlpha:
+                            case UsingRule.GreaterThan:
                                 // Greater and less compare against the exact parsed instant, not
                                 // the day.
                                 eDate = (ex, value) => value > dateConvertedValue;
                                 break;
-                            case UsingRule.LessThanAlpha:
+                            case UsingRule.LessThan:
                                 eDate = (ex, value) => value < dateConvertedValue;
                                 break;
                             default:

@@ -83,14 +83,14 @@ namespace Sytaro.Business.Managers.Util
                                 valueCheck = (ex, value) => value.EndsWith(localFilter.SearchValue);
                                 break;
 
-                            case UsingRule.LargerThan:
+                            case UsingRule.GreaterThan:
                                 // String.Compare gives ordinal-or-culture ordering in memory; when
                                 // translated to a query provider the ordering follows the store's
                                 // collation.
                                 valueCheck = (ex, value) => String.Compare(value, localFilter.SearchValue) > 0;
                                 break;
 
-                            case UsingRule.SmallerThan:
+                            case UsingRule.LessThan:
                                 valueCheck = (ex, value) => String.Compare(value, localFilter.SearchValue) < 0;
                                 break;
 
@@ -126,12 +126,12 @@ namespace Sytaro.Business.Managers.Util
                                 valueCheckOnTypedVariable = (ex, value) => value != numberConvertedValue;
                                 break;
 
-                            case UsingRule.LargerThan:
+                            case UsingRule.GreaterThan:
                                 numberConvertedValue = Convert.ToInt32(localFilter.SearchValue);
                                 valueCheckOnTypedVariable = (ex, value) => value > numberConvertedValue;
                                 break;
 
-                            case UsingRule.SmallerThan:
+                            case UsingRule.LessThan:
                                 numberConvertedValue = Convert.ToInt32(localFilter.SearchValue);
                                 valueCheckOnTypedVariable = (ex, value) => value < numberConvertedValue;
                                 break;
@@ -157,11 +157,11 @@ namespace Sytaro.Business.Managers.Util
                                 valueCheckOnWithDefaultTypedVariable = (ex, value) => value == numberConvertedValue;
                                 break;
 
-                            case UsingRule.LargerThan:
+                            case UsingRule.GreaterThan:
                                 valueCheckOnWithDefaultTypedVariable = (ex, value) => value > numberConvertedValue;
                                 break;
 
-                            case UsingRule.SmallerThan:
+                            case UsingRule.LessThan:
                                 valueCheckOnWithDefaultTypedVariable = (ex, value) => value < numberConvertedValue;
                                 break;
 
@@ -192,11 +192,11 @@ namespace Sytaro.Business.Managers.Util
                                 valueCheckOnWithDefaultTypedVariable = (ex, localValue, defaultValue) => (localValue ?? configDefaultValue) == numberConvertedValue;
                                 break;
 
-                            case UsingRule.LargerThan:
+                            case UsingRule.GreaterThan:
                                 valueCheckOnWithDefaultTypedVariable = (ex, localValue, defaultValue) => (localValue ?? configDefaultValue) > numberConvertedValue;
                                 break;
 
-                            case UsingRule.SmallerThan:
+                            case UsingRule.LessThan:
                                 valueCheckOnWithDefaultTypedVariable = (ex, localValue, defaultValue) => (localValue ?? configDefaultValue) < numberConvertedValue;
                                 break;
 
@@ -225,7 +225,7 @@ namespace Sytaro.Business.Managers.Util
                                     Expression.Constant(decimalConvertedValue)), decimalFirstParam, decimalSecondParam);
                                 break;
 
-                            case UsingRule.LargerThan:
+                            case UsingRule.GreaterThan:
                                 decimalConvertedValue = Convert.ToDecimal(localFilter.SearchValue);
                                 decimalSecondParam = Expression.Parameter(typeof(T), "ex");
                                 decimalFirstParam = Expression.Parameter(typeof(decimal), "value");
@@ -233,7 +233,7 @@ namespace Sytaro.Business.Managers.Util
                                     Expression.Constant(decimalConvertedValue)), decimalSecondParam, decimalFirstParam);
                                 break;
 
-                            case UsingRule.SmallerThan:
+                            case UsingRule.LessThan:
                                 decimalConvertedValue = Convert.ToDecimal(localFilter.SearchValue);
                                 decimalFirstParam = Expression.Parameter(typeof(T), "ex");
                                 decimalSecondParam = Expression.Parameter(typeof(decimal), "value");
@@ -314,11 +314,11 @@ namespace Sytaro.Business.Managers.Util
                                 valueCheckOnTypedVariable = (ex, value) => value > dateConvertedValue.Date && value < convertedValue_NextDay;
                                 break;
 
-                            case UsingRule.LargerThan:
+                            case UsingRule.GreaterThan:
                                 valueCheckOnTypedVariable = (ex, value) => value > dateConvertedValue;
                                 break;
 
-                            case UsingRule.SmallerThan:
+                            case UsingRule.LessThan:
                                 valueCheckOnTypedVariable = (ex, value) => value < dateConvertedValue;
                                 break;
 

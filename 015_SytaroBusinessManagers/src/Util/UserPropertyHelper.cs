@@ -48,24 +48,24 @@ namespace Sytaro.Business.Managers.Util
 					{
 						switch (filter.SelectedRule)
 						{
-							case UsingRule.IsEqualTo:
+							case UsingRule.Equal:
 								// String rules compare against the search value as given. Case and
 								// trimming follow whatever the query provider does with the
 								// comparison.
 								comparator = (ex, value) => value == filter.SearchValue;
 								break;
-							case UsingRule.BeginsWith:
+							case UsingRule.StartsWith:
 								comparator = (ex, value) => value.StartsWith(filter.SearchValue);
 								break;
 							case UsingRule.EndsWith:
 								comparator = (ex, value) => value.EndsWith(filter.SearchValue);
 								break;
-							case UsingRule.IsAfter:
-								// IsAfter and IsBefore on text are ordering comparisons, not date
+							case UsingRule.GreaterThan:
+								// GreaterThan and LessThan on text are ordering comparisons, not date
 								// comparisons. For example, "B" is after "Abc".
 								comparator = (ex, value) => string.Compare(value, filter.SearchValue) > 0;
 								break;
-							case UsingRule.IsBefore:
+							case UsingRule.LessThan:
 								comparator = (ex, value) => string.Compare(value, filter.SearchValue) < 0;
 								break;
 							case UsingRule.Contains:
@@ -94,21 +94,21 @@ namespace Sytaro.Business.Managers.Util
 						int? numberConvertedValue = Convert.ToInt32(filter.SearchValue);
 						switch (filter.SelectedRule)
 						{
-							case UsingRule.IsEqualTo:
+							case UsingRule.Equal:
 								Expression<Func<T, int?, bool>> equal = (ex, value) => value == numberConvertedValue;
 								memberExp = Expression.Property(equal.Parameters[0], propertyName);
 								Expression body = PropertyHelper.Replace(equal.Body, equal.Parameters[1], memberExp);
 								Expression<Func<T, bool>> predicate = Expression.Lambda<Func<T, bool>>(body, equal.Parameters[0]);
 								expression = filterGroup.LogicalOperator == LogicalOperatorType.And ? expression.And(predicate) : filterGroup.LogicalOperator == LogicalOperatorType.Or ? expression.Or(predicate) : expression.Or(predicate);
 								break;
-							case UsingRule.IsAfter:
+							case UsingRule.GreaterThan:
 								Expression<Func<T, int?, bool>> greater = (ex, value) => value > numberConvertedValue;
 								memberExp = Expression.Property(greater.Parameters[0], propertyName);
 								Expression body1 = PropertyHelper.Replace(greater.Body, greater.Parameters[1], memberExp);
 								Expression<Func<T, bool>> predicate1 = Expression.Lambda<Func<T, bool>>(body1, greater.Parameters[0]);
 								expression = filterGroup.LogicalOperator == LogicalOperatorType.And ? expression.And(predicate1) : filterGroup.LogicalOperator == LogicalOperatorType.Or ? expression.Or(predicate1) : expression.Or(predicate1);
 								break;
-							case UsingRule.IsBefore:
+							case UsingRule.LessThan:
 								Expression<Func<T, int?, bool>> smaller = (ex, value) => value < numberConvertedValue;
 								memberExp = Expression.Property(smaller.Parameters[0], propertyName);
 								Expression body2 = PropertyHelper.Replace(smaller.Body, smaller.Parameters[1], memberExp);
@@ -126,21 +126,21 @@ namespace Sytaro.Business.Managers.Util
 						long numberConvertedValue = Convert.ToInt64(filter.SearchValue);
 						switch (filter.SelectedRule)
 						{
-							case UsingRule.IsEqualTo:
+							case UsingRule.Equal:
 								Expression<Func<T, int, bool>> equal = (ex, value) => value == numberConvertedValue;
 								memberExp = Expression.Property(equal.Parameters[0], propertyName);
 								Expression body = PropertyHelper.Replace(equal.Body, equal.Parameters[1], memberExp);
 								Expression<Func<T, bool>> predicate = Expression.Lambda<Func<T, bool>>(body, equal.Parameters[0]);
 								expression = filterGroup.LogicalOperator == LogicalOperatorType.And ? expression.And(predicate) : filterGroup.LogicalOperator == LogicalOperatorType.Or ? expression.Or(predicate) : expression.Or(predicate);
 								break;
-							case UsingRule.IsAfter:
+							case UsingRule.GreaterThan:
 								Expression<Func<T, int, bool>> greater = (ex, value) => value > numberConvertedValue;
 								memberExp = Expression.Property(greater.Parameters[0], propertyName);
 								Expression body1 = PropertyHelper.Replace(greater.Body, greater.Parameters[1], memberExp);
 								Expression<Func<T, bool>> predicate1 = Expression.Lambda<Func<T, bool>>(body1, greater.Parameters[0]);
 								expression = filterGroup.LogicalOperator == LogicalOperatorType.And ? expression.And(predicate1) : filterGroup.LogicalOperator == LogicalOperatorType.Or ? expression.Or(predicate1) : expression.Or(predicate1);
 								break;
-							case UsingRule.IsBefore:
+							case UsingRule.LessThan:
 								Expression<Func<T, int, bool>> smaller = (ex, value) => value < numberConvertedValue;
 								memberExp = Expression.Property(smaller.Parameters[0], propertyName);
 								Expression body2 = PropertyHelper.Replace(smaller.Body, smaller.Parameters[1], memberExp);
@@ -165,24 +165,24 @@ namespace Sytaro.Business.Managers.Util
 						int configDefaultValue = (int)PropertyHelper.GetPropertyValue(App.Configuration, filter.SearchProperty.ToString());
 						switch (filter.SelectedRule)
 						{
-							case UsingRule.IsEqualTo:
+							case UsingRule.Equal:
 								// A row with no local value is compared by the configured default.
 								// If the default is 5 and the search value is 5, every row with a
-								// null local value matches IsEqualTo.
+								// null local value matches Equal.
 								Expression<Func<T, int?, int, bool>> equal = (ex, localValue, defaultValue) => (localValue ?? configDefaultValue) == numberConvertedValue;
 								localmemberExp = Expression.Property(equal.Parameters[0], localPropertyName);
 								Expression body = PropertyHelper.Replace(equal.Body, equal.Parameters[1], localmemberExp);
 								Expression<Func<T, bool>> predicate = Expression.Lambda<Func<T, bool>>(body, equal.Parameters[0]);
 								expression = filterGroup.LogicalOperator == LogicalOperatorType.And ? expression.And(predicate) : filterGroup.LogicalOperator == LogicalOperatorType.Or ? expression.Or(predicate) : expression.Or(predicate);
 								break;
-							case UsingRule.IsAfter:
+							case UsingRule.GreaterThan:
 								Expression<Func<T, int?, int, bool>> greater = (ex, localValue, defaultValue) => (localValue ?? configDefaultValue) > numberConvertedValue;
 								localmemberExp = Expression.Property(greater.Parameters[0], localPropertyName);
 								Expression body1 = PropertyHelper.Replace(greater.Body, greater.Parameters[1], localmemberExp);
 								Expression<Func<T, bool>> predicate1 = Expression.Lambda<Func<T, bool>>(body1, greater.Parameters[0]);
 								expression = filterGroup.LogicalOperator == LogicalOperatorType.And ? expression.And(predicate1) : filterGroup.LogicalOperator == LogicalOperatorType.Or ? expression.Or(predicate1) : expression.Or(predicate1);
 								break;
-							case UsingRule.IsBefore:
+							case UsingRule.LessThan:
 								Expression<Func<T, int?, int, bool>> smaller = (ex, localValue, defaultValue) => (localValue ?? configDefaultValue) < numberConvertedValue;
 								localmemberExp = Expression.Property(smaller.Parameters[0], localPropertyName);
 								Expression body2 = PropertyHelper.Replace(smaller.Body, smaller.Parameters[1], localmemberExp);
@@ -201,21 +201,21 @@ namespace Sytaro.Business.Managers.Util
 						decimal decimalConvertedValue = Convert.ToDecimal(filter.SearchValue);
 						switch (filter.SelectedRule)
 						{
-							case UsingRule.IsEqualTo:
+							case UsingRule.Equal:
 								Expression<Func<T, decimal, bool>> equal = (ex, value) => value == decimalConvertedValue;
 								memberExp = Expression.Property(equal.Parameters[0], propertyName);
 								Expression body = PropertyHelper.Replace(equal.Body, equal.Parameters[1], memberExp);
 								Expression<Func<T, bool>> predicate = Expression.Lambda<Func<T, bool>>(body, equal.Parameters[0]);
 								expression = filterGroup.LogicalOperator == LogicalOperatorType.And ? expression.And(predicate) : filterGroup.LogicalOperator == LogicalOperatorType.Or ? expression.Or(predicate) : expression.Or(predicate);
 								break;
-							case UsingRule.IsAfter:
+							case UsingRule.GreaterThan:
 								Expression<Func<T, decimal, bool>> greater = (ex, value) => value > decimalConvertedValue;
 								memberExp = Expression.Property(greater.Parameters[0], propertyName);
 								Expression body1 = PropertyHelper.Replace(greater.Body, greater.Parameters[1], memberExp);
 								Expression<Func<T, bool>> predicate1 = Expression.Lambda<Func<T, bool>>(body1, greater.Parameters[0]);
 								expression = filterGroup.LogicalOperator == LogicalOperatorType.And ? expression.And(predicate1) : filterGroup.LogicalOperator == LogicalOperatorType.Or ? expression.Or(predicate1) : expression.Or(predicate1);
 								break;
-							case UsingRule.IsBefore:
+							case UsingRule.LessThan:
 								Expression<Func<T, decimal, bool>> smaller = (ex, value) => value < decimalConvertedValue;
 								memberExp = Expression.Property(smaller.Parameters[0], propertyName);
 								Expression body2 = PropertyHelper.Replace(smaller.Body, smaller.Parameters[1], memberExp);
@@ -286,12 +286,12 @@ namespace Sytaro.Business.Managers.Util
 						// different dates on differently configured machines. Unparseable text
 						// throws FormatException.
 						DateTime dateConvertedValue = DateTime.Parse(filter.SearchValue);
-						// The exclusive upper bound for IsEqualTo is midnight at the start of the
+						// The exclusive upper bound for Equal is midnight at the start of the
 						// following day.
 						DateTime convertedValue_NextDay = dateConvertedValue.Date.AddDays(1);
 						switch (filter.SelectedRule)
 						{
-							case UsingRule.IsEqualTo:
+							case UsingRule.Equal:
 								// Equality matches the whole calendar day regardless of the time
 								// in the search value. A search value at 14:30 still matches rows
 								// from midnight up to, but not including, the next midnight.
@@ -301,9 +301,9 @@ namespace Sytaro.Business.Managers.Util
 								Expression<Func<T, bool>> predicate = Expression.Lambda<Func<T, bool>>(body, equal.Parameters[0]);
 								expression = filterGroup.LogicalOperator == LogicalOperatorType.And ? expression.And(predicate) : filterGroup.LogicalOperator == LogicalOperatorType.Or ? expression.Or(predicate) : expression.Or(predicate);
 								break;
-							case UsingRule.IsAfter:
-								// IsAfter and IsBefore use the full parsed value, including its
-								// time. A date-only search value parses to midnight, so IsAfter
+							case UsingRule.GreaterThan:
+								// GreaterThan and LessThan use the full parsed value, including its
+								// time. A date-only search value parses to midnight, so GreaterThan
 								// includes later times on that same day.
 								Expression<Func<T, DateTime, bool>> greater = (ex, value) => value > dateConvertedValue;
 								memberExp = Expression.Property(greater.Parameters[0], propertyName);
@@ -311,7 +311,7 @@ namespace Sytaro.Business.Managers.Util
 								Expression<Func<T, bool>> predicate1 = Expression.Lambda<Func<T, bool>>(body1, greater.Parameters[0]);
 								expression = filterGroup.LogicalOperator == LogicalOperatorType.And ? expression.And(predicate1) : filterGroup.LogicalOperator == LogicalOperatorType.Or ? expression.Or(predicate1) : expression.Or(predicate1);
 								break;
-							case UsingRule.IsBefore:
+							case UsingRule.LessThan:
 								Expression<Func<T, DateTime, bool>> smaller = (ex, value) => value < dateConvertedValue;
 								memberExp = Expression.Property(smaller.Parameters[0], propertyName);
 								Expression body2 = PropertyHelper.Replace(smaller.Body, smaller.Parameters[1], memberExp);

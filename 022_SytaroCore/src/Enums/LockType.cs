@@ -37,6 +37,16 @@ namespace Sytaro.Core.Enums
     [Description ("LEGACY: Mortise (MX) With Door Position")]
     MortiseDPS,
     [Description ("Switch™ Tech Core")]
-    SwitchTechCore
+    SwitchTechCore,
+    [Description ("Aperio")]
+    Aperio = 10,
+    [Description ("Detex")]
+    Detex,
+    [Description ("Relay")]
+    Relay,
+    [Description ("Latch")]
+    Latch,
+    [Description ("Cloud Lock")]
+    CloudLock
   }
 }

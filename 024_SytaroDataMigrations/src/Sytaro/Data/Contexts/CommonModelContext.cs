@@ -136,6 +136,18 @@ namespace Sytaro.Data.Contexts
 
         public DbSet<OrganizationCredentialUser> OrganizationCredentialUsers { get; set; }
 
+        public DbSet<UserGroup> UserGroups { get; set; }
+
+        public DbSet<UserGroupUser> UserGroupUsers { get; set; }
+
+        public DbSet<AssistanceButtonConfiguration> AssistanceButtonConfigurations { get; set; }
+
+        public DbSet<UserGroupAssistanceButton> UserGroupAssistanceButtons { get; set; }
+
+        public DbSet<AssistanceActionNotification> AssistanceActionNotifications { get; set; }
+
+        public DbSet<NotificationAssistanceButtonTrigger> NotificationAssistanceButtonTriggers { get; set; }
+
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
             // Data-contract entities carry these types, so they are kept out of the model to stop

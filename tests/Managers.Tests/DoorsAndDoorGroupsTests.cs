@@ -1,0 +1,85 @@
+using System.Linq;
+using Sytaro.Business.Entities;
+using Sytaro.Business.Managers;
+using Xunit;
+
+namespace Managers.Tests
+{
+    [Collection("Managers")]
+    public class DoorsAndDoorGroupsTests
+    {
+        private readonly ManagersFixture _fixture;
+
+        public DoorsAndDoorGroupsTests(ManagersFixture fixture)
+        {
+            _fixture = fixture;
+            ManagersFixture.UseLocalPrincipal();
+        }
+
+        [Fact]
+        public void NewDoor_JoinsTheAutoEnrollGroups_AndLeavesAGroupItIsTakenOutOf()
+        {
+            var doorGroups = new DoorGroupManager();
+            var autoEnroll = doorGroups.UpdateDoorGroup(new DoorGroup
+            {
+                DoorGroupName = "Every new door",
+                AutoEnroll = true,
+                OrganizationGuid = _fixture.MasterOrganization.OrganizationGuid
+            });
+
+            var door = new DoorManager().UpdateDoor(_fixture.NewDoor("Front entrance"));
+
+            Assert.Contains(door.DoorId, doorGroups.GetAssignedDoors(autoEnroll.DoorGroupId).Select(x => x.DoorId));
+            Assert.Contains(door.DoorId, new DoorManager().GetDoorsByDoorGroupAsKeyValue(autoEnroll.DoorGroupId).Select(x => x.Key));
+
+            doorGroups.RemoveDoorFromDoorGroup(autoEnroll.DoorGroupId, door.DoorId);
+
+            Assert.DoesNotContain(door.DoorId, doorGroups.GetAssignedDoors(autoEnroll.DoorGroupId).Select(x => x.DoorId));
+        }
+
+        [Fact]
+        public void DoorGroupImport_NamesItsDoors_AndASecondImportIsSkippedUnlessForced()
+        {
+            var doorManager = new DoorManager();
+            var door = doorManager.UpdateDoor(_fixture.NewDoor("Store | room"));
+            var doorGroups = new DoorGroupManager();
+            var row = new ImportDoorGroupDTO
+            {
+                ExternalId = "zone-42",
+                DoorGroupName = "Stores",
+                DoorList = "Store \\| room"
+            };
+
+            var first = doorGroups.ImportDoorGroup(row);
+            var second = doorGroups.ImportDoorGroup(row);
+            row.ForceUpdate = true;
+            row.DoorGroupName = "All stores";
+            var forced = doorGroups.ImportDoorGroup(row);
+
+            Assert.Equal(Sytaro.Core.Enums.ImportStatus.Imported, first.ImportStatus);
+            Assert.Equal(Sytaro.Core.Enums.ImportStatus.Skipped, second.ImportStatus);
+            Assert.Equal(Sytaro.Core.Enums.ImportStatus.Updated, forced.ImportStatus);
+            var group = doorGroups.GetDoorGroupByExternalId("zone-42");
+            Assert.Equal("All stores", group.DoorGroupName);
+            Assert.Equal(new[] { door.DoorId }, doorGroups.GetAssignedDoors(group.DoorGroupId).Select(x => x.DoorId));
+        }
+
+        [Fact]
+        public void MigratingALocation_MovesItsDoors()
+        {
+            var locations = new LocationManager();
+            var oldLocation = locations.UpdateLocation(new Location { LocationName = "Old wing", OrganizationGuid = _fixture.MasterOrganization.OrganizationGuid });
+            var newLocation = locations.UpdateLocation(new Location { LocationName = "New wing", OrganizationGuid = _fixture.MasterOrganization.OrganizationGuid });
+            var doorManager = new DoorManager();
+            var newDoor = _fixture.NewDoor("Wing door");
+            newDoor.LocationId = oldLocation.LocationId;
+            var door = doorManager.UpdateDoor(newDoor);
+
+            locations.MigrateLocation(oldLocation.LocationId, newLocation.LocationId);
+            locations.RemoveLocation(oldLocation.LocationId);
+
+            Assert.Equal(newLocation.LocationId, doorManager.GetDoor(door.DoorId).LocationId);
+            Assert.DoesNotContain(locations.GetLocations(), x => x.LocationId == oldLocation.LocationId);
+        }
+    }
+}
