@@ -11,7 +11,7 @@ using System.ServiceModel;
 using Sytaro.Core.Contracts;
 using System.Reactive;
 using System.Threading.Tasks;
-using static Sytaro.Core.Enums.AdvancedFilter;
+using Sytaro.Core.Enums.AdvancedFilter;
 
 namespace Sytaro.Business.Services.WCF
 {
@@ -93,6 +93,11 @@ namespace Sytaro.Business.Services.WCF
         public AuditLog SaveAuditLog(AuditLog log)
         {
             return _auditLogManager.SaveAuditLog(log);
+        }
+
+        public AuditLog SaveCardAuditLog(AuditLog log)
+        {
+            return _auditLogManager.SaveCardAuditLog(log);
         }
 
         public IEnumerable<AuditLog> SaveAuditLogCardFile(byte[] auditLogCardFile, byte[] sourceCryptoIdFile = null, byte[] sourceCryptoCredentialId = null)

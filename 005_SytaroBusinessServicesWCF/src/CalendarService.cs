@@ -31,6 +31,21 @@ namespace Sytaro.Business.Services.WCF
             return _calendarManager.GetCalendar(calendarId);
         }
 
+        public Calendar GetCalendarWithEvents(int calendarId)
+        {
+            return _calendarManager.GetCalendarWithEvents(calendarId);
+        }
+
+        public Calendar GetCalendarWithEventsByExternalId(string externalId)
+        {
+            return _calendarManager.GetCalendarWithEventsByExternalId(externalId);
+        }
+
+        public IEnumerable<Calendar> GetCalendarsWithEvents()
+        {
+            return _calendarManager.GetCalendarsWithEvents();
+        }
+
         public IEnumerable<CalendarEvent> GetCalendarEvents(int calendarId)
         {
             return _calendarManager.GetCalendarEvents(calendarId);

@@ -70,6 +70,21 @@ namespace Sytaro.Business.Services.WCF
             return _controllerManager.GetAssignedOnlineDoors(controllerId);
         }
 
+        public IEnumerable<Door> GetAssignedOfflineDoors(int controllerId)
+        {
+            return _controllerManager.GetAssignedOfflineDoors(controllerId);
+        }
+
+        public void ClearAllDoorsFromController(int controllerId)
+        {
+            _controllerManager.ClearAllDoorsFromController(controllerId);
+        }
+
+        public bool GenerateNewPassword(Guid controllerGuid)
+        {
+            return _controllerManager.GenerateNewPassword(controllerGuid);
+        }
+
         public IEnumerable<Guid> GetConnectedControllerGuids()
         {
             return _controllerManager.GetConnectedControllerGuids();

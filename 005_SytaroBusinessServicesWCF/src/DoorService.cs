@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
+using System.Linq;
 using System.Security.Claims;
 using System.Security.Permissions;
 using System.ServiceModel;
@@ -22,7 +23,7 @@ namespace Sytaro.Business.Services.WCF
     {
         private DoorManager _doorManager;
 
-        private DoorService()
+        public DoorService()
         {
             _doorManager = new DoorManager();
         }
@@ -46,7 +47,7 @@ namespace Sytaro.Business.Services.WCF
 
                 Id = userId,
                 Name = userName,
-                ContextType = ContextType.OperatorUser
+                ContextType = ContextType.SystemOperator
             };
         }
 
@@ -191,7 +192,7 @@ namespace Sytaro.Business.Services.WCF
         }
 
         [ClaimPermission(SecurityAction.Demand, Resource = "doors", Operation = "read")]
-        public IEnumerable<SimpleKeyValueWithOrganization> GetDoorsByDoorTypeAsKeyValue(DoorType doorType)
+        public IEnumerable<SimpleKeyValueWithOrganization> GetDoorsByDoorTypeAsKeyValue(Sytaro.Core.Enums.DoorType doorType)
         {
             return _doorManager.GetDoorsByDoorTypeAsKeyValue(doorType);
         }
@@ -279,6 +280,19 @@ namespace Sytaro.Business.Services.WCF
         public IEnumerable<int> GetConnectableOnlineDoorIds()
         {
             return _doorManager.GetConnectableOnlineDoorIds();
+        }
+
+        /// <summary>
+        /// The controllers that have no online door yet.
+        /// </summary>
+        [ClaimPermission(SecurityAction.Demand, Resource = "doors", Operation = "read")]
+        public IEnumerable<int> GetAvailableControllersForOnlineDoor()
+        {
+            return ExecuteFaultHandledOperation(() =>
+            {
+                var assignedControllerIds = _doorManager.GetControllerOnlineDoors().Select(x => x.ControllerId.Value).ToList();
+                return new ControllerManager().GetAllControllers().Select(x => x.ControllerId).Except(assignedControllerIds).ToList();
+            });
         }
 
         [ClaimPermission(SecurityAction.Demand, Resource = "doors", Operation = "read")]

@@ -34,6 +34,11 @@ namespace Sytaro.Business.Services.WCF
         [Import]
         private OperatorManager _operatorManager = null;
 
+        public string Ping()
+        {
+            return "Pong";
+        }
+
         [ClaimPermission(SecurityAction.Demand, Resource = "operators", Operation = "read")]
         public Operator GetOperatorUser(int operatorUserId)
         {
@@ -75,6 +80,12 @@ namespace Sytaro.Business.Services.WCF
         {
             return ExecuteFaultHandledOperation(
                 () => _operatorManager.GetOperatorsAsSimpleGuidKeyValuePair());
+        }
+
+        [ClaimPermission(SecurityAction.Demand, Resource = "operators", Operation = "read")]
+        public async Task<IEnumerable<Operator>> GetAllOperatorsAsync()
+        {
+            return await Task.Run(() => GetOperators());
         }
 
         [ClaimPermission(SecurityAction.Demand, Resource = "operators", Operation = "read")]
@@ -197,7 +208,7 @@ namespace Sytaro.Business.Services.WCF
             });
         }
 
-        public IEnumerable<OperatorRole> GetOperatorRoles()
+        public IEnumerable<Sytaro.Business.Entities.OperatorRole> GetOperatorRoles()
         {
             return ExecuteFaultHandledOperation(() =>
             {
@@ -207,7 +218,7 @@ namespace Sytaro.Business.Services.WCF
 
         [OperationBehavior(TransactionScopeRequired = true)]
         [ClaimPermission(SecurityAction.Demand, Resource = "operators", Operation = "update")]
-        public OperatorRole UpdateOperatorRole(OperatorRole operatorRole)
+        public Sytaro.Business.Entities.OperatorRole UpdateOperatorRole(Sytaro.Business.Entities.OperatorRole operatorRole)
         {
             return ExecuteFaultHandledOperation(() =>
             {

@@ -45,7 +45,9 @@ namespace Sytaro.Security.IdentityServer
             return SytaroClaimTypes.ModuleClaims.AllModuleReadClaims
                 .Concat(SytaroClaimTypes.ModuleClaims.AllModuleManageClaims)
                 .Concat(SytaroClaimTypes.CommandActionClaims.AllCommandActionClaims)
-                .Select(claim => new Claim(claim.Type, claim.Value))
+                .SelectMany(claim => new[] { claim }.Concat(SytaroClaimTypes.ClaimDependencies.GetDependantClaims(claim)))
+                .GroupBy(claim => claim.Type)
+                .Select(group => new Claim(group.Key, group.First().Value))
                 .ToList();
         }
     }

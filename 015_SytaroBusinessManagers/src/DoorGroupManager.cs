@@ -169,6 +169,15 @@ namespace Sytaro.Business.Managers
                     doorGroup.ExternalId = doorGroup.ExternalId + "_" + HexGenerator.GenerateRandomHex(6);
                 }
 
+                // A group without an organisation (as the Web API sends them) goes to the master
+                // organisation, as a user group does.
+                if (doorGroup.OrganizationGuid == Guid.Empty)
+                {
+                    var org = _organizationManager.GetMasterOrganization();
+                    doorGroup.OrganizationId = org.OrganizationId;
+                    doorGroup.OrganizationGuid = org.OrganizationGuid;
+                }
+
                 if (doorGroup.DoorGroupId == 0)
                 {
                     ClaimPermission.CheckAccess("doorgroups", "create", doorGroup.OrganizationGuid);
@@ -371,6 +380,10 @@ namespace Sytaro.Business.Managers
         private Guid[] GetReadableOrganizationGuids()
         {
             IEnumerable<Claim> claims = ClaimsPrincipal.Current?.Claims ?? Enumerable.Empty<Claim>();
+            // The Web API's client (scope scope_api_full) reads every organisation, as in
+            // AccessProfileManager.
+            if (claims.Any(x => x.Value == "scope_api_full"))
+                return null;
             Claim orgClaim = claims.Where(x => x.Type == DoorGroupsReadClaim).FirstOrDefault();
             return ClaimHelper.GetOrganizationGuids(orgClaim).ToArray();
         }

@@ -16,7 +16,7 @@ namespace Sytaro.Business.Managers
 
         [Import] private IRemovableDataRepositoryFactory _removableRepositoryFactory;
         [Import] private IDataRepositoryFactory _dataRepositoryFactory;
-        [Import] OrganizationManager _organizationManager;
+        [Import] Sytaro.Business.Contracts.ServiceContracts.IOrganizationService _organizationManager;
 
         #endregion
 

@@ -247,7 +247,7 @@ namespace Sytaro.Business.Managers
             using (var context = new SytaroIdentityDbContext())
             {
                 orgs = context.OrganizationOperatorUsers.Include(c => c.OperatorOrganization).Where(c => c.OperatorUserId == operatorUserId).Select(c => c.OperatorOrganization);
-                foreach (var org in orgs)
+                foreach (var org in orgs.ToList())
                 {
                     decententsOrganizations.Add(org);
                     GetOrganizationsDecendants(context, org, ref decententsOrganizations);
@@ -299,7 +299,7 @@ namespace Sytaro.Business.Managers
         {
             IQueryable<OperatorOrganization> orgs = context.OperatorOrganizations.Where(x => x.ParentId == parentOrg.OperatorOrganizationId);
             if(orgs.Count()==0) return;
-            foreach (var org in orgs)
+            foreach (var org in orgs.ToList())
             {
                 decententsOrganizations.Add(org);
                 GetOrganizationsDecendants(context, org, ref decententsOrganizations);

@@ -80,7 +80,10 @@ namespace Sytaro.Business.Managers
             return ExecuteFaultHandledOperation(() =>
             {
                 var repository = _removableDataRepositoryFactory.GetRepository<IUserRepository>();
-                var users = repository.GetEntitiesFiltered(GetReadableOrganizationGuids().ToArray()).ToArray();
+                // The Web API's client (scope scope_api_full) reads every organisation, as in
+                // AccessProfileManager.
+                var apiClient = ClaimsPrincipal.Current?.Claims.Any(x => x.Value == "scope_api_full") == true;
+                var users = repository.GetEntitiesFiltered(apiClient ? null : GetReadableOrganizationGuids().ToArray()).ToArray();
                 SetOrganizationNames(users);
                 return users;
             });
@@ -196,6 +199,14 @@ namespace Sytaro.Business.Managers
                 // they are saved on their own.
                 user.AssignedCredentials = null;
                 user.Organization = null;
+                // A user without an organisation (as the Web API sends them) goes to the master
+                // organisation, as a door or a time schedule does.
+                if (user.OrganizationGuid == Guid.Empty)
+                {
+                    var org = _organizationManager.GetMasterOrganization();
+                    user.OrganizationId = org.OrganizationId;
+                    user.OrganizationGuid = org.OrganizationGuid;
+                }
 
                 User result;
                 if (user.UserId == 0)

@@ -54,8 +54,8 @@ namespace Sytaro.Communication.Server.Managers
             // Messages are grouped by ControllerId. Items taken off the queue run
             // ControllerTaskBuilder with isOnlineCommand left false, so they go through
             // lock-message tracking and retry.
-            _queue = new SemaphoreQueue<ControllerQueueMessage, bool>(expression: cqm => cqm.ControllerId,
-                handler: (ControllerQueueMessage cqm) => ControllerTaskBuilder(cqm));
+            _queue = new SemaphoreQueue<ControllerQueueMessage, bool>(semaphoreKeySelector: cqm => cqm.ControllerId,
+                taskBuilder: (ControllerQueueMessage cqm) => ControllerTaskBuilder(cqm));
         }
 
         #region QueueUnlockDoor
@@ -247,7 +247,7 @@ namespace Sytaro.Communication.Server.Managers
                 {
                     return await DoRemoteActionAsync(
                         "UnlockDoor",
-                        uuid => ccm.UnlockDoorAsync(sourceContext: sourceContext, doorId: qm.DoorId, uuid: uuid),
+                        uuid => ccm.UnlockDoorAsync(sourceContext: sourceContext, doorId: qm.DoorId, messageUuid: uuid),
                         qm.MessageId,
                         isOnlineCommand);
                 },
@@ -255,7 +255,7 @@ namespace Sytaro.Communication.Server.Managers
                 {
                     return await DoRemoteActionAsync(
                         "ToggleDoor",
-                        uuid => ccm.ToggleDoorAsync(sourceContext: sourceContext, doorId: qm.DoorId, uuid: uuid),
+                        uuid => ccm.ToggleDoorAsync(sourceContext: sourceContext, doorId: qm.DoorId, messageUuid: uuid),
                         qm.MessageId,
                         isOnlineCommand);
                 },
@@ -263,42 +263,42 @@ namespace Sytaro.Communication.Server.Managers
                 {
                     return await DoRemoteActionAsync(
                         "LockdownDoor",
-                        uuid => ccm.LockdownDoorAsync(sourceContext: sourceContext, doorId: qm.DoorId, uuid: uuid),
+                        uuid => ccm.LockdownDoorAsync(sourceContext: sourceContext, doorId: qm.DoorId, messageUuid: uuid),
                         qm.MessageId, isOnlineCommand);
                 },
                 async qm =>
                {
                    return await DoRemoteActionAsync(
                        "CancelLockdownDoor",
-                       uuid => ccm.CancelLockdownDoorAsync(sourceContext: sourceContext, doorId: qm.DoorId, uuid: uuid),
+                       uuid => ccm.CancelLockdownDoorAsync(sourceContext: sourceContext, doorId: qm.DoorId, messageUuid: uuid),
                        qm.MessageId, isOnlineCommand);
                },
                 async qm =>
                 {
                     return await DoRemoteActionAsync(
                         "RequestRemotePullLogs",
-                        uuid => ccm.RequestRemotePullLogsAsync(doorId: qm.DoorId, uuid: uuid, includeClearLogs:qm.IncludeClearLogs),
+                        uuid => ccm.RequestRemotePullLogsAsync(doorId: qm.DoorId, messageUuid: uuid, includeClearLogs:qm.IncludeClearLogs),
                         qm.MessageId, isOnlineCommand);
                 },
                 async qm =>
                 {
                     return await DoRemoteActionAsync(
                         "RequestLockInfoUpdate",
-                        uuid => ccm.RequestLockInfoUpdateAsync(sourceContext: sourceContext, doorId: qm.DoorId, uuid: uuid),
+                        uuid => ccm.RequestLockInfoUpdateAsync(sourceContext: sourceContext, doorId: qm.DoorId, messageUuid: uuid),
                         qm.MessageId, isOnlineCommand);
                 },
                 async qm =>
                {
                    return await DoRemoteActionAsync(
                        "RequestRemoteUpdate",
-                       uuid => ccm.RequestRemoteUpdateDoorAsync(doorId: qm.DoorId, uuid: uuid),
+                       uuid => ccm.RequestRemoteUpdateDoorAsync(doorId: qm.DoorId, messageUuid: uuid),
                        qm.MessageId, isOnlineCommand);
                },
                async qm =>
               {
                   return await DoRemoteActionAsync(
                       "RequestRemoteUpdateFirmware",
-                      uuid => ccm.RequestRemoteUpdateFirmwareAsync(doorId: qm.DoorId, firmwareId: qm.FirmwareId, uuid: uuid),
+                      uuid => ccm.RequestRemoteUpdateFirmwareAsync(doorId: qm.DoorId, firmwareId: qm.FirmwareId, messageUuid: uuid),
                       qm.MessageId, isOnlineCommand);
               }
             );
@@ -352,7 +352,7 @@ namespace Sytaro.Communication.Server.Managers
 
 
         /// <summary>
-        /// Sends the request and waits for a tracked status. Complete returns true. The other
+        /// Sends the request and waits for a tracked status. DONE returns true. The other
         /// terminal statuses return false, and so does 30 seconds with no update. Any non-terminal
         /// update restarts the 30 seconds.
         /// </summary>
@@ -365,8 +365,8 @@ namespace Sytaro.Communication.Server.Managers
             var refreshableTimeout = new RefreshableTimeout(TimeSpan.FromSeconds(30));
             
             int attempts = 0;
-            // attempts runs from 0 to 3, so AwaitingUpdate can trigger up to 3 resends: 4 sends in
-            // total. A fourth AwaitingUpdate ends the call with false.
+            // attempts runs from 0 to 3, so FAILURE_TRYAGAIN can trigger up to 3 resends: 4 sends in
+            // total. A fourth FAILURE_TRYAGAIN ends the call with false.
             int maxAttempts = 3; 
             
             bool runAgain = false;
@@ -379,17 +379,17 @@ namespace Sytaro.Communication.Server.Managers
                 if (item.LockMessageUUID == messageId)
                 {
                     this.Log($"--------------------Received update for lock message {messageId}. Status = {status}");
-                    if (status == LockMessageStatus.Complete ||
-                        status == LockMessageStatus.BatteryLow ||
-                        status == LockMessageStatus.Alarm ||
-                        status == LockMessageStatus.OfflineActivity ||
-                        status == LockMessageStatus.TDPActivity ||
-                        status == LockMessageStatus.AwaitingUpdate ||
-                        status == LockMessageStatus.MissingOperationMode ||
-                        status == LockMessageStatus.MissingCardMode
+                    if (status == LockMessageStatus.DONE ||
+                        status == LockMessageStatus.FAILURE_STOP ||
+                        status == LockMessageStatus.FAILURE_INVALID_KEYS ||
+                        status == LockMessageStatus.FAILURE_NOT_IN_RANGE ||
+                        status == LockMessageStatus.BLE_CANCELED ||
+                        status == LockMessageStatus.FAILURE_TRYAGAIN ||
+                        status == LockMessageStatus.CANCELLED ||
+                        status == LockMessageStatus.ERROR
                         )
                     {
-                        if (status == LockMessageStatus.AwaitingUpdate && attempts<maxAttempts)
+                        if (status == LockMessageStatus.FAILURE_TRYAGAIN && attempts<maxAttempts)
                         {
                             attempts++;
                             runAgain = true;
@@ -408,7 +408,7 @@ namespace Sytaro.Communication.Server.Managers
                             // keeps SetResult from being called twice.
                             if (!taskCompletionSource.Task.IsCompleted)
                             {
-                                var result = status == LockMessageStatus.Complete;
+                                var result = status == LockMessageStatus.DONE;
                                 taskCompletionSource.SetResult(result);
                             }
                         }

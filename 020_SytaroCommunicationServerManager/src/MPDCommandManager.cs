@@ -3,7 +3,6 @@ using Sytaro.Communication.Common.ModelConverters;
 using Sytaro.Communication.Common.Server;
 using Sytaro.Communication.Common.Server.Beacon;
 using Sytaro.Communication.Logging;
-using Sytaro.Communication.Server.Firmware;
 using Sytaro.Communication.Server.Managers.ControllerConfig;
 using Sytaro.Core.Common;
 using Sytaro.Core.Context;
@@ -32,17 +31,11 @@ using System.Reactive.Linq;
 using System.Security.Claims;
 using System.Threading;
 using System.Threading.Tasks;
-using UniqueCardId;
-using Sytaro.Business.Contracts.ServiceContracts.DTO;
-using LandeVex_v10;
-using static LandeVex.LandeVexEncDec;
 using System.IO;
-using Sytaro.Communication.Server.Managers.ControllerConfig.DTO;
 using Sytaro.Business.Managers.Util;
 using Sytaro.Core.Common.Util;
-using Az = Sytaro.Business.Contracts.ServiceContracts.DTO;
-using Sytaro.Communication.Logging.NonLoggable;
 using Sytaro.Certificates;
+using PrimConverters = Sytaro.Communication.Common.ModelConverters.PrimConverters;
 
 namespace Sytaro.Communication.Server.Managers
 {
@@ -205,7 +198,7 @@ namespace Sytaro.Communication.Server.Managers
             {
                 if (_doorRepository == null)
                 {
-                    var removableDataRepoFactory = new RemovableDataRepositoryFactory();
+                    IRemovableDataRepositoryFactory removableDataRepoFactory = new RemovableDataRepositoryFactory();
                     _doorRepository = removableDataRepoFactory.GetRepository<IDoorRepository>();
                 }
 
@@ -223,7 +216,7 @@ namespace Sytaro.Communication.Server.Managers
             {
                 if (_locationRepository == null)
                 {
-                    var removableDataRepoFactory = new RemovableDataRepositoryFactory();
+                    IRemovableDataRepositoryFactory removableDataRepoFactory = new RemovableDataRepositoryFactory();
                     _locationRepository = removableDataRepoFactory.GetRepository<ILocationRepository>();
                 }
 
@@ -435,7 +428,7 @@ namespace Sytaro.Communication.Server.Managers
             DateTime date = DateHelper.GetDateTimeFromMillis(gosc.ChangesSinceTime);
 
             // we only want lock doors
-            IEnumerable<Models.AcsMpd.Lock> queried = _lockInfoCacheManager.Items.Where(x => x.DoorType == Models.AcsMpd.DoorType.AromatLock
+            IEnumerable<Models.AcsMpd.Lock> queried = _lockInfoCacheManager.Items.Where(x => x.DoorType == Models.AcsMpd.DoorType.Offline
                 && (x.LastUpdatedMillis == 0 || !(x.LastUpdatedMillis < gosc.ChangesSinceTime)));
 
             this.Log(new LogEntry(LoggingEventType.Debug, string.Format(string.Format("MPD - Getting changes since {0}",gosc.ChangesSinceTime))));
@@ -676,7 +669,7 @@ namespace Sytaro.Communication.Server.Managers
                     this.Log(new LogEntry(LoggingEventType.Warning, String.Format("Reset Lock: MessageUuid {0} already tracked. Resending...", messageGuid.ToString())));
 
                     lockResetTracker = _lockResetTrackingManager.GetTrackedLockReset(messageGuid);
-                    response.LockFactoryResetStatus = Models.AcsMpd.PushLockFactoryResetResponse.Types.LockFactoryResetStatus.EvenTimestamp;
+                    response.LockFactoryResetStatus = Models.AcsMpd.PushLockFactoryResetResponse.Types.LockFactoryResetStatus.SuccessAlreadyProcessed;
                     response.LockInfo = lockResetTracker.LockInfo;
                     response.LockUpdateInfo = lockResetTracker.LockUpdateInfo;
                     response.MessageUuid = ByteString.CopyFrom(messageGuid.ToByteArray());
@@ -721,7 +714,7 @@ namespace Sytaro.Communication.Server.Managers
                     if (door == null)
                     {
                         this.Log(new LogEntry(LoggingEventType.Fatal, $"Factory reset failed. Lock not found with ble address {lockBLEAddress} "));
-                        response.LockFactoryResetStatus = Models.AcsMpd.PushLockFactoryResetResponse.Types.LockFactoryResetStatus.BleAddressNotFound;
+                        response.LockFactoryResetStatus = Models.AcsMpd.PushLockFactoryResetResponse.Types.LockFactoryResetStatus.FailedSystem;
                         return response;
                     }
 
@@ -796,7 +789,7 @@ namespace Sytaro.Communication.Server.Managers
                 }
                 else
                 {
-                    response.LockFactoryResetStatus = Models.AcsMpd.PushLockFactoryResetResponse.Types.LockFactoryResetStatus.BleAddressNotFound;
+                    response.LockFactoryResetStatus = Models.AcsMpd.PushLockFactoryResetResponse.Types.LockFactoryResetStatus.FailedSystem;
                     this.Log(new LogEntry(LoggingEventType.Fatal, string.Format("Factory reset failed (door address: {0})", lockBLEAddress)));
                     return response;
                 }
@@ -804,7 +797,7 @@ namespace Sytaro.Communication.Server.Managers
             catch (Exception ex)
             {
                 this.Log(new LogEntry(LoggingEventType.Fatal, $"Exception attempting factory reset", ex));
-                response.LockFactoryResetStatus = Models.AcsMpd.PushLockFactoryResetResponse.Types.LockFactoryResetStatus.BleAddressNotFound;
+                response.LockFactoryResetStatus = Models.AcsMpd.PushLockFactoryResetResponse.Types.LockFactoryResetStatus.FailedSystem;
             }
             return response;
         }
@@ -937,8 +930,8 @@ namespace Sytaro.Communication.Server.Managers
                 ParentId = privilegeItem.ParentId,
                 TimeScheduleId = privilegeItem.TimeScheduleId,
                 TimeScheduleName = CleanString(privilegeItem.TimeScheduleName),
-                PrivilegeItemType = privilegeItem.ItemType,
-                PrivilegeType = privilegeItem.PrivilegeType,
+                PrivilegeItemType = (Models.AcsMpd.PrivilegeItemType)privilegeItem.ItemType,
+                PrivilegeType = (Models.AcsMpd.PrivilegeType)privilegeItem.PrivilegeType,
                 FirstPersonIn = privilegeItem.FirstPersonIn,
                 Toggle = privilegeItem.Toggle,
                 PassThrough = privilegeItem.PassThrough,
@@ -960,8 +953,8 @@ namespace Sytaro.Communication.Server.Managers
                 ParentId = mpi.ParentId,
                 TimeScheduleId = mpi.TimeScheduleId,
                 TimeScheduleName = CleanString(mpi.TimeScheduleName),
-                ItemType = mpi.PrivilegeItemType,
-                PrivilegeType = mpi.PrivilegeType,
+                ItemType = (PrivilegeItemType)mpi.PrivilegeItemType,
+                PrivilegeType = (PrivilegeType)mpi.PrivilegeType,
                 FirstPersonIn = mpi.FirstPersonIn,
                 Toggle = mpi.Toggle,
                 PassThrough = mpi.PassThrough,
@@ -1024,7 +1017,7 @@ namespace Sytaro.Communication.Server.Managers
 
             Models.AcsMpd.GetCredentialUserInfoResponse ret = new Models.AcsMpd.GetCredentialUserInfoResponse
             {
-                CardResponseStatus = Models.AcsMpd.CardResponseStatus.NotFound,
+                CardResponseStatus = Models.AcsMpd.CardResponseStatus.CryptoCredentialIdNotAssigned,
                 CredentialUserInfo = Models.AcsMpd.CredentialUserInfo.Parser.ParseFrom(new byte[] { })
             };
 
@@ -1050,7 +1043,7 @@ namespace Sytaro.Communication.Server.Managers
                         Credential = GetMpdCredentialFromCredential(cred)
                     };
 
-                    ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.Found;
+                    ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.Success;
                     ret.CredentialUserInfo = cui;
                 }
             }
@@ -1072,20 +1065,18 @@ namespace Sytaro.Communication.Server.Managers
         {
             switch (cs)
             {
-                case CredentialStatus.Pending:
-                    return Models.AcsMpd.CredentialStatus.PendingCredential;
                 case CredentialStatus.Active:
-                    return Models.AcsMpd.CredentialStatus.LiveCredential;
-                case CredentialStatus.Suspended:
-                    return Models.AcsMpd.CredentialStatus.SuspendedCredential;
-                case CredentialStatus.Expired:
-                    return Models.AcsMpd.CredentialStatus.ExpiredCredential;
+                    return Models.AcsMpd.CredentialStatus.Active;
+                case CredentialStatus.Returned:
+                    return Models.AcsMpd.CredentialStatus.Returned;
+                case CredentialStatus.Damaged:
+                    return Models.AcsMpd.CredentialStatus.Damaged;
                 case CredentialStatus.Lost:
-                    return Models.AcsMpd.CredentialStatus.LostCredential;
-                case CredentialStatus.ExpiredActive:
-                    return Models.AcsMpd.CredentialStatus.ExpiredActiveCredential;
+                    return Models.AcsMpd.CredentialStatus.Lost;
+                case CredentialStatus.Deactivated:
+                    return Models.AcsMpd.CredentialStatus.Deactivated;
                 default:
-                    return Models.AcsMpd.CredentialStatus.PendingCredential;
+                    return Models.AcsMpd.CredentialStatus.Other;
 
             }
         }
@@ -1110,7 +1101,7 @@ namespace Sytaro.Communication.Server.Managers
                 if (cred == null)
                 {
                     this.Log(new LogEntry(LoggingEventType.Error, string.Format("Requested credential not found for {0} - ComCode {1}", crdHex, comCode)));
-                    ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.NotFound;
+                    ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.CryptoCredentialIdNotAssigned;
                     return ret;
                 }
 
@@ -1120,7 +1111,7 @@ namespace Sytaro.Communication.Server.Managers
 
                 // get card updates
                 ret.CardUpdates = ProcessCardUpdates(cred.CredentialId);
-                ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.Found;
+                ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.Success;
             }
             catch (Exception ex)
             {
@@ -1187,13 +1178,13 @@ namespace Sytaro.Communication.Server.Managers
                 }
                 else
                 {
-                    ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.NotFound;
+                    ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.CryptoCredentialIdNotAssigned;
                     return ret;
                 }
 
                 // don't need to update any privilege enforcement because after a wipe there are no more privileges written
                 
-                ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.Found;
+                ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.Success;
             }
             catch (Exception ex)
             {
@@ -1231,7 +1222,7 @@ namespace Sytaro.Communication.Server.Managers
                 {
                     if (!cryptoCredId.SequenceEqual(cred.CryptoCredentialId))
                     {
-                        ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.CryptoCredentialIdDoesNotMatch;
+                        ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.CredentialAlreadyAssigned;
                         return ret;
                     }
                 }
@@ -1243,7 +1234,7 @@ namespace Sytaro.Communication.Server.Managers
                 {
                     if (existingCred.CredentialId != cred.CredentialId)
                     {
-                        ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.CryptoCredentialUnavailable;
+                        ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.CardAlreadyAssigned;
                         return ret;
                     }
                 }
@@ -1253,7 +1244,7 @@ namespace Sytaro.Communication.Server.Managers
                 cred = _credentialService.UpdateCredential(cred);
 
                 ret.CardUpdates = ProcessCardUpdates(cred.CredentialId);
-                ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.Found;
+                ret.CardResponseStatus = Models.AcsMpd.CardResponseStatus.Success;
             }
             catch (Exception ex)
             {
@@ -1290,7 +1281,7 @@ namespace Sytaro.Communication.Server.Managers
             Media icon = _userManager.GetUserPortraitResized(cred.UserId, guic.Width);
             if (icon != null)
             {
-                ret.MediaFileType = icon.FileType == FileType.Jpeg ? Models.AcsMpd.MediaFileType.Jpeg : Models.AcsMpd.MediaFileType.Png;
+                ret.MediaFileType = icon.FileType == FileType.JPG ? Models.AcsMpd.MediaFileType.Jpg : Models.AcsMpd.MediaFileType.Png;
                 ret.UserImage = ByteString.CopyFrom(icon.Content);
             }
 
@@ -1333,7 +1324,7 @@ namespace Sytaro.Communication.Server.Managers
 
                                 IDoorRepository doorRepository = remRepositoryFactory.GetRepository<IDoorRepository>();
                                 currentDoor = doorRepository.Get(auditBundleBuffer.DoorId);
-                                bundleKey = _doorKeyManager.GetLatestDoorKeyBytes(auditBundleBuffer.DoorId, DoorKeyType.AuditLog);
+                                bundleKey = _doorKeyManager.GetLatestDoorKeyBytes(auditBundleBuffer.DoorId, DoorKeyType.Bundle);
                                 lastDoorId = auditBundleBuffer.DoorId;
                             }
                             Models.OfflineLock.AuditBundle auditBundle;
@@ -1453,7 +1444,7 @@ namespace Sytaro.Communication.Server.Managers
 
         private IQueryable<Door> GetDoorQuery(CommonModelContext entityContext)
         {
-            return DoorRepository.GetIQueryable(entityContext).Where(d => d.DoorType == DoorType.AromatLock && !d.DeleteFlag);
+            return DoorRepository.GetIQueryable(entityContext).Where(d => d.DoorType == DoorType.Offline && !d.DeleteFlag);
         }
 
         private IQueryable<Location> GetLocationQuery(CommonModelContext entityContext)
@@ -1466,8 +1457,8 @@ namespace Sytaro.Communication.Server.Managers
             Models.AcsMpd.GetSupportAndClaimsResponse ret = new Models.AcsMpd.GetSupportAndClaimsResponse();
 
             var remoteDoorCommandsSupportStatus = HasRemoteManagementLicense
-                ? Models.AcsMpd.AcsSupport.Types.SupportStatus.GloballySupported
-                : Models.AcsMpd.AcsSupport.Types.SupportStatus.LicenseExcluded;
+                ? Models.AcsMpd.AcsSupport.Types.SupportStatus.Supported
+                : Models.AcsMpd.AcsSupport.Types.SupportStatus.UnsupportedRequireslicense;
 
             ret.AcsSupport = new Models.AcsMpd.AcsSupport
             {
@@ -1596,7 +1587,7 @@ namespace Sytaro.Communication.Server.Managers
             Media icon = _userManager.GetUserPortraitResized(gmuic.UserId, gmuic.Width);
             if (icon != null)
             {
-                ret.MediaFileType = icon.FileType == FileType.Jpeg ? Models.AcsMpd.MediaFileType.Jpeg : Models.AcsMpd.MediaFileType.Png;
+                ret.MediaFileType = icon.FileType == FileType.JPG ? Models.AcsMpd.MediaFileType.Jpg : Models.AcsMpd.MediaFileType.Png;
                 ret.UserImage = ByteString.CopyFrom(icon.Content);
             }
 
@@ -1694,7 +1685,7 @@ namespace Sytaro.Communication.Server.Managers
             cred.Blacklist = smcc.Credential.Blacklist;
             cred.ExpirationDate = DateHelper.GetDateTimeFromMillis(smcc.Credential.ExpirationDateMillis);
             cred.ActivationDate = DateHelper.GetDateTimeFromMillis(smcc.Credential.ActivationDateMillis);
-            cred.CredentialStatus = smcc.Credential.CredentialStatus;
+            cred.CredentialStatus = (CredentialStatus)smcc.Credential.CredentialStatus;
             cred.EnableMobileCredential = smcc.Credential.EnableMobileCredential;
 
             if (cred.CredentialId == 0)
@@ -1741,7 +1732,7 @@ namespace Sytaro.Communication.Server.Managers
 
             if (dmpic.PrivilegeId > 0)
             {
-                if (dmpic.PrivilegeType != PrivilegeType.Access)
+                if (dmpic.PrivilegeType != Models.AcsMpd.PrivilegeType.Credential)
                 {
                     ret.Success = false;
                     return ret;
@@ -1805,13 +1796,13 @@ namespace Sytaro.Communication.Server.Managers
 
             switch (galgic.GenericItemType)
             {
-                case Models.AcsMpd.GenericItemType.Door:
+                case Models.AcsMpd.GenericItemType.GiDoor:
                     return GetDoorsSearch(galgic, orgGuids);
-                case Models.AcsMpd.GenericItemType.DoorGroup:
+                case Models.AcsMpd.GenericItemType.GiDoorGroup:
                     return GetDoorGroupsSearch(galgic, orgGuids);
-                case Models.AcsMpd.GenericItemType.TimeSchedule:
+                case Models.AcsMpd.GenericItemType.GiTimeSchedule:
                     return GetTimeSchedulesSearch(galgic, orgGuids);
-                case Models.AcsMpd.GenericItemType.AccessProfile:
+                case Models.AcsMpd.GenericItemType.GiAccessProfile:
                     return GetAccessProfilesSearch(galgic, orgGuids);
                 default:
                     throw new Exception("Unsupported GenericItemType");
@@ -2220,7 +2211,7 @@ namespace Sytaro.Communication.Server.Managers
                  case Models.AcsMpd.RemoteDoorCommandAction.QuickUnlock:
                     return SytaroClaimTypes.CommandActionClaims.QuickUnlockAllow;
 
-                 case Models.AcsMpd.RemoteDoorCommandAction.ToggleUnlock:
+                 case Models.AcsMpd.RemoteDoorCommandAction.Toggle:
                     return SytaroClaimTypes.CommandActionClaims.ToggleAllow;
 
                  case Models.AcsMpd.RemoteDoorCommandAction.Lockdown:
@@ -2229,16 +2220,16 @@ namespace Sytaro.Communication.Server.Managers
                  case Models.AcsMpd.RemoteDoorCommandAction.CancelLockdown:
                     return SytaroClaimTypes.CommandActionClaims.CancelLockdownAllow;
 
-                 case Models.AcsMpd.RemoteDoorCommandAction.DownloadDoorInfo:
+                 case Models.AcsMpd.RemoteDoorCommandAction.GetLockInfo:
                     return SytaroClaimTypes.CommandActionClaims.DoorRemoteLockInfoAllow;
 
-                 case Models.AcsMpd.RemoteDoorCommandAction.ConfigureLock:
+                 case Models.AcsMpd.RemoteDoorCommandAction.RemoteLockConfigure:
                     return SytaroClaimTypes.CommandActionClaims.DoorRemoteLockConfigureAllow;
 
                  case Models.AcsMpd.RemoteDoorCommandAction.ResetReaderCommunications:
                     return SytaroClaimTypes.CommandActionClaims.ResetReaderCommsAllow;
 
-                 case Models.AcsMpd.RemoteDoorCommandAction.BatchRemoteDoorCommand:
+                 case Models.AcsMpd.RemoteDoorCommandAction.BatchRemoteCommands:
                     return SytaroClaimTypes.CommandActionClaims.BatchRemoteCommandsAllow;
 
                 default:
@@ -2256,7 +2247,7 @@ namespace Sytaro.Communication.Server.Managers
                     _doorManager.SendUnlockDoorMessage(sourceContext, rdc.DoorId, messageGuid);
                     break;
 
-                case Models.AcsMpd.RemoteDoorCommandAction.ToggleUnlock:
+                case Models.AcsMpd.RemoteDoorCommandAction.Toggle:
                     _doorManager.SendToggleDoorMessage(sourceContext, rdc.DoorId, messageGuid);
                     break;
 
@@ -2268,18 +2259,18 @@ namespace Sytaro.Communication.Server.Managers
                     _doorManager.SendCancelLockdownDoorMessage(sourceContext, rdc.DoorId, messageGuid);
                     break;
 
-                case Models.AcsMpd.RemoteDoorCommandAction.DownloadDoorInfo:
+                case Models.AcsMpd.RemoteDoorCommandAction.GetLockInfo:
                     _doorManager.SendRequestLockInfoUpdateMessage(sourceContext, rdc.DoorId, messageGuid);
                     break;
 
-                case Models.AcsMpd.RemoteDoorCommandAction.ConfigureLock:
+                case Models.AcsMpd.RemoteDoorCommandAction.RemoteLockConfigure:
                     _doorManager.SendRemoteUpdateDoorMessage(sourceContext, rdc.DoorId, messageGuid);
                     break;
 
                 case Models.AcsMpd.RemoteDoorCommandAction.ResetReaderCommunications:
                     break;
 
-                case Models.AcsMpd.RemoteDoorCommandAction.BatchRemoteDoorCommand:
+                case Models.AcsMpd.RemoteDoorCommandAction.BatchRemoteCommands:
                     break;
             }
         }
@@ -2298,7 +2289,7 @@ namespace Sytaro.Communication.Server.Managers
             {
                 Id = activeOA.OperatorUser.Id,
                 Name = activeOA.OperatorUser.UserName,
-                ContextType = Core.Context.ContextType.Authentication
+                ContextType = Core.Context.ContextType.SystemOperator
             };
 
             SendRemoteDoorCommand(sourceContext, rdc);
@@ -2312,12 +2303,12 @@ namespace Sytaro.Communication.Server.Managers
 
             Guid messageGuid = Guid.Parse(rdcsc.MessageUuid);
 
-            Models.AcsMpd.LockMessageStatusEnum mpdLockMessageStatusEnum = Models.AcsMpd.LockMessageStatusEnum.Skipped;
+            Models.AcsMpd.LockMessageStatusEnum mpdLockMessageStatusEnum = Models.AcsMpd.LockMessageStatusEnum.LmsUnknown;
 
             LockMessageTrackerItem lockMessageTrackerItem = _doorStateService.GetLatestLockMessageTrackerItemsForUuid(messageGuid);
             if (lockMessageTrackerItem != null)
             {
-                mpdLockMessageStatusEnum = lockMessageTrackerItem.LockMessageStatus;
+                mpdLockMessageStatusEnum = (Models.AcsMpd.LockMessageStatusEnum)lockMessageTrackerItem.LockMessageStatus;
             }
 
             return new Models.AcsMpd.GetRemoteDoorCommandStatusResponse
@@ -2336,12 +2327,12 @@ namespace Sytaro.Communication.Server.Managers
 
             DoorStateNotification doorState = _doorStateService.GetDoorStateNotifications().Where(x => x.DoorId == rdc.DoorId).FirstOrDefault();
 
-            Models.AcsMpd.MpdLockState mpdLockState = Models.AcsMpd.MpdLockState.Unknown;
-            Models.AcsMpd.MpdLockState mpdMues = Models.AcsMpd.MpdLockState.Unknown;
+            Models.AcsMpd.MpdLockState mpdLockState = Models.AcsMpd.MpdLockState.LsUnknown;
+            Models.AcsMpd.MpdLockState mpdMues = Models.AcsMpd.MpdLockState.LsUnknown;
             if (doorState != null)
             {
-                mpdLockState = doorState.LockState;
-                mpdMues = doorState.Mues;
+                mpdLockState = (Models.AcsMpd.MpdLockState)doorState.LockState;
+                mpdMues = (Models.AcsMpd.MpdLockState)doorState.Mues;
             }
 
             return new Models.AcsMpd.GetDoorStateResponse

@@ -10,6 +10,7 @@ using Sytaro.Business.Managers.Util;
 using Sytaro.Communication.Common;
 using Sytaro.Communication.Common.Helpers;
 using Sytaro.Communication.Common.Server;
+using DoorStateNotificationEventArgs = Sytaro.Communication.Common.Server.DoorStateNotificationEventArgs;
 using Sytaro.Communication.Logging;
 using Sytaro.Core.Common;
 using Sytaro.Repositories;
@@ -321,17 +322,17 @@ namespace Sytaro.Communication.Server.Managers
         /// </summary>
         protected override RequestPushResponse RequestPushCommand(Guid controllerGuid, RequestPushCommand command)
         {
-            if (command.Request is RequestPushCommand.Types.Request.CredentialInfoUpdate)
+            if (command.Request is global::Models.AcsController.RequestPushCommand.Types.Request.CredentialInfoUpdate)
             {
                 this.Log("RequestPushCommand - REQUEST_CREDENTIAL_INFO_UPDATE");
                 AddControllerGuidToCredentialInfoPushPool(controllerGuid);
             }
-            else if (command.Request is RequestPushCommand.Types.Request.DoorInfoUpdate)
+            else if (command.Request is global::Models.AcsController.RequestPushCommand.Types.Request.DoorInfoUpdate)
             {
                 this.Log("RequestPushCommand - REQUEST_DOOR_INFO_UPDATE");
                 AddControllerGuidToOnlineDoorInfoPushPool(controllerGuid);
             }
-            else if (command.Request is RequestPushCommand.Types.Request.ConnectorConfig)
+            else if (command.Request is global::Models.AcsController.RequestPushCommand.Types.Request.ConnectorConfig)
             {
                 this.Log("RequestPushCommand - REQUEST_CONNECTOR_CONFIG");
                 AddControllerGuidToConfigureConnectorsPool(controllerGuid);
@@ -340,7 +341,7 @@ namespace Sytaro.Communication.Server.Managers
             // The response is Ok for every request, including unrecognised types.
             var response = new RequestPushResponse()
             {
-                Response = RequestPushResponse.Types.Response.Ok
+                Response = RequestPushResponse.Types.Response.Success
             };
 
             return response;

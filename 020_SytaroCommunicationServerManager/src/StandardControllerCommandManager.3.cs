@@ -12,18 +12,16 @@ using Sytaro.Business.Managers;
 using Sytaro.Communication.Logging;
 using Sytaro.Communication.Common;
 using Sytaro.Communication.Common.Server;
+using DoorStateNotificationEventArgs = Sytaro.Communication.Common.Server.DoorStateNotificationEventArgs;
 using Sytaro.Core.Common;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Exceptions;
 using Sytaro.Core.Helpers;
-using Sytaro.Security.Interfaces;
 using Sytaro.Repositories.Interfaces;
-using Sytaro.Security.Enums;
 using Models.AcsController;
 using Models.Card;
 using Models.Shared;
-using EventCode = Models.Card.EventCode;
 using Credential = Sytaro.Business.Entities.Credential;
 using Sytaro.Communication.Common.Helpers;
 using Sytaro.Communication.Common.Models.Adv;
@@ -298,14 +296,14 @@ namespace Sytaro.Communication.Server.Managers
                 this.Log(new LogEntry( LoggingEventType.Error, "Controller: Push Card Presented failure", ex));
                 return new PushCardPresentedResponse
                 {
-                    Response = PushCardPresentedResponse.Types.Response.Failed
+                    Response = PushCardPresentedResponse.Types.Response.FailureTryagain
                 };
             }
 
 
             ret = new PushCardPresentedResponse
             {
-                Response = saveSuccessful ? PushCardPresentedResponse.Types.Response.Success : PushCardPresentedResponse.Types.Response.Failed
+                Response = saveSuccessful ? PushCardPresentedResponse.Types.Response.Success : PushCardPresentedResponse.Types.Response.FailureTryagain
             };
 
             if (!saveSuccessful)
@@ -328,7 +326,7 @@ namespace Sytaro.Communication.Server.Managers
             var doors = _doorRepository.GetDoorsWithController(controller.ControllerId);
             // The first door of type Door on this controller becomes the owner of every audit in
             // the batch.
-            var door = doors.Where(x => x.DoorType == Core.Enums.DoorType.Door).FirstOrDefault();  //In the future the door type flag will be updated to indicate if the door is using Sytaro wiegand
+            var door = doors.Where(x => x.DoorType == Core.Enums.DoorType.Online).FirstOrDefault();  //In the future the door type flag will be updated to indicate if the door is using Sytaro wiegand
 
             // Saved is still true when no door is assigned. The audits are dropped and only an
             // error is logged, so the controller will not resend them.
@@ -347,11 +345,11 @@ namespace Sytaro.Communication.Server.Managers
                 
                 // Detect stale credentials from offline lock
                 // Check both the event code AND the door type to ensure we only react to actual 6 events from cryptolock controllers
-                if (auditLog.EventCode.Value.EventCodeNumber == 6 && auditLog.EventCode.Value.EventCodeType == Core.Enums.EventCodeType.DeviceEvent)
+                if (auditLog.EventCode.Value.EventCodeNumber == 6 && auditLog.EventCode.Value.EventCodeType == Core.Enums.EventCodeType.INVALID_ACCESS)
                 {
                     // Get the door to verify it's a cryptolock door
                     Door doorEntity = GetDoor(auditLog.SourceEntityId.Value);
-                    if (doorEntity != null && doorEntity.LockType == LockType.Sytaro)
+                    if (doorEntity != null && doorEntity.LockType == LockType.Controller)
                     {
                         this.Log(new LogEntry( LoggingEventType.Warning, $"Stale credentials detected! Controller door sent REVALIDATION_PERIOD_HAS_EXPIRED. EventDateTime: {auditLog.EventDateTime}, SourceEntityId: {auditLog.SourceEntityId}, Door: {doorEntity.Name}"));
                         
@@ -478,19 +476,19 @@ namespace Sytaro.Communication.Server.Managers
                             // once.
                             if (adv.MomentaryUnlock)
                             {
-                                command2.State = DoorStateChangeCommand.Types.LockState.MomentaryUnlock;
+                                command2.State = DoorStateChangeCommand.Types.LockState.DscMomentaryUnlock;
                             }
                             else if (adv.Lockdown)
                             {
-                                command2.State = DoorStateChangeCommand.Types.LockState.Lockdown;
+                                command2.State = DoorStateChangeCommand.Types.LockState.DscLockDown;
                             }
                             else if (adv.DoorUnlocked)
                             {
-                                command2.State = DoorStateChangeCommand.Types.LockState.Unlocked;
+                                command2.State = DoorStateChangeCommand.Types.LockState.DscUnlock;
                             }
                             else
                             {
-                                command2.State = DoorStateChangeCommand.Types.LockState.Locked;
+                                command2.State = DoorStateChangeCommand.Types.LockState.DscLocked;
                             }
 
                             command2.Dps = adv.DoorOpen;

@@ -82,13 +82,13 @@ namespace Sytaro.Communication.Server.Managers {
         this.Log(new LogEntry(LoggingEventType.Error, $"Lock command not found with Message ID: {returnedLockMessageUuid}"));
         offlineLockStatusResponse = new OfflineLockStatusResponse {
           Response = new LockMessageResponse {
-            Response = LockMessageResponse.Types.Response.ResponseNatGiveUp
+            Response = LockMessageResponse.Types.Response.Failure
           }
         };
       } else {
         offlineLockStatusResponse = new OfflineLockStatusResponse {
           Response = new LockMessageResponse {
-            Response = LockMessageResponse.Types.Response.ResponseNatAck
+            Response = LockMessageResponse.Types.Response.Success
           }
         };
 
@@ -98,7 +98,7 @@ namespace Sytaro.Communication.Server.Managers {
 
         // look up tracker item that has uuid assigned by (in most cases the mobile) client
         // see if its in the cache
-        var item = _lockMessageTrackingManager.Items.Where(x => x.LockMessageUUID == returnedLockMessageUuid).FirstOrDefault();
+        var item = _lockMessageTrackingManager.GetLockMessageTrackerItems().Where(x => x.LockMessageUUID == returnedLockMessageUuid).FirstOrDefault();
         if (item == null) {
           this.Log(new LogEntry(LoggingEventType.Warning, $"Lock command not found with Message ID: {returnedLockMessageUuid}. Attempting lookup..."));
 
@@ -110,7 +110,7 @@ namespace Sytaro.Communication.Server.Managers {
           var DoorExtendedProperties = doorExtendedPropertiesRepository.GetDoorExtendedPropertiesForBLEAddress(bluetoothAddressWithoutNullCharacter);
           // Uses DoorExtendedProperties without a null check, so an address with no stored door
           // throws here.
-          item = CreateNewPendingMessageTrackerItem(DoorExtendedProperties.DoorId, returnedLockMessageUuid, command.LockMessage.LockMessageType);
+          item = CreateNewPendingMessageTrackerItem(DoorExtendedProperties.DoorId, returnedLockMessageUuid, (LockMessageType)command.LockMessage.LockMessageType);
         }
 
         if (item != null) {
@@ -134,21 +134,21 @@ namespace Sytaro.Communication.Server.Managers {
                 // failed to lock door - door may be open 
                 // change door state to Open
                 var doorState = new DoorStateChangeCommand() {
-                  State = DoorStateChangeCommand.Types.LockState.Open
+                  Dps = true
                 };
-                var eventArgsDoorStateOpen = getDoorStateEventArgs(controllerGuid, item.DoorId, doorState, DoorBatteryState.DoorPowered);
+                var eventArgsDoorStateOpen = getDoorStateEventArgs(controllerGuid, item.DoorId, doorState, DoorBatteryState.Normal);
                 OnDoorStateEvent(eventArgsDoorStateOpen);
 
                 this.Log(new LogEntry(LoggingEventType.Error, $"Error in offline lock status response. Response code:{command.LockMessage.MessageUnions[j][2]}"));
                 offlineLockStatusResponse.Response = new LockMessageResponse {
-                  Response = LockMessageResponse.Types.Response.ResponseNatGiveUp
+                  Response = LockMessageResponse.Types.Response.Failure
                 };
 
               } else {
                 #region channel success update
                 this.Log(new LogEntry(LoggingEventType.Information, $"Successful offline lock status response"));
                 offlineLockStatusResponse.Response = new LockMessageResponse {
-                  Response = LockMessageResponse.Types.Response.ResponseNatAck
+                  Response = LockMessageResponse.Types.Response.Success
                 };
                 #endregion
 
@@ -182,13 +182,13 @@ namespace Sytaro.Communication.Server.Managers {
                 // When the item has fewer bundle items than unions, matching_union is null and
                 // neither branch runs, so the decrypted union is only logged.
                 if (matching_union is {
-                  MessageType: Models.OfflineLock.MessageUnion.Types.MessageType.MpdLockInfo,
-                  BundleType: MpdRequest.Types.BundleType.BundleLockInfo or MpdRequest.Types.BundleType.None
+                  MessageType: Models.OfflineLock.MessageUnion.Types.MessageType.RequestBundle,
+                  BundleType: MpdRequest.Types.BundleType.MpdLockInfo or MpdRequest.Types.BundleType.LockConfig
                 }) {
                   ProcessOfflineLockInfoMessage(bleDecryptedMessage, controllerGuid, command);
                 }else if (matching_union is {
-                  MessageType: Models.OfflineLock.MessageUnion.Types.MessageType.MpdLockInfo,
-                  BundleType: MpdRequest.Types.BundleType.BundleAudit
+                  MessageType: Models.OfflineLock.MessageUnion.Types.MessageType.RequestBundle,
+                  BundleType: MpdRequest.Types.BundleType.Audits
                 }) {
 
                   // AuditBundleCounter and TotalBundles are members, not locals, so the count
@@ -235,18 +235,18 @@ namespace Sytaro.Communication.Server.Managers {
                 // Any failure while decrypting or parsing marks the tracker item, reports the door
                 // as Open and returns GiveUp at once, so later unions in this command are not
                 // processed.
-                UpdateTrackerItemStatus(item, LockMessageStatus.ErrorReceived);
+                UpdateTrackerItemStatus(item, LockMessageStatus.ERROR);
                 // failed to lock door - door may be open 
                 // change door state to Open
                 var doorState = new DoorStateChangeCommand() {
-                  State = DoorStateChangeCommand.Types.LockState.Open
+                  Dps = true
                 };
-                var eventArgsDoorStateOpen = getDoorStateEventArgs(controllerGuid, item.DoorId, doorState, DoorBatteryState.DoorPowered);
+                var eventArgsDoorStateOpen = getDoorStateEventArgs(controllerGuid, item.DoorId, doorState, DoorBatteryState.Normal);
                 OnDoorStateEvent(eventArgsDoorStateOpen);
 
                 this.Log(new LogEntry(LoggingEventType.Error, $"Error parsing offline lock response", ex));
                 offlineLockStatusResponse.Response = new LockMessageResponse {
-                  Response = LockMessageResponse.Types.Response.ResponseNatGiveUp
+                  Response = LockMessageResponse.Types.Response.Failure
                 };
                 return offlineLockStatusResponse;
               }
@@ -257,7 +257,7 @@ namespace Sytaro.Communication.Server.Managers {
             // Only once the last union of the whole transfer has arrived does a configuration
             // update bump the door's cache version.
             if (command.CommsStatus.CurrentMessageUnionNumber == command.CommsStatus.TotalMessageUnionCount) {
-              if (item.LockMessageType == LockMessageType.UpdateLockConfiguration) {
+              if (item.LockMessageType == LockMessageType.LM_LOCK_CONFIG) {
                 _doorUpdateInfoCacheRepository.SetIncrementVersionNextCacheForDoors(new[] { item.DoorId });
                 this.Log(new LogEntry(LoggingEventType.Debug, $"Lock config processed for door {item.DoorId}, incrementing version for next cache update"));
               }
@@ -309,21 +309,20 @@ namespace Sytaro.Communication.Server.Managers {
 
         var batteryLevelIn = returnedLockInfo.BatteryLevel;
 
-        DoorBatteryState doorBatteryStateEnum = DoorBatteryState.UnknownBatteryLevel;
+        DoorBatteryState doorBatteryStateEnum = DoorBatteryState.Unknown;
         var currentDoor = GetDoor((int)returnedLockInfo.DoorNumber.Number);
         if (currentDoor != null) {
-          // Powered doors always report DoorPowered. For battery doors the critical check runs
+          // Powered doors always report Normal. For battery doors the critical check runs
           // after the low check, so it overrides it; e.g. with low=30 and critical=10, a level of
-          // 5 gives BatteryCritical and 20 gives BatteryLow. An unknown door stays
-          // UnknownBatteryLevel.
+          // 5 gives Critical and 20 gives Low. An unknown door stays Unknown.
           if (currentDoor.IsPoweredVariant()) {
-            doorBatteryStateEnum = DoorBatteryState.DoorPowered;
+            doorBatteryStateEnum = DoorBatteryState.Normal;
           } else {
             if (batteryLevelIn < currentDoor.BatteryLowPercent.ComputedValue) {
-              doorBatteryStateEnum = DoorBatteryState.BatteryLow;
+              doorBatteryStateEnum = DoorBatteryState.Low;
             }
             if (batteryLevelIn < currentDoor.BatteryCriticalPercent.ComputedValue) {
-              doorBatteryStateEnum = DoorBatteryState.BatteryCritical;
+              doorBatteryStateEnum = DoorBatteryState.Critical;
             }
           }
         }

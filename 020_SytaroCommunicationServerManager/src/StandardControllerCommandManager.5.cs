@@ -1,4 +1,3 @@
-using Sytaro.Business.Contracts.ManagerContracts;
 using Sytaro.Business.Entities;
 using Sytaro.Business.Managers;
 using Sytaro.Communication.Common;
@@ -7,11 +6,9 @@ using Sytaro.Communication.Common.ModelConverters;
 using Sytaro.Communication.Common.Server;
 using Sytaro.Communication.Common.Server.Cache;
 using Sytaro.Communication.Logging;
-using Sytaro.Communication.Server.Factories;
 using Sytaro.Core.Context;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Enums;
-using Sytaro.Core.Extensions;
 using Sytaro.Repositories.Interfaces;
 using System;
 using System.Collections.Generic;
@@ -22,9 +19,8 @@ using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
 using static Sytaro.Business.Managers.DoorKeyManager;
-using Models = Sytaro.Communication.Common.Server.Models;
-using SytaroProtobufModels = Sytaro.Communication.Common.Models.AcsController;
-using SytaroProtobuf = Sytaro.Communication.Common.Models.AcsController;
+using SytaroProtobufModels = Models.AcsController;
+using SytaroProtobuf = Models.AcsController;
 
 namespace Sytaro.Communication.Server.Managers
 {
@@ -144,7 +140,7 @@ namespace Sytaro.Communication.Server.Managers
                                             $"Processing logs for door id : {auditBundleBuffer.DoorId}"));
                                         var doorRepository = _removableRepositoryFactory.GetRepository<IDoorRepository>();
                                         currentDoor = doorRepository.Get(auditBundleBuffer.DoorId); // Get the door associated with the audit bundle
-                                        bundleKey = _doorKeyManager.GetLatestDoorKeyBytes(auditBundleBuffer.DoorId, DoorKeyType.Main);
+                                        bundleKey = _doorKeyManager.GetLatestDoorKeyBytes(auditBundleBuffer.DoorId, DoorKeyType.Bundle);
                                         lastDoorId = auditBundleBuffer.DoorId;
                                     }
 
@@ -235,33 +231,33 @@ namespace Sytaro.Communication.Server.Managers
             var contextSource = new SourceContext()
             {
                 Name = "BLE Event",
-                ContextType = Core.Context.ContextType.Event
+                ContextType = Core.Context.ContextType.SystemAction
             };
 
             switch (command.CommsStatus.Response)
             {
-                case SytaroProtobuf.LockMessageCommResponse.Types.Response.Connected:
+                case SytaroProtobuf.LockMessageCommResponse.Types.Response.Success:
                     handleOfflineLockMessageResponse(messageId, controllerGuid, command);
                     break;
-                case SytaroProtobuf.LockMessageCommResponse.Types.Response.Waiting:
+                case SytaroProtobuf.LockMessageCommResponse.Types.Response.BleInit:
                     this.Log(new LogEntry(LoggingEventType.Debug, "BLE_INIT  lock " + command.LockMessage.BluetoothAddress));
                     break;
-                case SytaroProtobuf.LockMessageCommResponse.Types.Response.Processing:
+                case SytaroProtobuf.LockMessageCommResponse.Types.Response.BleConnected:
                     AuditBundleCounter = 0;
                     TotalBundles = 0;
                     this.Log(new LogEntry(LoggingEventType.Debug, $"BLE_CONNECTED  lock {command.LockMessage.BluetoothAddress}"));
                     break;
-                case SytaroProtobuf.LockMessageCommResponse.Types.Response.Transmit:
+                case SytaroProtobuf.LockMessageCommResponse.Types.Response.BleAuthenticated:
                     this.Log(new LogEntry(LoggingEventType.Debug, $"BLE_AUTHENTICATED  lock {command.LockMessage.BluetoothAddress}"));
                     break;
-                case SytaroProtobuf.LockMessageCommResponse.Types.Response.Analyze:
+                case SytaroProtobuf.LockMessageCommResponse.Types.Response.BleMtuNegotiated:
                     this.Log(new LogEntry(LoggingEventType.Debug, $"BLE_MTU_NEGOTIATED  lock {command.LockMessage.BluetoothAddress}"));
                     break;
-                case SytaroProtobuf.LockMessageCommResponse.Types.Response.Scanning:
+                case SytaroProtobuf.LockMessageCommResponse.Types.Response.BleBusy:
                     this.Log(new LogEntry(LoggingEventType.Warning, $"BLE_BUSY  lock {command.LockMessage.BluetoothAddress}"));
                     SaveOfflineLockStatusAsAuditLog(contextSource, EventCodes.REMOTE_LOCKSTATUS_BLE_BUSY, command.LockMessage.BluetoothAddress);
                     break;
-                case SytaroProtobuf.LockMessageCommResponse.Types.Response.Idle:
+                case SytaroProtobuf.LockMessageCommResponse.Types.Response.BleCanceled:
                     this.Log(new LogEntry(LoggingEventType.Warning, $"BLE_CANCELED  lock {command.LockMessage.BluetoothAddress}"));
                     SaveOfflineLockStatusAsAuditLog(contextSource, EventCodes.REMOTE_LOCKSTATUS_BLE_CANCELED, command.LockMessage.BluetoothAddress);
                     break;
@@ -269,7 +265,7 @@ namespace Sytaro.Communication.Server.Managers
                     this.Log(new LogEntry(LoggingEventType.Error, $"FAILURE_INVALID_KEYS  lock {command.LockMessage.BluetoothAddress}"));
                     SaveOfflineLockStatusAsAuditLog(contextSource, EventCodes.REMOTE_LOCKSTATUS_FAILURE_INVALID_KEYS, command.LockMessage.BluetoothAddress);
                     break;
-                case SytaroProtobuf.LockMessageCommResponse.Types.Response.FailureTryAgain:
+                case SytaroProtobuf.LockMessageCommResponse.Types.Response.FailureTryagain:
                     this.Log(new LogEntry(LoggingEventType.Error, $"FAILURE_TRYAGAIN  lock {command.LockMessage.BluetoothAddress}"));
                     SaveOfflineLockStatusAsAuditLog(contextSource, EventCodes.REMOTE_LOCKSTATUS_FAILURE_TRYAGAIN, command.LockMessage.BluetoothAddress);
                     break;
@@ -313,7 +309,7 @@ namespace Sytaro.Communication.Server.Managers
         {
             var response = new SytaroProtobuf.SetReaderBLEAddressResponse()
             {
-                Response = SytaroProtobuf.SetReaderBLEAddressResponse.Types.Response.InvalidRequest
+                Response = SytaroProtobuf.SetReaderBLEAddressResponse.Types.Response.Failure
             };
 
             Controller controller = GetControllerByControllerGuid(controllerGuid);
@@ -322,7 +318,7 @@ namespace Sytaro.Communication.Server.Managers
             {
                 var doorRepository = _removableRepositoryFactory.GetRepository<IDoorRepository>();
                 var doors = doorRepository.GetDoorsWithController(controller.ControllerId)
-                    .Where(x => x.DoorType == DoorType.BLE).ToList();
+                    .Where(x => x.DoorType == DoorType.Online).ToList();
 
                 if (doors.Count > 0 && doors.FirstOrDefault() is Door firstDoor)
                 {
@@ -364,44 +360,39 @@ namespace Sytaro.Communication.Server.Managers
             Func<SytaroProtobuf.ControllerCommand, SytaroProtobuf.ControllerCommand> sender = (
                     SytaroProtobuf.ControllerCommand cmd) =>
             {
-                var remainingBytes = numBytes - (iteration * chunkSize);
-                var count = iteration == 0 ? numBytes : Math.Min(remainingBytes, chunkSize);
                 var bytesToSend = bytes.Skip(iteration * chunkSize).Take(chunkSize).ToArray();
 
-                var setFirmwareCommand = new SytaroProtobuf.SetFirmwareCommand();
-                setFirmwareCommand.Bytes = SerializationHelper.ByteArrayToBase64(bytesToSend);
-                setFirmwareCommand.Iteration = (uint)iteration;
-                setFirmwareCommand.Length = (uint)bytesToSend.Length;
-                setFirmwareCommand.SiteIdentifier = 0;
+                var setFirmwareCommand = new SytaroProtobuf.FirmwareUpgradeCommand();
+                setFirmwareCommand.ChunkBytes = Google.Protobuf.ByteString.CopyFrom(bytesToSend);
+                setFirmwareCommand.ChunkNum = iteration;
+                setFirmwareCommand.ChunkCount = chunkCount;
                 setFirmwareCommand.Md5Hash = md5Hash;
-                setFirmwareCommand.Options = SytaroProtobuf.Controller_FirmwareOptions.FwoNone;
 
-                cmd.SetFirmwareCommand = setFirmwareCommand;
+                cmd.FirmwareUpgradeCommand = setFirmwareCommand;
 
                 return cmd;
             };
 
             Func<SytaroProtobuf.ControllerResponse, bool> receiver = (SytaroProtobuf.ControllerResponse resp) =>
             {
-                if (resp.SetFirmwareResponse.Response == SytaroProtobuf.SetFirmwareResponse.Types.Response.Failed) {
+                if (resp.FirmwareUpgradeResponse?.Response != SytaroProtobuf.FirmwareUpgradeResponse.Types.Response.Success) {
                     failedAttempts += 1;
 
-                    if (failedAttempts >= maxFailedAttemptsCount)
+                    if (failedAttempts >= maxFailedAttemptsCount || resp.FirmwareUpgradeResponse?.Response == SytaroProtobuf.FirmwareUpgradeResponse.Types.Response.FailureStop)
                     {
                         stopped = true;
                         return false;
                     }
                     else
                     {
-                        return false; // Will retry the same request
+                        return true; // Will retry the same request
                     }
                 }
 
-                var allRequestsSent = (iteration == chunkCount);
-
                 iteration += 1;
 
-                return allRequestsSent;
+                // SendCommands sends again while this returns true: the next chunk, until all are sent.
+                return iteration < chunkCount;
             };
 
             var sendSuccess = await base.SendCommands(controller, sender, receiver);

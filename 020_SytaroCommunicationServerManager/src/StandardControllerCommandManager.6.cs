@@ -11,16 +11,11 @@ using Sytaro.Business.Managers.Util;
 using Sytaro.Communication.Common.Server;
 using Sytaro.Communication.Common.Server.Cache;
 using Sytaro.Communication.Logging;
-using Sytaro.Communication.Network;
 
-using static Sytaro.Communication.Network.Common.Util;
-using Sytaro.Communication.Network.Common.Util;
-using Sytaro.Communication.Network.Common;
 using Models.AcsController;
 using Google.Protobuf;
 using OneOf;
 using System.ServiceModel;
-using static Sytaro.Communication.Common.Shared.Constants;
 using Sytaro.Communication.Common.Shared;
 using System.Threading.Tasks;
 using Sytaro.Security;
@@ -202,14 +197,13 @@ namespace Sytaro.Communication.Server.Managers
         }
 
         /// <summary>
-        /// Send credentials to a controller using upsert commands (SetUserCredentialCommand)
+        /// Send credentials to a controller as upserts (PushCredentialInfoCommand with IsUpsert)
         /// </summary>
         private async Task<bool> DoPushCredentialInfoToControllerWithUpsertAsync(Guid controllerGuid, CredentialInfo[] infos)
         {
             // The controller is looked up again here. A controller that disconnected since it was
             // picked would give null, and the logging in the catch would also dereference it.
             var controller = GetControllerByControllerGuid(controllerGuid);
-            var start = 0;
             var count = 500;
             var pushTotal = (int)Math.Ceiling((double)infos.Count() / count);
             var iteration = 0;
@@ -230,129 +224,44 @@ namespace Sytaro.Communication.Server.Managers
                     // leaves 700.
                     IEnumerable<CredentialInfo> items = infos.Take(count);
                     infos = infos.Skip(count).ToArray();
-                    var commands = new List<SetUserCredentialCommand>();
-                    foreach (var info in items)
+                    cc.PushCredentialInfoCommand = new PushCredentialInfoCommand()
                     {
-                        commands.Add(new SetUserCredentialCommand()
-                        {
-                            CardNumber = info.CardNumber,
-                            PacsType = (uint)info.PacsType,
-                            PacsSystemId = info.PacsSystemId,
-                            MaxUsesCapability = 100,
-                            MaxUses = 100,
-                            ExpireType = (uint)info.ExpireType, // Converted from enum to uint
-                            Data = info.Data == null ? ByteString.Empty : info.Data, // Responsibility franchise Credential Data. Top 9 bits represent 0=Wildcard, 1-511 are Responsibility ID
-                        });
-                    }
-                    cc.SetUserCredentialCommands = commands.ToArray();
-                    // The plural list is set and the single command is cleared, so each request
-                    // carries only one form of the credential command.
-                    cc.SetUserCredentialCommand = null;
-
-                    // Use the new upsert push info for tracking
-                    controller.PushInfo.UpsertPushInfo.Add(new ControllerPushInfo.PushToController()
-                    {
-                        StartTime = DateTime.Now,
-                        StartId = cc.SetUserCredentialCommands.First().CardNumber.ToString("D11"),
-                        EndId = cc.SetUserCredentialCommands.Last().CardNumber.ToString("D11"),
-                        Count = cc.SetUserCredentialCommands.Length,
-                        IterationNumber = iteration + 1,
-                        Total = pushTotal,
-                    });
+                        PushNum = iteration + 1,
+                        PushCount = pushTotal,
+                        IsUpsert = true
+                    };
+                    cc.PushCredentialInfoCommand.UserCredentialInfos.AddRange(items);
                     ++iteration;
                     return cc;
                 };
 
                 Func<ControllerResponse, bool> receiver = (ControllerResponse cr) =>
                 {
-                    bool hasError = false;
-
-                    if (cr.SetUserCredentialResponses != null)
+                    var response = cr.PushCredentialInfoResponse?.Response;
+                    if (response != PushCredentialInfoResponse.Types.Response.Success)
                     {
-                        foreach (var response in cr.SetUserCredentialResponses)
+                        // failedAttempts counts failed batches. Three failures that no clean batch
+                        // has cleared, or a FailureStop, stop the push.
+                        failedAttempts++;
+                        this.Log(new LogEntry(LoggingEventType.Error, $"Controller {controller.Name} returned {response} for upserted credentials (batch {iteration} of {pushTotal})"));
+                        if (failedAttempts >= maxFailedAttemptsCount || response == PushCredentialInfoResponse.Types.Response.FailureStop)
                         {
-                            if (response.ResultId != ResultId.Ok)
-                            {
-                                hasError = true;
-                                // failedAttempts counts every non-Ok record response, not whole
-                                // batches. Three failed records in one response are enough to stop
-                                // the push.
-                                failedAttempts++;
-                                this.Log(new LogEntry(LoggingEventType.Error, $"Controller {controller.Name} returned error for upserted credential. Result ID {response.ResultId}, Result Data {BitConverter.ToString(response.ResultData)}"));
-
-                                // When the limit is hit, stopped is set and the loop breaks. The
-                                // log lists every card number in this response, including those
-                                // that succeeded.
-                                if (failedAttempts >= maxFailedAttemptsCount)
-                                {
-                                    stopped = true;
-                                    var credId = string.Join(",", cr.SetUserCredentialResponses.Select(c => c.CardNumber.ToString("D11")).ToList());
-                                    this.Log(new LogEntry(LoggingEventType.Error, $"Attempted to upsert credential to controller {controller.Name} {failedAttempts} times without success. Credentials: {credId}"));
-                                    break;
-                                }
-                            }
-                        }
-                    }
-
-                    if (!hasError)
-                    {
-                        // Update latest push
-                        controller.PushInfo.LatestUpsertPushInfo.StartTime = controller.PushInfo.UpsertPushInfo.LastOrDefault().StartTime;
-                        controller.PushInfo.LatestUpsertPushInfo.TotalUpsertsSent = controller.PushInfo.UpsertPushInfo.LastOrDefault().Count;
-
-                        controller.PushInfo.EndTime = DateTime.Now;
-                        controller.PushInfo.EndId = cr.SetUserCredentialCommandsCount.ToString().PadLeft(11, '0');
-                        controller.PushInfo.PushDurationSeconds = (int)(DateTime.Now - controller.PushInfo.StartTime).TotalSeconds;
-
-                        // A batch with no errors resets the failure counter, so the limit of three
-                        // applies only to errors that have not been cleared by a clean batch.
-                        failedAttempts = 0;
-                        this.Log($"Sent {controller.PushInfo.LatestUpsertPushInfo.TotalUpsertsSent} credential upserts at {controller.PushInfo.LatestUpsertPushInfo.StartTime} to controller {controller.Name} ({controller.ControllerGuid}) - Total {cr.SetUserCredentialCommandsCount}/{infos.Count()} Duration {controller.PushInfo.PushDurationSeconds}");
-                    }
-
-                    // start is compared against the remaining record count, not the original
-                    // total, so the end condition depends on how much infos has already shrunk.
-                    // Returning false ends the SendCommands exchange; returning true asks the
-                    // sender for another batch.
-                    if ((start + count) >= infos.Count() || stopped == true)
-                    {
-                        // stopped is cleared before this method returns, so the final "sendSuccess
-                        // && !stopped" cannot see a stop that was recorded here.
-                        stopped = false;
-                        this.Log(new LogEntry() { Message = $"Ending upsert push to controller {controller.Name} ({controller.ControllerGuid}) Total {(start + count)}/{infos.Count()}", Type = LoggingEventType.Advise });
-                        return false;
-                    }
-
-                    // Receive response
-                    if (cr.SetUserCredentialResponses != null)
-                    {
-                        // Response indexes are taken to run 0..n-1. Then the average plus one
-                        // equals the response count. For example, indexes 0..499 average 249.5,
-                        // and 249.5 + 1 = 250.5, which does not equal 500. Reordering or skipping
-                        // indexes also changes the result.
-                        if (cr.SetUserCredentialResponses.Average(a => a.Index) + 1 == cr.SetUserCredentialResponses.Count())
-                        {
-                            start = (int)cr.SetUserCredentialResponses.Average(a => a.Index) + 1;
-                        }
-                        else
-                        {
-                            this.Log(new LogEntry(LoggingEventType.Error, $"SetUserCredentialResponse Index to controller {controller.Name} didn't match. Expected Index {start}, but found {cr.SetUserCredentialResponses.Average(a => a.Index) + 1}"));
-                            // When the indexes do not match, start still moves ahead by one batch,
-                            // so the push goes on rather than resending the batch.
-                            start = start + count; // Done with this batch, move to the next one
+                            stopped = true;
                         }
                     }
                     else
                     {
-                        this.Log(new LogEntry(LoggingEventType.Error, $"{string.Format("No SetUserCredentialResponse received from controller {0}. Expected Index {1}", controller.Name, start)}"));
-                        start = start + count; // Done with this batch
+                        // A batch with no errors resets the failure counter, so the limit of three
+                        // applies only to errors that have not been cleared by a clean batch.
+                        failedAttempts = 0;
+                        this.Log($"Sent credential upserts batch {iteration} of {pushTotal} to controller {controller.Name} ({controller.ControllerGuid})");
                     }
 
-                    // Check we are finished
-                    if ((start + count) >= infos.Count() || stopped == true)
+                    // Returning false ends the SendCommands exchange; returning true asks the
+                    // sender for another batch.
+                    if (!infos.Any() || stopped)
                     {
-                        stopped = false;
-                        this.Log(new LogEntry() { Message = $"Ending upsert push to controller {controller.Name} ({controller.ControllerGuid}) Total {(start + count)}/{infos.Count()}", Type = LoggingEventType.Advise });
+                        this.Log(new LogEntry(LoggingEventType.Information, $"Ending upsert push to controller {controller.Name} ({controller.ControllerGuid}) after {iteration} of {pushTotal} batches", null));
                         return false;
                     }
                     return true;
@@ -460,7 +369,7 @@ namespace Sytaro.Communication.Server.Managers
             return true;
         }
 
-        internal async Task<bool> GetControllerInputsAndOutputs(Guid controllerGuid, Controller controller)
+        internal virtual async Task<bool> GetControllerInputsAndOutputs(Guid controllerGuid, Controller controller)
         {
             this.Log(new LogEntry(LoggingEventType.Verbose, $"Get controller inputs and outputs (ControllerGuid: {controllerGuid})"));
 
@@ -513,7 +422,7 @@ namespace Sytaro.Communication.Server.Managers
             this.Log("PushControllerIOConfigToController ");
         }
 
-        internal async Task<bool> PushControllerIOConfigToController(Guid controllerGuid, Controller controller)
+        internal virtual async Task<bool> PushControllerIOConfigToController(Guid controllerGuid, Controller controller)
         {
             this.Log(new LogEntry(LoggingEventType.Verbose, $"Push Controller IO Config (ControllerGuid: {controllerGuid})"));
             var sendSuccess = false;
@@ -522,11 +431,9 @@ namespace Sytaro.Communication.Server.Managers
             {
                 Func<ControllerCommand, ControllerCommand> sender = (ControllerCommand cc) =>
                 {
-                    cc.SetControllerInputsAndOutputsCommand = new SetControllerInputsAndOutputsCommand() {
-                        DefaultEntryTimer = controller.DefaultEntryTimer ?? ControllerData.DefaultEntryTimer,
-                        ExtendedAccessTime= controller.ExtendedAccessTime ?? ControllerData.DefaultExtendedAccessTime,
-                        PrivateMessageRuleOutput = controller.PrivateMessageRule.HasValue ? (uint)controller.PrivateMessageRule.Value : (uint)BadgeRuleOutput.FeedbackRelay,
-                        TimeBasedAntiPassbackMinutes = controller.TimeBasedAntiPasbackMins ?? ControllerData.DefaultTimeBasedAntiPassbackMinutes,
+                    cc.ConfigureIOCommand = new ConfigureIOCommand() {
+                        InputsConfig = ByteString.CopyFrom(GetDefaultInputsConfig()),
+                        OutputsConfig = ByteString.CopyFrom(GetDefaultOutputsConfig()),
                     };
                     return cc;
                 };
@@ -548,7 +455,7 @@ namespace Sytaro.Communication.Server.Managers
 
             return sendSuccess && !stopped;
         }
-        internal async Task<bool> SendSetOutputCommandsToController(Guid controllerGuid, Controller controller, SetOutputCommand setOuputCommand)
+        internal virtual async Task<bool> SendSetOutputCommandsToController(Guid controllerGuid, Controller controller, SetOutputCommand setOuputCommand)
         {
 
             this.Log(new LogEntry(LoggingEventType.Verbose, $"Push Output Command (ControllerGuid: {controllerGuid})"));
@@ -637,16 +544,13 @@ namespace Sytaro.Communication.Server.Managers
                         this.Log(new LogEntry(LoggingEventType.Error, $"{controller.Name} ({controller.ControllerGuid}) BLE Scan Response is null"));
                         return false;
                     }
-                    else if (cr.BleScanResponse.BleSessionReset.ResultId != ResultId.Ok && cr.BleScanResponse.BleSessionReset.ResultId != ResultId.RestartStatus)
+                    else if (cr.BleScanResponse.Response != Models.AcsController.BLE_ScanResponse.Types.Response.Success)
                     {
-                        this.Log(new LogEntry(LoggingEventType.Error, $"{controller.Name} ({controller.ControllerGuid}) BLE Scan Failed to Start - Result {cr.BleScanResponse.BleSessionReset.ResultId}"));
+                        this.Log(new LogEntry(LoggingEventType.Error, $"{controller.Name} ({controller.ControllerGuid}) BLE Scan Failed to Start - Result {cr.BleScanResponse.Response}"));
                     }
                     else
                     {
-                        if (controller.SupportsScanReset())
-                            this.Log(new LogEntry(LoggingEventType.Information, $"{controller.Name} ({controller.ControllerGuid}) scanning is resetting {cr.BleScanResponse.BleSessionReset.NumberOfDevicesInPreviousScan} BLE devices seen in the last scan"));
-                        else
-                            this.Log(new LogEntry(LoggingEventType.Information, $"{controller.Name} ({controller.ControllerGuid}) scanning started. Result {cr.BleScanResponse.BleSessionReset.ResultId}"));
+                        this.Log(new LogEntry(LoggingEventType.Information, $"{controller.Name} ({controller.ControllerGuid}) scanning started. Result {cr.BleScanResponse.Response}"));
                     }
                     return false;
                 };

@@ -7,37 +7,24 @@ using System.Linq;
 using System.Threading.Tasks;
 using Google.Protobuf;
 using Google.Protobuf.Collections;
-using Sytaro.Business.Contracts.ManagerContracts;
 using Sytaro.Business.Contracts.ServiceContracts;
 using Sytaro.Business.Entities;
 using Sytaro.Business.Events;
 using Sytaro.Business.Managers;
 using Sytaro.Business.Managers.Util;
-using Sytaro.Certificates.Exceptions;
 using Sytaro.Communication.Common;
 using Sytaro.Communication.Common.ModelConverters;
 using Sytaro.Communication.Common.Server;
 using Sytaro.Communication.Logging;
-using Sytaro.Communication.Network;
-using Sytaro.Communication.Server.Extensions;
-using Sytaro.Communication.Server.TransferObjects;
-using Sytaro.Communication.Server.Validation;
 using Sytaro.Core.Context;
 using Sytaro.Core.Enums;
-using Sytaro.Core.EventArguments;
-using Sytaro.Core.Extensions;
 using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
 using Sytaro.Security;
-using Sytaro.Security.Common;
-using Sytaro.Security.Encryption;
 using ControllerCommand = Models.AcsController.ControllerCommand;
-using PullLogsCommand = Models.AcsController.PullLogsCommand;
 using ControllerResponse = Models.AcsController.ControllerResponse;
 using CredentialInfo = Models.AcsController.CredentialInfo;
 using LockMessage = Models.AcsController.LockMessage;
-using LockClearType = Models.AcsController.LockClearType;
-using Sytaro.Communication.Server.Loggers;
 using ReaderConfigOption = Models.AcsController.ConnectorConfig.Types.ReaderConfig.Types.ReaderConfigOption;
 
 namespace Sytaro.Communication.Server.Managers
@@ -219,8 +206,7 @@ namespace Sytaro.Communication.Server.Managers
 
 
             // Number of 500-item batches needed; for example, 1,234 infos gives Ceiling(1234 /
-            // 500) = 3. Only the first batch (start 0) is ever built here, because start is not
-            // advanced anywhere in this method.
+            // 500) = 3. start moves on by one batch each time the controller takes one.
             int pushTotal = (int)Math.Ceiling((double)infos.Count() / (double)count);
             int iteration = 0;
             int maxFailedAttemptsCount = 3;
@@ -238,18 +224,32 @@ namespace Sytaro.Communication.Server.Managers
                     // Skip and Take read start and count when the sender runs, not when the lambda
                     // is created. Changing either variable before SendCommands invokes the sender
                     // changes the batch that gets sent.
-                    Models.AcsController.PushCredentialInfoCommand pushCredCommand = new Models.AcsController.PushCredentialInfoCommand(infos.Skip(start).Take(count));
+                    Models.AcsController.PushCredentialInfoCommand pushCredCommand = new Models.AcsController.PushCredentialInfoCommand { PushNum = iteration + 1, PushCount = pushTotal };
+                    pushCredCommand.UserCredentialInfos.AddRange(infos.Skip(start).Take(count));
                     // Upsert is cleared here for controllers whose firmware is below the upsert
                     // minimum. The check runs on every built command, so each batch is downgraded
                     // the same way.
                     pushCredCommand = ModifyPushCredentialInfoCommand(pushCredCommand, controllerGuid);
-                    cc.PushCredentialInfo = pushCredCommand;
+                    cc.PushCredentialInfoCommand = pushCredCommand;
                     return cc;
                 };
 
+                // True asks SendCommands for another exchange: the next batch after a success, the
+                // same batch after a failure, until every batch is taken or the push stops.
                 Func<ControllerResponse, bool> receiver = rsp =>
                 {
-                    return true;
+                    var response = rsp.PushCredentialInfoResponse?.Response;
+                    if (response == Models.AcsController.PushCredentialInfoResponse.Types.Response.Success)
+                    {
+                        iteration++;
+                        start += count;
+                    }
+                    else if (++failedAttempts >= maxFailedAttemptsCount || response == Models.AcsController.PushCredentialInfoResponse.Types.Response.FailureStop)
+                    {
+                        stopped = true;
+                        return false;
+                    }
+                    return start < infos.Count();
                 };
                 this.Log(new LogEntry(LoggingEventType.Trace, $"PushUserCredentialInfoToController sending (ControllerGuid: {controllerGuid})"));
                 sendSuccess = await SendCommands(controller, sender, receiver);
@@ -265,8 +265,7 @@ namespace Sytaro.Communication.Server.Managers
 
 
 
-            // Success requires both a successful send and a push that was not stopped. stopped is
-            // never set in this method, so the result equals sendSuccess.
+            // Success requires both a successful send and a push that was not stopped.
             return (sendSuccess && !stopped);
         }
 
@@ -292,7 +291,7 @@ namespace Sytaro.Communication.Server.Managers
                 // This could be null, but the requirement is that it's not null at the time of request
                 DoorUpdateInfoCache duic = _doorUpdateInfoCacheRepository.GetAsQueryable(context).Where(d => d != null
                      && d.Door != null
-                    && d.Door.DoorType == DoorType.OnlineDoor
+                    && d.Door.DoorType == DoorType.Online
                     && d.Door.ControllerId == controller.ControllerId).FirstOrDefault();
 
                 return duic;
@@ -304,7 +303,7 @@ namespace Sytaro.Communication.Server.Managers
             using (CommonModelContext context = new CommonModelContext())
             {
                 // This could be null, but the requirement is that it's not null at the time of request
-                List<DoorUpdateInfoCache> duics = _doorUpdateInfoCacheRepository.GetAsQueryable(context).Where(d => d.Door.DoorType == DoorType.OfflineDoor
+                List<DoorUpdateInfoCache> duics = _doorUpdateInfoCacheRepository.GetAsQueryable(context).Where(d => d.Door.DoorType == DoorType.Offline
                     && d.Door.ControllerId == controller.ControllerId).ToList();
 
                 return duics;
@@ -328,7 +327,7 @@ namespace Sytaro.Communication.Server.Managers
                 // scan request below are also skipped.
                 if(controller == null)
                 {
-                    Log(new LogEntry(LoggingEventType.Information, $"Controller {controllerGuid} not found for pushing door info)"));
+                    this.Log(new LogEntry(LoggingEventType.Information, $"Controller {controllerGuid} not found for pushing door info)"));
                     return false;
                 }
 
@@ -336,7 +335,7 @@ namespace Sytaro.Communication.Server.Managers
 
                 RepeatedField<Models.AcsMpd.MessageUnionPackage> mups = new RepeatedField<Models.AcsMpd.MessageUnionPackage>();
                 // Stays an empty key and an empty package list when there is no lock update info.
-                // In that case a default PushOnlineDoorInfoCommand is sent.
+                // In that case a default PushDoorInfoCommand is sent.
                 byte[] key = new byte[] { };
 
                 DoorUpdateInfoCache duic = GetDoorUpdateInfoCacheForController(controller);
@@ -354,7 +353,7 @@ namespace Sytaro.Communication.Server.Managers
                     // Uses the latest alarm shared key for this door cache, and sends it together
                     // with the message packages.
                     DoorKey dk =
-                        _doorKeyManager.GetLatestDoorKey(duic.DoorUpdateInfoCacheId, DoorKeyType.AlarmSharedKey);
+                        _doorKeyManager.GetLatestDoorKey(duic.DoorUpdateInfoCacheId, DoorKeyType.Bundle);
 
                     key = _doorKeyManager.GetKeyFromDoorKey(dk);
                 }
@@ -366,19 +365,21 @@ namespace Sytaro.Communication.Server.Managers
                     Func<ControllerCommand, ControllerCommand> sender = cc =>
                     {
 
-                        PushOnlineDoorInfoCommand command = new PushOnlineDoorInfoCommand();
+                        Models.AcsController.PushDoorInfoCommand command = new Models.AcsController.PushDoorInfoCommand();
                         if (isDoor == true)
                         {                        
-                            command = new PushOnlineDoorInfoCommand(mups, key);
+                            command = new Models.AcsController.PushDoorInfoCommand { IsDoor = true, Key = ByteString.CopyFrom(key) };
+                            command.MessageUnions.AddRange(mups.Select(mup => mup.MessageUnion));
                         }
-                        cc.PushOnlineDoorInfo = command;
+                        cc.PushDoorInfoCommand = command;
                        
                         return cc;
                     };
 
+                    // A try-again answer sends the door info again, up to maxFailedAttemptsCount times.
                     Func<ControllerResponse, bool> receiver = rsp =>
                     {
-                        return true;
+                        return rsp.PushDoorInfoResponse?.Response == Models.AcsController.PushDoorInfoResponse.Types.Response.FailureTryagain && ++failedAttempts < maxFailedAttemptsCount;
                     };
                 this.Log(new LogEntry(LoggingEventType.Trace, $"PushOnlineDoorInfoToController sending (ControllerGuid: {controllerGuid})"));
                 sendSuccess = await SendCommands(controller, sender, receiver);
@@ -433,14 +434,14 @@ namespace Sytaro.Communication.Server.Managers
                         // The config is rebuilt each time the sender runs. It is always the
                         // default layout, whichever controller it is sent to.
                         Models.AcsController.ConnectorConfig config = GetConnectorConfig();
-                        cc.ConfigureConnectors = new Models.AcsController.ConfigureConnectors(config);
+                        cc.ConfigureConnectorsCommand = new Models.AcsController.ConfigureConnectorsCommand { ConnectorConfig = config };
 
                         return cc;
                     };
 
                     Func<ControllerResponse, bool> receiver = rsp =>
                     {
-                        return true;
+                        return false;
                     };
                     this.Log(new LogEntry(LoggingEventType.Trace, $"PushConfigureConnectorsToControllers sending (ControllerGuid: {controllerGuid})"));
                     sendSuccess = await SendCommands(controller, sender, receiver);
@@ -475,17 +476,17 @@ namespace Sytaro.Communication.Server.Managers
 
             Models.AcsController.ConnectorConfig.Types.ReaderConfig defaultReaderConfig = new Models.AcsController.ConnectorConfig.Types.ReaderConfig();
             defaultReaderConfig.AssignedDoorIndex = assignedDoorIndex;
-            defaultReaderConfig.ReaderConfigOption = ReaderConfigOption.ReaderConfigOsdpBasic;
+            defaultReaderConfig.ReaderConfigOption = ReaderConfigOption.ReaderEnabled;
             config.ReaderConfigs.Add(defaultReaderConfig);
 
             Models.AcsController.ConnectorConfig.Types.InputType defaultInputType = new Models.AcsController.ConnectorConfig.Types.InputType();
             defaultInputType.AssignedDoorIndex = assignedDoorIndex;
-            defaultInputType.InputTypeOption = Models.AcsController.ConnectorConfig.Types.InputType.Types.InputTypeOption.InputTypeEndOfLine;
+            defaultInputType.InputTypeOption = Models.AcsController.ConnectorConfig.Types.InputType.Types.InputTypeOption.InputDoorOpenSensor;
             config.InputTypes.Add(defaultInputType);
 
             Models.AcsController.ConnectorConfig.Types.OutputConfig defaultOutputConfig = new Models.AcsController.ConnectorConfig.Types.OutputConfig();
             defaultOutputConfig.AssignedDoorIndex = assignedDoorIndex;
-            defaultOutputConfig.OutputConfigOption = Models.AcsController.ConnectorConfig.Types.OutputConfig.Types.OutputConfigOption.OutputConfigDoorLock;
+            defaultOutputConfig.OutputConfigOption = Models.AcsController.ConnectorConfig.Types.OutputConfig.Types.OutputConfigOption.OutputEnabled;
             // The same OutputConfig instance is added twice, plus once to the relays. Changing it
             // afterwards changes all three entries.
             config.Output12V.Add(defaultOutputConfig);
@@ -505,22 +506,22 @@ namespace Sytaro.Communication.Server.Managers
         /// </summary>
         public override async Task<Boolean> UnlockDoorAsync(ISourceContext sourceContext, int doorId, Guid messageUuid)
         {
-            return await SendStimuliAsync(sourceContext, doorId, messageUuid, Models.AcsController.Stimuli.Unlock);
+            return await SendStimuliAsync(sourceContext, doorId, messageUuid, Models.AcsController.Stimuli.DscVcpPassThrough);
         }
 
         public override async Task<Boolean> ToggleDoorAsync(ISourceContext sourceContext, int doorId, Guid messageUuid)
         {
-            return await SendStimuliAsync(sourceContext, doorId, messageUuid, Models.AcsController.Stimuli.Toggle);
+            return await SendStimuliAsync(sourceContext, doorId, messageUuid, Models.AcsController.Stimuli.DscVcpToggle2);
         }
 
         public override async Task<Boolean> LockdownDoorAsync(ISourceContext sourceContext, int doorId, Guid messageUuid)
         {
-            return await SendStimuliAsync(sourceContext, doorId, messageUuid, Models.AcsController.Stimuli.SetLockdown);
+            return await SendStimuliAsync(sourceContext, doorId, messageUuid, Models.AcsController.Stimuli.DscVcpLdEnable);
         }
 
         public override async Task<Boolean> CancelLockdownDoorAsync(ISourceContext sourceContext, int doorId, Guid messageUuid)
         {
-            return await SendStimuliAsync(sourceContext, doorId, messageUuid, Models.AcsController.Stimuli.CancelLockdown);
+            return await SendStimuliAsync(sourceContext, doorId, messageUuid, Models.AcsController.Stimuli.DscVcpLdCancel);
         }
 
         public override async Task<Boolean> RequestLockInfoUpdateAsync(ISourceContext sourceContext, int doorId, Guid messageUuid)
@@ -535,18 +536,18 @@ namespace Sytaro.Communication.Server.Managers
 
             // The tracker item is registered as pending before the message is built and sent, so
             // it exists even if the send fails.
-            LockMessageTrackerItem lockMessageTrackerItem = CreateNewPendingMessageTrackerItem(doorId, messageUuid, LockMessageType.PullLockInfo);
+            LockMessageTrackerItem lockMessageTrackerItem = CreateNewPendingMessageTrackerItem(doorId, messageUuid, LockMessageType.LM_REQUEST_LOCK_INFO);
 
                 LockMessage lockMessage = buildPullLockInfoMessage(doorId, messageUuid);
 
-                return await SendRemoteMessageRequestAsync(lockMessage, lockMessageTrackerItem, doorId, Models.OfflineLock.MpdRequest.Types.BundleType.RemoteLockInfo);
+                return await SendRemoteMessageRequestAsync(lockMessage, lockMessageTrackerItem, doorId, Models.OfflineLock.MpdRequest.Types.BundleType.MpdLockInfo);
         }
 
         public async Task<Boolean> SendCancelLockMessageAsync(Guid lockMessageUUID)
         {
             // FirstOrDefault returns null for an unknown uuid. The next line reads
             // lockMessage.DoorId, so that case throws.
-            LockMessageTrackerItem lockMessage = _lockMessageTrackingManager.Items.Where(x => x.LockMessageUUID == lockMessageUUID).FirstOrDefault();
+            LockMessageTrackerItem lockMessage = _lockMessageTrackingManager.GetLockMessageTrackerItems().Where(x => x.LockMessageUUID == lockMessageUUID).FirstOrDefault();
             Controller controller = GetAssignedDoorController(lockMessage.DoorId);
 
             Func<ControllerCommand, ControllerCommand> sender = cc =>
@@ -596,23 +597,23 @@ namespace Sytaro.Communication.Server.Managers
         public async Task<Boolean> SendRequestRemoteUpdateFirmwareAsync(int doorId, Guid messageUuid, int firmwareId)
         {
 
-            LockMessageTrackerItem lockMessageTrackerItem = CreateNewPendingMessageTrackerItem(doorId, messageUuid, LockMessageType.FirmwareUpdate);
+            LockMessageTrackerItem lockMessageTrackerItem = CreateNewPendingMessageTrackerItem(doorId, messageUuid, LockMessageType.LM_FIRMWARE);
 
             LockMessage lockMessage = buildLockFirmwareMessage(doorId, messageUuid, firmwareId);
 
-            return await SendRemoteMessageRequestAsync(lockMessage, lockMessageTrackerItem, doorId, Models.OfflineLock.MpdRequest.Types.BundleType.FirmwareUpdate);
+            return await SendRemoteMessageRequestAsync(lockMessage, lockMessageTrackerItem, doorId, Models.OfflineLock.MpdRequest.Types.BundleType.LockConfig);
         }
 
         public async Task<Boolean> SendRequestRemotePullLogsAsync(int doorId, Guid messageUuid, bool includeClearLogs)
         {
 
-            LockMessageTrackerItem lockMessageTrackerItem = CreateNewPendingMessageTrackerItem(doorId, messageUuid, LockMessageType.LogFileUpload);
+            LockMessageTrackerItem lockMessageTrackerItem = CreateNewPendingMessageTrackerItem(doorId, messageUuid, LockMessageType.LM_REQUEST_AUDITS);
 
             
             LockMessage lockMessage = buildPullLockAuditsMessage(doorId, messageUuid, includeClearLogs);
 
 
-            return await this.SendRemoteMessageRequestAsync(lockMessage, lockMessageTrackerItem, doorId, Models.OfflineLock.MpdRequest.Types.BundleType.LogFileUpload);
+            return await this.SendRemoteMessageRequestAsync(lockMessage, lockMessageTrackerItem, doorId, Models.OfflineLock.MpdRequest.Types.BundleType.Audits);
         }
 
         public async Task<Boolean> ResetReaderCommsAsync(int doorId, List<int> readerIds)
@@ -638,7 +639,7 @@ namespace Sytaro.Communication.Server.Managers
                 {   
                     // Only online doors get the reset command. Offline doors with a controller
                     // fall through and return false.
-                    if (door.DoorType == Sytaro.Core.Enums.DoorType.OnlineDoor)
+                    if (door.DoorType == Sytaro.Core.Enums.DoorType.Online)
                     {
                         //Send online door reset reader command
                         this.Log(new LogEntry(LoggingEventType.Information, $"Reset readers sent to online door {door.EntityName}"));
@@ -661,13 +662,12 @@ namespace Sytaro.Communication.Server.Managers
         public async Task<Boolean> SendRequestRemoteUpdateDoorAsync(int doorId, Guid messageUuid)
         {
 
-            LockMessageTrackerItem lockMessageTrackerItem = CreateNewPendingMessageTrackerItem(doorId, messageUuid, LockMessageType.LockConfigUpdate);
+            LockMessageTrackerItem lockMessageTrackerItem = CreateNewPendingMessageTrackerItem(doorId, messageUuid, LockMessageType.LM_LOCK_CONFIG);
 
             LockMessage lockMessage = buildLockConfigMessage(doorId, messageUuid);
 
-            // The request is sent with the FirmwareUpdate bundle type, even though it is tracked
-            // as LockConfigUpdate.
-            return await SendRemoteMessageRequestAsync(lockMessage, lockMessageTrackerItem, doorId, Models.OfflineLock.MpdRequest.Types.BundleType.FirmwareUpdate);
+            // The request is sent with the LockConfig bundle type and tracked as LM_LOCK_CONFIG.
+            return await SendRemoteMessageRequestAsync(lockMessage, lockMessageTrackerItem, doorId, Models.OfflineLock.MpdRequest.Types.BundleType.LockConfig);
         }
 
         /// <summary>

@@ -14,9 +14,9 @@ using Sytaro.Repositories.Interfaces;
 using Sytaro.Business.Contracts.ServiceContracts;
 using Sytaro.Data.Contexts;
 
-using AcsController = Sytaro.Communication.Common.Models.AcsController;
+using AcsController = Models.AcsController;
 using ModelConv = Sytaro.Communication.Common.ModelConverters;
-using OfflineLock = Sytaro.Communication.Common.Models.OfflineLock;
+using OfflineLock = Models.OfflineLock;
 using LockMessageTrackerItem = Sytaro.Business.Entities.LockMessageTrackerItem;
 
 namespace Sytaro.Communication.Server.Managers
@@ -31,7 +31,7 @@ namespace Sytaro.Communication.Server.Managers
             // The tracker item is created before the door is looked up, so it exists even when the
             // door has no controller; on that path its status is not updated here.
             LockMessageTrackerItem trackerItem = CreateNewPendingMessageTrackerItem(doorId, messageUuid,
-                                                                                    LockMessageType.Stimuli);
+                                                                                    LockMessageType.LM_STIMULI);
             IDoorRepository dRepository = _removableRepositoryFactory.GetRepository<IDoorRepository>();
             Door door = dRepository.Get(doorId);
             // A door without a controller, or with a controller that cannot be found, yields
@@ -41,7 +41,7 @@ namespace Sytaro.Communication.Server.Managers
                 var doorZoneUnionSerializer = new Communication.Common.ModelConverters.DoorZoneUnionSerializer();
                 OfflineLock.DoorZoneUnion doorZoneUnion = new OfflineLock.DoorZoneUnion
                 {
-                    Type = OfflineLock.DoorZoneUnion.Types.DZType.Control,
+                    Type = OfflineLock.DoorZoneUnion.Types.DZType.Door,
                     Number = (uint)doorId
                 };
                 byte[] doorZoneUnionSerialized = doorZoneUnionSerializer.Serialize(doorZoneUnion);
@@ -66,24 +66,24 @@ namespace Sytaro.Communication.Server.Managers
                     bool success = await base.SendCommands(controller, sender);
                     if(success) SaveStimuliAudit(sourceContext, door, stimuli);
                     result = success;
-                    UpdateTrackerItemStatus(trackerItem, result ? LockMessageStatus.Sent : LockMessageStatus.Failed);
+                    UpdateTrackerItemStatus(trackerItem, result ? LockMessageStatus.SENT_PENDING : LockMessageStatus.ERROR);
                 }
                 else if (controller != null && door.DoorType == DoorType.Offline)
                 {
                     this.Log(new LogEntry(LoggingEventType.Information, String.Format("Stimuli {1} sent to offine door {0}", door.EntityName, stimuli) ));
-                    OfflineLock.LockMessage lockMessage = buildOfflineLockStimuliMessage(doorId, messageUuid, stimuli);
+                    AcsController.LockMessage lockMessage = buildOfflineLockStimuliMessage(doorId, messageUuid, stimuli);
                     // A null message means no offline cache entry exists for the door, so the
                     // tracker is closed as Failed before anything is sent.
                     if (lockMessage == null)
                     {
-                        UpdateTrackerItemStatus(trackerItem, LockMessageStatus.Failed);
+                        UpdateTrackerItemStatus(trackerItem, LockMessageStatus.ERROR);
                         return false;
                     }
                     // For offline doors the tracker status is set inside
                     // SendRemoteMessageRequestAsync rather than here, and the bundle type passed
-                    // is LockInfoRequest even though the payload is a stimuli bundle.
+                    // is MpdLockInfo even though the payload is a stimuli bundle.
                     bool success = await SendRemoteMessageRequestAsync(lockMessage, trackerItem, doorId,
-                                                              OfflineLock.MpdRequest.Types.BundleType.LockInfoRequest);
+                                                              OfflineLock.MpdRequest.Types.BundleType.MpdLockInfo);
                     if(success) SaveStimuliAudit(sourceContext, door, stimuli);
                     result = success;
                 }
@@ -104,19 +104,19 @@ namespace Sytaro.Communication.Server.Managers
         private void SaveStimuliAudit(ISourceContext sourceContext, Door door, AcsController.Stimuli stimuli)
         {
             EventCode eventCode = EventCodes.REMOTE_ADMIN_QUICK_UNLOCK;
-            if (stimuli == AcsController.Stimuli.OpenMomentary)
+            if (stimuli == AcsController.Stimuli.DscVcpPassThrough)
             {
                 eventCode = EventCodes.REMOTE_ADMIN_QUICK_UNLOCK;
             }
-            if (stimuli == AcsController.Stimuli.Toggle)
+            if (stimuli == AcsController.Stimuli.DscVcpToggle2)
             {
                 eventCode = EventCodes.REMOTE_ADMIN_TOGGLE;
             }
-            if (stimuli == AcsController.Stimuli.Lockdown)
+            if (stimuli == AcsController.Stimuli.DscVcpLdEnable)
             {
                 eventCode = EventCodes.REMOTE_ADMIN_LOCKDOWN_INITIATED;
             }
-            if (stimuli == AcsController.Stimuli.LockdownOff)
+            if (stimuli == AcsController.Stimuli.DscVcpLdCancel)
             {
                 eventCode = EventCodes.REMOTE_ADMIN_LOCKDOWN_CANCELED;
             }
@@ -133,9 +133,9 @@ namespace Sytaro.Communication.Server.Managers
         {
             //prep message union
             OfflineLock.MessageUnion messageUnion = new OfflineLock.MessageUnion();
-            messageUnion.Type = OfflineLock.MessageUnion.Types.MessageType.StimuliBundle;
+            messageUnion.Type = OfflineLock.MessageUnion.Types.MessageType.TriggerStimuli;
             OfflineLock.StimuliBundle stimuliBundle = new OfflineLock.StimuliBundle();
-            stimuliBundle.Stimuli = this.StimuliConverter(stimuli);
+            stimuliBundle.Stimuli = StimuliConverter(stimuli);
             var stimuliBundleSerializer = new Communication.Common.ModelConverters.StimuliBundleSerializer();
             var stimuliBundleSerialized = stimuliBundleSerializer.Serialize(stimuliBundle);
             var stimuliBundleEncrypted = Cryptography.Encrypt(stimuliBundleSerialized, acsKeyBytes);
@@ -153,7 +153,7 @@ namespace Sytaro.Communication.Server.Managers
         {
             //prep bundle
             OfflineLock.MpdRequest mpdRequest = new OfflineLock.MpdRequest();
-            mpdRequest.RequestType = OfflineLock.MpdRequest.Types.BundleType.LockInfoRequest;
+            mpdRequest.RequestType = OfflineLock.MpdRequest.Types.BundleType.MpdLockInfo;
             mpdRequest.Index = 1;
 
             //prep message union
@@ -171,7 +171,7 @@ namespace Sytaro.Communication.Server.Managers
         {
             //prep bundle
             OfflineLock.MpdRequest mpdRequest = new OfflineLock.MpdRequest();
-            mpdRequest.RequestType = OfflineLock.MpdRequest.Types.BundleType.AuditsRequest;
+            mpdRequest.RequestType = OfflineLock.MpdRequest.Types.BundleType.Audits;
             mpdRequest.Index = 1;
 
             //prep message union
@@ -186,19 +186,19 @@ namespace Sytaro.Communication.Server.Managers
         }
 
         /// <summary>
-        /// Uses the same AuditsRequest payload as the audit pull, but the DelAuditsBundle union
+        /// Uses the same Audits request payload as the audit pull, but the DeleteAudits union
         /// type is what tells the lock to clear its audits.
         /// </summary>
         private byte[] buildLockRequestDeleteAuditsMessageUnionBytes()
         {
             //prep bundle
             OfflineLock.MpdRequest mpdRequest = new OfflineLock.MpdRequest();
-            mpdRequest.RequestType = OfflineLock.MpdRequest.Types.BundleType.AuditsRequest;
+            mpdRequest.RequestType = OfflineLock.MpdRequest.Types.BundleType.Audits;
             mpdRequest.Index = 1;
 
             //prep message union
             OfflineLock.MessageUnion messageUnion = new OfflineLock.MessageUnion();
-            messageUnion.Type = OfflineLock.MessageUnion.Types.MessageType.DelAuditsBundle;
+            messageUnion.Type = OfflineLock.MessageUnion.Types.MessageType.DeleteAudits;
             var mpdRequestSerializer = new Communication.Common.ModelConverters.MpdRequestSerializer();
             messageUnion.Bundle = Google.Protobuf.ByteString.CopyFrom(mpdRequestSerializer.Serialize(mpdRequest));
             var messageUnionSerializer = new Communication.Common.ModelConverters.MessageUnionSerializer();
@@ -216,7 +216,7 @@ namespace Sytaro.Communication.Server.Managers
         {
             //prep message union
             OfflineLock.MessageUnion messageUnion = new OfflineLock.MessageUnion();
-            messageUnion.Type = OfflineLock.MessageUnion.Types.MessageType.CustomCardConfigBundle;
+            messageUnion.Type = OfflineLock.MessageUnion.Types.MessageType.MsgCustomCardConfig;
             OfflineLock.CustomCardConfigBundle cardConfig = new OfflineLock.CustomCardConfigBundle();
             var modelconfig= new OfflineLock.CustomCardConfig();
             var customCardConfig = ExtendedConfigManager.GetCustomCardConfig();
@@ -250,7 +250,7 @@ namespace Sytaro.Communication.Server.Managers
         /// are refused and their tracker item is marked Failed, because this path is only for
         /// offline locks.
         /// </summary>
-        public async Task<bool> SendRemoteMessageRequestAsync(AcsController.LockMessage lockMessage, Sytaro.Business.Entities.LockMessageTrackerItem lockMessageTrackerItem, int doorId, Sytaro.Communication.Common.Models.OfflineLock.MpdRequest.Types.BundleType bundleType)
+        public async Task<bool> SendRemoteMessageRequestAsync(AcsController.LockMessage lockMessage, Sytaro.Business.Entities.LockMessageTrackerItem lockMessageTrackerItem, int doorId, OfflineLock.MpdRequest.Types.BundleType bundleType)
         {
             IControllerRepository cRepository = _dataRepositoryFactory.GetRepository<IControllerRepository>();
             IDoorRepository dRepository = _removableRepositoryFactory.GetRepository<IDoorRepository>();
@@ -258,7 +258,7 @@ namespace Sytaro.Communication.Server.Managers
             var doorZoneUnionSerializer = new Communication.Common.ModelConverters.DoorZoneUnionSerializer();
             OfflineLock.DoorZoneUnion doorZoneUnion = new OfflineLock.DoorZoneUnion
             {
-                Type = OfflineLock.DoorZoneUnion.Types.DZType.Control,
+                Type = OfflineLock.DoorZoneUnion.Types.DZType.Door,
                 Number = (uint)doorId
             };
 
@@ -270,18 +270,18 @@ namespace Sytaro.Communication.Server.Managers
                 Controller controller = getControllerById(door.ControllerId.Value);
                 if (controller != null && door.DoorType == DoorType.Online)
                 {
-                    UpdateTrackerItemStatus(lockMessageTrackerItem, LockMessageStatus.Failed);
+                    UpdateTrackerItemStatus(lockMessageTrackerItem, LockMessageStatus.ERROR);
                     return false;
                 }
                 else if (controller != null && door.DoorType == DoorType.Offline)
                 {
 
                     //Send dscc command to the UI indicating that the door is during remote update
-                    Sytaro.Communication.Common.Models.AcsController.DoorStateChangeCommand dscc =
-                        new Sytaro.Communication.Common.Models.AcsController.DoorStateChangeCommand();
-                    // The door is reported as InRemoteUpdate before the null message check, so a
+                    global::Models.AcsController.DoorStateChangeCommand dscc =
+                        new global::Models.AcsController.DoorStateChangeCommand();
+                    // The door is reported as pending before the null message check, so a
                     // null lockMessage still raises this state event but returns false.
-                    dscc.State = Sytaro.Communication.Common.Models.AcsController.DoorStateChangeCommand.Types.LockState.InRemoteUpdate;
+                    dscc.State = global::Models.AcsController.DoorStateChangeCommand.Types.LockState.DscPending;
                     var eventArgs = base.getDoorStateEventArgs(controller.ControllerGuid, door.DoorId, dscc, DoorBatteryState.Unknown);
                     OnDoorStateEvent(eventArgs);
 
@@ -294,7 +294,7 @@ namespace Sytaro.Communication.Server.Managers
 
                     //update the item with the lock message
                     lockMessageTrackerItem.BundleItems = new List<LockMessageBundleItem>
-                    {new LockMessageBundleItem(Sytaro.Communication.Common.Models.OfflineLock.MessageUnion.Types.MessageType.RequestBundle, bundleType)};
+                    {new LockMessageBundleItem(global::Models.OfflineLock.MessageUnion.Types.MessageType.RequestBundle, bundleType)};
                     _lockMessageTrackingManager.AddOrUpdateItem(lockMessageTrackerItem);
 
                     var sender = new Func<AcsController.ControllerCommand, AcsController.ControllerCommand>(cc =>
@@ -338,8 +338,8 @@ namespace Sytaro.Communication.Server.Managers
 
             // The cached LockUpdateInfo is parsed only to read its packages; a malformed cache
             // blob makes the parser throw here.
-            Sytaro.Communication.Common.Models.AcsMpd.LockUpdateInfo lockUpdateInfo = Sytaro.Communication.Common.Models.AcsMpd.LockUpdateInfo.Parser.ParseFrom(doorUpdateInfoCache.LockUpdateInfo);
-            Google.Protobuf.Collections.RepeatedField<Sytaro.Communication.Common.Models.AcsMpd.MessageUnionPackage> messageUnionPackages = lockUpdateInfo.MessageUnionPackages;
+            global::Models.AcsMpd.LockUpdateInfo lockUpdateInfo = global::Models.AcsMpd.LockUpdateInfo.Parser.ParseFrom(doorUpdateInfoCache.LockUpdateInfo);
+            Google.Protobuf.Collections.RepeatedField<global::Models.AcsMpd.MessageUnionPackage> messageUnionPackages = lockUpdateInfo.MessageUnionPackages;
             this.Log(new LogEntry(LoggingEventType.Debug, String.Format("Sending stimuli {1} to door {0}", doorUpdateInfoCache.EntityName, stimuli) ));
             lockMessageBundles.Add(buildLockStimuliMessageUnionBytes(stimuli, acsKeyBytes));
 
@@ -347,7 +347,7 @@ namespace Sytaro.Communication.Server.Managers
             lockMessage = buildLockMessage(doorId,
                                               messageUuid,
                                               lockMessageBundles,
-                                              AcsController.LockMessage.Types.LockMessageType.StimuliBundle,
+                                              AcsController.LockMessage.Types.LockMessageType.LmStimuli,
                                               true);
             return lockMessage;
         }
@@ -378,8 +378,8 @@ namespace Sytaro.Communication.Server.Managers
                 return null;
             }
 
-            Sytaro.Communication.Common.Models.AcsMpd.LockUpdateInfo lockUpdateInfo = Sytaro.Communication.Common.Models.AcsMpd.LockUpdateInfo.Parser.ParseFrom(doorUpdateInfoCache.LockUpdateInfo);
-            Google.Protobuf.Collections.RepeatedField<Sytaro.Communication.Common.Models.AcsMpd.MessageUnionPackage> messageUnionPackages = lockUpdateInfo.MessageUnionPackages;
+            global::Models.AcsMpd.LockUpdateInfo lockUpdateInfo = global::Models.AcsMpd.LockUpdateInfo.Parser.ParseFrom(doorUpdateInfoCache.LockUpdateInfo);
+            Google.Protobuf.Collections.RepeatedField<global::Models.AcsMpd.MessageUnionPackage> messageUnionPackages = lockUpdateInfo.MessageUnionPackages;
             this.Log(new LogEntry(LoggingEventType.Debug, String.Format("Getting latest lock info for door {0}", doorUpdateInfoCache.EntityName) ));
             lockMessageBundles.Add(buildLockInfoRequestMessageUnionBytes());
             // The request is sent with the Generic lock message type, not a lock config type, as
@@ -389,7 +389,7 @@ namespace Sytaro.Communication.Server.Managers
             lockMessage = buildLockMessage(doorId,
                                               messageUuid,
                                               lockMessageBundles,
-                                              AcsController.LockMessage.Types.LockMessageType.Generic, 
+                                              AcsController.LockMessage.Types.LockMessageType.LmGeneric, 
                                               true);
             return lockMessage;
         }
@@ -415,8 +415,8 @@ namespace Sytaro.Communication.Server.Managers
             if (doorUpdateInfoCache == null)
                 return null;
 
-            Sytaro.Communication.Common.Models.AcsMpd.LockUpdateInfo lockUpdateInfo = Sytaro.Communication.Common.Models.AcsMpd.LockUpdateInfo.Parser.ParseFrom(doorUpdateInfoCache.LockUpdateInfo);
-            Google.Protobuf.Collections.RepeatedField<Sytaro.Communication.Common.Models.AcsMpd.MessageUnionPackage> messageUnionPackages = lockUpdateInfo.MessageUnionPackages;
+            global::Models.AcsMpd.LockUpdateInfo lockUpdateInfo = global::Models.AcsMpd.LockUpdateInfo.Parser.ParseFrom(doorUpdateInfoCache.LockUpdateInfo);
+            Google.Protobuf.Collections.RepeatedField<global::Models.AcsMpd.MessageUnionPackage> messageUnionPackages = lockUpdateInfo.MessageUnionPackages;
             this.Log(new LogEntry(LoggingEventType.Debug, String.Format("Adding Message Union for getting lock audits for door {0}", doorUpdateInfoCache.EntityName) ));
             lockMessageBundles.Add(buildLockRequestAuditsMessageUnionBytes());
 
@@ -430,7 +430,7 @@ namespace Sytaro.Communication.Server.Managers
             lockMessage = buildLockMessage(doorId,
                                               messageUuid,
                                               lockMessageBundles,
-                                              AcsController.LockMessage.Types.LockMessageType.AuditsBundle,
+                                              AcsController.LockMessage.Types.LockMessageType.LmRequestAudits,
                                               true);
             return lockMessage;
         }
@@ -457,20 +457,17 @@ namespace Sytaro.Communication.Server.Managers
             // The cache lookup above is not null-checked here, unlike the other builders; callers
             // must ensure an offline cache entry exists for the door before asking for a config
             // message.
-            Sytaro.Communication.Common.Models.AcsMpd.LockUpdateInfo lockUpdateInfo = Sytaro.Communication.Common.Models.AcsMpd.LockUpdateInfo.Parser.ParseFrom(doorUpdateInfoCache.LockUpdateInfo);
-            Google.Protobuf.Collections.RepeatedField<Sytaro.Communication.Common.Models.AcsMpd.MessageUnionPackage> messageUnionPackages = lockUpdateInfo.MessageUnionPackages;
-            //add message union for remote update (exclude factoryreset)
-            foreach (Sytaro.Communication.Common.Models.AcsMpd.MessageUnionPackage item in messageUnionPackages)
+            global::Models.AcsMpd.LockUpdateInfo lockUpdateInfo = global::Models.AcsMpd.LockUpdateInfo.Parser.ParseFrom(doorUpdateInfoCache.LockUpdateInfo);
+            Google.Protobuf.Collections.RepeatedField<global::Models.AcsMpd.MessageUnionPackage> messageUnionPackages = lockUpdateInfo.MessageUnionPackages;
+            //add message union for remote update
+            foreach (global::Models.AcsMpd.MessageUnionPackage item in messageUnionPackages)
             {
                 string messageString = SerializationHelper.ByteArrayToHexString(item.MessageUnion.ToArray());
                     OfflineLock.MessageUnion tMessageUnion = new ModelConv.MessageUnionSerializer().Deserialize(item.MessageUnion.ToArray());
                 OfflineLock.MessageUnion.Types.MessageType mt = tMessageUnion.Type;
                 //request config and updated firmware version
-                if (mt != OfflineLock.MessageUnion.Types.MessageType.FactoryReset)
-                {
-                    this.Log(new LogEntry(LoggingEventType.Debug, String.Format("Adding Message Union Type {0} for remote update", mt) ));
-                    lockMessageBundles.Add(item.MessageUnion.ToArray());
-                }
+                this.Log(new LogEntry(LoggingEventType.Debug, String.Format("Adding Message Union Type {0} for remote update", mt) ));
+                lockMessageBundles.Add(item.MessageUnion.ToArray());
             }
 
             //lock config and updated firmware version
@@ -483,7 +480,7 @@ namespace Sytaro.Communication.Server.Managers
             lockMessage = buildLockMessage(doorId,
                                               messageUuid,
                                               lockMessageBundles,
-                                              AcsController.LockMessage.Types.LockMessageType.LockConfigBundle,
+                                              AcsController.LockMessage.Types.LockMessageType.LmLockConfig,
                                               true);
             var aa = lockMessage;
             return lockMessage;

@@ -11,20 +11,16 @@ using Sytaro.Business.Managers;
 using Sytaro.Business.Managers.Util;
 using Sytaro.Certificates;
 using Sytaro.Communication.Common;
-using Sytaro.Communication.Common.Events;
 using Sytaro.Communication.Common.ModelConverters;
 using Sytaro.Communication.Common.Server;
 using Sytaro.Communication.CloudServerProxy;
-using Sytaro.Communication.Network;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Data;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Exceptions;
 using Sytaro.Communication.Logging;
-using Sytaro.Communication.Server.ServerModels;
 using Sytaro.Data.Contexts;
 using Sytaro.Firmware.Common;
-using Sytaro.Repositories.ConnectedApp;
 using Sytaro.Repositories.Interfaces;
 using Sytaro.Security;
 using System;
@@ -72,7 +68,7 @@ namespace Sytaro.Communication.Server.Managers
             // Contains the entire transport message to be sent to door
             //
             var lockMsg = new LockMessage();
-            lockMsg.LockMessageType = LockMessage.Types.LockMessageType.FIRMWARE;
+            lockMsg.LockMessageType = LockMessage.Types.LockMessageType.LmFirmware;
 
             //
             // a list of all the MessageUnions (the INNER messages) with the firmware bundle(s)
@@ -162,7 +158,7 @@ namespace Sytaro.Communication.Server.Managers
 
             // The lockMsg built above is replaced here. Only this result is returned, and it is
             // null when the door has no Bluetooth address.
-            lockMsg = buildLockMessage(doorId, messageUuid, muBundleFirmwareList, LockMessage.Types.LockMessageType.FIRMWARE);
+            lockMsg = buildLockMessage(doorId, messageUuid, muBundleFirmwareList, LockMessage.Types.LockMessageType.LmFirmware);
 
             return lockMsg;
         }
@@ -180,7 +176,7 @@ namespace Sytaro.Communication.Server.Managers
             msg.Process = isLast;
 
             MessageUnion mu = new MessageUnion();
-            mu.Type = MessageUnion.Types.MessageType.Bundle;
+            mu.Type = MessageUnion.Types.MessageType.FirmwareBundle;
 
             // Serialize this firmware message to put in the MessageUnion
             FirmwareBundleSerializer fbSerializer = new FirmwareBundleSerializer();
@@ -266,24 +262,24 @@ namespace Sytaro.Communication.Server.Managers
         {
             switch (acsControllerStimuli)
             {
-                case Models.AcsController.Stimuli.NoBeep:
-                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.Stimuli0NoneProLd;
-                case Models.AcsController.Stimuli.BeepOpen:
-                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.Stimuli2OpenProLd;
-                case Models.AcsController.Stimuli.BeepCheckUpgraded:
-                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.Stimuli3CheckUpgradedHwFwProLd;
-                case Models.AcsController.Stimuli.BeepCheckInvalid:
-                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.Stimuli3CheckUpgradedHwFwProLd;
-                case Models.AcsController.Stimuli.BeepInvalid:
-                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.Stimuli30InvalidProLd;
-                case Models.AcsController.Stimuli.BeepFail:
-                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.Stimuli31FailedProLd;
-                case Models.AcsController.Stimuli.BeepActivate:
-                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.Stimuli5ActivateOpenProLd;
-                case Models.AcsController.Stimuli.BeepRebootReset:
-                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.Stimuli6RebootResetProLd;
+                case Models.AcsController.Stimuli.DscVcpNormal:
+                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.VcpNormal;
+                case Models.AcsController.Stimuli.DscVcpPassThrough:
+                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.VcpPassThrough;
+                case Models.AcsController.Stimuli.DscVcpLdEnable:
+                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.VcpLdEnable;
+                case Models.AcsController.Stimuli.DscVcpLdCancel:
+                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.VcpLdCancel;
+                case Models.AcsController.Stimuli.DscVcpLdEnableCancel:
+                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.VcpLdEnableCancel;
+                case Models.AcsController.Stimuli.DscVcpPassThrough2:
+                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.VcpPassThrough2;
+                case Models.AcsController.Stimuli.DscVcpToggle2:
+                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.VcpToggle2;
+                case Models.AcsController.Stimuli.DscVcpFirstIn:
+                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.VcpFirstIn;
                 default:
-                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.StimuliNone;
+                    return Models.OfflineLock.StimuliBundle.Types.StimuliOptions.NoStimuli;
             }
         }
 
@@ -293,7 +289,7 @@ namespace Sytaro.Communication.Server.Managers
         /// </summary>
         private byte[] GetACSKey(DoorKeyManager dkm, int doorId)
         {
-            var doorKeyType = DoorKeyType.ACS;
+            var doorKeyType = DoorKeyType.Bundle;
             var doorKeys = dkm.GetDoorKeys(doorId, doorKeyType);
             if (doorKeys.Count() == 0)
                 return null;
@@ -437,8 +433,8 @@ namespace Sytaro.Communication.Server.Managers
                 c.ControllerIO.ControllerInputs = new List<ControllerInput>();
 
                 c.ControllerIO.ControllerInputs.Add(new ControllerInput { InputType = ControllerInputTypeConfig.REX, Port = 1 });
-                c.ControllerIO.ControllerInputs.Add(new ControllerInput { InputType = ControllerInputTypeConfig.DoorContact, Port = 2 });
-                c.ControllerIO.ControllerInputs.Add(new ControllerInput { InputType = ControllerInputTypeConfig.Aux, Port = 3 });
+                c.ControllerIO.ControllerInputs.Add(new ControllerInput { InputType = ControllerInputTypeConfig.DPS, Port = 2 });
+                c.ControllerIO.ControllerInputs.Add(new ControllerInput { InputType = ControllerInputTypeConfig.AUX, Port = 3 });
             }
 
             if (c.ControllerIO == null || c.ControllerIO.ControllerOutputs == null || c.ControllerIO.ControllerOutputs.Count == 0)
@@ -446,9 +442,9 @@ namespace Sytaro.Communication.Server.Managers
                 this.Log(new LogEntry(LoggingEventType.Warning, "Controller " + c.Name + " does not have ControllerIO Outputs defined. Setting defaults..."));
                 c.ControllerIO.ControllerOutputs = new List<ControllerOutput>();
 
-                c.ControllerIO.ControllerOutputs.Add(new ControllerOutput { OutputType = ControllerOutputTypeConfig.Pulse, Port = 1, DriveTimeMillis = 500, DriveOutputHigh = true });
-                c.ControllerIO.ControllerOutputs.Add(new ControllerOutput { OutputType = ControllerOutputTypeConfig.Pulse, Port = 2, DriveTimeMillis = 500, DriveOutputHigh = true });
-                c.ControllerIO.ControllerOutputs.Add(new ControllerOutput { OutputType = ControllerOutputTypeConfig.Pulse, Port = 3, DriveTimeMillis = 500, DriveOutputHigh = true });
+                c.ControllerIO.ControllerOutputs.Add(new ControllerOutput { OutputType = ControllerOutputTypeConfig.Door1, Port = 1, DriveTimeMillis = 500, DriveOutputHigh = true });
+                c.ControllerIO.ControllerOutputs.Add(new ControllerOutput { OutputType = ControllerOutputTypeConfig.Door1, Port = 2, DriveTimeMillis = 500, DriveOutputHigh = true });
+                c.ControllerIO.ControllerOutputs.Add(new ControllerOutput { OutputType = ControllerOutputTypeConfig.Door1, Port = 3, DriveTimeMillis = 500, DriveOutputHigh = true });
             }
 
             return c;
@@ -629,11 +625,12 @@ namespace Sytaro.Communication.Server.Managers
                     return cc;
                 });
 
-                // The receiver always returns false and nothing fills getLogFilesResponse. A
-                // successful send therefore yields an empty list, and a missing controller or a
-                // failed send yields null.
+                // The receiver keeps the log files the controller answers with. A missing
+                // controller or a failed send yields null.
                 Func<ControllerResponse, bool> receiver = (cr =>
                 {
+                    if (cr.GetLogFilesResponse != null)
+                        getLogFilesResponse.LogFile.AddRange(cr.GetLogFilesResponse.LogFile);
                     return false;
                 });
 
@@ -649,32 +646,57 @@ namespace Sytaro.Communication.Server.Managers
 
         public override bool TriggerControllerAuxOutput(Guid controllerGuid, int outputNumber, ActionAuxOutputTiming actionAuxOutputTiming)
         {
-            var success = false;
+            bool success = false;
 
-            async Task<bool> globalTestToResolveRhBackPressureFromTaskKilling()
+            Func<Task<bool>> triggerOutput = async () =>
             {
-                var auxiliaryCommunicationPath = new Sytaro.Communication.Server.AuxiliaryCommunicationEstablishmentPath();
-                var controller = this.getControllerByControllerGuid(controllerGuid);
+                Controller controller = GetControllerByControllerGuid(controllerGuid);
 
-                var sessionProvider = new DoorSessionProvider(_removableRepositoryFactory);
-                var session = new Session(controller.EntityId);
-                session.ProcessType = ProcessTypes.AuxOutputSession;
-                session.State = SessionState.IN_PROGRESS;
-                session.Outcome = SessionOutcome.Undefined;
+                // The output is matched by its Port value, not by its position in the list. The
+                // first match is used.
+                var Op = controller.ControllerIO.ControllerOutputs
+                                .Where(x => x.Port == outputNumber)
+                                .FirstOrDefault();
 
-                auxiliaryCommunicationPath.SaveSession(session);
+                if (Op is null)
+                {
+                    this.Log(new LogEntry(LoggingEventType.Error, $"TriggerControllerAuxOutput Error: Port Number {outputNumber} not found ", null));
+                    return false;
+                }
 
+                // Only the configured timing (a pulse) carries a toggle time. Keep on and turn off
+                // send 0, which leaves the output in the chosen state.
+                uint timeMillis = (uint)(actionAuxOutputTiming == ActionAuxOutputTiming.UseConfig ? Op.DriveTimeMillis : 0);
+                // Turn off drives the opposite of the configured active level. If DriveOutputHigh
+                // is true, TurnOff sends StateHigh false, while KeepOn and UseConfig send true.
+                bool stateHigh = actionAuxOutputTiming == ActionAuxOutputTiming.TurnOff ? !Op.DriveOutputHigh : Op.DriveOutputHigh;
+                OutputCommand outputCommand = new OutputCommand() { OutputId = (uint)Op.Port, StateHigh = stateHigh, ToggleMillis = timeMillis };
+
+                this.Log($"OutputCommand: ControllerName {controller.Name} | OutputId {outputCommand.OutputId} | StateHigh {outputCommand.StateHigh} | ToggleMills {outputCommand.ToggleMillis} | ActionAuxOutputTiming {actionAuxOutputTiming}");
+
+                SetOutputCommand setOuputCommand = new SetOutputCommand();
+                setOuputCommand.OutputCommands.Add(outputCommand);
+                // The result is stored in the captured variable, because the value returned by the
+                // lambda is not used.
+                success = await SendSetOutputCommandsToController(controllerGuid, controller, setOuputCommand);
                 return success;
+            };
+
+            // Any exception, such as a missing controller or IO data, is logged and the method
+            // returns false instead of throwing. Runs on the thread pool and blocks until the send ends.
+            try
+            {
+                Task.Run(triggerOutput).Wait();
             }
 
-            // Runs on the thread pool and blocks on Result. The returned value is always the
-            // initial false, because nothing in the body assigns success.
-            var bgt = System.Threading.Tasks.Task.Run<bool>(async delegate
+            catch (Exception e)
             {
-                return await globalTestToResolveRhBackPressureFromTaskKilling();
-            });
+                this.Log(new LogEntry(LoggingEventType.Error,
+                    $"Controller  {controllerGuid}: Action aux output failed to fire. Reason {e.StackTrace}",
+                    e));
+            }
 
-            return bgt.Result;
+            return success;
         }
 
         /// <summary>

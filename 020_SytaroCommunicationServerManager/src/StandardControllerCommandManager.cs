@@ -17,7 +17,6 @@ using Sytaro.Communication.Common.Models;
 using Sytaro.Communication.Common.ModelConverters;
 using Sytaro.Communication.Common.Server;
 using Sytaro.Communication.Common.Server.Cache;
-using Sytaro.Communication.Common.Server.Contracts;
 using Sytaro.Communication.Logging;
 using Sytaro.Core.Context;
 using Sytaro.Core.Contracts;
@@ -288,7 +287,7 @@ namespace Sytaro.Communication.Server.Managers
                     var doorUpdateInfoCache = (DoorUpdateInfoCache)x.EventArgs.UpdatedEntity;
                         // Only online reader doors that belong to a controller are queued for an
                         // online door settings push.
-                        if (doorUpdateInfoCache != null && doorUpdateInfoCache.Door != null && doorUpdateInfoCache.Door.DoorType == DoorType.OnlineReader)
+                        if (doorUpdateInfoCache != null && doorUpdateInfoCache.Door != null && doorUpdateInfoCache.Door.DoorType == DoorType.Online)
                         {
                             this.Log("online door update info cache has changed");
                             if (doorUpdateInfoCache.Door.ControllerId.HasValue)
@@ -352,8 +351,8 @@ namespace Sytaro.Communication.Server.Managers
 							if (adc.DoorId > 0)
 							{
 								this.Log("Getting logs for address: " + adc.Address);
-								var src = new Core.Context.SourceContext() { Name = "Watch Scan Data", ContextType = Core.Context.ContextType.BackendService };
-								await this._controllerCommandQueueManager.QueueRemotePullLogsAsync((ISourceContext)src, doorId: adc.DoorId, autoOpenEvent: true);
+								var src = new Core.Context.SourceContext() { Name = "Watch Scan Data", ContextType = Core.Context.ContextType.SystemInternal };
+								await this._controllerCommandQueueManager.QueueRemotePullLogsAsync((ISourceContext)src, doorId: adc.DoorId, includeClearLogs: true);
 							}
 						});
 					}
@@ -472,7 +471,7 @@ namespace Sytaro.Communication.Server.Managers
 				{
 					c.Host = a.AddressPort.Host;
 					c.Port = a.AddressPort.Port;
-					c = UpdateController(c);
+					c = UpdateController(c, false);
 				}
 			} catch (Exception)
 			{

@@ -23,10 +23,15 @@ namespace Akavache
         /// </summary>
         public static ISecureBlobCache Secure => _secure.Value;
 
+        /// <summary>
+        /// The application's folder under the local application data folder; set it before the caches are first used.
+        /// By default the entry assembly's name.
+        /// </summary>
+        public static string ApplicationName { get; set; } = Assembly.GetEntryAssembly()?.GetName().Name ?? "Akavache";
+
         private static string PathOf(string file)
         {
-            var application = Assembly.GetEntryAssembly()?.GetName().Name ?? "Akavache";
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), application, "BlobCache", file);
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), ApplicationName, "BlobCache", file);
         }
     }
 }

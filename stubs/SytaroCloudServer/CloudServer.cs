@@ -2,9 +2,11 @@
 // Sytaro.Communication.MibeVik's SytaroCloudApiService makes (under api/v1/acs, bearer token from
 // api/v1/acs/authenticate), and under api/v1/devices/{acsId} the calls of the other side: the cloud
 // reserving credential ids, phones uploading lock data and reading their user and messages, and
-// external locks reporting their state and events. Everything is kept in memory.
+// external locks reporting their state and events; under proxy/{number} the MPD proxy (ProxyRelay).
+// Everything is kept in memory.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Sytaro.Communication.CloudServerProxy.Models;
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -19,11 +21,13 @@ namespace SytaroCloudServer
     {
         private const string AcsRoot = "api/v1/acs";
         private const string DeviceRoot = "api/v1/devices";
+        private const string ProxyRoot = "proxy";
 
         private readonly HttpListener _listener = new HttpListener();
         private readonly ConcurrentDictionary<string, AcsAccount> _accounts = new ConcurrentDictionary<string, AcsAccount>();
         private readonly ConcurrentDictionary<string, Tuple<AcsAccount, DateTime>> _accessTokens = new ConcurrentDictionary<string, Tuple<AcsAccount, DateTime>>();
         private readonly TimeSpan _tokenLifetime;
+        private readonly ProxyRelay _proxy = new ProxyRelay();
 
         /// <param name="prefix">For example http://127.0.0.1:5081/</param>
         /// <param name="tokenLifetime">How long an access token is accepted.</param>
@@ -92,6 +96,8 @@ namespace SytaroCloudServer
                     HandleAcs(request, response, path.Substring(AcsRoot.Length).Trim('/'), body);
                 else if (path.StartsWith(DeviceRoot + "/"))
                     HandleDevice(request, response, path.Substring(DeviceRoot.Length + 1).Split('/'), body);
+                else if (path.StartsWith(ProxyRoot + "/") && request.HttpMethod == "POST")
+                    HandleProxy(response, path.Substring(ProxyRoot.Length + 1).Split('/'), body);
                 else
                     response.StatusCode = 404;
             }
@@ -263,6 +269,39 @@ namespace SytaroCloudServer
                 case "POST external/*/events":
                     account.GetExternalSystem(parts[2]).ReportEvent((JObject)body);
                     response.StatusCode = 204;
+                    return;
+            }
+            response.StatusCode = 404;
+        }
+
+        /// <summary>
+        /// proxy/{number}/ping | requests (a device) | installations/{id}/next | installations/{id}/replies
+        /// (the ACS server). The number only picks the proxy's address; this stand-in is every proxy.
+        /// </summary>
+        private void HandleProxy(HttpListenerResponse response, string[] parts, JToken body)
+        {
+            var route = string.Join("/", parts.Skip(1).Select((x, i) => i == 1 ? "*" : x));
+            switch (route)
+            {
+                case "ping":
+                    WriteJson(response, JObject.FromObject(_proxy.Ping(body.ToObject<PingRequest>())));
+                    return;
+                case "requests":
+                    var reply = _proxy.Relay(body.ToObject<Request>(), TimeSpan.FromSeconds(30));
+                    if (reply == null)
+                        response.StatusCode = 504;
+                    else
+                        WriteJson(response, JObject.FromObject(reply));
+                    return;
+                case "installations/*/next":
+                    var next = _proxy.Next(Uri.UnescapeDataString(parts[2]), TimeSpan.FromSeconds(20));
+                    if (next == null)
+                        response.StatusCode = 204;
+                    else
+                        WriteJson(response, new JObject { ["RequestId"] = next.RequestId, ["InstallationId"] = next.InstallationId, ["Message"] = next.Message });
+                    return;
+                case "installations/*/replies":
+                    response.StatusCode = _proxy.SetReply(body.ToObject<Reply>()) ? 204 : 404;
                     return;
             }
             response.StatusCode = 404;

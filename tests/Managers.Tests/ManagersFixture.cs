@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel.Composition.Hosting;
 using System.Configuration;
 using System.Data.Entity;
 using System.IO;
@@ -37,12 +36,7 @@ namespace Managers.Tests
             CreateDatabase();
             UseLocalPrincipal();
 
-            var container = MEFLoader.Init();
-            // The parts of 005 and 020 that the managers import, until those parts are in the build.
-            ((AggregateCatalog)container.Catalog).Catalogs.Add(new TypeCatalog(
-                typeof(AbsentParts.AuditLogServicePart), typeof(AbsentParts.OperatorServicePart),
-                typeof(AbsentParts.NoControllerCommandQueue), typeof(AbsentParts.NoControllerCommandManagerProvider)));
-            ObjectBase.Container = container;
+            ObjectBase.Container = MEFLoader.Init();
             new CommonModelContext().Dispose();
 
             var auditLogManager = ObjectBase.Container.GetExportedValue<AuditLogManager>();

@@ -14,7 +14,6 @@ using Sytaro.Communication.Common.Server;
 using Sytaro.Communication.Common.Server.Cache;
 using Sytaro.Communication.Logging;
 using Sytaro.Core.Contracts;
-using Sytaro.Core.Repositories;
 using Sytaro.Core.Utils;
 using Sytaro.Repositories.Interfaces;
 using LandeVex;
@@ -129,9 +128,9 @@ namespace Sytaro.Communication.Server.Managers.Test
                         // The privilege file is parsed per credential into a fresh Card, so the
                         // cost grows with the cache size on every call.
                         ProtoBufCaster.SetCardPrivilegeFile(ci.PrivilegeFileStructPlain.ToList(), ref card);
-                        var privDoorIds     = card.Privileges.AccessPrivileges.Where(ap => ap.DoorOrZone.Type == DoorZoneUnion.Types.DZType.DoorZoneTypeDoor)
+                        var privDoorIds     = card.Privileges.AccessPrivileges.Where(ap => ap.DoorOrZone.Type == DoorZoneUnion.Types.DZType.Door)
                                                 .Select(ap => ap.DoorOrZone.Number).ToList();
-                        var privDoorGroupIds = card.Privileges.AccessPrivileges.Where(ap => ap.DoorOrZone.Type == DoorZoneUnion.Types.DZType.DoorZoneTypeZone)
+                        var privDoorGroupIds = card.Privileges.AccessPrivileges.Where(ap => ap.DoorOrZone.Type == DoorZoneUnion.Types.DZType.Zone)
                                                 .Select(ap => ap.DoorOrZone.Number).ToList();
                         // A credential is kept when it grants the door directly by number or
                         // grants any zone whose number matches a door group assigned to this
@@ -220,7 +219,7 @@ namespace Sytaro.Communication.Server.Managers.Test
                     // Each dummy gets a distinct big-endian 8-byte id from i + 30000, so i = 0
                     // gives the bytes 00 00 00 00 00 00 75 30 and the ids never collide within one
                     // call.
-                    byte[] encId    = BitConverter.GetBytes((long)i + 30000).Reverse().ToArray();
+                    byte[] encId    = Enumerable.Reverse(BitConverter.GetBytes((long)i + 30000)).ToArray();
 
                     byte[] userFile = new byte[64];
                     // The CRC covers every byte except the last two and is then written into those
@@ -384,7 +383,7 @@ namespace Sytaro.Communication.Server.Managers.Test
             return true;
         }
 
-        internal async Task<bool> GetControllerInputsAndOutputs(Guid controllerGuid, Controller controller)
+        internal override async Task<bool> GetControllerInputsAndOutputs(Guid controllerGuid, Controller controller)
         {
             this.Log(new Sytaro.Communication.Logging.LogEntry(LoggingEventType.Information,
                 $"Get controller inputs and outputs (ControllerGuid: {controllerGuid})"));
@@ -433,7 +432,7 @@ namespace Sytaro.Communication.Server.Managers.Test
             return sendSuccess && !stopped;
         }
 
-        internal async Task<bool> PushControllerIOConfigToController(Guid controllerGuid, Controller controller)
+        internal override async Task<bool> PushControllerIOConfigToController(Guid controllerGuid, Controller controller)
         {
             this.Log(new Sytaro.Communication.Logging.LogEntry(LoggingEventType.Information,
                 $"Push Controller IO Config (ControllerGuid: {controllerGuid})"));
@@ -514,7 +513,7 @@ namespace Sytaro.Communication.Server.Managers.Test
             return sendSuccess && !stopped;
         }
 
-        internal async Task<bool> SendSetOutputCommandsToController(Guid controllerGuid, Controller controller, SetOutputCommand setOuputCommand)
+        internal override async Task<bool> SendSetOutputCommandsToController(Guid controllerGuid, Controller controller, SetOutputCommand setOuputCommand)
         {
             this.Log(new Sytaro.Communication.Logging.LogEntry(LoggingEventType.Information,
                 $"Push Output Command (ControllerGuid: {controllerGuid})"));

@@ -126,6 +126,7 @@ namespace Sytaro.LandeLin.Providers
             {
                 Host = ConfigurationManager.AppSettings["ServiceHost"],
                 IdentityAuthorityUrl = ConfigurationManager.AppSettings["IdentityAuthorityUrl"],
+                IdentityClientId = ConfigurationManager.AppSettings["IdentityClientId"],
                 IdentityClientSecret = ConfigurationManager.AppSettings["IdentityClientSecret"],
                 ServiceSecurePort = int.Parse(ConfigurationManager.AppSettings["ServiceSecurePort"]),
                 ServiceUnsecuredPort = int.Parse(ConfigurationManager.AppSettings["ServiceUnsecuredPort"]),

@@ -4,12 +4,15 @@ using Sytaro.Client.Contracts;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Enums;
+using Sytaro.Core.License;
 using Sytaro.LandeLin.Identity;
 using Sytaro.Security;
 using ReactiveUI;
 using Splat;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Reactive;
 using System.Security.Claims;
 using System.Security.Principal;
@@ -379,6 +382,33 @@ namespace Sytaro.LandeLin.Providers
             }
 
             return license;
+        }
+
+        /// <summary>
+        /// Only a valid license grants features. A switch is on when its feature's value is "true" in
+        /// any case, as the server reads its own switches. The organization feature's value is the
+        /// number of organizations allowed, one (the master organization) without it, so
+        /// organizations are enabled only when more than one is allowed.
+        /// </summary>
+        public void UpdateWithLicense(LicenseValidation license)
+        {
+            var features = license?.IsValid == true && license.LicensedFeatures != null
+                ? license.LicensedFeatures.ToList()
+                : new List<LicensedFeature>();
+
+            bool IsGranted(string key) =>
+                features.Any(x => x.Key == key && string.Equals(x.Value, "true", StringComparison.OrdinalIgnoreCase));
+
+            var organizations = features.FirstOrDefault(x => x.Key == LicenseFeatureKeys.OrganizationModule);
+            MaxOrganizations = organizations != null && int.TryParse(organizations.Value, out var maxOrganizations) ? maxOrganizations : 1;
+            EnableOrganizations = MaxOrganizations > 1;
+            EnableAdvancedDoorFeatures = IsGranted(LicenseFeatureKeys.AdvancedDoorFeatures);
+            EnableAuditPullSchedules = IsGranted(LicenseFeatureKeys.AuditPullSchedules);
+            EnableDeviceActions = IsGranted(LicenseFeatureKeys.DeviceActions);
+            EnableExtendedUnlockSchedules = IsGranted(LicenseFeatureKeys.ExtendedUnlockSchedules);
+            EnableWebAPI = IsGranted(LicenseFeatureKeys.WebAPI);
+            EnableRemoteManagement = IsGranted(LicenseFeatureKeys.RemoteManagement);
+            EnableDigitalId = IsGranted(LicenseFeatureKeys.DigitalId);
         }
     }
 }

@@ -71,5 +71,11 @@ namespace Sytaro.LandeLin.Providers
         /// Updates the server license.
         /// </summary>
         LicenseValidation UpdateServerLicense();
+
+        /// <summary>
+        /// Sets the feature switches and limits from a server license: a feature is enabled only
+        /// when the license is valid and grants it.
+        /// </summary>
+        void UpdateWithLicense(LicenseValidation license);
     }
 }

@@ -4,6 +4,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using ReactiveUI;
 using System.Threading.Tasks;
+using System.Configuration;
 using System.IO;
 using Sytaro.LandeLin.Providers;
 using System.Xml;
@@ -345,6 +346,8 @@ namespace Sytaro.LandeLin.ViewModels
 
             ClientConfiguration.Host = Host;
             ClientConfiguration.IdentityAuthorityUrl = IdentityAuthorityUrl;
+            // A server's configuration file names no client: this client's id is its own setting.
+            ClientConfiguration.IdentityClientId = ConfigurationManager.AppSettings["IdentityClientId"];
             ClientConfiguration.IdentityClientSecret = IdentityClientSecret;
             ClientConfiguration.ServiceSecurePort = ServiceSecurePort;
             ClientConfiguration.ServiceUnsecuredPort = ServiceUnsecuredPort;

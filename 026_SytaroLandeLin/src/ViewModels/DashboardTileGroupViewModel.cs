@@ -79,7 +79,7 @@ namespace Sytaro.LandeLin.ViewModels
             string title,
             string codeName,
             DashboardTileReferenceProvider dashboardTileReferenceProvider = null,
-            bool isSelected = false
+            bool expanded = false
             )
         {
             Console.WriteLine($"[MEMORY] Creating DashboardTileGroupViewModel - {DateTime.Now:HH:mm:ss.fff}");
@@ -91,7 +91,7 @@ namespace Sytaro.LandeLin.ViewModels
 
             Title = title;
             CodeName = codeName;
-            IsSelected = isSelected;
+            IsSelected = expanded;
 
             // Initialize with empty list - will be populated externally
             _tiles = new List<DashboardTileViewModel>();
@@ -121,7 +121,7 @@ namespace Sytaro.LandeLin.ViewModels
             // Properly track disposable subscription
             SaveOrderPreferences.Subscribe().DisposeWith(_disposables);
 
-            this.WhenActivated((disposables) =>
+            this.WhenActivated((CompositeDisposable disposables) =>
             {
                 Console.WriteLine("DashboardTileGroupViewModel - WhenActivated");
 

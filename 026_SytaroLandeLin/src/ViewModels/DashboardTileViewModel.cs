@@ -147,11 +147,11 @@ namespace Sytaro.LandeLin.ViewModels
                                       string title,
                                       string codeName,
                                       IconPackType tileIconPackType,
-                                      string iconName, 
-                                      Type navViewModelType, 
+                                      string iconKind, 
+                                      Type modelType, 
                                       bool enabled, 
-                                      string tileBackgroundColorResourceKey, 
-                                      string tileForegroundColorResourceKey,
+                                      string backgroundBrushResourceKey, 
+                                      string borderBrushResourceKey,
                                       DashboardTileReferenceProvider dashboardTileReferenceProvider = null,
                                       int sortOrder = 0)
         {
@@ -164,10 +164,10 @@ namespace Sytaro.LandeLin.ViewModels
             TileTitle                       = title;
             TileCodeName                    = codeName;
             TileIconPackType                = tileIconPackType;
-            IconName                        = iconName;
+            IconName                        = iconKind;
             Enabled                         = enabled;
-            TileBackgroundColorResourceKey  = tileBackgroundColorResourceKey;
-            TileForegroundColorResourceKey  = tileForegroundColorResourceKey;
+            TileBackgroundColorResourceKey  = backgroundBrushResourceKey;
+            TileForegroundColorResourceKey  = borderBrushResourceKey;
 
 
             // An explicitly passed provider wins over the one registered in Splat.

@@ -198,7 +198,7 @@ namespace Sytaro.LandeLin.ViewModels
             // later through the main thread scheduler, so TileGroups can still be empty on first
             // activation. The branch below then builds the groups itself, and a later change set
             // clears and rebuilds them again. An existing selection is kept across reactivations.
-            this.WhenActivated(d =>
+            this.WhenActivated((CompositeDisposable d) =>
             {
                 if (Debugger.IsAttached)
                 {

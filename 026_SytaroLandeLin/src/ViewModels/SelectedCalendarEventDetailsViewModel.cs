@@ -27,7 +27,7 @@ namespace Sytaro.LandeLin.ViewModels
         /// </summary>
         public bool HasEvent => _hasEvent.Value;
 
-        public SelectedCalendarEventDetailsViewModel(CalendarEvent calendarEvent)
+        public SelectedCalendarEventDetailsViewModel(CalendarEvent calendarEvent = null)
         {
             this.CalendarEvent = calendarEvent;
 

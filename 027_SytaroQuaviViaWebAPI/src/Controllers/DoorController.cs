@@ -35,7 +35,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
         /// This single context, with an empty name and API-managed type, is the source passed with
         /// every door message this controller sends.
         /// </summary>
-        private readonly ISourceContext _sourceContext = new SourceContext {Name = string.Empty, ContextType = ContextType.APIManaged};
+        private readonly ISourceContext _sourceContext = new SourceContext {Name = string.Empty, ContextType = ContextType.WebApi};
         
         public DoorController()
         {
@@ -175,19 +175,19 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
 
                 if(controller != null)
                 {
-                    // This lock type is assigned to the controller on its own as a Lock door and
-                    // never goes through the IO list below.
-                    if (updatedDoor.LockType == LockType.Wage_And_Ace_Freedom_Series)
+                    // An offline door (a lock) is assigned to the controller on its own and
+                    // never goes through the online (IO) list below.
+                    if (updatedDoor.DoorType == DoorType.Offline)
                     {
-                        // Padlocks have no IO device and need to be send back as physsical array, even if the IO list is empty
-                        controllerManager.AssignDoorsToController(new List<int> {updatedDoor.DoorId }, controllerId, DoorType.Lock);
+                        // Locks have no IO device and need to be send back as physsical array, even if the IO list is empty
+                        controllerManager.AssignDoorsToController(new List<int> {updatedDoor.DoorId }, controllerId, DoorType.Offline);
                     }
                     else
                     {
                         // The IO assignment is sent as a whole list, so the existing IO doors are
                         // read first and the new door is appended. Sending only the new door id
                         // would pass the controller a one-door list.
-                        var assignedDoors = controllerManager.GetAssignedDoors(controllerId, DoorType.IO);
+                        var assignedDoors = controllerManager.GetAssignedDoors(controllerId, DoorType.Online);
                         // The door is appended only when it is absent, so the controller never
                         // receives the same door id twice.
                         if (!assignedDoors.Where(x => x.DoorId == updatedDoor.DoorId).Any()) // It doesn't already exist
@@ -195,7 +195,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                             var updatedListOfDoors = new List<int>();
                             updatedListOfDoors = assignedDoors.Select(x => x.DoorId).ToList();
                             updatedListOfDoors.Add(updatedDoor.DoorId);
-                            controllerManager.AssignDoorsToController(updatedListOfDoors, controllerId, DoorType.IO);
+                            controllerManager.AssignDoorsToController(updatedListOfDoors, controllerId, DoorType.Online);
                         }
                     }
                 }
@@ -282,21 +282,21 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
 
                 if (controller != null)
                 {
-                    if (updatedDoor.LockType == LockType.Wage_And_Ace_Freedom_Series)
+                    if (updatedDoor.DoorType == DoorType.Offline)
                     {
-                        // Padlocks have no IO device and need to be send back as physsical array, even if the IO list is empty
-                        controllerManager.AssignDoorsToController(new List<int> { updatedDoor.DoorId }, updatedControllerId, DoorType.Lock);
+                        // Locks have no IO device and need to be send back as physsical array, even if the IO list is empty
+                        controllerManager.AssignDoorsToController(new List<int> { updatedDoor.DoorId }, updatedControllerId, DoorType.Offline);
                     }
                     else
                     {
-                        var assignedDoors = controllerManager.GetAssignedDoors(updatedControllerId, DoorType.IO);
+                        var assignedDoors = controllerManager.GetAssignedDoors(updatedControllerId, DoorType.Online);
                         // It doesn't already exist
                         if (!assignedDoors.Where(x => x.DoorId == updatedDoor.DoorId).Any())
                         {
                             var updatedListOfDoors = new List<int>();
                             updatedListOfDoors = assignedDoors.Select(x => x.DoorId).ToList();
                             updatedListOfDoors.Add(updatedDoor.DoorId);
-                            controllerManager.AssignDoorsToController(updatedListOfDoors, updatedControllerId, DoorType.IO);
+                            controllerManager.AssignDoorsToController(updatedListOfDoors, updatedControllerId, DoorType.Online);
                         }
                     }
                 }
@@ -409,9 +409,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                     break;
 
                 case DoorMessageType.PullLogsWithClear:
-                    // PullLogsWithClear passes the same false flag as PullLogs, so the two message
-                    // types currently send identical requests.
-                    doorManager.SendRemotePullLogsMessage(_sourceContext, request.DoorId, request.MessageUuid, false);
+                    doorManager.SendRemotePullLogsMessage(_sourceContext, request.DoorId, request.MessageUuid, true);
                     break;
 
                 case DoorMessageType.RequestLockInfo:
@@ -974,7 +972,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
         }
 
         [HttpPut]
-        [Route("updatelocation /{id:int}")]
+        [Route("updatelocation/{id:int}")]
         [SwaggerOperation("Location", Tags = new[] { "Door" })]
         [SwaggerResponse(System.Net.HttpStatusCode.OK, Type = typeof(LocationResponse))]
         public IHttpActionResult UpdateLocation(int id, [FromBody]LocationRequest value)

@@ -31,7 +31,7 @@ namespace Sytaro.QuaviVia.WebAPI.Models
                     TimeZoneLocal = doorRequest.TimeZone,
                     Notes = doorRequest.Notes,
                     LockNumber = doorRequest.LockNumber,
-                    LockType = doorRequest.LockType ?? Core.Enums.LockType.DoorStrike,
+                    LockType = doorRequest.LockType ?? Core.Enums.LockType.Controller,
                     LockModeLocal = doorRequest.LockMode,
                     UnlockTimeLocal = doorRequest.UnlockTime,
                     UnlockTimeExtendedLocal = doorRequest.UnlockTimeExtended,
@@ -71,9 +71,9 @@ namespace Sytaro.QuaviVia.WebAPI.Models
                     ModifiedDateTime = DateTime.UtcNow,
                 };
                 // DoorType is derived after construction because it depends on the resolved
-                // LockType, including the DoorStrike default. Only an electromagnetic lock gives
-                // PowerAssist; every other lock type gives AccessOnly.
-                door.DoorType = (door.LockType == Core.Enums.LockType.ElectromagneticLock) ? Core.Enums.DoorType.PowerAssist : Core.Enums.DoorType.AccessOnly;
+                // LockType, including the Controller default. Only the Controller lock type gives
+                // Online; every other lock type gives Offline.
+                door.DoorType = (door.LockType == Core.Enums.LockType.Controller) ? Core.Enums.DoorType.Online : Core.Enums.DoorType.Offline;
                 return door;
             }
             return null;
@@ -143,7 +143,7 @@ namespace Sytaro.QuaviVia.WebAPI.Models
                 };
                 // DoorType is recomputed from the merged LockType, so an update that keeps the
                 // original lock type still resets DoorType from it.
-                door.DoorType = (door.LockType == Core.Enums.LockType.ElectromagneticLock) ? Core.Enums.DoorType.PowerAssist : Core.Enums.DoorType.AccessOnly;
+                door.DoorType = (door.LockType == Core.Enums.LockType.Controller) ? Core.Enums.DoorType.Online : Core.Enums.DoorType.Offline;
                 // An explicit ControllerId of 0 detaches the controller, while null or a negative
                 // value keeps the original. The initializer treats 0 like null, so this override
                 // must run after it.

@@ -1,10 +1,16 @@
 // Stand-in for Westwind.Utilities' AppConfiguration (the Westwind.Utilities package is not
 // served): a settings object that a derived class binds to a store by its provider, then loads
 // with Initialize and saves with Write.
+using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
 namespace Westwind.Utilities.Configuration
 {
+    /// <summary>
+    /// A data contract without members, so a derived settings class that is a data contract can
+    /// travel over WCF.
+    /// </summary>
+    [DataContract]
     public abstract class AppConfiguration
     {
         [JsonIgnore]

@@ -333,7 +333,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Controllers
         /// <param name="externalId">External Id for calendar to remove</param>
         /// <returns>Returns an ok response</returns>
         [HttpDelete]
-        [Route("removecalendarexternalid/externalid")]
+        [Route("removecalendarexternalid/{externalid}")]
         [SwaggerOperation(OperationId = "RemoveCalendarExternalId", Tags = new[] { "Calendar" })]
         public IHttpActionResult RemoveCalendarExternalId(string externalId)
         {

@@ -9,7 +9,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models {
     /// </summary>
     public static class AuditLogExtensions {
         /// <summary>
-        /// Returns null for a null entity; every nullable entity field is flattened to 0, Unknown
+        /// Returns null for a null entity; every nullable entity field is flattened to 0, UNKNOWN, Other
         /// or empty so the response has no nulls except names and dates.
         /// </summary>
         public static AuditLogResponse ToResponse(this AuditLog entity, ExternalIdLookupDictionaries auditLogLookupDictionaries) {
@@ -44,11 +44,11 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models {
                 return new AuditLogResponse {
                     AuditLogId = entity.AuditLogId,
                     EventDateTime = entity.EventDateTime,
-                    EventCodeType = entity.EventCodeType ?? Core.Enums.EventCodeType.Unknown,
+                    EventCodeType = entity.EventCodeType ?? Core.Enums.EventCodeType.UNKNOWN,
                     EventCodeNumber = entity.EventCodeNumber ?? 0,
                     SourceEntityName = entity.SourceEntityName,
                     SourceEntityId = entity.SourceEntityId  ?? 0,
-                    EventSourceType = entity.EventSourceType ?? Core.Enums.EventSourceType.Unknown,
+                    EventSourceType = entity.EventSourceType ?? Core.Enums.EventSourceType.Other,
                     ModifiedByOperatorUserId = entity.ModifiedByOperatorUserId ?? 0,
                     SourceCredentialId = entity.SourceCredentialId ?? 0,
                     SourceCredentialUserId = entity.SourceCredentialUserId ?? 0,

@@ -42,7 +42,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models {
                     ExpirationDate = request.ExpirationDate == null ? today : request.ExpirationDate.Value,
                     ActivationDate = request.ActivationDate == null ? dateTimeNow : request.ActivationDate.Value,
                     RevalidationDate = tmpDT.AddDays(appConfigDefaultData.ValidationPeriod),
-                    CredentialStatus = request.CredentialStatus == null ? CredentialStatus.Normal : request.CredentialStatus.Value,
+                    CredentialStatus = request.CredentialStatus == null ? CredentialStatus.Active : request.CredentialStatus.Value,
                     MPDId = request.MPDId == null ? 0 : request.MPDId.Value,
                     EnableMobileCredential = request.EnableMobileCredential == null ? false : request.EnableMobileCredential.Value,
                     CreatedDateTime = DateTime.UtcNow,

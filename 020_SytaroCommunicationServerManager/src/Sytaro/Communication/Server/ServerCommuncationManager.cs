@@ -8,8 +8,6 @@ using Sytaro.Communication.Common.Helpers;
 using Sytaro.Communication.Common.Server;
 using Sytaro.Communication.Common.Server.Beacon;
 using Sytaro.Communication.Logging;
-using Sytaro.Communication.Network;
-using Sytaro.Identity.Common;
 using System;
 using System.ComponentModel.Composition;
 using System.Configuration;

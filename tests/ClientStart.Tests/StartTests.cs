@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Configuration;
+using System.Reactive.Linq;
+using System.Threading.Tasks;
+using Akavache;
+using Sytaro.Client.Entities;
+using Xunit;
+
+namespace ClientStart.Tests
+{
+    /// <summary>
+    /// The first start makes the connection profile of the application settings the active one and keeps it in the
+    /// client's cache, where the next start (and the shell's profile menu) read it.
+    /// </summary>
+    [Collection("Client")]
+    public class StartTests
+    {
+        public StartTests(ClientFixture fixture)
+        {
+        }
+
+        [Fact]
+        public async Task FirstStart_KeepsTheSettingsProfileAsTheActiveOne()
+        {
+            var profiles = await BlobCache.UserAccount.GetObject<List<ClientConfiguration>>("SavedClientConfigurations");
+
+            var active = Assert.Single(profiles, x => x.Active);
+            Assert.Equal(ConfigurationManager.AppSettings["ServiceHost"], active.Host);
+            Assert.Equal(int.Parse(ConfigurationManager.AppSettings["ServiceSecurePort"]), active.ServiceSecurePort);
+            Assert.Equal(int.Parse(ConfigurationManager.AppSettings["ServiceUnsecuredPort"]), active.ServiceUnsecuredPort);
+            Assert.Equal(ConfigurationManager.AppSettings["IdentityAuthorityUrl"], active.IdentityAuthorityUrl);
+            Assert.Equal("landelin", active.IdentityClientId);
+            Assert.Equal(ConfigurationManager.AppSettings["IdentityClientSecret"], active.IdentityClientSecret);
+        }
+    }
+}

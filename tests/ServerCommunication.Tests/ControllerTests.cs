@@ -1,0 +1,140 @@
+using System;
+using System.Linq;
+using System.Security.Cryptography;
+using ControllerDevice;
+using Google.Protobuf;
+using LandeVex;
+using Models.Card;
+using Models.Shared;
+using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.Business.Entities;
+using Sytaro.Business.Managers;
+using Sytaro.Core.Common;
+using Sytaro.Core.Context;
+using Sytaro.Core.Enums;
+using Xunit;
+using LockState = Models.AcsController.DoorStateChangeCommand.Types.LockState;
+
+namespace ServerCommunication.Tests
+{
+    [Collection("Server")]
+    public class ControllerTests
+    {
+        private readonly ServerFixture _fixture;
+
+        public ControllerTests(ServerFixture fixture)
+        {
+            _fixture = fixture;
+            ServerFixture.UseLocalPrincipal();
+        }
+
+        [Fact]
+        public void ATrustedController_GetsItsDoorConfigurationAndTheCredentialsPushed()
+        {
+            var door = _fixture.NewOnlineDoor("Lobby");
+            var user = new UserManager().UpdateUser(_fixture.NewUser("ada"));
+            var credentials = new CredentialManager();
+            var cryptoId = new byte[] { 0x10, 0x20, 0x30, 0x40, 0x50, 0x60, 0x70, 0x80 };
+            var credential = credentials.UpdateCredential(new Credential { Name = "Ada's card", UserId = user.UserId, CredentialStatus = CredentialStatus.Active, CryptoCredentialId = cryptoId });
+            credentials.SavePrivilege(new PrivilegeItem { ItemType = PrivilegeItemType.Door, ItemId = door.DoorId, ParentId = credential.CredentialId, TimeScheduleId = _fixture.AlwaysScheduleId });
+
+            var (device, _) = _fixture.ConnectedController("Lobby", door);
+            using (device)
+            {
+                Assert.True(ServerFixture.WaitFor(() => device.DoorInfo != null && device.Connectors != null && device.IOConfig != null && device.Scan != null));
+                Assert.True(ServerFixture.WaitFor(() => device.Credentials.Any(x => x.CryptoIdCredentialId.ToByteArray().SequenceEqual(cryptoId))));
+            }
+        }
+
+        [Fact]
+        public void ADoorStateChangeTheControllerReports_ReachesTheDoorStateManager()
+        {
+            var (device, door) = _fixture.ConnectedController("Garage");
+            using (device)
+            {
+                device.ReportDoorState((uint)door.DoorId, LockState.DscUnlock, doorOpen: true);
+
+                var doorStates = ObjectBase.Container.GetExportedValue<IDoorStateService>();
+                var state = ServerFixture.WaitFor(() => doorStates.GetDoorStateNotifications().FirstOrDefault(x => x.DoorId == door.DoorId && x.LockState == Sytaro.Core.Enums.LockState.UNLOCK));
+                Assert.NotNull(state);
+            }
+        }
+
+        [Fact]
+        public void AnAuditTheControllerPushes_ReachesTheAuditLog()
+        {
+            var (device, door) = _fixture.ConnectedController("Loading dock");
+            using (device)
+            {
+                var audits = new Audits();
+                audits.Audits_.Add(new Audit
+                {
+                    DateTime = new Models.Shared.DateTime { UnixDateTime = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds() },
+                    Id = ByteString.CopyFrom(new byte[] { 9, 9, 9, 9, 9, 9, 9, 9 }),
+                    Event = new EventUnion { Group = EventUnion.Types.EventType.ValidAccess, ValidAccess = ValidAccess.Entry }
+                });
+
+                Assert.True(device.PushAudits(ProtoBufCaster.CreateAuditFile(audits)));
+
+                var logs = new AuditLogManager().GetLatestAuditLogs(20, 0);
+                Assert.Contains(logs, x => x.SourceEntityId == door.DoorId && x.EventCode?.EventCodeType == EventCodeType.VALID_ACCESS);
+            }
+        }
+
+        [Fact]
+        public void AnUnlockSentFromTheDoorManager_UnlocksTheControllersDoor()
+        {
+            var (device, door) = _fixture.ConnectedController("Side entrance");
+            using (device)
+            {
+                var operatorContext = new SourceContext { Id = 1, Name = "Administrator", ContextType = ContextType.SystemOperator };
+                Assert.True(new DoorManager().SendUnlockDoorMessage(operatorContext, door.DoorId, Guid.NewGuid()));
+
+                var command = Assert.Single(device.DoorCommands);
+                Assert.Equal(Models.AcsController.Stimuli.DscVcpPassThrough, command.Stimuli);
+                Assert.Equal(LockState.DscMomentaryUnlock, device.DoorStates[(uint)door.DoorId]);
+            }
+        }
+
+        [Fact]
+        public void AnAuxOutputTriggeredByAnOperator_DrivesTheControllersOutput()
+        {
+            var (device, _) = _fixture.ConnectedController("Gate");
+            using (device)
+            {
+                // The controller's first output (port 1) is active high by default.
+                Assert.True(new ControllerManager().TriggerAuxOutput(device.ControllerGuid, 1, ActionAuxOutputTiming.KeepOn));
+
+                Assert.True(device.Outputs[1]);
+            }
+        }
+
+        [Fact]
+        public void TheControllersLogFiles_AreReadBackForTheOperator()
+        {
+            var (device, _) = _fixture.ConnectedController("Parking");
+            using (device)
+            {
+                var controllers = new ControllerManager();
+                var controller = controllers.GetControllerByControllerGuid(device.ControllerGuid);
+
+                var logFile = Assert.Single(controllers.GetLogFiles(controller.ControllerId));
+                Assert.Equal("controller.log", logFile.FileName);
+                Assert.Contains(device.ControllerGuid.ToString(), System.Text.Encoding.UTF8.GetString(logFile.LogFileBytes));
+            }
+        }
+
+        [Fact]
+        public void AControllerShowingAnotherKeyThanTheTrustedOne_GetsNoSession()
+        {
+            var (device, door) = _fixture.ConnectedController("Back office");
+            device.Dispose();
+
+            using (var impostor = new DoorController(_fixture.ControllerAddress, device.ControllerGuid, new RSACryptoServiceProvider(2048)))
+            {
+                impostor.Start();
+                Assert.False(impostor.Connect());
+            }
+        }
+    }
+}

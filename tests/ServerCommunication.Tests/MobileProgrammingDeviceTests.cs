@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using MobileProgrammingDevice;
+using Models.AcsMpd;
+using Sytaro.Business.Entities;
+using Sytaro.Business.Managers;
+using Sytaro.Security.Identity;
+using Xunit;
+using CommandStatus = Models.Shared.CommandStatus;
+using LockState = Models.AcsController.DoorStateChangeCommand.Types.LockState;
+
+namespace ServerCommunication.Tests
+{
+    [Collection("Server")]
+    public class MobileProgrammingDeviceTests
+    {
+        private readonly ServerFixture _fixture;
+
+        public MobileProgrammingDeviceTests(ServerFixture fixture)
+        {
+            _fixture = fixture;
+            ServerFixture.UseLocalPrincipal();
+        }
+
+        /// <summary>
+        /// A device set up in the client for the Administrator operator: what its QR code holds.
+        /// </summary>
+        private static AcsMpdQrInfo NewDeviceQrCode(string name)
+        {
+            Guid administrator;
+            using (var identity = new SytaroIdentityDbContext())
+                administrator = identity.Users.Single(x => x.UserName == "Administrator").OperatorUserGuid;
+            var mpds = new OperatorMPDManager();
+            var mpd = mpds.UpdateOperatorMPD(new OperatorMPD { Name = name, Enabled = true, OperatorUserGuid = administrator });
+            var connection = mpds.GetOperatorMPDConnectionInfo(mpd.OperatorMPDId);
+            var qrCode = new AcsMpdQrInfo
+            {
+                ComCode = connection.ComCode,
+                KeyCode = connection.KeyCode,
+                Host = connection.NetworkACSAddress,
+                Port = connection.NetworkMPDPort,
+                ProxyInstallationId = connection.ProxyInstallationId,
+                NamingConvention = connection.ProxyNamingConvention,
+                IsDynamic = connection.ProxyIsDynamic
+            };
+            qrCode.Preferred.Add(connection.ProxyPreferredProxies);
+            return qrCode;
+        }
+
+        [Fact]
+        public void ADevice_GetsTheAcsTimeAndTheUserList()
+        {
+            new UserManager().UpdateUser(_fixture.NewUser("grace"));
+            var device = new ProgrammingDevice(NewDeviceQrCode("Grace's phone"), Guid.NewGuid()) { ClockOffset = TimeSpan.FromMinutes(-5) };
+
+            var acsTime = device.GetAcsTime();
+
+            Assert.InRange(acsTime, DateTime.UtcNow.AddSeconds(-10), DateTime.UtcNow.AddSeconds(10));
+            var users = device.GetAllLiteUsers(0, 50);
+            Assert.Contains(users.LiteUsers, x => x.Name.StartsWith("Last, First grace"));
+        }
+
+        [Fact]
+        public void ARemoteUnlockFromADevice_UnlocksTheControllersDoor()
+        {
+            var (controller, door) = _fixture.ConnectedController("Staff door");
+            using (controller)
+            {
+                var device = new ProgrammingDevice(NewDeviceQrCode("Door phone"), Guid.NewGuid());
+                device.GetAcsTime();
+
+                Assert.NotNull(device.SendRemoteDoorCommand(door.DoorId, RemoteDoorCommandAction.QuickUnlock));
+
+                Assert.True(ServerFixture.WaitFor(() => controller.DoorStates.TryGetValue((uint)door.DoorId, out var state) && state == LockState.DscMomentaryUnlock));
+            }
+        }
+
+        [Fact]
+        public void AWrongKey_AStaleClockAndAnotherDeviceWithTheSameCodes_AreRefused()
+        {
+            var qrCode = NewDeviceQrCode("Kiosk tablet");
+            var device = new ProgrammingDevice(qrCode, Guid.NewGuid());
+            device.GetAcsTime();
+
+            var wrongKey = qrCode.Clone();
+            wrongKey.KeyCode = "0123456789ABCDEF0123456789ABCDEF";
+            Assert.Equal(CommandStatus.InvalidAuthentication, Assert.Throws<MpdCommandException>(() => new ProgrammingDevice(wrongKey, device.MpdId).GetAcsTime()).Status);
+
+            device.ClockOffset = TimeSpan.FromMinutes(-2);
+            Assert.Equal(CommandStatus.TimestampTooOld, Assert.Throws<MpdCommandException>(() => device.GetAllLiteUsers(0, 10)).Status);
+
+            var otherDevice = new ProgrammingDevice(qrCode, Guid.NewGuid());
+            Assert.Equal(CommandStatus.InvalidAuthentication, Assert.Throws<MpdCommandException>(() => otherDevice.GetAcsTime()).Status);
+        }
+
+        [Fact]
+        public void ADeviceAwayFromTheSite_ReachesTheServerThroughTheCloudProxy()
+        {
+            var device = new ProgrammingDevice(NewDeviceQrCode("Travel phone"), Guid.NewGuid()) { UseProxy = true };
+
+            Assert.InRange(device.GetAcsTime(), DateTime.UtcNow.AddSeconds(-10), DateTime.UtcNow.AddSeconds(10));
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace WebApi.Tests
+{
+    [Collection("WebApi")]
+    public class PrivilegeTests
+    {
+        private readonly WebApiFixture _fixture;
+
+        public PrivilegeTests(WebApiFixture fixture)
+        {
+            _fixture = fixture;
+        }
+
+        [Fact]
+        public void ACredentialGetsAnAccessProfileAndADirectDoorPrivilege()
+        {
+            var credentialId = _fixture.NewCredential("card-7001");
+            var doorId = (int)_fixture.Post("api/door/createdoor", new { ExternalId = "door-7001", Name = "Server room" })["DoorId"];
+            var accessProfileId = (int)_fixture.Post("api/accessprofile/createaccessprofile", new { ExternalId = "profile-7001", Name = "Engineers" })["AccessProfileId"];
+
+            _fixture.Post("api/privilege/assignaccessprofilebyexternalid?accessProfileExternalId=profile-7001&credentialExternalId=card-7001", null);
+            var collection = _fixture.Get("api/privilege/getprivilegecollectionbyexternalid?credentialExternalId=card-7001");
+            Assert.Equal(new[] { accessProfileId }, collection["AccessProfilePrivilegeAssignments"].Select(x => (int)x["AccessProfileId"]));
+
+            collection["DirectDoorPrivilegeAssignments"] = JArray.FromObject(new[] { new { DoorId = doorId, TimeScheduleId = _fixture.AlwaysScheduleId() } });
+            _fixture.Post("api/privilege/setprivilegecollection", collection);
+
+            var read = _fixture.Get($"api/privilege/getprivilegecollection?credentialId={credentialId}");
+            Assert.Equal(new[] { doorId }, read["DirectDoorPrivilegeAssignments"].Select(x => (int)x["DoorId"]));
+            Assert.Equal(new[] { accessProfileId }, read["AccessProfilePrivilegeAssignments"].Select(x => (int)x["AccessProfileId"]));
+        }
+    }
+}
