@@ -153,7 +153,9 @@ namespace ServerCommunication.Tests
             var until = DateTime.UtcNow.AddSeconds(60);
             while (true)
             {
-                var value = probe();
+                T value = null;
+                try { value = probe(); }
+                catch (InvalidOperationException) { } // the server's live caches may change while the test reads them
                 if (value != null || DateTime.UtcNow > until)
                     return value;
                 Thread.Sleep(200);
