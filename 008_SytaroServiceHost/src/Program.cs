@@ -15,7 +15,6 @@ using Sytaro.Core.Enums;
 using Sytaro.Core.Events;
 using Sytaro.Core.Helpers;
 using Sytaro.Core.Localization;
-using Sytaro.Core.Services;
 using Sytaro.Data.Contexts;
 using Sytaro.Security;
 using Sytaro.Security.IdentityServer;
@@ -33,6 +32,7 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Configuration;
 using System.Data;
+using System.Data.Common;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
@@ -46,6 +46,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
+using App = Sytaro.Security.IdentityServer.App;
 
 namespace Sytaro.ServiceHost
 {
@@ -72,11 +73,12 @@ namespace Sytaro.ServiceHost
         /// <summary>
         /// As a service, the "installed" flag is read before ServiceBase.Run so that OnStart can
         /// start the worker. In console mode it is forced true and keys are read until X is
-        /// pressed.
+        /// pressed. The switch --console asks for console mode where UserInteractive is always
+        /// false (under Mono).
         /// </summary>
         static async Task Main(string[] args)
         {
-            if (!Environment.UserInteractive)
+            if (!Environment.UserInteractive && !args.Contains("--console"))
             {
                 checkIfInstalled();
                 using (var service = new Service())
@@ -88,9 +90,13 @@ namespace Sytaro.ServiceHost
             {
                 var handle = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
                 // ENABLE_EXTENDED_FLAGS alone turns off QuickEdit, so a mouse selection in the
-                // console cannot pause output.
-                SetConsoleMode(handle, ENABLE_EXTENDED_FLAGS);
+                // console cannot pause output. Only Windows has the console API.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    SetConsoleMode(handle, ENABLE_EXTENDED_FLAGS);
 				installed = true;
+                // The keys' work runs on this thread. Mono gives a thread the principal of the thread
+                // that made it, not the default one that Run sets, so it is set here as well.
+                Thread.CurrentPrincipal = new SytaroClaimsAuthorizationManager.LocalClaimsPrincipal();
                 Start(args);
 
                 string info = "Press X to quit or I to open identity server in your browser";
@@ -98,10 +104,15 @@ namespace Sytaro.ServiceHost
 
                 while (true)
                 {
-                    var key = Console.ReadKey(true);
+                    var key = ReadKey();
                     if (key.Key == ConsoleKey.I)
                     {
-                        System.Diagnostics.Process.Start(ConfigurationManager.AppSettings["IdentityAuthorityUrl"]);
+                        // Elsewhere than Windows a URL is handed to xdg-open (Mono's shell execute
+                        // cannot open one).
+                        if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                            System.Diagnostics.Process.Start(ConfigurationManager.AppSettings["IdentityAuthorityUrl"]);
+                        else
+                            System.Diagnostics.Process.Start("xdg-open", ConfigurationManager.AppSettings["IdentityAuthorityUrl"]);
                     }
 
                     if (key.Key == ConsoleKey.B)
@@ -143,10 +154,25 @@ namespace Sytaro.ServiceHost
                 var currentThreads = System.Diagnostics.Process.GetCurrentProcess().Threads;
                 foreach (System.Diagnostics.ProcessThread thread in currentThreads)
                 {
-                    thread.Dispose();
+                    // Mono counts the threads but gives no objects for them (null entries).
+                    thread?.Dispose();
                 }
                 Environment.Exit(0);
             }
+        }
+
+        /// <summary>
+        /// The next key pressed. When the input is not a terminal (a pipe), where Mono gives no keys,
+        /// the key is the next character read; at the input's end no key comes any more.
+        /// </summary>
+        private static ConsoleKeyInfo ReadKey()
+        {
+            if (!Console.IsInputRedirected)
+                return Console.ReadKey(true);
+            int c = Console.In.Read();
+            if (c < 0)
+                Thread.Sleep(Timeout.Infinite);
+            return new ConsoleKeyInfo((char)c, (ConsoleKey)char.ToUpperInvariant((char)c), false, false, false);
         }
 
         private static void SyncActiveDirectory()
@@ -182,18 +208,38 @@ namespace Sytaro.ServiceHost
 
         private static void BackupDatabase(SqlConnectionStringBuilder connectionString, string backupFileName) {
 
-            using (SqlConnection connection = new SqlConnection(connectionString.ConnectionString)) {
+            using (var connection = CreateDatabaseConnection(ConfigurationManager.ConnectionStrings["CommonModelContext"].ConnectionString)) {
                 // BACKUP DATABASE accepts variables for the database name and the disk target, so
                 // both values are passed as parameters rather than spliced into the SQL.
                 string query = "BACKUP DATABASE @databaseName TO DISK = @backupFileName";
 
-                using (SqlCommand command = new SqlCommand(query, connection)) {
-                    command.Parameters.AddWithValue("@databaseName", connectionString.InitialCatalog);
-                    command.Parameters.AddWithValue("@backupFileName", backupFileName);
+                using (var command = connection.CreateCommand()) {
+                    command.CommandText = query;
+                    AddParameter(command, "@databaseName", connectionString.InitialCatalog);
+                    AddParameter(command, "@backupFileName", backupFileName);
                     connection.Open();
                     command.ExecuteNonQuery();
                 }
             }
+        }
+
+        /// <summary>
+        /// A connection, not yet open, of the provider that the CommonModelContext connection
+        /// string names (SqlClient for SQL Server, Npgsql for PostgreSQL).
+        /// </summary>
+        private static DbConnection CreateDatabaseConnection(string connectionString)
+        {
+            var connection = DbProviderFactories.GetFactory(ConfigurationManager.ConnectionStrings["CommonModelContext"].ProviderName).CreateConnection();
+            connection.ConnectionString = connectionString;
+            return connection;
+        }
+
+        private static void AddParameter(DbCommand command, string name, object value)
+        {
+            var parameter = command.CreateParameter();
+            parameter.ParameterName = name;
+            parameter.Value = value;
+            command.Parameters.Add(parameter);
         }
 
         private static void Start(string[] args)
@@ -397,7 +443,7 @@ namespace Sytaro.ServiceHost
                     var _levelSwitch = new LoggingLevelSwitch(Serilog.Events.LogEventLevel.Verbose);
 
                     // Define default log location (adjust as needed)
-                    string logFilePath = "C:\\ProgramData\\Sytaro\\QuaviViaServer\\Logs\\ServerLog.log"; // Adjust the default path
+                    string logFilePath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Sytaro", "QuaviViaServer", "Logs", "ServerLog.log"); // C:\ProgramData on Windows
 
                     // Create logger configuration with console sink and default file sink
                     logConfig = new LoggerConfiguration()
@@ -556,7 +602,7 @@ namespace Sytaro.ServiceHost
                             // matches, the first one issued by the named root authority is chosen.
                             // If none of them has that issuer, indexing [0] throws and the outer
                             // catch logs it.
-                            var certFind = CertificateStoreHelper.FindCertificatesBySubjectName(identityUri.Host, reachable: false, allowExpired: true);
+                            var certFind = CertificateStoreHelper.FindCertificatesBySubjectName(identityUri.Host, includeRoot: false, exactMatchOrWildcard: true);
 
                             var certPolicy = certFind.Find(X509FindType.FindByIssuerName, "Sytaro Root Certificate Authority", true);
 
@@ -862,7 +908,7 @@ namespace Sytaro.ServiceHost
         {
             try
             {
-                using (SqlConnection databaseConnection = new SqlConnection(connectionString))
+                using (var databaseConnection = CreateDatabaseConnection(connectionString))
                 {
                     databaseConnection.Open();
                 }
@@ -1062,7 +1108,7 @@ namespace Sytaro.ServiceHost
             {
                 // Same fixed path as the ConfigurationException fallback, but with 50 retained
                 // files instead of 31.
-                string logFilePath = "C:\\ProgramData\\Sytaro\\QuaviViaServer\\Logs\\ServerLog.log"; // Adjust the default path
+                string logFilePath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Sytaro", "QuaviViaServer", "Logs", "ServerLog.log"); // C:\ProgramData on Windows
 
                 // Create logger configuration with console sink and default file sink
                 var debugLogger = new LoggerConfiguration()

@@ -9,7 +9,6 @@ using System.ServiceModel.Description;
 using Sytaro.Business.Managers;
 using Sytaro.Communication.Logging;
 using Sytaro.Core.Common;
-using Sytaro.Core.Common.Logging;
 using Sytaro.Core.ServiceModel;
 using Sytaro.Security;
 
@@ -143,6 +142,9 @@ namespace Sytaro.ServiceHost
                 serviceHost = new ServiceHost(instance.GetType());
             }
 
+            // Runs the services' [ClaimPermission(SecurityAction.Demand, ...)] attributes before each
+            // call, where the runtime does not (Mono).
+            serviceHost.Description.Behaviors.Add(new DeclarativeDemandBehavior());
             return serviceHost;
         }
 

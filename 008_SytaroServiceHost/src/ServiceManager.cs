@@ -5,8 +5,8 @@ using System.ComponentModel.Composition;
 using System.Diagnostics;
 using System.Linq;
 using System.ServiceModel;
+using System.Threading;
 using Sytaro.Business.Contracts.ServiceContracts;
-using Sytaro.Common;
 using Sytaro.Core.Common;
 using Serilog;
 
@@ -161,19 +161,34 @@ namespace Sytaro.ServiceHost
             var description = serviceInfo.Item1;
             var host = serviceInfo.Item2;
 
-            // Open failures are logged and swallowed so the remaining services still start.
-            try
+            // The factory has logged why a host could not be made (no export, or a binding or
+            // credentials the runtime lacks); the other services still start.
+            if (host == null)
             {
-                host.Open();
+                Log.Warning("Skipped {description} service.", description);
+                return;
             }
-            catch (AddressAlreadyInUseException e)
+
+            // Open failures are logged and swallowed so the remaining services still start. The
+            // host is opened on a thread of its own: under Mono opening a host leaves a
+            // TransactionScope on the opening thread, whose later database writes would never commit.
+            var opener = new Thread(() =>
             {
-                Log.Error(e, $"Error creating service. ");
-            }
-            catch (Exception e)
-            {
-                Log.Error(e, $"Error opening service");
-            }
+                try
+                {
+                    host.Open();
+                }
+                catch (AddressAlreadyInUseException e)
+                {
+                    Log.Error(e, $"Error creating service. ");
+                }
+                catch (Exception e)
+                {
+                    Log.Error(e, $"Error opening service");
+                }
+            });
+            opener.Start();
+            opener.Join();
 
             // This line runs even when Open failed, so the log can report a service as started
             // that is not listening.
@@ -191,6 +206,7 @@ namespace Sytaro.ServiceHost
         {
             var description = serviceInfo.Item1;
             var host = serviceInfo.Item2;
+            if (host == null) return;
 
             // Close throws if the host is faulted, which stops the remaining hosts in the loop
             // from closing.

@@ -26,6 +26,9 @@ namespace Sytaro.Business.Managers
         bool runningSync = false;
         bool pendingSync = false;
         private Timer timer;
+        // The principal of the thread that scheduled the sync; the timer's thread runs under it
+        // (Mono does not carry a thread's principal over to the timer's thread).
+        private System.Security.Principal.IPrincipal timerPrincipal;
         private List<IDisposable> taskDisposables = new List<IDisposable>();
         private ActiveDirectory.ADIntegration adHelper;
         ActiveDirectoryDisableBehavior disableBehavior = ActiveDirectoryDisableBehavior.NONE;
@@ -141,6 +144,7 @@ namespace Sytaro.Business.Managers
                 }
 
                 double ms = TimeSpan.FromSeconds(seconds).TotalMilliseconds;
+                timerPrincipal = System.Threading.Thread.CurrentPrincipal;
                 timer = new Timer(ms);
                 // With AutoReset off, Timer_Elapsed restarts the timer only after RunSync returns,
                 // so the interval runs from the end of one sync to the start of the next and timer
@@ -176,6 +180,7 @@ namespace Sytaro.Business.Managers
         {
             if (!_enabled) return;
 
+            System.Threading.Thread.CurrentPrincipal = timerPrincipal;
             RunSync();
             // started is cleared by StopLongRunningTask, so a stop during a sync keeps the timer
             // from being restarted afterwards.

@@ -166,6 +166,16 @@ namespace Sytaro.Business.Managers
         {
             return ExecuteFaultHandledOperation(() =>
             {
+                // A log is stored with its organisation's id as well as its guid (the master when
+                // it has none); the seed otherwise moves every log without an id to the master.
+                if (log.OrganizationId == null)
+                {
+                    var organizations = _removableDataRepositoryFactory.GetRepository<IOrganizationRepository>();
+                    var organization = (log.OrganizationGuid == Guid.Empty ? null : organizations.GetOrganizationByGuid(log.OrganizationGuid)) ?? organizations.GetMasterOrganization();
+                    log.OrganizationId = organization?.OrganizationId;
+                    log.OrganizationGuid = organization?.OrganizationGuid ?? log.OrganizationGuid;
+                }
+
                 SetEventHash(log);
 
                 if (log.EventSourceType == EventSourceType.LockAudit)

@@ -7,7 +7,7 @@ namespace Sytaro.ServiceHost.Logging
     /// <summary>
     /// Communication logger that forwards entries to Serilog
     /// </summary>
-    public class CommunicationLogger : ILogger
+    public class CommunicationLogger : Sytaro.Communication.Logging.ILogger
     {
         /// <summary>
         /// Defaults to a placeholder name until SetCallingType is given a non-null type.
