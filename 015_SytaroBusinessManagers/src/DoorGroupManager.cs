@@ -28,7 +28,7 @@ namespace Sytaro.Business.Managers
         ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
     public class DoorGroupManager : ManagerBase, IDoorGroupService
     {
-        private const string DoorGroupsReadClaim = "http://sytaro.com/module/doorgroups/read";
+        private const string DoorGroupsReadClaim = "http://sytaro.com/module/doors/read";
 
         [Import] private IRemovableDataRepositoryFactory _removableDataRepositoryFactory;
         [Import] private IOrganizationService _organizationManager;

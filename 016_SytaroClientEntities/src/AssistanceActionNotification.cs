@@ -12,6 +12,9 @@ namespace Sytaro.Client.Entities
     public class AssistanceActionNotification : ReactiveEntityBase
     {
         private int _assistanceActionNotificationId;
+        private string _actionId;
+        private int _assistanceButtonConfigurationId;
+        private int _userGroupId;
         private DateTime _actionDateTime;
         private string _userFirstName;
         private string _userLastName;
@@ -23,6 +26,15 @@ namespace Sytaro.Client.Entities
 
         [DataMember]
         public int AssistanceActionNotificationId { get => _assistanceActionNotificationId; set => this.RaiseAndSetIfChanged(ref _assistanceActionNotificationId, value); }
+
+        [DataMember]
+        public string ActionId { get => _actionId; set => this.RaiseAndSetIfChanged(ref _actionId, value); }
+
+        [DataMember]
+        public int AssistanceButtonConfigurationId { get => _assistanceButtonConfigurationId; set => this.RaiseAndSetIfChanged(ref _assistanceButtonConfigurationId, value); }
+
+        [DataMember]
+        public int UserGroupId { get => _userGroupId; set => this.RaiseAndSetIfChanged(ref _userGroupId, value); }
 
         [DataMember]
         public DateTime ActionDateTime { get => _actionDateTime; set => this.RaiseAndSetIfChanged(ref _actionDateTime, value); }

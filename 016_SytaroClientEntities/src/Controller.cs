@@ -125,5 +125,11 @@ namespace Sytaro.Client.Entities
         /// Client only: "Connected" or "Disconnected", as last seen.
         /// </summary>
         public string Status { get => _status; set => this.RaiseAndSetIfChanged(ref _status, value); }
+
+        private bool _isSelected;
+        /// <summary>
+        /// Client only: ticked in a list.
+        /// </summary>
+        public bool IsSelected { get => _isSelected; set => this.RaiseAndSetIfChanged(ref _isSelected, value); }
     }
 }

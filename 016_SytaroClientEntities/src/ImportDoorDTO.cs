@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 using ReactiveUI;
 using Sytaro.Core.Enums;
@@ -11,9 +12,10 @@ namespace Sytaro.Client.Entities
     /// carries one into the other.
     /// </summary>
     [DataContract]
-    public class ImportDoorDTO : CustomFieldsReactiveObject
+    public class ImportDoorDTO : ReactiveObject
     {
         private string _externalId;
+        private Dictionary<string, string> _customFields = new Dictionary<string, string>();
         private string _name;
         private string _notes;
         private LockType _lockType;
@@ -104,5 +106,10 @@ namespace Sytaro.Client.Entities
         /// Client only: the hardware variant column of an import file.
         /// </summary>
         public HardwareVariant? HardwareVariant { get => _hardwareVariant; set => this.RaiseAndSetIfChanged(ref _hardwareVariant, value); }
+
+        /// <summary>
+        /// The extra columns of an imported file by header; they are shown, not sent.
+        /// </summary>
+        public Dictionary<string, string> CustomFields { get => _customFields; set => this.RaiseAndSetIfChanged(ref _customFields, value); }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 using ReactiveUI;
 
@@ -10,9 +11,10 @@ namespace Sytaro.Client.Entities
     /// carries one into the other.
     /// </summary>
     [DataContract]
-    public class ImportDoorGroupDTO : CustomFieldsReactiveObject
+    public class ImportDoorGroupDTO : ReactiveObject
     {
         private string _externalId;
+        private Dictionary<string, string> _customFields = new Dictionary<string, string>();
         private string _doorGroupName;
         private string _notes;
         private string _doorList;
@@ -59,5 +61,10 @@ namespace Sytaro.Client.Entities
         /// Client only: the controller column of an import file.
         /// </summary>
         public string AssignedControllerExternalId { get => _assignedControllerExternalId; set => this.RaiseAndSetIfChanged(ref _assignedControllerExternalId, value); }
+
+        /// <summary>
+        /// The extra columns of an imported file by header; they are shown, not sent.
+        /// </summary>
+        public Dictionary<string, string> CustomFields { get => _customFields; set => this.RaiseAndSetIfChanged(ref _customFields, value); }
     }
 }

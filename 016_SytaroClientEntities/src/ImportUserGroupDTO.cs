@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 using ReactiveUI;
 
@@ -8,7 +9,7 @@ namespace Sytaro.Client.Entities
     /// One user group read from an import file.
     /// </summary>
     [DataContract]
-    public class ImportUserGroupDTO : CustomFieldsReactiveObject
+    public class ImportUserGroupDTO : ReactiveObject
     {
         private string _externalId;
         private string _userGroupName;
@@ -18,6 +19,7 @@ namespace Sytaro.Client.Entities
         private Guid _organizationGuid;
         private bool _shareWithChildrenOrgs;
         private bool _forceUpdate;
+        private Dictionary<string, string> _customFields = new Dictionary<string, string>();
 
         [DataMember]
         public string ExternalId { get => _externalId; set => this.RaiseAndSetIfChanged(ref _externalId, value); }
@@ -45,5 +47,10 @@ namespace Sytaro.Client.Entities
 
         [DataMember]
         public bool ForceUpdate { get => _forceUpdate; set => this.RaiseAndSetIfChanged(ref _forceUpdate, value); }
+
+        /// <summary>
+        /// The extra columns of an imported file by header; they are shown, not sent.
+        /// </summary>
+        public Dictionary<string, string> CustomFields { get => _customFields; set => this.RaiseAndSetIfChanged(ref _customFields, value); }
     }
 }

@@ -73,5 +73,11 @@ namespace Sytaro.Client.Entities
         /// Client only: the recipients as shown.
         /// </summary>
         public string RecipientsString => Recipients;
+
+        /// <summary>
+        /// Client only: an assistance button press raised the event, so its action details can be
+        /// loaded.
+        /// </summary>
+        public bool HasAssistanceActionDetails => TriggerSource == TriggerSource.ASSISTANCE_BUTTON;
     }
 }

@@ -79,6 +79,12 @@ namespace Sytaro.Client.Entities
         /// </summary>
         public bool IsNew { get => _isNew; set => this.RaiseAndSetIfChanged(ref _isNew, value); }
 
+        private bool _isSelected;
+        /// <summary>
+        /// Client only: ticked in a list.
+        /// </summary>
+        public bool IsSelected { get => _isSelected; set => this.RaiseAndSetIfChanged(ref _isSelected, value); }
+
         private string _operatorUserName;
         /// <summary>
         /// Client only: the user name of the device's operator.

@@ -15,7 +15,7 @@ namespace Sytaro.Client.Entities
     {
         private int _recipientId;
         private int _notificationId;
-        private int _userId;
+        private int? _userId;
         private int _deliveryScheduleId;
         private DeliveryType _deliveryType;
         private DateTime _createdDateTime;
@@ -28,7 +28,7 @@ namespace Sytaro.Client.Entities
         public int NotificationId { get => _notificationId; set => this.RaiseAndSetIfChanged(ref _notificationId, value); }
 
         [DataMember]
-        public int UserId { get => _userId; set => this.RaiseAndSetIfChanged(ref _userId, value); }
+        public int? UserId { get => _userId; set => this.RaiseAndSetIfChanged(ref _userId, value); }
 
         [DataMember]
         public int DeliveryScheduleId { get => _deliveryScheduleId; set => this.RaiseAndSetIfChanged(ref _deliveryScheduleId, value); }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Security.Claims;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using Akavache;
@@ -62,6 +63,7 @@ namespace Sytaro.LandeLin
             resolver.RegisterLazySingleton(() => new UserGroupProvider(), typeof(IUserGroupProvider));
             resolver.RegisterLazySingleton(() => new CredentialProvider(), typeof(ICredentialProvider));
             resolver.RegisterLazySingleton(() => new MobileCredentialProvider(), typeof(IMobileCredentialProvider));
+            resolver.RegisterLazySingleton(() => new USBDeviceManager(), typeof(IUSBDeviceManager));
             resolver.RegisterLazySingleton(() => new AccessProfileProvider(Locator.Current.GetService<IServiceFactory>()), typeof(IAccessProfileProvider));
             resolver.RegisterLazySingleton(() => new TimeScheduleProvider(), typeof(ITimeScheduleProvider));
             resolver.RegisterLazySingleton(() => new CalendarProvider(), typeof(ICalendarProvider));
@@ -72,11 +74,14 @@ namespace Sytaro.LandeLin
             resolver.RegisterLazySingleton(() => new OperatorMPDProvider(), typeof(IOperatorMPDProvider));
             resolver.RegisterLazySingleton(() => new PasswordPolicyProvider(), typeof(IPasswordPolicyProvider));
             resolver.RegisterLazySingleton(() => new SettingsProvider(), typeof(ISettingsProvider));
+            resolver.RegisterLazySingleton(() => new ShareableDataSettingsProvider(), typeof(IShareableDataSettingsProvider));
             resolver.RegisterLazySingleton(() => new AuditLogProvider(), typeof(IAuditLogProvider));
             resolver.RegisterLazySingleton(() => new NotificationProvider(Locator.Current.GetService<IServiceFactory>()), typeof(INotificationProvider));
+            resolver.RegisterLazySingleton(() => new NotificationEventProvider(), typeof(INotificationEventProvider));
             resolver.RegisterLazySingleton(() => new AssistanceButtonProvider(), typeof(IAssistanceButtonProvider));
             resolver.RegisterLazySingleton(() => new VideoIntegrationProvider(), typeof(IVideoIntegrationProvider));
             resolver.RegisterLazySingleton(() => new SystemScheduleProvider(), typeof(SystemScheduleProvider));
+            resolver.RegisterLazySingleton(() => new BeaconProvider(), typeof(IBeaconProvider));
 
             Shell = new ShellViewModel();
             resolver.RegisterConstant(Shell, typeof(ShellViewModel));
@@ -87,11 +92,31 @@ namespace Sytaro.LandeLin
             resolver.RegisterConstant(new IdentityServerLoginService(resolver, Shell), typeof(ILoginService));
 
             resolver.Register(() => new ClientConfigurationViewModel(Shell), typeof(IClientConfigurationViewModel));
+            // The dashboard the login opens, for the principal the login registered.
+            resolver.Register(() => new DashboardViewModel(Shell, Locator.Current.GetService<ClaimsPrincipal>()), typeof(IDashboardViewModel));
 
             // The sections of the dashboard, each under its section's name (ShellViewModel.NavigateToSection).
+            RegisterSection(resolver, NavigateSectionReference.Doors, () => new ManageDoorsDynamicViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.DoorGroups, () => new ManageDoorGroupsViewModel(Shell));
             RegisterSection(resolver, NavigateSectionReference.Calendars, () => new ManageCalendarsViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.AccessProfiles, () => new ManageAccessProfilesViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.Controllers, () => new ManageControllersDynamicViewModel(Shell));
             RegisterSection(resolver, NavigateSectionReference.Firmware, () => new ManageFirmwaresViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.MPDs, () => new ManageOperatorMPDsDynamicViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.Organizations, () => new ManageOrganizationViewModel(Shell));
             RegisterSection(resolver, NavigateSectionReference.Settings, () => new EditSettingsViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.TimeSchedules, () => new ManageTimeSchedulesViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.Operators, () => new ManageOperatorsViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.OperatorRoles, () => new ManageOperatorRolesViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.Notifications, () => new ManageNotificationsDynamicViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.AssistanceButtons, () => new ManageAssistanceButtonsViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.SystemSchedules, () => new ManageSystemSchedulesViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.Users, () => new ManageUsersDynamicViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.UserGroups, () => new ManageUserGroupsViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.Credentials, () => new ManageCredentialsDynamicViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.MobileCredentials, () => new ManageMobileCredentialsDynamicViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.CloudSettings, () => new CloudSettingsViewModel(Shell));
+            RegisterSection(resolver, NavigateSectionReference.Logs, () => new ManageLogsViewModel(Shell));
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace Sytaro.Core.Common
@@ -13,6 +14,11 @@ namespace Sytaro.Core.Common
         /// </summary>
         public CustomObservableCollection() 
         { 
+        }
+
+        public CustomObservableCollection(IEnumerable<T> collection)
+            : base(collection)
+        {
         }
     }
 

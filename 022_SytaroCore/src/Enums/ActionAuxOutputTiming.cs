@@ -13,6 +13,8 @@ namespace Sytaro.Core.Enums
         [Description("Keep On")]
         KeepOn,
         [Description("Turn Off")]
-        TurnOff
+        TurnOff,
+        [Description("None")]
+        None
     }
 }

@@ -13,5 +13,10 @@ namespace Sytaro.LandeLin.Providers
         Task<IEnumerable<AccessProfile>> GetAccessProfileListAsync();
         Task<IEnumerable<AccessProfile>> GetAccessProfileListWithPrivilegesAsync();
         Task<GenericSaveEventArgs> SaveAccessProfileAsync(AccessProfile newAccessProfile);
+        Task RemoveAccessProfileAsync(int accessProfileId);
+        Task<GenericSaveEventArgs> SavePrivilegeAsync(PrivilegeItem addedPrivilage);
+        Task RemoveDoorPrivilegeAsync(int privilegeId);
+        Task RemoveDoorGroupPrivilegeAsync(int privilegeId);
+        void UpdateCacheItem(AccessProfile accessProfile);
     }
 }

@@ -16,6 +16,11 @@ namespace Sytaro.LandeLin.Providers
 
         GenericSaveEventArgs SaveNotification(NotificationTrigger notification);
         Task<GenericSaveEventArgs> SaveNotificationAsync(NotificationTrigger notification);
+        /// <summary>
+        /// Saves the notification and makes the server's recipients of it the given ones: those
+        /// not given are removed and the unsaved ones (id 0) added. Returns the saved notification.
+        /// </summary>
+        Task<NotificationTrigger> SaveNotificationPartial(NotificationTrigger notification, IEnumerable<Recipient> recipients);
         Task<IEnumerable<Recipient>> GetRecipientsAsync(int notificationId);
         IEnumerable<Recipient> GetRecipients(int notificationId);
         Recipient AddRecipient(Recipient recipient);

@@ -102,6 +102,34 @@ namespace Sytaro.LandeLin.Providers
             return notificationEventArgs;
         }
 
+        public Task<NotificationTrigger> SaveNotificationPartial(NotificationTrigger notification, IEnumerable<Recipient> recipients)
+        {
+            return Task.Run(() =>
+            {
+                NotificationTrigger saved = null;
+                WithClient(_serviceFactory.CreateClient<INotificationService>(), client =>
+                {
+                    saved = client.UpdateNotification(notification);
+                    if (saved == null)
+                    {
+                        return;
+                    }
+                    var kept = recipients.Where(x => x.RecipientId > 0).Select(x => x.RecipientId).ToList();
+                    foreach (var removed in client.GetRecipients(saved.NotificationId).Where(x => !kept.Contains(x.RecipientId)))
+                    {
+                        client.RemoveRecipient(removed.RecipientId);
+                    }
+                    foreach (var added in recipients.Where(x => x.RecipientId == 0))
+                    {
+                        added.NotificationId = saved.NotificationId;
+                        client.AddRecipient(added);
+                    }
+                    _source.AddOrUpdate(saved);
+                });
+                return saved;
+            });
+        }
+
         public Recipient AddRecipient(Recipient recipient)
         {
             Recipient r = null;

@@ -254,10 +254,9 @@ namespace Sytaro.LandeLin.Providers
             else
             {
                 //If not in the master organization but assigned to other organizations
-                var assignedOrgs = AssignedOrganizations.Items.FirstOrDefault();
+                // After a refresh the cache also holds the synthetic entry, which is no organization.
+                var assignedOrgs = AssignedOrganizations.Items.FirstOrDefault(x => x.OrganizationGuid != Guid.Parse("11111111-1111-1111-1111-111111111111"));
 
-                // Items has no defined order, and after a refresh it also holds the synthetic
-                // entry, so any cached entry can be the one picked here.
                 if (assignedOrgs != null)
                 {
                     returnVal = stateProvider.SelectedOrganizationGuid == Guid.Empty ||

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using DynamicData;
@@ -11,15 +12,20 @@ namespace Sytaro.LandeLin.Support
     /// </summary>
     public class SelectionController<T> : IAttachedSelector
     {
-        private Selector _selector;
+        /// <summary>
+        /// The attached Selector, held as object and touched only in the methods that a control calls (see
+        /// IAttachedSelector).
+        /// </summary>
+        private object _selector;
 
         public ISourceList<T> SelectedItems { get; } = new SourceList<T>();
 
-        public void Receive(Selector selector)
+        public void Receive(DependencyObject control)
         {
+            var selector = (Selector)control;
             if (_selector != null)
             {
-                _selector.SelectionChanged -= OnSelectionChanged;
+                ((Selector)_selector).SelectionChanged -= OnSelectionChanged;
             }
 
             _selector = selector;
@@ -45,6 +51,16 @@ namespace Sytaro.LandeLin.Support
         /// </summary>
         public void Clear()
         {
+            if (_selector != null)
+            {
+                ClearControl();
+            }
+
+            SelectedItems.Clear();
+        }
+
+        private void ClearControl()
+        {
             if (_selector is ListBox listBox)
             {
                 listBox.UnselectAll();
@@ -53,12 +69,10 @@ namespace Sytaro.LandeLin.Support
             {
                 multiSelector.UnselectAll();
             }
-            else if (_selector != null)
+            else
             {
-                _selector.SelectedItem = null;
+                ((Selector)_selector).SelectedItem = null;
             }
-
-            SelectedItems.Clear();
         }
 
         private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -166,7 +166,7 @@ namespace Sytaro.LandeLin.ViewModels
             _userProvider = userProvider ?? Locator.Current.GetService<IUserProvider>();
             _usbDeviceManager = Locator.Current.GetService<IUSBDeviceManager>();
             _dialogManager = dialogManager ?? Locator.Current.GetService<ICustomDialogManager>();
-            var _usersListChanges = _userProvider.All.Connect<User, int>();
+            var _usersListChanges = _userProvider.All.Connect();
 
             //  observable list connection to the user provider
             _usersListChanges

@@ -18,7 +18,7 @@ namespace Sytaro.LandeLin.ViewModels
     /// tracker item every 750 ms and stops once that item has a finished status. Each new message
     /// UUID seen while polling starts another run.
     /// </summary>
-    public class DoorStatusViewModel : ReactiveObject, IActivatableViewModel, IDisposable
+    public class DoorStatusViewModel : ReactiveObject, IActivatableViewModel, IDisposable, IFirmwarePushDoorStatusViewModel
     {
         private readonly CompositeDisposable _disposables = new CompositeDisposable();
         private ICustomDialogManager _dialogManager;
@@ -59,8 +59,28 @@ namespace Sytaro.LandeLin.ViewModels
         public LockMessageTrackerItem LastLockMessageTrackerItem
         {
             get => _lastLockMessageTrackerItem;
-            set => this.RaiseAndSetIfChanged(ref _lastLockMessageTrackerItem, value);
+            set
+            {
+                this.RaiseAndSetIfChanged(ref _lastLockMessageTrackerItem, value);
+                this.RaisePropertyChanged(nameof(PercentComplete));
+                this.RaisePropertyChanged(nameof(IsFirmwareUploading));
+            }
         }
+
+        /// <summary>
+        /// How far the tracked message has been sent, by message union ("25%"); empty before the
+        /// first union.
+        /// </summary>
+        public string PercentComplete =>
+            LastLockMessageTrackerItem == null || LastLockMessageTrackerItem.TotalMessageUnionCount == 0
+                ? string.Empty
+                : $"{LastLockMessageTrackerItem.CurrentMessageUnionNumber * 100 / LastLockMessageTrackerItem.TotalMessageUnionCount}%";
+
+        /// <summary>
+        /// A firmware message is being sent to the lock.
+        /// </summary>
+        public bool IsFirmwareUploading =>
+            LastLockMessageTrackerItem != null && LastLockMessageTrackerItem.LockMessageType == LockMessageType.LM_FIRMWARE && IsActiveLockMessageStatus(LastLockMessageTrackerItem);
 
         public int DoorId
         {

@@ -17,6 +17,7 @@ using System.Windows.Interop;
 using Splat;
 using System.Reactive.Subjects;
 using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using Sytaro.Core.Enums;
 using Sytaro.Security;
 
@@ -109,9 +110,14 @@ namespace Sytaro.LandeLin.ViewModels
                 })
                 .DisposeWith(_cleanup);
 
+            // The schedules are loaded when the tab is built.
+            _systemScheduleProvider.RefreshAsync().ToObservable()
+                .Subscribe(_ => { }, ex => this.Log().ErrorException("Error loading System Schedules", ex))
+                .DisposeWith(_cleanup);
+
             // HasManagementPermissions is set only in the constructor, so Save is either always or
             // never enabled for this tab.
-            var canSave = this.WhenAnyValue(x => x.HasManagementPermissions, (hasPerm) => hasPerm);
+            var canSave = this.WhenAnyValue(x => x.HasManagementPermissions, (bool hasPerm) => hasPerm);
 
             SaveCommand = ReactiveCommand.Create(() =>
             {

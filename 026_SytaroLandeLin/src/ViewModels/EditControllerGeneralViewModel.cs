@@ -28,7 +28,7 @@ using Clipboard = System.Windows.Clipboard;
 
 namespace Sytaro.LandeLin.ViewModels
 {
-    public class EditControllerGeneralViewModel : TabReactiveObject, IEditControllerGeneralViewModel
+    public class EditControllerGeneralViewModel : TabReactiveObject, IEditControllerGeneralViewModel, IActivatableViewModel
     {
         private IControllerProvider _controllerProvider;
         private IDoorProvider _doorProvider;
@@ -357,7 +357,7 @@ namespace Sytaro.LandeLin.ViewModels
 
             NavigateToFirmwareCommand = ReactiveCommand.Create(() =>
             {
-                var newPage = new ManageFirmwaresViewModel(HostScreen, productionLayer: "Access");
+                var newPage = new ManageFirmwaresViewModel(HostScreen, navigationSource: "Access");
                 HostScreen.Router.Navigate.Execute(newPage);
             }, canManageController);
             // The empty catch keeps a missing or failing completion handler from escaping the
@@ -403,7 +403,7 @@ namespace Sytaro.LandeLin.ViewModels
                 this.Log().ErrorException("Error Assigning new door to controller", ex);
             });
             // Only a live connection is needed here. Management rights are not checked.
-            var canDownloadLogFiles = this.WhenAnyValue(vm => vm.ControllerConnected, (connected) => connected);
+            var canDownloadLogFiles = this.WhenAnyValue(vm => vm.ControllerConnected);
             GetLogFilesCommand = ReactiveCommand.CreateFromTask(async () =>
             {
                 IEnumerable<ControllerLogFile> controllerLogFiles = null;

@@ -274,7 +274,7 @@ namespace Sytaro.LandeLin.ViewModels
 
             // Enabled purely by the permission flag. The parameter is whatever group the view
             // passes in.
-            var canRemoveDoorGroupFromDoor = this.WhenAnyValue(p => p.HasManagementPermissions, p => p);
+            var canRemoveDoorGroupFromDoor = this.WhenAnyValue(p => p.HasManagementPermissions);
 
             RemoveDoorGroupFromDoor = ReactiveCommand.CreateFromTask(async (DoorGroup selectedDoorGroup) =>
             {

@@ -371,7 +371,7 @@ namespace Sytaro.LandeLin.ViewModels
             // Checking IsValueCreated keeps disposal from building the view model just to dispose
             // it.
             if (_simpleDoorVM.IsValueCreated)
-                _simpleDoorVM.Value?.Dispose();
+                ((IDisposable)_simpleDoorVM.Value)?.Dispose();
         }
 
         /// <summary>

@@ -73,7 +73,7 @@ namespace Sytaro.LandeLin.ViewModels
 
         public async Task OnAddNewCalendar()
         {
-            var manageCalendarsVM = new ManageCalendarsViewModel(HostScreen, provider: _calendarProvider, source: "Door");
+            var manageCalendarsVM = new ManageCalendarsViewModel(HostScreen, calendarProvider: _calendarProvider, navigationSource: "Door");
             await HostScreen.Router.Navigate.Execute(manageCalendarsVM);
 
             // Look for the door's calendar in the screen's list first, then fall back to the

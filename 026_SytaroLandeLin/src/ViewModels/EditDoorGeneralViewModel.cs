@@ -16,10 +16,13 @@ using NodaTime;
 using Sytaro.Core.Common;
 using Sytaro.LandeLin.Extensions.Dialogs;
 using Sytaro.Security;
+using System.Reactive.Disposables;
+using System.Threading.Tasks;
+using Splat;
 
 namespace Sytaro.LandeLin.ViewModels
 {
-    public partial class EditDoorGeneralViewModel : TabReactiveObject, IRoutableViewModel
+    public partial class EditDoorGeneralViewModel : TabReactiveObject, IRoutableViewModel, IDisposable
     {
         private IDoorProvider _doorProvider;
         private IDoorTemplateProvider _doorTemplateProvider;
@@ -760,6 +763,295 @@ namespace Sytaro.LandeLin.ViewModels
                 // raises nothing. Edits inside it do not notify through this property.
                 this.RaiseAndSetIfChanged(ref _configuration, value);
             }
+        }
+
+        public EditDoorGeneralViewModel(IScreen screen, Door door, bool hasManagementPermissions, IDoorProvider doorProvider = null)
+        {
+            HostScreen = screen;
+            Door = door;
+            HasManagementPermissions = hasManagementPermissions;
+            _originalAppliedDoorTemplateId = door.AppliedDoorTemplateId;
+
+            _doorProvider = doorProvider ?? Locator.Current.GetService<IDoorProvider>();
+            _doorTemplateProvider = Locator.Current.GetService<IDoorTemplateProvider>();
+            _timeScheduleProvider = Locator.Current.GetService<ITimeScheduleProvider>();
+            _calendarProvider = Locator.Current.GetService<ICalendarProvider>();
+            _locationProvider = Locator.Current.GetService<ILocationProvider>();
+            _dialogManager = Locator.Current.GetService<ICustomDialogManager>();
+            _doorGroupProvider = Locator.Current.GetService<IDoorGroupProvider>();
+            _doorStateProvider = Locator.Current.GetService<IDoorStateProvider>();
+            _controllerProvider = Locator.Current.GetService<IControllerProvider>();
+            _organizationProvider = Locator.Current.GetService<IOrganizationProvider>();
+            _clientStateProvider = Locator.Current.GetService<IClientStateProvider>();
+
+            _saveConfirmation = new Interaction<string, bool>();
+            _errorMessage = new Interaction<string, bool>();
+            _clearLogsAfterPullPrompt = new Interaction<string, bool>();
+
+            _title = Core.Properties.Resources.ResourceManager.GetString("General", Core.Localization.TranslationSource.Instance.CurrentCulture);
+            Breadcrumbs = new List<string>(2) { door.DoorId != 0 ? door.Name : Core.Properties.Resources.ResourceManager.GetString("Doors", Core.Localization.TranslationSource.Instance.CurrentCulture), _title };
+
+            TimeSchedules = new CustomObservableCollection<TimeSchedule>();
+            Calendars = new CustomObservableCollection<SimpleKeyValuePair>();
+            DoorTemplates = new CustomObservableCollection<SimpleStringKeyValuePair>();
+            LockTypeOptions = new SelectLockTypeDialogViewModel(screen).BuildLockTypesList();
+
+            // The option editors wrap the door's own settings, so editing them edits the door.
+            ButtonToggleEnabledVM = new BoolWithDefaultViewModel(door.ButtonToggleEnabled);
+            ButtonLockdownEnabledVM = new BoolWithDefaultViewModel(door.ButtonLockdownEnabled);
+            ButtonCancelsLockdownEnabledVM = new BoolWithDefaultViewModel(door.ButtonCancelsLockdownEnabled);
+            LockdownRequiresHandleVM = new BoolWithDefaultViewModel(door.LockdownRequiresHandle);
+            LockdownGestureTimerVM = new IntegerWithDefaultViewModel(door.LockdownGestureTimer);
+            DeadboltEnablesLockdownVM = new BoolWithDefaultViewModel(door.DeadboltEnablesLockdown);
+            DeadboltCancelsLockdownVM = new BoolWithDefaultViewModel(door.DeadboltCancelsLockdown);
+            RelayOptionVM = new RelayOptionWithDefaultViewModel(door.RelayOption);
+            DoorPositionSwitchOptionVM = new DoorPostionSwitchOptionWithDefaultViewModel(door.DoorPositionSwitchOption);
+            RequestToExitOptionVM = new RequestToExitOptionWithDefaultViewModel(door.RequestToExitOption);
+            MotorEnabledVM = new BoolWithDefaultViewModel(door.MotorEnabled);
+            EncryptReaderCommunicationsVM = new BoolWithDefaultViewModel(door.EncryptReaderCommunications);
+            UnlockTimeVM = new IntegerWithDefaultViewModel(door.UnlockTime);
+            UnlockTimeExtentedVM = new IntegerWithDefaultViewModel(door.UnlockTimeExtended);
+            DoorHeldOpenDetectTimeVM = new IntegerWithDefaultViewModel(door.DoorHeldOpenDetectTime);
+            DoorHeldOpenDetectTimeExtendedVM = new IntegerWithDefaultViewModel(door.DoorHeldOpenDetectTimeExtended);
+            FirstPersonInVM = new BoolWithDefaultViewModel(door.FirstPersonIn);
+            LockModeVM = new LockModeWithDefaultViewModel(door.LockMode, new List<LockMode> { LockMode.OfficeMode, LockMode.StoreroomMode });
+            TimeZoneVM = new StringComboWithDefaultViewModel(door.TimeZone, TimeZones);
+            DoorHeldOpenAlarmVM = new DoorAlarmOptionsWithDefaultViewModel(door.DoorHeldOpenAlarmSetting);
+            DoorForcedOpenAlarmVM = new DoorAlarmOptionsWithDefaultViewModel(door.DoorForcedOpenAlarmSetting);
+
+            var locations = new SourceList<Location>().DisposeWith(Disposables);
+            locations.Connect().ObserveOn(RxApp.MainThreadScheduler).Bind(out _locations).Subscribe().DisposeWith(Disposables);
+            _organizationProvider.AssignedOrganizations.Connect()
+                .Filter(x => x.OrganizationGuid != SytaroConstants.AllOrganizationFilterGuid)
+                .ObserveOn(RxApp.MainThreadScheduler)
+                .Bind(out _availableOrganizations)
+                .Subscribe()
+                .DisposeWith(Disposables);
+            _enableOrganizations = this.WhenAnyValue(x => x._clientStateProvider.EnableOrganizations).ToProperty(this, x => x.EnableOrganizations);
+            _hasParentOrg = this.WhenAnyValue(x => x.Door.OrganizationGuid).Select(IsMasterOrganization).ToProperty(this, x => x.HasParentOrg);
+
+            // Validation and the flags that show or hide parts of the door's settings.
+            _validName = this.WhenAnyValue(x => x.Door.Name, name => !string.IsNullOrWhiteSpace(name)).ToProperty(this, x => x.HasValidName);
+            _validLocation = this.WhenAnyValue(x => x.Door.LocationId, id => id > 0).ToProperty(this, x => x.HasValidLocation);
+            _validCalendar = this.WhenAnyValue(x => x.Door.CalendarId, id => id >= 0).ToProperty(this, x => x.HasValidCalendar);
+            _hasHolidayCalendar = this.WhenAnyValue(x => x.Door.CalendarId, id => id > 0).ToProperty(this, x => x.HasHolidayCalendar);
+            _unlockSchedule = this.WhenAnyValue(x => x.Door.UnlockTimeScheduleId, id => id > 0).ToProperty(this, x => x.HasUnlockSchedule);
+            _allowToggleSchedule = this.WhenAnyValue(x => x.Door.ToggleEnableTimeScheduleId, id => id > 0).ToProperty(this, x => x.HasAllowToggleSchedule);
+            _cardOnlySchedule = Observable.Return(false).ToProperty(this, x => x.HasCardOnlySchedule);
+            _firstPersonIn = this.WhenAnyValue(x => x.Door.UnlockTimeScheduleId, id => id > 0).ToProperty(this, x => x.HasFirstPersonIn);
+            var lockType = this.WhenAnyValue(x => x.Door.LockType);
+            var variant = this.WhenAnyValue(x => x.Door.HardwareVariant);
+            _isSwitchTech = lockType.Select(t => t == Sytaro.Core.Enums.LockType.SwitchTechCore).ToProperty(this, x => x.IsSwitchTech);
+            _hasControllerProperties = lockType.Select(t => t == Sytaro.Core.Enums.LockType.Controller).ToProperty(this, x => x.HasControllerProperties);
+            _hasMortiseProperties = lockType.Select(t => t == Sytaro.Core.Enums.LockType.Mortise || t == Sytaro.Core.Enums.LockType.MortiseDPS).ToProperty(this, x => x.HasMortiseProperties);
+            _hasHardwareVariantProperties = lockType.Select(t => t == Sytaro.Core.Enums.LockType.Mortise || t == Sytaro.Core.Enums.LockType.Mini_IQ).ToProperty(this, x => x.HasHardwareVariantProperties);
+            _hasMortiseDeadboltProperties = this.WhenAnyValue(x => x.HasMortiseProperties, x => x.Door.HardwareVariant, (m, v) => m && v == HardwareVariant.Deadbolt).ToProperty(this, x => x.HasMortiseDeadboltProperties);
+            _hasMortiseButtonProperties = this.WhenAnyValue(x => x.HasMortiseProperties, x => x.Door.HardwareVariant, (m, v) => m && v == HardwareVariant.Button).ToProperty(this, x => x.HasMortiseButtonProperties);
+            _hasInteriorButtonProperties = this.WhenAnyValue(x => x.Door.LockType, x => x.Door.HardwareVariant, (t, v) => t != Sytaro.Core.Enums.LockType.Controller && t != Sytaro.Core.Enums.LockType.Unassigned && (v == HardwareVariant.Button || t == Sytaro.Core.Enums.LockType.Cylindrical)).ToProperty(this, x => x.HasInteriorButtonProperties);
+            _hasButtonLockdownProperties = this.WhenAnyValue(x => x.HasInteriorButtonProperties).ToProperty(this, x => x.HasButtonLockdownProperties);
+            _isButtonLockdownEnabled = this.WhenAnyValue(x => x.Door.ButtonLockdownEnabled.LocalValue, x => x.Door.ButtonLockdownEnabled.IsDefault, x => x.HasButtonLockdownProperties, (_, __, has) => ButtonLockdown(Door.ButtonLockdownEnabled, has)).ToProperty(this, x => x.IsButtonLockdownEnabled);
+            _hasButtonCancelsLockdownProperties = this.WhenAnyValue(x => x.Door.ButtonCancelsLockdownEnabled.LocalValue, x => x.Door.ButtonCancelsLockdownEnabled.IsDefault, x => x.HasButtonLockdownProperties, (_, __, has) => ButtonCancelsLockdown(Door.ButtonCancelsLockdownEnabled, has)).ToProperty(this, x => x.HasButtonCancelsLockdownProperties);
+            _isMortiseDeadboltLockdownEnabled = this.WhenAnyValue(x => x.Door.DeadboltEnablesLockdown.LocalValue, x => x.Door.DeadboltEnablesLockdown.IsDefault, x => x.HasMortiseDeadboltProperties,
+                (_, __, has) => DeadboltLockdown(new WithDefault<bool?, bool, bool> { LocalValue = Door.DeadboltEnablesLockdown.LocalValue, IsDefault = Door.DeadboltEnablesLockdown.IsDefault, DefaultValue = Door.DeadboltEnablesLockdown.DefaultValue }, has)).ToProperty(this, x => x.IsMortiseDeadboltLockdownEnabled);
+            _hasLockdown = this.WhenAnyValue(x => x.IsButtonLockdownEnabled, x => x.IsMortiseDeadboltLockdownEnabled, (b, d) => b || d).ToProperty(this, x => x.HasLockdown);
+            _hasDoorPositionProperties = this.WhenAnyValue(x => x.HasControllerProperties).ToProperty(this, x => x.HasDoorPositionProperties);
+            _hasREXProperties = this.WhenAnyValue(x => x.HasControllerProperties).ToProperty(this, x => x.HasREXProperties);
+            _hasRelayOutProperties = this.WhenAnyValue(x => x.HasControllerProperties).ToProperty(this, x => x.HasRelayOutProperties);
+            _showDPSConfig = lockType.Select(t => t == Sytaro.Core.Enums.LockType.Mortise || t == Sytaro.Core.Enums.LockType.Cylindrical || t == Sytaro.Core.Enums.LockType.Mini_IQ).ToProperty(this, x => x.ShowDPSConfig);
+            _doorHeldOpen = this.WhenAnyValue(x => x.Door.EnableDPS, x => x.HasControllerProperties, (dps, controller) => dps || controller).ToProperty(this, x => x.HasDoorHeldOpen);
+            var settingsChanged = Observable.Merge(
+                    this.WhenAnyValue(x => x.Door.LockType).Select(_ => Unit.Default),
+                    this.WhenAnyValue(x => x.Door.HardwareVariant).Select(_ => Unit.Default),
+                    this.WhenAnyValue(x => x.Door.EnableDPS).Select(_ => Unit.Default),
+                    this.WhenAnyValue(x => x.Door.RequestToExitOption.LocalValue, x => x.Door.RequestToExitOption.IsDefault).Select(_ => Unit.Default),
+                    this.WhenAnyValue(x => x.Door.DoorPositionSwitchOption.LocalValue, x => x.Door.DoorPositionSwitchOption.IsDefault).Select(_ => Unit.Default),
+                    this.WhenAnyValue(x => x.Door.DoorForcedOpenAlarmSetting.LocalValue, x => x.Door.DoorForcedOpenAlarmSetting.IsDefault).Select(_ => Unit.Default),
+                    this.WhenAnyValue(x => x.Door.DoorHeldOpenAlarmSetting.LocalValue, x => x.Door.DoorHeldOpenAlarmSetting.IsDefault).Select(_ => Unit.Default));
+            _showForcedOpenConfigWarning = settingsChanged
+                .Select(_ => CheckRexSetting(Door.LockType, Door.HardwareVariant, Door.RequestToExitOption.IsDefault ? Door.RequestToExitOption.DefaultValue : Door.RequestToExitOption.LocalValue.GetValueOrDefault(),
+                    Door.DoorPositionSwitchOption.IsDefault ? Door.DoorPositionSwitchOption.DefaultValue : Door.DoorPositionSwitchOption.LocalValue.GetValueOrDefault(), Door.EnableDPS,
+                    Door.DoorForcedOpenAlarmSetting.IsDefault ? Door.DoorForcedOpenAlarmSetting.DefaultValue : Door.DoorForcedOpenAlarmSetting.LocalValue.GetValueOrDefault()))
+                .ToProperty(this, x => x.ShowForcedOpenConfigWarning);
+            _showDPSConfigWarning = settingsChanged
+                .Select(_ => CheckDoorHeldSetting(Door.LockType, Door.DoorPositionSwitchOption.IsDefault ? Door.DoorPositionSwitchOption.DefaultValue : Door.DoorPositionSwitchOption.LocalValue.GetValueOrDefault(), Door.EnableDPS,
+                    Door.DoorHeldOpenAlarmSetting.IsDefault ? Door.DoorHeldOpenAlarmSetting.DefaultValue : Door.DoorHeldOpenAlarmSetting.LocalValue.GetValueOrDefault()))
+                .ToProperty(this, x => x.ShowDPSConfigWarning);
+            _hasAdvancedDoorFeatures = Observable.Return(Unit.Default).Select(CanUseAdvancedDoorFeatures).ToProperty(this, x => x.HasAdvancedDoorFeatures);
+            _showDoorTemplate = this.WhenAnyValue(x => x.HasAdvancedDoorFeatures, x => x.Door.DoorId, (a, id) => a && id != 0).ToProperty(this, x => x.ShowDoorTemplate);
+            _hasBatteryPropertiesObservable = lockType.Select(t => t != Sytaro.Core.Enums.LockType.Controller && t != Sytaro.Core.Enums.LockType.Unassigned).ToProperty(this, x => x.HasBatteryProperties);
+            _hasUpdatesObservable = this.WhenAnyValue(x => x.Door.UpdateRequired).Do(HasUpdatesChange).ToProperty(this, x => x.EnableHasUpdates);
+            _lastModifiedStatus = this.WhenAnyValue(x => x.Door.ModifiedDateTime, d => d == default(DateTime) ? string.Empty : d.ToLocalTime().ToString()).ToProperty(this, x => x.LastModifiedStatus);
+            lockType.Subscribe(LockTypeUpdate).DisposeWith(Disposables);
+            lockType.Select(t => Enum.GetValues(typeof(HardwareVariant)).Cast<HardwareVariant>()
+                    .Where(v => v == HardwareVariant.None || !(t == Sytaro.Core.Enums.LockType.Mini_IQ && (v == HardwareVariant.Deadbolt || v == HardwareVariant.Button)) && !(t == Sytaro.Core.Enums.LockType.Mortise && v == HardwareVariant.OnboardPIR)).ToArray())
+                .Subscribe(HardwareVariantOptionUpdate).DisposeWith(Disposables);
+
+            // Lists the door's settings pick from.
+            LoadTimeSchedules = ReactiveCommand.CreateFromTask(() => _timeScheduleProvider.GetAvailableTimeSchedulesAsync());
+            LoadTimeSchedules.ObserveOn(RxApp.MainThreadScheduler).Subscribe(LoadDataForDoor);
+            LoadTimeSchedules.ThrownExceptions.Subscribe(OnLoadTimeSchedulesError);
+            LoadCalendars = ReactiveCommand.CreateFromTask(() => _calendarProvider.GetCalendarsAsKeyValuePairAsync());
+            LoadCalendars.ObserveOn(RxApp.MainThreadScheduler).Subscribe(calendars => { Calendars.Clear(); foreach (var c in calendars ?? Enumerable.Empty<SimpleKeyValuePair>()) Calendars.Add(c); });
+            LoadCalendars.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error loading calendars", ex));
+            LoadDoorTemplates = ReactiveCommand.CreateFromTask(async () =>
+            {
+                _availableDoorTemplates = (await _doorTemplateProvider.GetAvailableDoorTemplatesAsync())?.ToList() ?? new List<DoorTemplate>();
+                return _availableDoorTemplates.Select(t => new SimpleStringKeyValuePair(t.TemplateId, t.DisplayName)).ToList();
+            });
+            LoadDoorTemplates.ObserveOn(RxApp.MainThreadScheduler).Subscribe(templates => DoorTemplates = new CustomObservableCollection<SimpleStringKeyValuePair>(templates));
+            LoadDoorTemplates.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error loading door templates", ex));
+            LoadLocations = ReactiveCommand.CreateFromTask(() => _locationProvider.GetLocationsAsync());
+            LoadLocations.Subscribe(items => locations.Edit(l => { l.Clear(); l.AddRange(items ?? Enumerable.Empty<Location>()); }));
+            LoadLocations.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error loading locations", ex));
+            LoadLocations.Execute().Subscribe();
+
+            NavigateToCalendarCommand = ReactiveCommand.CreateFromTask(OnAddNewCalendar);
+            NavigateToCalendarCommand.ThrownExceptions.Subscribe(OnNavigateToCalendarError);
+            NavigateToUnlockTimeScheduleCommand = ReactiveCommand.CreateFromTask(NavigateToUnlockTimeScheduleAsync);
+            NavigateToUnlockTimeScheduleCommand.ThrownExceptions.Subscribe(OnNavigateToUnlockTimeScheduleError);
+            NavigateToToggleTimeScheduleCommand = ReactiveCommand.CreateFromTask(NavigateToToggleTimeScheduleAsync);
+            NavigateToToggleTimeScheduleCommand.ThrownExceptions.Subscribe(OnNavigateToToggleTimeScheduleError);
+
+            NewLocationCommand = ReactiveCommand.CreateFromTask(OnAddNewLocation);
+            NewLocationCommand.Where(id => id != 0).Do(SetDoorLocation).Select(_ => Unit.Default).InvokeCommand(LoadLocations);
+            NewLocationCommand.ThrownExceptions.Subscribe(OnCreateLocationError);
+            EditLocationCommand = ReactiveCommand.CreateFromTask(OnEditLocation);
+            EditLocationCommand.Select(_ => Unit.Default).InvokeCommand(LoadLocations);
+            EditLocationCommand.ThrownExceptions.Subscribe(OnEditLocationError);
+
+            // The door's state on the lock, read only for a saved door.
+            GetDoorExtendedProperties = ReactiveCommand.CreateFromTask(LoadDoorExtendedPropertiesAsync);
+            GetDoorExtendedProperties.ThrownExceptions.Subscribe(OnGetDoorExtendedPropertiesError);
+            _doorExtendedProperties = GetDoorExtendedProperties.ToProperty(this, x => x.DoorExtendedProperties);
+            _batteryStatus = this.WhenAnyValue(x => x.DoorExtendedProperties).Select(p => p?.BatteryStatusLastUpdated?.ToLocalTime().ToString() ?? string.Empty).ToProperty(this, x => x.BatteryStatus);
+            GetControllerCommand = ReactiveCommand.CreateFromTask(LoadAssignedControllerAsync);
+            GetControllerCommand.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error getting the door's controller", ex));
+            _assignedController = GetControllerCommand.ToProperty(this, x => x.AssignedController);
+            NavigateToControllerCommand = ReactiveCommand.CreateFromObservable(NavigateToAssignedController, this.WhenAnyValue(x => x.AssignedController).Select(c => c != null));
+            GetDoorBundleVersionInfo = ReactiveCommand.CreateFromTask(LoadDoorBundleVersionInfoAsync);
+            GetDoorBundleVersionInfo.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error getting the door's bundle version", ex));
+            _doorBundleVersionInfo = GetDoorBundleVersionInfo.ToProperty(this, x => x.DoorBundleVersionInfo);
+            _bundleStatusText = this.WhenAnyValue(x => x.DoorBundleVersionInfo).Select(v => v?.ToString()).ToProperty(this, x => x.BundleStatusText);
+
+            _canAssignController = this.WhenAnyValue(x => x.Door.DoorType, x => x.Door.ControllerId, x => x.IsBridgeAvailable, x => x.DoorExtendedProperties, (a, b, c, d) => (a, b, c, d))
+                .CombineLatest(this.WhenAnyValue(x => x.HasManagementPermissions), CanAssignDoor)
+                .ToProperty(this, x => x.CanAssignController);
+            AssignControllerFromDoorCommand = ReactiveCommand.CreateFromTask(DoBluetoothAddress, this.WhenAnyValue(x => x.CanAssignController));
+            AssignControllerFromDoorCommand.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error assigning the door's controller", ex));
+            ReassignControllerCommand = ReactiveCommand.CreateFromTask(OnAssignDoorController, this.WhenAnyValue(x => x.HasManagementPermissions));
+            ReassignControllerCommand.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error reassigning the door's controller", ex));
+
+            var canSendToLock = this.WhenAnyValue(x => x.IsBridgeAvailable, x => x.HasManagementPermissions, (b, p) => b && p);
+            RemoteUpdateDoor = ReactiveCommand.CreateFromTask(OnRemoteDoorUpdate, canSendToLock);
+            RemoteUpdateDoor.Subscribe(RefreshDoorBundleVersionInfo);
+            RemoteUpdateDoor.ThrownExceptions.Subscribe(OnRemoteDoorUpdateError);
+            RemotePullLogs = ReactiveCommand.CreateFromTask(OnPullLogs, canSendToLock);
+            RemotePullLogs.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error pulling the door's logs", ex));
+            RemoteUpdateFirmware = ReactiveCommand.CreateFromTask(() => _doorProvider.SendRemoteUpdateFirmwareMessageAsync(Door.DoorId, Guid.NewGuid(), 0), canSendToLock);
+            RemoteUpdateFirmware.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error updating the door's firmware", ex));
+
+            GetDoorStateNotificationsCommand = ReactiveCommand.CreateFromTask(LoadDoorStateNotificationsAsync);
+            GetDoorStateNotificationsCommand.ThrownExceptions.Subscribe(OnGetDoorStateNotificationError);
+            GetDoorReaderStateNotificationsCommand = ReactiveCommand.CreateFromTask(LoadDoorReaderStateNotificationsAsync);
+            GetDoorReaderStateNotificationsCommand.ThrownExceptions.Subscribe(OnGetDoorReaderStateNotificationError);
+
+            ApplyDoorTemplate = ReactiveCommand.CreateFromTask(OnApplyTemplate, this.WhenAnyValue(x => x.SelectedDoorTemplate, x => x.HasManagementPermissions, (t, p) => t != null && p));
+            ApplyDoorTemplate.Subscribe(MergeDoor);
+            ApplyDoorTemplate.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error applying the door template", ex));
+
+            // A door needs a name and a location to be saved.
+            var canSave = this.WhenAnyValue(x => x.HasValidName, x => x.HasValidLocation, x => x.HasManagementPermissions, (n, l, p) => n && l && p);
+            SaveCommand = ReactiveCommand.CreateFromTask(SaveDoor, canSave);
+            SaveCommand.Select(result => result?.SavedObject != null).Subscribe(SaveDataForDoor);
+            SaveCommand.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error saving door", ex));
+
+            HeaderCommands = new List<CommandWrapper>
+            {
+                new CommandWrapper { Content = Core.Properties.Resources.ResourceManager.GetString("Save", Core.Localization.TranslationSource.Instance.CurrentCulture), Command = SaveCommand }
+            };
+
+            if (door.DoorId != 0)
+            {
+                GetDoorExtendedProperties.Execute().Subscribe();
+                GetDoorBundleVersionInfo.Execute().Subscribe();
+                if (door.ControllerId > 0)
+                    GetControllerCommand.Execute().Subscribe();
+            }
+
+            OnActivated(Disposables, _doorProvider, door);
+        }
+
+        private List<DoorTemplate> _availableDoorTemplates = new List<DoorTemplate>();
+
+        public string UrlPathSegment => "editdoorgeneral";
+
+        public void Dispose()
+        {
+            Disposables.Dispose();
+        }
+
+        /// <summary>
+        /// Whether the forced-open warning shows: a forced-open alarm needs the door position
+        /// switch, and on a controller also the request-to-exit input, or every egress counts as
+        /// forced.
+        /// </summary>
+        private static bool RexSettingCheck(Sytaro.Core.Enums.LockType type, HardwareVariant variant, REX_Options rex, DPS_Options dps, bool enableDPS, DoorAlarmOptions alarm)
+        {
+            if (alarm == DoorAlarmOptions.Disabled)
+                return false;
+            if (type == Sytaro.Core.Enums.LockType.Controller)
+                return dps == DPS_Options.Disabled || rex == REX_Options.Disabled;
+            return !enableDPS;
+        }
+
+        /// <summary>
+        /// Whether the held-open warning shows: a held-open alarm without a door position switch.
+        /// </summary>
+        private static bool DoorHeldSettingCheck(Sytaro.Core.Enums.LockType type, DPS_Options dps, bool enableDPS, DoorAlarmOptions alarm)
+        {
+            if (alarm == DoorAlarmOptions.Disabled)
+                return false;
+            return type == Sytaro.Core.Enums.LockType.Controller ? dps == DPS_Options.Disabled : !enableDPS;
+        }
+
+        private bool HasAdvancedDoorFeaturesLicense() => _clientStateProvider.HasValidLicense && _clientStateProvider.EnableAdvancedDoorFeatures;
+
+        /// <summary>
+        /// A Bluetooth address is valid for assignment when it is set and not all zeros.
+        /// </summary>
+        private static bool HasValidBluetoothAddressForAssignment(DoorExtendedProperties extendedProperties)
+        {
+            var address = extendedProperties?.BluetoothAddress;
+            return !string.IsNullOrWhiteSpace(address) && address.Any(c => char.IsLetterOrDigit(c) && c != '0');
+        }
+
+        private Task NavigateToTimeScheduleAsync(int? timeScheduleId) => DoSelectTimeSchedule(timeScheduleId);
+
+        private DoorTemplate FindDoorTemplateById(string templateId) =>
+            _availableDoorTemplates.FirstOrDefault(t => t.TemplateId == templateId);
+
+        private void UpdateSelectedDoorTemplateFromAppliedId() => SelectAppliedDoorTemplate(Door.AppliedDoorTemplateId);
+
+        private bool HasAppliedDoorTemplateIdChanged() =>
+            !string.IsNullOrEmpty(Door.AppliedDoorTemplateId) && Door.AppliedDoorTemplateId != _originalAppliedDoorTemplateId;
+
+        /// <summary>
+        /// Takes the settings a template wrote to the stored door onto the door being edited.
+        /// </summary>
+        private void MergeDoor(Door savedDoor)
+        {
+            if (savedDoor != null)
+                UpdateChangedDoorProperties(savedDoor);
+        }
+
+        /// <summary>
+        /// Adds a newly saved door to the auto-enrol door groups it is not yet in.
+        /// </summary>
+        private async Task AutoEnrollDoorToDoorGroupsAsync(Door door)
+        {
+            var assigned = await _doorGroupProvider.GetDoorsDoorGroupIdsAsync(door.DoorId, false);
+            foreach (var doorGroup in (await _doorGroupProvider.GetDoorGroupsAsync()).Where(g => g.AutoEnroll && !assigned.Contains(g.DoorGroupId)))
+                await _doorGroupProvider.AddDoorGroupToDoorAsync(doorGroup.DoorGroupId, door.DoorId);
         }
     }
 }

@@ -193,7 +193,7 @@ namespace Sytaro.LandeLin.ViewModels
                 
             // Add is enabled only when a camera with a non-empty id is selected.
             var addBtnEnabledWhen = this.WhenAnyValue(x => x.SelectedCameraInput, x => x != null && !string.IsNullOrEmpty(x.ViCameraId));
-            AddCameraToDoor = ReactiveCommand.CreateFromTask(async selectedCamera =>
+            AddCameraToDoor = ReactiveCommand.CreateFromTask(async (ViCamera selectedCamera) =>
             {
                 await _videoIntegrationProvider.AddCameraToDoorAsync(DoorId, selectedCamera.ViCameraId);
                 // Adding reloads the assigned list from the provider rather than inserting
@@ -220,7 +220,7 @@ namespace Sytaro.LandeLin.ViewModels
                 .Throttle(TimeSpan.FromMilliseconds(100), RxApp.MainThreadScheduler)
                 .Subscribe(a => LoadThumbsForCameras(AssignedCameras));
                 
-            RemoveCameraFromDoor = ReactiveCommand.CreateFromTask(async selectedCamera =>
+            RemoveCameraFromDoor = ReactiveCommand.CreateFromTask(async (ViCamera selectedCamera) =>
             {
                 await _videoIntegrationProvider.RemoveCameraFromDoorAsync(DoorId, selectedCamera.ViCameraId);
                 // Removal updates the cache locally instead of reloading, so no thumbnail pass
@@ -232,10 +232,10 @@ namespace Sytaro.LandeLin.ViewModels
                 this.Log().Info("Camera removed from Door");
             });
 
-            ExpandImage = ReactiveCommand.CreateFromTask(async selectedCamera =>
+            ExpandImage = ReactiveCommand.CreateFromTask(async (ViCamera selectedCamera) =>
             {
                 Media media =
-                    await _videoIntegrationProvider.GetCameraThumbnailAsync(selectedCamera.ViCameraId, -1, imageWidth: 800);
+                    await _videoIntegrationProvider.GetCameraThumbnailAsync(selectedCamera.ViCameraId, -1, width: 800);
                 BitmapSource image = ImageHelper.LoadImage(media, "\\Resources\\Blank.jpg");
                 return image;
             });

@@ -279,10 +279,10 @@ namespace Sytaro.LandeLin.ViewModels
 
                 if (hasLogModuleReadClaim)
                 {
-                    _tabItems.Add(CurrentViewDoorLogsViewModel);
+                    _tabItems.Add((TabReactiveObject)CurrentViewDoorLogsViewModel);
                 }
 
-                _tabItems.Add(CurrentEditDoorAdvancedSettingsViewModel);
+                _tabItems.Add((TabReactiveObject)CurrentEditDoorAdvancedSettingsViewModel);
 
                 _tabItems.Add(new EditDoorViCamerasViewModel(screen, door, hasManagementPermissions: hasManagementPermissions, _videoIntegrationProvider));
 
@@ -350,10 +350,10 @@ namespace Sytaro.LandeLin.ViewModels
 
                         if (hasLogModuleReadClaim)
                         {
-                            _tabItems.Add(CurrentViewDoorLogsViewModel);
+                            _tabItems.Add((TabReactiveObject)CurrentViewDoorLogsViewModel);
                         }
 
-                        _tabItems.Add(CurrentEditDoorAdvancedSettingsViewModel);
+                        _tabItems.Add((TabReactiveObject)CurrentEditDoorAdvancedSettingsViewModel);
                         _tabItems.Add(new EditDoorViCamerasViewModel(HostScreen, Door, hasManagementPermissions: HasManagementPermissions, _videoIntegrationProvider));
                     }
 

@@ -22,6 +22,7 @@ using ReactiveUI;
 using Serilog;
 using Splat;
 using MessageBox = System.Windows.MessageBox;
+using Properties = Sytaro.Core.Properties;
 using ThreadState = System.Threading.ThreadState;
 
 namespace Sytaro.LandeLin.ViewModels
@@ -109,19 +110,19 @@ namespace Sytaro.LandeLin.ViewModels
                 .Bind(out _users)
                 .Subscribe();
             
-            var _deviceActionCache = new SourceCache<DeviceAction, int>(x => x.DeviceActionId);
+            _deviceActionCache = new SourceCache<DeviceAction, int>(x => x.DeviceActionId);
             _deviceActionCache.Connect()
                 .ObserveOn(RxApp.MainThreadScheduler)
                 .Bind(out _deviceActions)
                 .Subscribe();
 
-            var _controllerAuxInputTriggerCache = new SourceCache<ControllerAuxInputTrigger, int>(x=>x.ControllerAuxInputTriggerId);
+            _controllerAuxInputTriggerCache = new SourceCache<ControllerAuxInputTrigger, int>(x=>x.ControllerAuxInputTriggerId);
             _controllerAuxInputTriggerCache.Connect()
                 .ObserveOn(RxApp.MainThreadScheduler)
                 .Bind(out _controllerAuxInputTriggers)
                 .Subscribe();
 
-            var _notificationAssistanceButtonTriggerCache = new SourceCache<NotificationAssistanceButtonTrigger, int>(x=>x.NotificationAssistanceButtonTriggerId);
+            _notificationAssistanceButtonTriggerCache = new SourceCache<NotificationAssistanceButtonTrigger, int>(x=>x.NotificationAssistanceButtonTriggerId);
             _notificationAssistanceButtonTriggerCache.Connect()
                 .ObserveOn(RxApp.MainThreadScheduler)
                 .Bind(out _notificationAssistanceButtonTriggers)
@@ -182,7 +183,7 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     // New AUX_INPUT notifications are saved without the confirmation prompt. Every
                     // other new trigger type must be confirmed.
-                    if (Notification.TriggerType != TriggerType.AUX_INPUT)
+                    if (Notification.TriggerSource != TriggerSource.AUX_INPUT)
                     {
                         //Confirm save
                         var confirmed = await _saveConfirmation.Handle(string.Format(Properties.Resources.SaveItemConfirmationFormat, Notification.TriggerName));
@@ -197,7 +198,7 @@ namespace Sytaro.LandeLin.ViewModels
 
                 // Actions are snapshotted from the shared ActionCache at save time. Edits made in
                 // that cache after this line are not part of this save.
-                TriggerActionCollection tempActionCollection = new TriggerActionCollection(EditNotificationActionsViewModel.ActionCache.Items);
+                Client.Entities.TriggerActionCollection tempActionCollection = new Client.Entities.TriggerActionCollection(_deviceActionCache.Items);
                 Notification.TriggerActionCollection = tempActionCollection;
 
                 if ( (Notification.DeliveryScheduleTypeId == (int)DeliveryScheduleType.SCHEDULED || Notification.DeliveryScheduleTypeId == (int)DeliveryScheduleType.REPEAT))
@@ -227,20 +228,20 @@ namespace Sytaro.LandeLin.ViewModels
                         case GenericSaveStatus.SAVE_SUCCESS:
                             // The pattern check and the cast below both assume that Data holds the
                             // saved NotificationTrigger.
-                            if (args.Data is NotificationTrigger notification)
+                            if (args.SavedObject is NotificationTrigger notification)
                             {
                                 UpdateLinkedCredential(notification);
                             }
-                            Title = ((NotificationTrigger)args.Data).TriggerName;
+                            Title = ((NotificationTrigger)args.SavedObject).TriggerName;
                             // The cached notification list is invalidated so other views pick up
                             // the renamed or new notification.
-                            Cache.InvalidateNotificationList();
+                            _notificationProvider.RefreshAsync();
                             break;
                         // All caches are invalidated before navigating back, so the next screen
                         // reloads from the server rather than showing stale data.
                         case GenericSaveStatus.PRIVILEGE_UPDATE_FAILURE:
                             //Since its a save link down, delete and afterwards it will be returned to a new state
-                            Cache.InvalidateAll();
+                            _clientStateProvider.ClearAllCache();
                             _dialogManager.ShowAccessRightsSaveErrorDialog(args.Exception);
                             HostScreen.Router.NavigateBack.Execute();
                             break;
@@ -271,12 +272,12 @@ namespace Sytaro.LandeLin.ViewModels
                 // The selection is cleared before the reload and restored from Notification.UserId
                 // afterwards. It stays null when no loaded user matches.
                 SelectedUser = null;
-                var users = await _userProvider.GetUserNames();
+                var users = await _userProvider.GetUsersAsKeyValuePairAsync();
                 foreach (var userName in users)
                 {
                     // Users are keyed by id, so reloading updates existing entries in place. The
                     // cache is not cleared, so entries from earlier loads remain.
-                    _userKeyPairCache.AddOrUpdate(new SimpleKeyValuePair(){Key = userName.Id, Value = userName.UserName});
+                    _userKeyPairCache.AddOrUpdate(userName);
                 }
                 SelectedUser = Users.FirstOrDefault(x => x.Key == Notification.UserId);
             });
@@ -284,9 +285,8 @@ namespace Sytaro.LandeLin.ViewModels
 
             LoadDoorGroups = ReactiveCommand.CreateFromTask(async token =>
             {
-                var orgId = _organizationProvider.OrganizationId;
                 SelectedDoorGroup = null;
-                return await _doorGroupProvider.GetDoorGroupsSimple(orgId);
+                return await _doorGroupProvider.GetDoorGroupsAsKeyValuePairAsync();
             });
             LoadDoorGroups.Subscribe(doorGroups =>
             {
@@ -305,8 +305,7 @@ namespace Sytaro.LandeLin.ViewModels
 
             LoadTimeSchedules = ReactiveCommand.CreateFromTask( async token =>
             {
-                var orgId = _organizationProvider.OrganizationId;
-                return await _timeScheduleProvider.GetTimeSchedules(orgId); 
+                return await _timeScheduleProvider.GetAvailableTimeSchedulesAsync();
             });
             LoadTimeSchedules.Subscribe(schedules =>
             {
@@ -331,77 +330,23 @@ namespace Sytaro.LandeLin.ViewModels
 
             NewUserRecipientCommand = ReactiveCommand.CreateFromTask(async token =>
             {
-
-                var recipient = new Recipient();
-                // With no user selected, the recipient covers every loaded user. With no selection
-                // and an empty list, First() below throws.
-                var selectedUsers = SelectedUser != null ? new List<SimpleKeyValuePair>() { SelectedUser } 
-                    : Users.ToList();
-                    
-                if (selectedUsers.Count() > 1)
-                {
-                    recipient.RecipientName = $"Users : {Users.Count()} Users";
-                    recipient.IsMultipleUsers = true;
-                }
-                else
-                {
-                    recipient.RecipientName = $"User : {selectedUsers.First().Value}";
-                    recipient.IsMultipleUsers = false;
-                }
-                
                 // Id 0 marks a recipient that has not been saved yet.
-                recipient.RecipientId = 0;
-                recipient.Users = new CustomObservableCollection<SimpleKeyValueWithOrganization>();
-                foreach (var u in selectedUsers)
-                {
-                    var org = _organizationProvider.GetOrganization(u.OrganizationId);
-                    recipient.Users.Add(new SimpleKeyWithOrganizationName(){Key = u.Key, Value = u.Value, OrganizationId = u.OrganizationId, OrganizationName = org.Name});
-                }
-
+                var recipient = await _dialogManager.ShowDialogAsync(new RecipientDialogViewModel(HostScreen, new Recipient() { NotificationId = Notification.NotificationId }, Users));
+                if (recipient != null) _recipientCache.AddOrUpdate(recipient);
                 return recipient;
-
             });
             NewUserGroupRecipientCommand = ReactiveCommand.CreateFromTask(async token =>
             {
-                var recipient = new Recipient();
-                // With no door group selected, every loaded door group is used. A user who belongs
-                // to two groups is added twice.
-                var selectedDoorGroups = SelectedDoorGroup != null ? new List<SimpleKeyValueWithOrganization>() { SelectedDoorGroup } 
-                    : DoorGroups.ToList();
-
-                if (selectedDoorGroups.Count() > 1)
-                {
-                    recipient.RecipientName = $"Users : {DoorGroups.Count()} Door Groups";
-                    recipient.IsMultipleUsers = true;
-                }
-                else
-                {
-                    recipient.RecipientName = $"Users : {selectedDoorGroups.First().Value}";
-                    recipient.IsMultipleUsers = false;
-                }
-
-                recipient.RecipientId = 0;
-                recipient.Users = new CustomObservableCollection<SimpleKeyValueWithOrganization>();
-                foreach (var doorGroup in selectedDoorGroups )
-                {
-                    // Users are fetched one door group at a time, so there is one awaited request
-                    // per group.
-                    var users = await _userProvider.GetUserNamesByDoorGroup(doorGroup.Key);
-                    var org = _organizationProvider.GetOrganization(doorGroup.OrganizationId);
-                    foreach (var user in users)
-                    {
-                        recipient.Users.Add(new SimpleKeyWithOrganizationName(){Key = user.Id, Value = user.UserName, OrganizationId = doorGroup.OrganizationId, OrganizationName = org.Name});
-                    }
-                }
-
+                var recipient = await _dialogManager.ShowDialogAsync(new RecipientDialogViewModel(HostScreen, new Recipient() { NotificationId = Notification.NotificationId }, Users, preSelectUserGroup: true));
+                if (recipient != null) _recipientCache.AddOrUpdate(recipient);
                 return recipient;
-
             });
 
             //Recipient
             EditRecipientCommand = ReactiveCommand.CreateFromTask<Recipient, Unit>(async recipient =>
             {
-                var vm = new EditRecipientViewModel(HostScreen, recipient, RecipientType);
+                var edited = await _dialogManager.ShowDialogAsync(new RecipientDialogViewModel(HostScreen, recipient, Users));
+                if (edited != null) _recipientCache.AddOrUpdate(edited);
                 return Unit.Default;
             });
             EditRecipientCommand.ThrownExceptions.Subscribe(ex =>
@@ -417,19 +362,14 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     // The name is refreshed before the dialog opens so the dialog shows text that
                     // matches the current values.
-                    deliverySchedule.DeliveryScheduleName = Utilities.GetDeliveryScheduleName(deliverySchedule);
+                    deliverySchedule.DeliveryScheduleName = SetDeliveryScheduleName(deliverySchedule);
                 }
-                var vm = new EditDeliveryScheduleViewModel(HostScreen, deliverySchedule);
-                // Only the first acceptance copies the dialog's schedule back into
-                // DeliverySchedule.
-                vm.Accepted.Take(1).Subscribe(s =>
+                var schedule = await _dialogManager.ShowDialogAsync(new DeliveryScheduleDialogViewModel(HostScreen, deliverySchedule));
+                if (schedule != null)
                 {
-                    DeliverySchedule = vm.DeliverySchedule;
-                });
-
-                vm.Accepted.Subscribe(async s => await EditDeliveryScheduleCommand.Execute());
-
-                await _dialogManager.ShowCustomDialogAsync(CustomDialogType.Save, vm);
+                    schedule.DeliveryScheduleName = SetDeliveryScheduleName(schedule);
+                    DeliverySchedule = schedule;
+                }
                 return DeliverySchedule;
             });
 
@@ -439,17 +379,16 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     // The name is refreshed only for a notification that already has a saved
                     // delivery schedule.
-                    DeliverySchedule.DeliveryScheduleName = Utilities.GetDeliveryScheduleName(DeliverySchedule);
+                    DeliverySchedule.DeliveryScheduleName = SetDeliveryScheduleName(DeliverySchedule);
                 }
 
-                var vm = new EditDeliveryScheduleViewModel(HostScreen, DeliverySchedule);
-                vm.Accepted.Take(1).Subscribe(s =>
+                var schedule = await _dialogManager.ShowDialogAsync(new DeliveryScheduleDialogViewModel(HostScreen, DeliverySchedule));
+                if (schedule != null)
                 {
-                    DeliverySchedule = vm.DeliverySchedule;
-                });
+                    schedule.DeliveryScheduleName = SetDeliveryScheduleName(schedule);
+                    DeliverySchedule = schedule;
+                }
 
-                vm.Accepted.Subscribe(async s => await EditDeliveryScheduleCommand.Execute());
-                await _dialogManager.ShowCustomDialogAsync(CustomDialogType.Save, vm);
             }); 
 
             RemoveRecipientCommand = ReactiveCommand.CreateFromTask<Recipient,string>(async recipient =>
@@ -484,15 +423,13 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     DeviceActionId = 0
                 };
-                return deviceAction;
+                return await ShowDeviceActionDialog(deviceAction);
 
             });
 
             EditDeviceActionCommand = ReactiveCommand.CreateFromTask<DeviceAction, Unit>(async deviceAction =>
             {
-                var vm = new EditDeviceActionViewModel(HostScreen, deviceAction,
-                    EditNotificationActionsViewModel.ActionCache.Items);
-                vm.Saved.Subscribe();
+                await ShowDeviceActionDialog(deviceAction);
                 return Unit.Default;
             });
             EditDeviceActionCommand.ThrownExceptions.Subscribe(ex =>
@@ -503,13 +440,12 @@ namespace Sytaro.LandeLin.ViewModels
 
             EditDeliveryScheduleCommand = ReactiveCommand.CreateFromTask(async token =>
             {
-                var vm = new EditDeliveryScheduleViewModel(HostScreen, DeliverySchedule);
-                vm.Accepted.Take(1).Subscribe(s =>
+                var schedule = await _dialogManager.ShowDialogAsync(new DeliveryScheduleDialogViewModel(HostScreen, DeliverySchedule));
+                if (schedule != null)
                 {
-                    DeliverySchedule = vm.DeliverySchedule;
-                });
-                vm.Accepted.Subscribe(async s => await EditDeliveryScheduleCommand.Execute());
-                await _dialogManager.ShowCustomDialogAsync(CustomDialogType.Save, vm);
+                    schedule.DeliveryScheduleName = SetDeliveryScheduleName(schedule);
+                    DeliverySchedule = schedule;
+                }
             }); 
 
             RemoveDeviceActionCommand = ReactiveCommand.CreateFromTask<DeviceAction,string>(async deviceAction =>
@@ -537,7 +473,7 @@ namespace Sytaro.LandeLin.ViewModels
                 // The cache is cleared before the request, so the list stays empty while loading.
                 // It also stays empty if the server returns null.
                 _deviceActionCache.Clear();
-                var options = await _notificationProvider.GetDeviceActionsByNotification(Notification.NotificationId);
+                var options = await _notificationProvider.GetDeviceActionsAsync(Notification.NotificationId);
                 if (options != null) _deviceActionCache.AddOrUpdate(options);
             });
             LoadDeviceActions.ThrownExceptions.Subscribe(ex =>
@@ -549,7 +485,7 @@ namespace Sytaro.LandeLin.ViewModels
             LoadRecipients = ReactiveCommand.CreateFromTask(async token =>
             {
                 _recipientCache.Clear();
-                var options = await _notificationProvider.GetRecipients(Notification.NotificationId);
+                var options = await _notificationProvider.GetRecipientsAsync(Notification.NotificationId);
                 if (options != null) _recipientCache.AddOrUpdate(options);
             });
             LoadRecipients.ThrownExceptions.Subscribe(ex =>
@@ -564,13 +500,13 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 // A door is removed on its own. Removing a door group removes every selected door
                 // that carries its id.
-                if (x is Door door)
+                if (x.ItemType == PrivilegeItemType.Door)
                 {
-                    _selectedDoorGroupDoors.Remove(door);
+                    _selectedDoorGroupDoors.RemoveAll(d => d.ItemType == PrivilegeItemType.Door && d.ItemId == x.ItemId);
                 }
                 else
                 {
-                    _selectedDoorGroupDoors.RemoveAll(d => d.DoorGroupId == x.Id);
+                    _selectedDoorGroupDoors.RemoveAll(d => d.ItemType == PrivilegeItemType.DoorGroup && d.ItemId == x.ItemId);
                 }
                
                 return Unit.Default;
@@ -609,7 +545,7 @@ namespace Sytaro.LandeLin.ViewModels
                 var vm = new GenericSaveViewModel(HostScreen, saveModel) { Title = Properties.Resources.Doors };
                 vm.Initialize();
                 // A null dialog result means the dialog was cancelled.
-                if (await DialogManager.ShowCustomDialogAsync(CustomDialogType.Save, vm) == null)
+                if (await _dialogManager.ShowCustomDialogAsync(CustomDialogType.Save, vm) == null)
                 { // Return invalid on cancel to avoid unnecessary save
                     eventArgs = new GenericSaveEventArgs() { IsValid = false }; 
                     return eventArgs;
@@ -635,7 +571,7 @@ namespace Sytaro.LandeLin.ViewModels
                 var saveModel = new GenericSaveModel(HostScreen, GenericSaveModalView.SelectCollectionDoorGroups, Notification.IsNew);
                 var vm = new GenericSaveViewModel(HostScreen, saveModel) { Title = Properties.Resources.DoorGroups };
                 vm.Initialize();
-                if (await DialogManager.ShowCustomDialogAsync(CustomDialogType.Save, vm) == null)
+                if (await _dialogManager.ShowCustomDialogAsync(CustomDialogType.Save, vm) == null)
                 { // Return invalid on cancel to avoid unnecessary save
                     eventArgs = new GenericSaveEventArgs() { IsValid = false };
                     return eventArgs;
@@ -660,7 +596,7 @@ namespace Sytaro.LandeLin.ViewModels
                 var saveModel = new GenericSaveModel(HostScreen, GenericSaveModalView.SelectCollectionUsers, Notification.IsNew);
                 var vm = new GenericSaveViewModel(HostScreen, saveModel) { Title = Properties.Resources.Users };
                 vm.Initialize();
-                if (await DialogManager.ShowCustomDialogAsync(CustomDialogType.Save, vm) == null)
+                if (await _dialogManager.ShowCustomDialogAsync(CustomDialogType.Save, vm) == null)
                 { // Return invalid on cancel to avoid unnecessary save
                     eventArgs = new GenericSaveEventArgs() { IsValid = false }; 
                     return eventArgs;
@@ -685,7 +621,7 @@ namespace Sytaro.LandeLin.ViewModels
                 var saveModel = new GenericSaveModel(HostScreen, GenericSaveModalView.SelectCollectionUserGroups, Notification.IsNew);
                 var vm = new GenericSaveViewModel(HostScreen, saveModel) { Title = Properties.Resources.UserGroups };
                 vm.Initialize();
-                if (await DialogManager.ShowCustomDialogAsync(CustomDialogType.Save, vm) == null)
+                if (await _dialogManager.ShowCustomDialogAsync(CustomDialogType.Save, vm) == null)
                 { // Return invalid on cancel to avoid unnecessary save
                     eventArgs = new GenericSaveEventArgs() { IsValid = false }; 
                     return eventArgs;
@@ -707,7 +643,7 @@ namespace Sytaro.LandeLin.ViewModels
             //Controller Aux Input
             LoadControllerAuxInputTriggers = ReactiveCommand.CreateFromTask(async token =>
             {
-                var options = await _notificationProvider.GetControllerAuxInputTriggerForNotification(Notification.NotificationId);
+                var options = await _notificationProvider.GetControllerAuxInputTriggersAsync(Notification.NotificationId);
                 if (options != null)
                     _controllerAuxInputTriggerCache.Edit(updater =>
                     {
@@ -721,15 +657,10 @@ namespace Sytaro.LandeLin.ViewModels
             });
             LoadControllerAuxInputTriggers.Subscribe();
 
+            // The trigger is chosen in the aux input dialog and saved for this notification.
             NewControllerAuxInputTriggerCommand = ReactiveCommand.CreateFromTask(async recipient =>
             {
-                // Id 0 marks a trigger that has not been saved yet.
-                var deviceAction = new ControllerAuxInputTrigger()
-                {
-                    ControllerAuxInputTriggerId = 0
-                };
-
-                return deviceAction;
+                return await ShowAddControllerAuxInputTriggerCommand();
             });
             NewControllerAuxInputTriggerCommand.Subscribe(result => Title = Notification.TriggerName);
             NewControllerAuxInputTriggerCommand.ThrownExceptions.Subscribe(ex =>
@@ -751,7 +682,7 @@ namespace Sytaro.LandeLin.ViewModels
             //Notification Assistance Button Trigger
             LoadNotificationAssistanceButtonTriggers = ReactiveCommand.CreateFromTask(async token =>
             {
-                var options = await _notificationProvider.GetNotificationAssistanceButtonTriggerForNotification(Notification.NotificationId);
+                var options = await _notificationProvider.GetNotificationAssistanceButtonTriggersAsync(Notification.NotificationId);
                 if (options != null)
                     _notificationAssistanceButtonTriggerCache.Edit(updater =>
                     {
@@ -765,14 +696,10 @@ namespace Sytaro.LandeLin.ViewModels
             });
             LoadNotificationAssistanceButtonTriggers.Subscribe();
 
+            // The button is chosen in the assistance button dialog and saved for this notification.
             NewNotificationAssistanceButtonTriggerCommand = ReactiveCommand.CreateFromTask(async recipient =>
             {
-                var assistanceButtonTrigger = new NotificationAssistanceButtonTrigger()
-                {
-                    NotificationAssistanceButtonTriggerId = 0
-                };
-
-                return assistanceButtonTrigger;
+                return await ShowAddAssistanceButtonTriggerCommand();
             });
             NewNotificationAssistanceButtonTriggerCommand.Subscribe(result => Title = Notification.TriggerName);
             NewNotificationAssistanceButtonTriggerCommand.ThrownExceptions.Subscribe(ex =>
@@ -857,8 +784,8 @@ namespace Sytaro.LandeLin.ViewModels
 
                     // Only the hour and minute of the picker value carry over. Its date and
                     // seconds are dropped.
-                    DeliverySchedule.DeliveryTime = new RxTime(t.Minute, t.Hour);
-                    DeliverySchedule.DeliveryScheduleName = Utilities.GetDeliveryScheduleName(DeliverySchedule);
+                    DeliverySchedule.DeliveryTime = new TimeSpan(t.Hour, t.Minute, 0);
+                    DeliverySchedule.DeliveryScheduleName = SetDeliveryScheduleName(DeliverySchedule);
                 }).DisposeWith(Disposables);
                 
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Reactive;
+using DynamicData;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Common;
 using Sytaro.Core.UI;
@@ -586,6 +587,69 @@ namespace Sytaro.LandeLin.ViewModels
         }
 
         #endregion
+
+        ViewModelActivator IActivatableViewModel.Activator => _viewModelActivator;
+
+        private SourceCache<DeviceAction, int> _deviceActionCache;
+
+        private SourceCache<ControllerAuxInputTrigger, int> _controllerAuxInputTriggerCache;
+
+        private SourceCache<NotificationAssistanceButtonTrigger, int> _notificationAssistanceButtonTriggerCache;
+
+        private readonly List<IPrivilegeItemBase> _selectedDoorGroupDoors = new List<IPrivilegeItemBase>();
+
+        /// <summary>
+        /// The doors and door groups chosen for the notification.
+        /// </summary>
+        public IEnumerable<IPrivilegeItemBase> SelectedDoorGroupDoors => _selectedDoorGroupDoors;
+
+        private SimpleKeyValuePair _selectedUser;
+
+        public SimpleKeyValuePair SelectedUser
+        {
+            get => _selectedUser;
+            set => this.RaiseAndSetIfChanged(ref _selectedUser, value);
+        }
+
+        private SimpleKeyValueWithOrganization _selectedDoorGroup;
+
+        public SimpleKeyValueWithOrganization SelectedDoorGroup
+        {
+            get => _selectedDoorGroup;
+            set => this.RaiseAndSetIfChanged(ref _selectedDoorGroup, value);
+        }
+
+        private bool _hasErrors;
+
+        /// <summary>
+        /// Set by ValidateData: the notification cannot be saved as it is.
+        /// </summary>
+        public bool HasErrors
+        {
+            get => _hasErrors;
+            private set => this.RaiseAndSetIfChanged(ref _hasErrors, value);
+        }
+
+        private bool _titleCanEdit;
+
+        public bool TitleCanEdit
+        {
+            get => _titleCanEdit;
+            set => this.RaiseAndSetIfChanged(ref _titleCanEdit, value);
+        }
+
+        private string _statusMessage;
+
+        /// <summary>
+        /// The outcome of the last remove, or what keeps the notification from being saved.
+        /// </summary>
+        public string StatusMessage
+        {
+            get => _statusMessage;
+            set => this.RaiseAndSetIfChanged(ref _statusMessage, value);
+        }
+
+        public string UrlPathSegment => "editnotificationgeneral";
 
 #endregion
     }

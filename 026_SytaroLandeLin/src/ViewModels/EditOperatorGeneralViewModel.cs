@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Text.RegularExpressions;
 using System.Windows;
@@ -126,13 +127,13 @@ namespace Sytaro.LandeLin.ViewModels
 
             // populate the observable when the first name changes...
             this.WhenAnyValue(x => x.Operator.FirstName, (n) => !string.IsNullOrWhiteSpace(n))
-                .ToProperty(this, x => x.HasValidFirstName, out _validFirstName, false);
+                .ToProperty(this, x => x.HasValidFirstName, out _validFirstName, initialValue: false);
             // populate the observable when the last name changes...
             this.WhenAnyValue(x => x.Operator.LastName, (n) => !string.IsNullOrWhiteSpace(n))
-                .ToProperty(this, x => x.HasValidLastName, out _validLastName, false);
+                .ToProperty(this, x => x.HasValidLastName, out _validLastName, initialValue: false);
             // populate the observable when the username changes...
             this.WhenAnyValue(x => x.Operator.UserName, (n) => IsUserNameValid(n))
-                .ToProperty(this, x => x.HasValidUserName, out _validUserName, false);
+                .ToProperty(this, x => x.HasValidUserName, out _validUserName, initialValue: false);
 
             // The view must handle this interaction. ProcessSave awaits it before replacing
             // Operator.

@@ -529,7 +529,7 @@ namespace Sytaro.LandeLin.ViewModels
                 }
                 else
                 {
-                    MessageBox.Show("Error updating time schedule");
+                    ShowUpdateError();
                 }
                     
 
@@ -648,5 +648,14 @@ namespace Sytaro.LandeLin.ViewModels
         /// The route segment ReactiveUI routing uses for this view model.
         /// </summary>
         public string UrlPathSegment { get; } = "calendareventdialog";
+
+        /// <summary>
+        /// A method of its own, so the OK command's code loads the WPF message box only when it
+        /// shows one (the view models also run where WPF is absent).
+        /// </summary>
+        private static void ShowUpdateError()
+        {
+            MessageBox.Show("Error updating time schedule");
+        }
     }
 }

@@ -172,7 +172,7 @@ namespace Sytaro.LandeLin.ViewModels
             // Adding needs management permission and a selected user with a key above zero.
             // Skip(1) drops the value WhenAnyValue emits on subscription.
             var canAdd = this.WhenAnyValue(vm => vm.SelectedUserInput, vm => vm.HasManagementPermissions, (s, p) => p && s != null && s.Key > 0).Skip(1);
-            this.AddUserToUserGroup = ReactiveCommand.CreateFromTask<SimpleKeyValuePair>(async selectedUser =>
+            this.AddUserToUserGroup = ReactiveCommand.CreateFromTask<SimpleKeyValuePair, Unit>(async selectedUser =>
             {
                 var succeeded = await _userGroupProvider.AddUserGroupToUserAsync(this.UserGroup.UserGroupId, selectedUser.Key);
                 // The picked pair goes in unchanged, so its Value is the text from the user list,
@@ -195,7 +195,7 @@ namespace Sytaro.LandeLin.ViewModels
             this._enableOrganizations = this.WhenAnyValue(vm => vm._clientStateProvider.EnableOrganizations).ToProperty(this, x => x.EnableOrganizations);
 
             // Only management permission gates removal. The entry leaves the cache by user id.
-            this.RemoveUserFromUserGroup = ReactiveCommand.CreateFromTask<SimpleKeyValuePair>(async selectedUser =>
+            this.RemoveUserFromUserGroup = ReactiveCommand.CreateFromTask<SimpleKeyValuePair, Unit>(async selectedUser =>
             {
                 var succeeded = await _userGroupProvider.RemoveUserGroupFromUserAsync(this.UserGroup.UserGroupId, selectedUser.Key);
                 assignedUserCache.Remove(selectedUser.Key);

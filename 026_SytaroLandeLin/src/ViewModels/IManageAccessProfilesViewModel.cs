@@ -10,7 +10,7 @@ namespace Sytaro.LandeLin.ViewModels
     /// Interface for ManageAccessProfilesViewModel
     /// - Organized to define those public properties that can be utilized by the view (ManageAccessProfiles.xaml)
     /// </summary>
-    public interface IManageAccessProfilesViewModel : IDisposableRoutableViewModel
+    public interface IManageAccessProfilesViewModel : IDisposableRoutableViewModel, IContainsHeader
     {
         /// <summary>
         /// Gets the title.

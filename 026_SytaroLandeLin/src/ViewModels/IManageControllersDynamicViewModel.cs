@@ -13,7 +13,7 @@ namespace Sytaro.LandeLin.ViewModels
     /// Interface for ManageControllersDynamicViewModel
     /// - Organized to define those public properties that can be utilized by the view (ManageControllersDynamic.xaml)
     /// </summary>
-    public interface IManageControllersDynamicViewModel : IDisposableRoutableViewModel
+    public interface IManageControllersDynamicViewModel : IDisposableRoutableViewModel, IContainsHeader
     {
         /// <summary>
         /// Gets the title.

@@ -13,7 +13,7 @@ namespace Sytaro.LandeLin.ViewModels
     /// Interface for ManageDoorGroupsViewModel
     /// - Organized to define those public properties that can be utilized by the view (ManageDoorGroups.xaml)
     /// </summary>
-    public interface IManageDoorGroupsViewModel : IDisposableRoutableViewModel
+    public interface IManageDoorGroupsViewModel : IDisposableRoutableViewModel, IContainsHeader
     {
         /// <summary>
         /// Gets the title.
@@ -42,6 +42,7 @@ namespace Sytaro.LandeLin.ViewModels
         /// Settable so a select-all checkbox can bind two-way.
         /// </summary>
         bool AllSelected { get; set; }
+        string SearchText { get; set; }
         bool IsLoadingList { get; }
 
         ReactiveCommand<Unit, Unit> RefreshCommand { get; }

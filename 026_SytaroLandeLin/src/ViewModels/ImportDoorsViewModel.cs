@@ -7,6 +7,7 @@ using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.Support;
 using Sytaro.Client.Entities;
 using Sytaro.Client.Entities.DTO;
+using Sytaro.LandeLin.ViewModels.CsvImport;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
 using Sytaro.Core.Localization;

@@ -194,7 +194,7 @@ namespace Sytaro.LandeLin.ViewModels
                 this.Log().DebugException("Refresh failed on Manage Operator Roles", ex);
             });
 
-            RemoveOperatorRoleCommand = ReactiveCommand.CreateFromTask(async o => await RemoveOperatorRoleAsync(o), canManage);
+            RemoveOperatorRoleCommand = ReactiveCommand.CreateFromTask<OperatorRole, string>(async o => await RemoveOperatorRoleAsync(o), canManage);
 
             RemoveOperatorRoleCommand.Subscribe(result =>
             {

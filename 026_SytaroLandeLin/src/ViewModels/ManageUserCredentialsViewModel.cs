@@ -56,6 +56,8 @@ namespace Sytaro.LandeLin.ViewModels
 
         public ReactiveCommand<Unit, SytaroConfiguration> GetApplicationSettingsCommand { get; private set; }
 
+        public ReactiveCommand<Unit, Unit> SelectedTabClick { get; private set; }
+
         private EditCredentialViewModel _editCredentialVM;
         public EditCredentialViewModel EditCredentialVM
         {
@@ -356,8 +358,8 @@ namespace Sytaro.LandeLin.ViewModels
             EditCredentialCommand.ThrownExceptions
                 .Subscribe(ex => LogHost.Log(this).ErrorException("Error on NewCredentialCommand", ex));
 
-            // Reloads the list whenever the edited credential's Changed value becomes non-null.
-            this.WhenAnyValue(x => x.EditCredentialVM.Credential.Changed).Where(x => x != null)
+            // Reloads the list whenever the edited credential is replaced (after its save).
+            this.WhenAnyValue(x => x.EditCredentialVM.Credential).Where(x => x != null)
                 .Select(_ => Unit.Default).InvokeCommand(this, x => x.LoadCommand);
 
             // Reverses what New and Edit set up: clears the editor, restores the captured

@@ -74,7 +74,7 @@ namespace Sytaro.LandeLin.ViewModels
             Door.OrganizationGuid = _organizationProvider.GetOperatorsDefaultOrganizationGuid();
             Door.LocationId = _locationProvider.GetDefaultLocationId();
 
-            // Configuration must be loaded first, because the STRIKE option depends on it.
+            // Configuration must be loaded first, because the SwitchTechCore option depends on it.
             LockTypeOptions = BuildLockTypesList();
 
             // A new Door starts with the zero lock type, so accept stays disabled until a real
@@ -122,14 +122,14 @@ namespace Sytaro.LandeLin.ViewModels
                     // accept rule.
                     if ((LockType)obj != default(LockType))
                     {
-                        // MAGLOCK and DEADBOLT are never offered.
-                        if ((LockType)obj == LockType.MAGLOCK || (LockType)obj == LockType.DEADBOLT)
+                        // The legacy DPS lock types are never offered.
+                        if ((LockType)obj == LockType.CylindricalDPS || (LockType)obj == LockType.MortiseDPS)
                         {
 
                         }
-                        else if ((LockType)obj == LockType.STRIKE)
+                        else if ((LockType)obj == LockType.SwitchTechCore)
                         {
-                            // STRIKE appears only when the loaded configuration has
+                            // SwitchTechCore appears only when the loaded configuration has
                             // EnableSwitchTechIntegration set. A missing configuration hides it.
                             if (Configuration != null && Configuration.EnableSwitchTechIntegration)  //must be enabled to allow it
                             {

@@ -16,6 +16,7 @@ namespace Sytaro.LandeLin.ViewModels
     public class ShellViewModel : BasicShellViewModel, IScreen
     {
         private string _userName;
+        private bool _isLoading;
 
         public ShellViewModel() : base(null)
         {
@@ -54,6 +55,15 @@ namespace Sytaro.LandeLin.ViewModels
         {
             get => _userName;
             set => this.RaiseAndSetIfChanged(ref _userName, value);
+        }
+
+        /// <summary>
+        /// Set while a section loads its list.
+        /// </summary>
+        public bool IsLoading
+        {
+            get => _isLoading;
+            set => this.RaiseAndSetIfChanged(ref _isLoading, value);
         }
     }
 }

@@ -269,7 +269,7 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     var user = _userProvider.GetUser(selectedVertex.ItemId);
                     // The user is always opened read-only from this screen.
-                    IEditUserViewModel userViewModel = new EditUserViewModel(screen, user, userProvider: null, canEdit: false);
+                    IEditUserViewModel userViewModel = new EditUserViewModel(screen, user, false, userProvider: null);
                     screen.Router.Navigate.Execute(userViewModel);
                 }
                 else if (selectedVertex.Type == NodeTypeEnum.Credential)
@@ -286,7 +286,7 @@ namespace Sytaro.LandeLin.ViewModels
                     {
                         user = credential.User;
                     }
-                    IEditUserViewModel userViewModel = new EditUserViewModel(screen, user, canEdit: false);
+                    IEditUserViewModel userViewModel = new EditUserViewModel(screen, user, false);
                     // The cast expects a new user editor's selected item to be the credentials
                     // view. Any other type throws InvalidCastException.
                     var userCredentialsViewModel = (IManageUserCredentialsViewModel)userViewModel.SelectedItem;

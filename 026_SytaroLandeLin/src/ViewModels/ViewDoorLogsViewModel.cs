@@ -253,13 +253,13 @@ namespace Sytaro.LandeLin.ViewModels
             // Mirrors the provider's flag. Reads false until the provider reports otherwise.
             this
                 .WhenAnyValue(x => x._auditLogProvider.HasMoreAuditLogs)
-                .ToProperty(this, x => x.HasMoreAuditLogs, out _hasMoreAuditLogs, false)
+                .ToProperty(this, x => x.HasMoreAuditLogs, out _hasMoreAuditLogs, initialValue: false)
                 .DisposeWith(Disposables);
 
             // True only when the door's lock type is SwitchTechCore. Follows later changes to
             // CurrentDoor.LockType.
             this.WhenAnyValue(x => x.CurrentDoor.LockType, (t) => t == LockType.SwitchTechCore)
-                .ToProperty(this, x => x.HasExternalLogs, out _hasExternalLogs, false)
+                .ToProperty(this, x => x.HasExternalLogs, out _hasExternalLogs, initialValue: false)
                 .DisposeWith(Disposables);
             // Connects to the provider's whole log cache. Narrowing to this door happens in the
             // pipeline further down.
@@ -381,7 +381,7 @@ namespace Sytaro.LandeLin.ViewModels
                 var credential = log?.SourceCredentialId > 0 ? _credentialProvider.GetCredential(log.SourceCredentialId.Value) : null;
                 if (user != null && credential != null)
                 {
-                    var vm = new EditUserViewModel(HostScreen, user, _userProvider, showBackButton: true);
+                    var vm = new EditUserViewModel(HostScreen, user, _userProvider);
                     // The cast throws if the user page's selected item is not the credentials tab.
                     // That exception reaches ThrownExceptions below.
                     var tvm = (IManageUserCredentialsViewModel)vm.SelectedItem;

@@ -243,7 +243,7 @@ namespace Sytaro.LandeLin.ViewModels
 
                         if (credential != null)
                         {
-                            var editUserVM = new EditUserViewModel(HostScreen, user, _userProvider, initialTab: 1, addingNewUser: false);
+                            var editUserVM = new EditUserViewModel(HostScreen, user, _userProvider, selectedTabIndex: 1, autoAddNewCredential: false);
                             // The cast relies on tab 1 of the edit user view being the credentials
                             // view. Any other selected item throws an InvalidCastException here.
                             var credentialsVM = (IManageUserCredentialsViewModel)editUserVM.SelectedItem;

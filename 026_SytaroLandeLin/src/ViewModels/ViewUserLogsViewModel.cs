@@ -234,7 +234,7 @@ namespace Sytaro.LandeLin.ViewModels
             // Starts false and follows the provider's flag. It gates LoadMoreAuditLogs through
             // canLoadMoreLogsObservable.
             _hasMoreAuditLogs = this.WhenAnyValue(x => x._auditLogProvider.HasMoreAuditLogs)
-                .ToProperty(this, vm => vm.HasMoreAuditLogs, false);
+                .ToProperty(this, vm => vm.HasMoreAuditLogs, initialValue: false);
 
 
             /// <summary>
@@ -445,8 +445,8 @@ namespace Sytaro.LandeLin.ViewModels
                                  && userCredentialIds.Contains(x.SourceEntityId.Value)
                                  && x.SourceDetails != null && x.SourceDetails.Contains("PrivilegeChange"))
                             || (x.EventSourceType == EventSourceType.User && x.SourceEntityId == user.UserId))
-                .Filter(startDateFilter, applyImmediately: true)
-                .Filter(endDateFilter, applyImmediately: true)
+                .Filter(startDateFilter)
+                .Filter(endDateFilter)
                 .Filter(AuditLogFilters.TransformFutureDates)
                 .Sort(SortExpressionComparer<AuditLog>.Descending(l => l.EventDateTime), resetThreshold: 100)
                 .ObserveOn(RxApp.MainThreadScheduler)

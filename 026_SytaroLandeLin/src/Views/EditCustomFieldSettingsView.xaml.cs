@@ -14,7 +14,6 @@ using Sytaro.Client.Entities;
 using ReactiveUI;
 using Splat;
 
-using Resources = Sytaro.Core.Properties.Resources;
 
 namespace Sytaro.LandeLin.Views
 {
@@ -72,14 +71,14 @@ namespace Sytaro.LandeLin.Views
 
                     var settings = new MetroDialogSettings
                     {
-                        AffirmativeButtonText = Resources.ResourceManager.GetString(nameof(Resources.Ok), TranslationSource.Instance.CurrentCulture),
+                        AffirmativeButtonText = Sytaro.Core.Properties.Resources.ResourceManager.GetString(nameof(Sytaro.Core.Properties.Resources.Ok), TranslationSource.Instance.CurrentCulture),
                         ColorScheme = MetroDialogColorScheme.Theme,
                     };
 
                     var r = await DialogManager.ShowMessageAsync(metroWindow,
-                        Resources.ResourceManager.GetString(nameof(Resources.SettingsCustomFieldSettingsSaved),
+                        Sytaro.Core.Properties.Resources.ResourceManager.GetString(nameof(Sytaro.Core.Properties.Resources.SettingsCustomFieldSettingsSaved),
                             TranslationSource.Instance.CurrentCulture),
-                        $"{Resources.ResourceManager.GetString(nameof(Resources.SettingsCustomFieldSettingsSavedDesc), TranslationSource.Instance.CurrentCulture)}",
+                        $"{Sytaro.Core.Properties.Resources.ResourceManager.GetString(nameof(Sytaro.Core.Properties.Resources.SettingsCustomFieldSettingsSavedDesc), TranslationSource.Instance.CurrentCulture)}",
                         MessageDialogStyle.Affirmative, settings);
 
                     interaction.SetOutput(r == MessageDialogResult.Affirmative);
@@ -93,12 +92,12 @@ namespace Sytaro.LandeLin.Views
 
                     var settings = new MetroDialogSettings
                     {
-                        AffirmativeButtonText = Resources.ResourceManager.GetString(nameof(Resources.Ok), TranslationSource.Instance.CurrentCulture),
+                        AffirmativeButtonText = Sytaro.Core.Properties.Resources.ResourceManager.GetString(nameof(Sytaro.Core.Properties.Resources.Ok), TranslationSource.Instance.CurrentCulture),
                         ColorScheme = MetroDialogColorScheme.Theme,
                     };
 
                     await DialogManager.ShowMessageAsync(metroWindow,
-                        Resources.ResourceManager.GetString(nameof(Resources.Settings_CustomField), TranslationSource.Instance.CurrentCulture),
+                        Sytaro.Core.Properties.Resources.ResourceManager.GetString(nameof(Sytaro.Core.Properties.Resources.Settings_CustomField), TranslationSource.Instance.CurrentCulture),
                         interaction.Input,
                         MessageDialogStyle.Affirmative, settings);
 

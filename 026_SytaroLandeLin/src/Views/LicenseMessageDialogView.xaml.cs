@@ -2,6 +2,7 @@ using System.Windows;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using ReactiveUI;
+using Sytaro.LandeLin.ViewModels;
 
 namespace Sytaro.LandeLin.Views
 {

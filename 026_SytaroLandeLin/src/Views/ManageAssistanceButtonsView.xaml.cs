@@ -53,8 +53,8 @@ namespace Sytaro.LandeLin.Views
                         var metroWindow = (Application.Current.MainWindow as MetroWindow);
                         var settings = new MetroDialogSettings
                         {
-                            AffirmativeButtonText = Resources.ResourceManager.GetString("Yes", Core.Localization.TranslationSource.Instance.CurrentCulture),
-                            NegativeButtonText = Resources.ResourceManager.GetString("No", Core.Localization.TranslationSource.Instance.CurrentCulture),
+                            AffirmativeButtonText = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Yes", Core.Localization.TranslationSource.Instance.CurrentCulture),
+                            NegativeButtonText = Sytaro.Core.Properties.Resources.ResourceManager.GetString("No", Core.Localization.TranslationSource.Instance.CurrentCulture),
                             ColorScheme = MetroDialogColorScheme.Theme
                         };
                         // The interaction input is the message text; the handler awaits the user's

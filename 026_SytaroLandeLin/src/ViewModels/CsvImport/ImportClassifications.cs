@@ -4,6 +4,7 @@ using System.Text;
 using CsvHelper.Configuration;
 using CsvHelper;
 using Sytaro.Client.Entities;
+using Sytaro.Core.Enums;
 
 namespace Sytaro.LandeLin.ViewModels.CsvImport
 {

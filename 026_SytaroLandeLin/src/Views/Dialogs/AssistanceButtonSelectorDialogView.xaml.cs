@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using ReactiveUI;
+using Sytaro.LandeLin.ViewModels.Dialogs;
 
 namespace Sytaro.LandeLin.Views.Dialogs
 {

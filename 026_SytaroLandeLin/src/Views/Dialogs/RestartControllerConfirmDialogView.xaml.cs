@@ -1,6 +1,7 @@
 using MahApps.Metro.Controls.Dialogs;
 using ReactiveUI;
 using System.Reactive.Linq;
+using Sytaro.LandeLin.ViewModels;
 
 namespace Sytaro.LandeLin.Views.Dialogs
 {

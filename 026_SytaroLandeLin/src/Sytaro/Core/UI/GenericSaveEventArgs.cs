@@ -27,5 +27,10 @@ namespace Sytaro.Core.UI
         public GenericSaveStatus Status { get; set; } = GenericSaveStatus.SAVE;
 
         public Exception Exception { get; set; }
+
+        /// <summary>
+        /// Why the object was not valid, where a save checks it.
+        /// </summary>
+        public object ValidationResult { get; set; }
     }
 }

@@ -1,0 +1,97 @@
+using System;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Threading.Tasks;
+using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.Core.Contracts;
+using Sytaro.LandeLin.ViewModels;
+using Sytaro.Repositories.Interfaces;
+using Xunit;
+
+namespace Sections.Tests
+{
+    /// <summary>
+    /// The notifications section: its list shows the server's notifications, the notification
+    /// editor saves a new one with its delivery schedule, removing one asks first, a
+    /// notification without a name is not saved, and the events list shows the server's events.
+    /// </summary>
+    [Collection("Sections")]
+    public class NotificationsSectionTests
+    {
+        private readonly SectionsFixture _fixture;
+
+        public NotificationsSectionTests(SectionsFixture fixture)
+        {
+            _fixture = fixture;
+        }
+
+        [Fact]
+        public async Task List_CreatesAndRemovesANotification()
+        {
+            var list = new ManageNotificationsDynamicViewModel(_fixture.Shell);
+            var answer = false;
+            list.ConfirmRemove.RegisterHandler(interaction => interaction.SetOutput(answer));
+
+            var general = await NewNotification(list);
+            general.Notification.Name = "Door forced open";
+            var saved = await general.SaveCommand.Execute();
+
+            Assert.True(saved.IsValid);
+            var created = ServerNotifications().Single(x => x.Name == "Door forced open");
+            Assert.True(created.DeliveryScheduleId > 0);
+            await list.RefreshCommand.Execute();
+            await Eventually.True(() => ServerNotifications().All(s => list.Notifications.Any(x => x.NotificationId == s.NotificationId)), "the server's notifications are listed");
+
+            var row = list.Notifications.Single(x => x.NotificationId == created.NotificationId);
+            Assert.Null(await list.RemoveNotificationCommand.Execute(row));
+            Assert.Contains(ServerNotifications(), x => x.NotificationId == created.NotificationId);
+
+            answer = true;
+            Assert.Equal("Door forced open", await list.RemoveNotificationCommand.Execute(row));
+            Assert.DoesNotContain(ServerNotifications(), x => x.NotificationId == created.NotificationId);
+        }
+
+        [Fact]
+        public async Task Editor_SavesNoNotificationWithoutAName()
+        {
+            var general = await NewNotification(new ManageNotificationsDynamicViewModel(_fixture.Shell));
+            var before = ServerNotifications().Length;
+            general.Notification.Name = " ";
+
+            var saved = await general.SaveCommand.Execute();
+
+            Assert.False(saved.IsValid);
+            Assert.False(string.IsNullOrEmpty(general.StatusMessage));
+            Assert.Equal(before, ServerNotifications().Length);
+        }
+
+        [Fact]
+        public async Task EventsList_ShowsTheServersEvents()
+        {
+            var notificationEvent = SectionsFixture.AsServer(() => SectionsFixture.Server<IRemovableDataRepositoryFactory>()
+                .GetRepository<INotificationEventRepository>()
+                .Add(new Sytaro.Business.Entities.NotificationEvent { NotificationMessage = "Door held open", TriggerData = "Front door", GenerationDateTime = DateTime.UtcNow, AcsDateTime = DateTime.UtcNow, LastModified = DateTime.UtcNow }));
+            var list = new ManageNotificationsDynamicViewModel(_fixture.Shell);
+
+            await list.ViewAllNotificationEventsCommand.Execute();
+            var events = Assert.IsType<ManageNotificationEventsViewModel>(_fixture.Shell.Router.NavigationStack.Last());
+            await events.RefreshCommand.Execute();
+
+            await Eventually.True(() => events.NotificationEvents.Any(x => x.NotificationEventId == notificationEvent.NotificationEventId && x.NotificationMessage == "Door held open"), "the server's event is listed");
+        }
+
+        private async Task<EditNotificationGeneralViewModel> NewNotification(ManageNotificationsDynamicViewModel list)
+        {
+            await list.NewNotificationCommand.Execute();
+            var editor = Assert.IsType<EditNotificationViewModel>(_fixture.Shell.Router.NavigationStack.Last());
+            var general = Assert.IsType<EditNotificationGeneralViewModel>(editor.SelectedItem);
+            general.SaveConfirmation.RegisterHandler(interaction => interaction.SetOutput(true));
+            return general;
+        }
+
+        private static Sytaro.Business.Entities.NotificationTrigger[] ServerNotifications()
+        {
+            return SectionsFixture.AsServer(() => SectionsFixture.Server<INotificationService>().GetAllNotifications().ToArray());
+        }
+    }
+}

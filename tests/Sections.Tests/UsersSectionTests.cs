@@ -1,0 +1,100 @@
+using System;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Threading.Tasks;
+using ReactiveUI;
+using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.Core.Enums;
+using Sytaro.Data.Contexts;
+using Sytaro.LandeLin.ViewModels;
+using Xunit;
+using ServerCredential = Sytaro.Business.Entities.Credential;
+using ServerUser = Sytaro.Business.Entities.User;
+
+namespace Sections.Tests
+{
+    /// <summary>
+    /// The users section: its list shows the server's users, removing one asks first, and a user
+    /// with a card in use is kept. (The user editor's General tab holds a WPF image, which does not
+    /// load here.)
+    /// </summary>
+    [Collection("Sections")]
+    public class UsersSectionTests
+    {
+        private readonly SectionsFixture _fixture;
+
+        public UsersSectionTests(SectionsFixture fixture)
+        {
+            _fixture = fixture;
+        }
+
+        [Fact]
+        public async Task List_ShowsTheServersUsers_AndRemovesOneWhenConfirmed()
+        {
+            var existing = AddUser("Berg");
+            var list = new ManageUsersDynamicViewModel(_fixture.Shell);
+            var answer = false;
+            list.ConfirmRemove.RegisterHandler(interaction => interaction.SetOutput(answer));
+
+            await list.RefreshCommand.Execute();
+            await Eventually.True(() => list.Users.Any(x => x.UserId == existing.UserId), "the server's user is listed");
+
+            var row = list.Users.Single(x => x.UserId == existing.UserId);
+            Assert.Equal(string.Empty, await list.RemoveUserCommand.Execute(row));
+            Assert.Contains(ServerUsers(), x => x.UserId == existing.UserId);
+
+            answer = true;
+            Assert.Equal("First Berg", await list.RemoveUserCommand.Execute(row));
+            Assert.DoesNotContain(ServerUsers(), x => x.UserId == existing.UserId);
+            await Eventually.True(() => list.Users.All(x => x.UserId != existing.UserId), "the removed user leaves the list");
+        }
+
+        [Fact]
+        public async Task Remove_KeepsAUserWhoseCardIsInUse()
+        {
+            var user = AddUser("Carded");
+            using (var context = new CommonModelContext())
+            {
+                context.Credentials.Add(new ServerCredential
+                {
+                    UserId = user.UserId,
+                    Name = "Badge",
+                    CryptoCredentialId = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 },
+                    CredentialStatus = CredentialStatus.Active,
+                    ActivationDate = DateTime.UtcNow.AddDays(-1),
+                    ExpirationDate = DateTime.UtcNow.AddYears(1),
+                    RevalidationDate = DateTime.UtcNow,
+                });
+                context.SaveChanges();
+            }
+            var list = new ManageUsersDynamicViewModel(_fixture.Shell);
+            string denied = null;
+            list.DenyRemove.RegisterHandler(interaction => { denied = interaction.Input; interaction.SetOutput(true); });
+            list.ConfirmRemove.RegisterHandler(interaction => interaction.SetOutput(true));
+            await list.RefreshCommand.Execute();
+            await Eventually.True(() => list.Users.Any(x => x.UserId == user.UserId), "the user is listed");
+
+            Assert.Equal(string.Empty, await list.RemoveUserCommand.Execute(list.Users.Single(x => x.UserId == user.UserId)));
+
+            Assert.Equal("First Carded", denied);
+            Assert.Contains(ServerUsers(), x => x.UserId == user.UserId);
+        }
+
+        private ServerUser AddUser(string lastName)
+        {
+            return SectionsFixture.AsServer(() => SectionsFixture.Server<IUserService>().UpdateUser(new ServerUser
+            {
+                FirstName = "First",
+                LastName = lastName,
+                UserName = lastName.ToLowerInvariant(),
+                OrganizationId = _fixture.MasterOrganization.OrganizationId,
+                OrganizationGuid = _fixture.MasterOrganization.OrganizationGuid,
+            }));
+        }
+
+        private static ServerUser[] ServerUsers()
+        {
+            return SectionsFixture.AsCaller(() => SectionsFixture.Server<IUserService>().GetAllUsers());
+        }
+    }
+}
