@@ -7,10 +7,15 @@
 // - as a server, a NetMQ ResponseSocket on its own host and port (the address its pings report),
 //   answering the ControllerCommands the server sends under the same session key and keeping what
 //   they set: credentials, door info, connector and IO configuration, outputs, door states, scans,
-//   firmware.
+//   firmware;
+// - before it knows the server, as a beacon (019's BeaconServer and BeaconClient): UDP check-ins on the
+//   server's beacon port, and a TCP port where the server, once the check-in is allowed, sends its location.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
@@ -32,7 +37,7 @@ namespace ControllerDevice
         private const int MAX_CLOCK_SKEW_SECONDS = 10;
 
         private readonly object _lock = new object();
-        private readonly string _serverAddress;
+        private string _serverAddress;
         private readonly Dictionary<ByteString, CredentialInfo> _credentials = new Dictionary<ByteString, CredentialInfo>();
         private readonly Dictionary<uint, bool> _outputs = new Dictionary<uint, bool>();
         private readonly Dictionary<uint, LockState> _doorStates = new Dictionary<uint, LockState>();
@@ -143,6 +148,45 @@ namespace ControllerDevice
             bound.Wait();
             if (failure != null)
                 throw failure;
+        }
+
+        /// <summary>
+        /// Checks in every 5 s on the server's beacon port with "prox::ctrlr::PORT::status::good" (what
+        /// BeaconServer.GetSytaroBeaconMessage reads: type, port, status) until the server, once an operator
+        /// allowed the check-in, connects to PORT and sends its location (an AcsInfoCommand in plain text);
+        /// the controller then talks to the controller port it names. The beacon is sent from the loopback
+        /// address, so it stays on this machine.
+        /// </summary>
+        public AcsInfoCommand FindServer(int beaconPort)
+        {
+            var listener = new TcpListener(IPAddress.Parse(Host), 0);
+            listener.Start();
+            try
+            {
+                using (var beacon = new NetMQBeacon())
+                {
+                    beacon.Configure(beaconPort, "loopback");
+                    beacon.Publish("prox::ctrlr::" + ((IPEndPoint)listener.LocalEndpoint).Port + "::status::good", TimeSpan.FromSeconds(5));
+                    // The server may send an identify (AvCommand) to the same port before it sends its location.
+                    while (AcsInfo == null)
+                    {
+                        using (var client = listener.AcceptTcpClient())
+                        using (var bytes = new MemoryStream())
+                        {
+                            client.GetStream().CopyTo(bytes);
+                            var command = ControllerCommand.Parser.ParseFrom(AcsControllerCommandPackage.Parser.ParseFrom(bytes.ToArray()).EncryptedCommand);
+                            Handle(command);
+                            CommandReceived?.Invoke(command);
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+            _serverAddress = $"tcp://{AcsInfo.Ip}:{AcsInfo.Port}";
+            return AcsInfo;
         }
 
         /// <summary>

@@ -1,6 +1,8 @@
 // Stand-in for a door controller, as a console program:
-//   mono ControllerDevice.exe [--server tcp://127.0.0.1:8031] [--guid GUID] [--key controller-key.xml]
+//   mono ControllerDevice.exe [--server tcp://127.0.0.1:8031 | --beacon 8032] [--guid GUID] [--key controller-key.xml]
 //       [--host 127.0.0.1] [--port 0] [--firmware 1.9.4] [--hardware 1.0]
+// With --beacon it checks in on the server's beacon port until an operator allows it, and then uses the
+// controller port the server sends.
 // The key file keeps the controller's RSA key pair (made on the first run), so the server knows it
 // again. Until an operator trusts the controller (it appears in the server's pending list), it asks
 // again every 5 s; then it pings and prints each command the server sends, until Ctrl+C.
@@ -38,6 +40,13 @@ namespace ControllerDevice
                 controller.Start();
                 Console.WriteLine($"Controller {guid} answering on {controller.Host}:{controller.Port}");
                 Console.WriteLine("Key fingerprint: " + BitConverter.ToString(controller.PublicKey.Fingerprint.ToByteArray()).Replace("-", ""));
+                var beaconPort = Option("--beacon", null);
+                if (beaconPort != null)
+                {
+                    Console.WriteLine($"Checking in on beacon port {beaconPort} until allowed");
+                    var acs = controller.FindServer(int.Parse(beaconPort));
+                    Console.WriteLine($"Server at {acs.Ip}:{acs.Port}");
+                }
                 while (!controller.Connect())
                 {
                     Console.WriteLine("Not trusted yet; asking again in 5 s");

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Threading.Tasks;
 using ControllerDevice;
 using Google.Protobuf;
 using LandeVex;
@@ -43,6 +44,28 @@ namespace ServerCommunication.Tests
             {
                 Assert.True(ServerFixture.WaitFor(() => device.DoorInfo != null && device.Connectors != null && device.IOConfig != null && device.Scan != null));
                 Assert.True(ServerFixture.WaitFor(() => device.Credentials.Any(x => x.CryptoIdCredentialId.ToByteArray().SequenceEqual(cryptoId))));
+            }
+        }
+
+        [Fact]
+        public void ABeaconingController_IsHeldUntilAllowed_ThenGetsTheServersLocationAndConnects()
+        {
+            using (var device = new DoorController(null, Guid.NewGuid(), new RSACryptoServiceProvider(2048)))
+            {
+                device.Start();
+                var found = Task.Run(() => device.FindServer(_fixture.Server.ControllerBeaconPort));
+
+                // An operator allows the held check-in, as from the Beacons section.
+                var beacons = new BeaconManager();
+                var checkIn = ServerFixture.WaitFor(() => beacons.GetPendingBeaconInfos().FirstOrDefault(x => x.BeaconType == BeaconType.Controller && x.Address == "127.0.0.1"));
+                Assert.NotNull(checkIn);
+                Assert.False(found.IsCompleted);
+                beacons.AllowResponseForAddress(checkIn.Address);
+
+                Assert.True(found.Wait(TimeSpan.FromSeconds(30)));
+                Assert.Equal(_fixture.Server.ControllerPort, (int)found.Result.Port);
+                Assert.False(device.Connect());
+                Assert.NotNull(ServerFixture.WaitFor(() => new ControllerManager().GetPendingControllers().SingleOrDefault(x => x.ControllerGuid == device.ControllerGuid)));
             }
         }
 

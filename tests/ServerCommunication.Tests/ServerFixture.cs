@@ -64,6 +64,7 @@ namespace ServerCommunication.Tests
             AttributedModelServices.ComposeParts(container, Server);
             Server.MPDPort = FreePort();
             Server.ControllerPort = FreePort();
+            Server.ControllerBeaconPort = FreePort();
             Server.Start();
             WaitForListener(Server.ControllerPort);
             WaitForListener(Server.MPDPort);
