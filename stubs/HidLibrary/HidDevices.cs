@@ -1,5 +1,7 @@
 // Stand-in for HidLibrary's HidDevices (the HidLibrary package is not served): device lookup
-// through HidSharp's device list (hidraw on Linux).
+// through HidSharp's device list (hidraw on Linux), and the USB card encoder stand-in
+// (stubs/UsbEncoder, loaded by name) when SYTARO_USB_ENCODER names the folder of its card.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using HidSharp;
@@ -14,10 +16,19 @@ namespace HidLibrary
         /// </summary>
         public static IEnumerable<HidDevice> Enumerate(int vendorId, params int[] productIds)
         {
-            return DeviceList.Local.GetHidDevices(vendorId)
-                .Where(d => productIds.Contains(d.ProductID))
+            return DeviceList.Local.GetHidDevices(vendorId).Concat(StandIns())
+                .Where(d => d.VendorID == vendorId && productIds.Contains(d.ProductID))
                 .Select(d => new HidDevice(d))
                 .ToList();
+        }
+
+        private static IEnumerable<HidSharp.HidDevice> StandIns()
+        {
+            var cardFolder = Environment.GetEnvironmentVariable("SYTARO_USB_ENCODER");
+            if (string.IsNullOrEmpty(cardFolder))
+                return Enumerable.Empty<HidSharp.HidDevice>();
+            var encoder = Type.GetType("UsbEncoder.EncoderDevice, UsbEncoder", true);
+            return new[] { (HidSharp.HidDevice)Activator.CreateInstance(encoder, cardFolder) };
         }
     }
 }
