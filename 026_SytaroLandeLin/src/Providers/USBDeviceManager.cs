@@ -53,7 +53,6 @@ namespace Sytaro.LandeLin.Providers
             {
                 UserFile = cardUpdates.UserFile,
                 PrivilegeFile = cardUpdates.PrivilegeFile,
-                CryptoFile = cardUpdates.CryptoIdCredentialId,
                 AuditFile = new byte[0]
             };
             return await RunOnCardAsync(() => _encoder.Nfc_WriteData(rawCard), async () =>
