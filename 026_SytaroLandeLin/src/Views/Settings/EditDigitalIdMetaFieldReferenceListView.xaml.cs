@@ -1,5 +1,6 @@
 using Akavache;
 using DynamicData;
+using Newtonsoft.Json;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Custom;
@@ -32,7 +33,7 @@ namespace Sytaro.LandeLin.Views.Settings
                 {
                     foreach (var digitalidmf in vm.DigitalIdSettings.DigitalIdMetaFieldReferences)
                     {
-                        digitalidmf.CustomFieldSettingsContext = vm?.CustomFieldSettings;
+                        digitalidmf.CustomFieldSettingsContext = JsonConvert.DeserializeObject<Core.Custom.CustomFieldSettings>(vm.CustomFieldSettingsJson);
                     }
 
                     UpdatePositions();
@@ -72,7 +73,7 @@ namespace Sytaro.LandeLin.Views.Settings
 
             var newref = new DigitalIdMetaFieldReference();
 
-            newref.CustomFieldSettingsContext = vm?.CustomFieldSettings;
+            newref.CustomFieldSettingsContext = JsonConvert.DeserializeObject<Core.Custom.CustomFieldSettings>(vm.CustomFieldSettingsJson);
 
 
             vm.DigitalIdSettings.DigitalIdMetaFieldReferences.Add(newref);
