@@ -313,6 +313,8 @@ namespace Sytaro.Business.Entities
         public bool EnableExteriorLockdownLEDNotification { get; set; }
         [DataMember]
         public LEDColorMask LockdownNotificationColorMask { get; set; }
+        [DataMember]
+        public string DigitalIdSettingsJson { get; set; }
         public bool NewConfigDetected { get; set; } = false;
         /// <summary>
         /// Sets the defaults a fresh installation starts with. When an existing JSON file is
