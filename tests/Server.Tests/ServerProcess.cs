@@ -39,6 +39,7 @@ namespace Server.Tests
             _ = FreshDatabase.Value;
             UnsecuredPort = FreePort();
             IdentityUrl = $"https://localhost:{FreePort()}/identity";
+            ControllerPort = FreePort();
             WriteSettings();
 
             _process = Process.Start(new ProcessStartInfo("mono", "Sytaro.ServiceHost.Console.exe --console")
@@ -59,6 +60,8 @@ namespace Server.Tests
         public int UnsecuredPort { get; }
 
         public string IdentityUrl { get; }
+
+        public int ControllerPort { get; }
 
         public Process Process => _process;
 
@@ -91,7 +94,7 @@ namespace Server.Tests
             Set("ServiceSecurePort", FreePort());
             Set("ServiceUnsecuredPort", UnsecuredPort);
             Set("IdentityAuthorityUrl", IdentityUrl);
-            Set("ControllerPort", FreePort());
+            Set("ControllerPort", ControllerPort);
             Set("NetworkMPDPort", FreePort());
             Set("WebAPIPort", FreePort());
             Set("ServerLogPath", Path.Combine(Path.GetTempPath(), "server-tests", Guid.NewGuid().ToString("N"), "ServerLog.log"));

@@ -1,3 +1,6 @@
+using System;
+using System.Security.Cryptography;
+using ControllerDevice;
 using Xunit;
 
 namespace Server.Tests
@@ -19,6 +22,27 @@ namespace Server.Tests
                 Assert.True(server.Process.WaitForExit(30000));
                 Assert.Equal(0, server.Process.ExitCode);
                 server.WaitForLine("Exiting");
+            }
+        }
+
+        /// <summary>
+        /// A server started again after X reads the controller certificate back from the store (made by the first
+        /// start or earlier): its key signs the beacon and answers a controller's key exchange.
+        /// </summary>
+        [Fact]
+        public void AServerStartedAgainAfterXAnswersAControllersKeyExchange()
+        {
+            using (var first = new ServerProcess())
+                first.WaitForStartup();
+
+            using (var server = new ServerProcess())
+            using (var device = new DoorController("tcp://127.0.0.1:" + server.ControllerPort, Guid.NewGuid(), new RSACryptoServiceProvider(2048)))
+            {
+                server.WaitForStartup();
+                server.WaitForLine("Beacon server listening on:");
+
+                device.Start();
+                Assert.False(device.Connect());
             }
         }
 
