@@ -13,6 +13,8 @@ using Npgsql;
 using Sytaro.Business.Bootstrapper;
 using Sytaro.Business.Entities;
 using Sytaro.Business.Managers;
+using Sytaro.Certificates;
+using Sytaro.Certificates.Handlers;
 using Sytaro.Communication.Server;
 using Sytaro.Core.Common;
 using Sytaro.Core.Enums;
@@ -59,6 +61,11 @@ namespace ServerCommunication.Tests
             // The proxy address the settings name (ProxyNamingConvention) is this stand-in's.
             Cloud = new CloudServer(new Uri(ConfigurationManager.AppSettings["ProxyNamingConvention"]).GetLeftPart(UriPartial.Authority) + "/", TimeSpan.FromHours(1));
             Cloud.Start();
+
+            // A first start makes the controller certificate only after the beacon server that needs it; the tests
+            // start as a later start does, with the certificate in the store.
+            if (CertificateManager.GetServerCertificate(ServerCommuncationManager.CONTROLLER_CERTIFICATE_NAME) == null)
+                CertificateManager.GetOrCreateServerCertificate(ServerCommuncationManager.CONTROLLER_CERTIFICATE_NAME, new InteractiveGetServerCertificateHandler());
 
             Server = ServerCommuncationManager.Instance;
             AttributedModelServices.ComposeParts(container, Server);
