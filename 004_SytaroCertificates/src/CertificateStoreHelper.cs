@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using Org.BouncyCastle.Security;
 
 namespace Sytaro.Certificates
 {
@@ -70,9 +71,7 @@ namespace Sytaro.Certificates
             var monoCertificate = Activator.CreateInstance(monoSecurity.GetType("Mono.Security.X509.X509Certificate"), certificate.RawData);
             if (certificate.HasPrivateKey)
             {
-                var hash = (byte[])monoCertificate.GetType().GetProperty("Hash").GetValue(monoCertificate);
-                var parameters = new CspParameters { KeyContainerName = BitConverter.ToString(hash).Replace("-", ""), Flags = storeLocation == StoreLocation.LocalMachine ? CspProviderFlags.UseMachineKeyStore : CspProviderFlags.NoFlags };
-                using (var csp = new RSACryptoServiceProvider(parameters))
+                using (var csp = new RSACryptoServiceProvider(MonoKeyContainer(monoCertificate, storeLocation, CspProviderFlags.NoFlags)))
                 {
                     // Mono saves the key when PersistKeyInCsp is set, so the key is imported first.
                     csp.ImportParameters(((RSA)certificate.PrivateKey).ExportParameters(true));
@@ -84,6 +83,34 @@ namespace Sytaro.Certificates
                 var stores = monoSecurity.GetType("Mono.Security.X509.X509StoreManager").GetProperty(storeLocation == StoreLocation.LocalMachine ? "NewLocalMachine" : "NewCurrentUser").GetValue(null);
                 var trustedRoot = stores.GetType().GetProperty("TrustedRoot").GetValue(stores);
                 trustedRoot.GetType().GetMethod("Import", new[] { monoCertificate.GetType() }).Invoke(trustedRoot, new[] { monoCertificate });
+            }
+        }
+        private static CspParameters MonoKeyContainer(object monoCertificate, StoreLocation storeLocation, CspProviderFlags flags)
+        {
+            var hash = (byte[])monoCertificate.GetType().GetProperty("Hash").GetValue(monoCertificate);
+            return new CspParameters { KeyContainerName = BitConverter.ToString(hash).Replace("-", ""), Flags = flags | (storeLocation == StoreLocation.LocalMachine ? CspProviderFlags.UseMachineKeyStore : CspProviderFlags.NoFlags) };
+        }
+        /// <summary>
+        /// Mono's X509Store hands the key in the certificate's container to its TLS library (BoringSSL) with D, DP,
+        /// DQ and InverseQ zero-padded to full length; BoringSSL refuses such a number that is shorter than its
+        /// field (about one key in twenty), and the certificate reads back without its key. The key is then taken
+        /// from the container and joined to the certificate as a new certificate's is.
+        /// </summary>
+        private static X509Certificate2 WithMonoKey(X509Certificate2 certificate, StoreLocation storeLocation)
+        {
+            if (certificate.HasPrivateKey)
+                return certificate;
+            var monoSecurity = Assembly.Load("Mono.Security, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756");
+            var monoCertificate = Activator.CreateInstance(monoSecurity.GetType("Mono.Security.X509.X509Certificate"), certificate.RawData);
+            try
+            {
+                using (var csp = new RSACryptoServiceProvider(MonoKeyContainer(monoCertificate, storeLocation, CspProviderFlags.UseExistingKey)))
+                    return DotNetUtilities.FromX509Certificate(certificate).ToX509Certificate2(DotNetUtilities.GetRsaKeyPair(csp), new SecureRandom());
+            }
+            catch (CryptographicException)
+            {
+                // No key is kept for this certificate.
+                return certificate;
             }
         }
         /// <summary>
@@ -194,6 +221,8 @@ namespace Sytaro.Certificates
                     if(wildcardCerts != null)
                         certificates.AddRange(wildcardCerts);
                 }
+                if (Type.GetType("Mono.Runtime") != null)
+                    return new X509Certificate2Collection(certificates.Cast<X509Certificate2>().Select(x => WithMonoKey(x, storeLocation)).ToArray());
                 return certificates;
             }
             finally

@@ -1,0 +1,39 @@
+using System;
+using System.Security.Cryptography.X509Certificates;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Crypto.Parameters;
+using Org.BouncyCastle.Math;
+using Sytaro.Certificates;
+using Xunit;
+
+namespace Server.Tests
+{
+    public class CertificateTests
+    {
+        /// <summary>
+        /// A key whose D, zero-padded by Mono to the modulus' length, starts with a zero byte and then one below 0x80 is
+        /// refused by Mono's TLS library when the store hands it over; the certificate still reads back with its key.
+        /// </summary>
+        [Fact]
+        public void AStoredCertificateWhoseKeyHasAShortDReadsBackWithItsKey()
+        {
+            var random = CertificateHelper.GetSecureRandom();
+            AsymmetricCipherKeyPair keyPair;
+            do keyPair = CertificateHelper.GenerateKeyPair(random, 1024);
+            while (((RsaPrivateCrtKeyParameters)keyPair.Private).Exponent.BitLength > 1015);
+            var host = "short-key-" + Guid.NewGuid();
+            var lifeSpan = Tuple.Create(DateTime.UtcNow, DateTime.UtcNow.AddDays(1));
+            var certificate = CertificateHelper.GenerateCertificate("CN=" + host, keyPair.Public, BigInteger.One, lifeSpan, new Asn1SignatureFactory("SHA256WithRSA", keyPair.Private, random), null).ToX509Certificate2(keyPair, random);
+            CertificateStoreHelper.AddCertificateToMyStore(certificate);
+            try
+            {
+                Assert.True(CertificateManager.GetServerCertificate(host).HasPrivateKey);
+            }
+            finally
+            {
+                CertificateStoreHelper.RemoveCertificate(StoreName.My, StoreLocation.LocalMachine, certificate);
+            }
+        }
+    }
+}
