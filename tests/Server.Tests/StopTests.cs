@@ -48,7 +48,7 @@ namespace Server.Tests
 
         /// <summary>
         /// B runs the given T-SQL BACKUP DATABASE through the configured provider: PostgreSQL refuses it, the failure
-        /// is logged (the given T-SQL stays).
+        /// is logged and the server ends on it (the given T-SQL stays).
         /// </summary>
         [Fact]
         public void BRunsTheDatabaseBackupWhichPostgreSqlRefuses()
