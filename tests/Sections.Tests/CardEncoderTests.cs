@@ -96,6 +96,7 @@ namespace Sections.Tests
                 read.TrySetResult(rawCard);
             };
             encoder.handler.Nfc_CardReadEvent += onRead;
+            Task.Delay(TimeSpan.FromSeconds(30)).ContinueWith(_ => read.TrySetException(new TimeoutException("The encoder read no card")));
             return read.Task;
         }
 

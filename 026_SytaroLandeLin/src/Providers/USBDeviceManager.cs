@@ -72,8 +72,15 @@ namespace Sytaro.LandeLin.Providers
             if (!USBConnected)
                 return new WriteToCardInfo { WriteToCardState = WriteToCardState.TIMEOUT };
 
-            var written = new TaskCompletionSource<bool>();
-            UsbDeviceHandler.NfcWriteEvent onWrite = success => written.TrySetResult(success);
+            // TelnoRo reports the write on its poll thread and the card is read again there: from another thread the poll
+            // loop could write or clear the card once more between the read clear and the request's end, and the card
+            // would then never be read again. Without an answer the request is ended here.
+            var written = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            UsbDeviceHandler.NfcWriteEvent onWrite = success =>
+            {
+                if (written.TrySetResult(success))
+                    _encoder.Nfc_ForceCardReadWrite();
+            };
             _encoder.handler.Nfc_CardWriteEvent += onWrite;
             try
             {
@@ -93,7 +100,8 @@ namespace Sytaro.LandeLin.Providers
             finally
             {
                 _encoder.handler.Nfc_CardWriteEvent -= onWrite;
-                _encoder.Nfc_ForceCardReadWrite();
+                if (written.TrySetCanceled())
+                    _encoder.Nfc_ForceCardReadWrite();
             }
         }
     }
