@@ -195,9 +195,9 @@ namespace Server.Tests
                     if (status.ServerStatusType == ServerStatusType.INITIALIZED || status.ServerStatusType == ServerStatusType.INITIALIZING_FAILED)
                         return status;
                 }
-                catch (CommunicationException)
+                catch (Exception e) when (e is CommunicationException || e is WebException)
                 {
-                    // The status host is not open yet.
+                    // The status host is not open yet (Mono's WCF may drop the connection while it opens).
                 }
                 Thread.Sleep(500);
             }
