@@ -4,6 +4,7 @@ using Org.BouncyCastle.Asn1;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Crypto.Prng;
 using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Security;
@@ -157,6 +158,11 @@ namespace Sytaro.Certificates
             keyPairGenerator.Init(keyGenerationParameters);
 
             var subjectKeyPair = keyPairGenerator.GenerateKeyPair();
+            // Mono hands a key to its TLS library with D, DP, DQ and InverseQ zero-padded to their full length, and that
+            // library refuses one a byte or more shorter (about one key in twenty): such a key is made again.
+            while (Type.GetType("Mono.Runtime") != null && (subjectKeyPair.Private is RsaPrivateCrtKeyParameters key)
+                && (key.Exponent.BitLength <= strength - 9 || new[] { key.DP, key.DQ, key.QInv }.Any(x => x.BitLength <= strength / 2 - 9)))
+                subjectKeyPair = keyPairGenerator.GenerateKeyPair();
 
             return subjectKeyPair;
         }

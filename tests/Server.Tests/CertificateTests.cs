@@ -1,9 +1,12 @@
 using System;
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.Crypto.Operators;
 using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Math;
+using Org.BouncyCastle.Security;
 using Sytaro.Certificates;
 using Xunit;
 
@@ -19,8 +22,10 @@ namespace Server.Tests
         public void AStoredCertificateWhoseKeyHasAShortDReadsBackWithItsKey()
         {
             var random = CertificateHelper.GetSecureRandom();
+            var generator = new RsaKeyPairGenerator();
+            generator.Init(new KeyGenerationParameters(random, 1024));
             AsymmetricCipherKeyPair keyPair;
-            do keyPair = CertificateHelper.GenerateKeyPair(random, 1024);
+            do keyPair = generator.GenerateKeyPair();
             while (((RsaPrivateCrtKeyParameters)keyPair.Private).Exponent.BitLength > 1015);
             var host = "short-key-" + Guid.NewGuid();
             var lifeSpan = Tuple.Create(DateTime.UtcNow, DateTime.UtcNow.AddDays(1));
@@ -33,6 +38,25 @@ namespace Server.Tests
             finally
             {
                 CertificateStoreHelper.RemoveCertificate(StoreName.My, StoreLocation.LocalMachine, certificate);
+            }
+        }
+
+        /// <summary>
+        /// Mono's https listener takes a certificate's key as parameters, as CopyWithPrivateKey does; its TLS library
+        /// refuses about one key in twenty so, and the server's https binding of such a certificate could not serve.
+        /// </summary>
+        [Fact]
+        public void EveryKeyMadeForACertificateIsOneMonosTlsTakes()
+        {
+            var random = CertificateHelper.GetSecureRandom();
+            var lifeSpan = Tuple.Create(DateTime.UtcNow, DateTime.UtcNow.AddDays(1));
+            for (var i = 0; i < 100; i++)
+            {
+                var keyPair = CertificateHelper.GenerateKeyPair(random, 1024);
+                var certificate = CertificateHelper.GenerateCertificate("CN=key-" + i, keyPair.Public, BigInteger.One, lifeSpan, new Asn1SignatureFactory("SHA256WithRSA", keyPair.Private, random), null);
+                var rsa = new RSACryptoServiceProvider();
+                rsa.ImportParameters(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)keyPair.Private));
+                Assert.True(new X509Certificate2(certificate.GetEncoded()).CopyWithPrivateKey(rsa).HasPrivateKey);
             }
         }
     }
