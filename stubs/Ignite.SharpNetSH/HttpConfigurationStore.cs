@@ -8,6 +8,8 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading;
 using Newtonsoft.Json;
 
 namespace Ignite.SharpNetSH
@@ -24,18 +26,40 @@ namespace Ignite.SharpNetSH
 
         public List<SslCertificateBinding> SslCertificateBindings { get; set; } = new List<SslCertificateBinding>();
 
-        /// <summary>Loads the store, lets the change run and saves it again, under one lock.</summary>
+        /// <summary>
+        /// Loads the store, lets the change run and saves it again, under one lock: the file is locked (fcntl, through
+        /// FileStream.Lock) while it is read and written, as the server and other programs change it at the same time.
+        /// </summary>
         public static T Change<T>(Func<HttpConfigurationStore, T> change)
         {
             lock (sync)
             {
-                var store = File.Exists(FilePath)
-                    ? JsonConvert.DeserializeObject<HttpConfigurationStore>(File.ReadAllText(FilePath)) ?? new HttpConfigurationStore()
-                    : new HttpConfigurationStore();
-                var result = change(store);
                 Directory.CreateDirectory(Folder);
-                File.WriteAllText(FilePath, JsonConvert.SerializeObject(store, Formatting.Indented));
-                return result;
+                using (var file = new FileStream(FilePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
+                {
+                    while (!TryLock(file))
+                        Thread.Sleep(20);
+                    var store = JsonConvert.DeserializeObject<HttpConfigurationStore>(new StreamReader(file, Encoding.UTF8, true, 4096, true).ReadToEnd()) ?? new HttpConfigurationStore();
+                    var result = change(store);
+                    file.SetLength(0);
+                    file.Position = 0;
+                    using (var writer = new StreamWriter(file, new UTF8Encoding(false), 4096, true))
+                        writer.Write(JsonConvert.SerializeObject(store, Formatting.Indented));
+                    return result;
+                }
+            }
+        }
+
+        private static bool TryLock(FileStream file)
+        {
+            try
+            {
+                file.Lock(0, 1);
+                return true;
+            }
+            catch (IOException)
+            {
+                return false;
             }
         }
 

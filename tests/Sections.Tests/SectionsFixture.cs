@@ -56,10 +56,10 @@ namespace Sections.Tests
         {
             // ReactiveUI's WPF platform services are WPF types, which do not run here.
             PlatformRegistrationManager.SetRegistrationNamespaces(RegistrationNamespace.None);
-            // Mono's HttpListener (the in-process server) closes a kept-alive connection after 15 s idle, under load
-            // even as a call comes in on it, and that call is lost ("I/O Exception (Dropped Connection?)"); the
-            // client keeps idle connections for 100 s, so it lets them go first.
-            ServicePointManager.MaxServicePointIdleTime = 10000;
+            // Mono's HttpListener (the in-process server) closes a kept-alive connection after 15 s idle from a timer,
+            // under load even as a call comes in on it, and that call is lost ("I/O Exception (Dropped Connection?)");
+            // the client keeps idle connections for 100 s, so here it keeps them for a second only.
+            ServicePointManager.MaxServicePointIdleTime = 1000;
             // The client's caches live under the local application data folder (XDG_DATA_HOME on Mono), the
             // server's files under SYTARO_DATA: folders of this run.
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_dataFolder, "client"));
