@@ -25,6 +25,16 @@ namespace Sytaro.Client.Entities
         /// <summary>
         /// None for no group filtering
         /// </summary>
-        MX_NONE
+        MX_NONE,
+        /// <summary>
+        /// The groups of door template settings, as the server sends them.
+        /// </summary>
+        OperationsBehavior,
+        InteriorButtonBehavior,
+        DeadboltBehavior,
+        InteriorLEDBehavior,
+        ExteriorLEDBehavior,
+        SoundSettings,
+        LightSettings
     }
 }

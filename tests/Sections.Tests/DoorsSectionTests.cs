@@ -78,6 +78,14 @@ namespace Sections.Tests
             Assert.False(await general.SaveCommand.CanExecute.FirstAsync());
         }
 
+        [Fact]
+        public async Task Editor_ListsTheServersDoorTemplates()
+        {
+            var general = await Editor(new SimpleDoor { DoorId = ServerDoor("Store room").DoorId });
+
+            Assert.NotEmpty(await general.LoadDoorTemplates.Execute());
+        }
+
         /// <summary>
         /// The door's general tab as the list's edit command opens it.
         /// </summary>
