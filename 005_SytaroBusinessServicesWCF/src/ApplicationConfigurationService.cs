@@ -1,6 +1,7 @@
 using Sytaro.Business.Contracts.ServiceContracts;
 using Sytaro.Business.Entities;
 using System;
+using System.Collections.Generic;
 using Sytaro.Business.Managers;
 using System.ComponentModel.Composition;
 using System.ServiceModel;
@@ -43,6 +44,26 @@ namespace Sytaro.Business.Services.WCF
         public SytaroConfiguration SaveConfiguration(SytaroConfiguration configuration)
         {
             return _applicationConfigurationManager.SaveConfiguration(configuration);
+        }
+
+        public ShareableDataSettings GetShareableDataSettings()
+        {
+            return _applicationConfigurationManager.GetShareableDataSettings();
+        }
+
+        public ShareableDataSettings UpdateShareableDataSettings(ShareableDataSettings settings)
+        {
+            return _applicationConfigurationManager.UpdateShareableDataSettings(settings);
+        }
+
+        public ShareableDataShareResult ShareShareableDataNow(List<string> requestIds)
+        {
+            return _applicationConfigurationManager.ShareShareableDataNow(requestIds);
+        }
+
+        public List<ShareableDataCatalogItem> GetShareableDataCatalog()
+        {
+            return _applicationConfigurationManager.GetShareableDataCatalog();
         }
 
         #endregion

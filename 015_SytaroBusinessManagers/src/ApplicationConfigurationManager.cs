@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.Composition;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
 using System.Security.Authentication;
 using System.Security.Cryptography;
 using System.Windows.Forms;
@@ -52,6 +56,99 @@ namespace Sytaro.Business.Managers
         public Guid GetSystemId()
         {
             return SystemId;
+        }
+        #endregion
+
+        #region Shareable data
+        [Import]
+        private ControllerManager _controllerManager;
+        [Import("SytaroConfigurationLoader.ServerLogPath")]
+        public string ServerLogPath { get; set; }
+        [Import("SytaroConfigurationLoader.ShareableDataPath")]
+        public string ShareableDataPath { get; set; }
+
+        public ShareableDataSettings GetShareableDataSettings()
+        {
+            return ExecuteFaultHandledOperation(() => JsonConvert.DeserializeObject<ShareableDataSettings>(App.Configuration.ShareableDataSettingsJson ?? "") ?? new ShareableDataSettings());
+        }
+
+        public ShareableDataSettings UpdateShareableDataSettings(ShareableDataSettings settings)
+        {
+            return ExecuteFaultHandledOperation(() =>
+            {
+                App.Configuration.ShareableDataSettingsJson = JsonConvert.SerializeObject(settings);
+                App.Configuration.Write();
+                return GetShareableDataSettings();
+            });
+        }
+
+        /// <summary>
+        /// The server's controllers, each online when it is connected now.
+        /// </summary>
+        public List<ShareableDataCatalogItem> GetShareableDataCatalog()
+        {
+            return ExecuteFaultHandledOperation(() =>
+            {
+                var connected = _controllerManager.GetConnectedControllerGuids().ToList();
+                return _controllerManager.GetAllControllers()
+                    .Select(x => new ShareableDataCatalogItem { Id = x.ControllerId.ToString(), Name = x.Name, IsOnline = connected.Contains(x.ControllerGuid) })
+                    .ToList();
+            });
+        }
+
+        /// <summary>
+        /// Writes what the settings enable into one package in the ShareableDataPath folder: the server's log files
+        /// and the logs of the requested controllers (of every controller when none is requested) that they answer
+        /// with. The answer's message is the package's name and its entries.
+        /// </summary>
+        public ShareableDataShareResult ShareShareableDataNow(List<string> requestIds)
+        {
+            return ExecuteFaultHandledOperation(() =>
+            {
+                var settings = GetShareableDataSettings();
+                if (!settings.SharingEnabled)
+                    return new ShareableDataShareResult { Success = false, Message = "Sharing is disabled." };
+                if (!settings.ServerLogsEnabled && !settings.ControllerLogsEnabled)
+                    return new ShareableDataShareResult { Success = false, Message = "Neither server nor controller logs are enabled for sharing." };
+
+                var entries = new Dictionary<string, byte[]>();
+                var logFolder = Path.GetDirectoryName(ServerLogPath);
+                if (settings.ServerLogsEnabled && Directory.Exists(logFolder))
+                {
+                    // The rolling log files of ServerLogPath (ServerLog20240131.log), read while the server writes them.
+                    foreach (var file in Directory.GetFiles(logFolder, Path.GetFileNameWithoutExtension(ServerLogPath) + "*" + Path.GetExtension(ServerLogPath)))
+                    {
+                        using (var log = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+                        using (var bytes = new MemoryStream())
+                        {
+                            log.CopyTo(bytes);
+                            entries["Server/" + Path.GetFileName(file)] = bytes.ToArray();
+                        }
+                    }
+                }
+                if (settings.ControllerLogsEnabled)
+                {
+                    var controllers = _controllerManager.GetAllControllers()
+                        .Where(x => requestIds.Count == 0 || requestIds.Contains(x.ControllerId.ToString()));
+                    foreach (var controller in controllers)
+                    {
+                        foreach (var log in _controllerManager.GetLogFiles(controller.ControllerId) ?? Enumerable.Empty<ControllerLogFile>())
+                            entries["Controllers/" + controller.ControllerGuid + "/" + log.FileName] = log.LogFileBytes;
+                    }
+                }
+
+                Directory.CreateDirectory(ShareableDataPath);
+                var name = "ShareableData-" + DateTime.UtcNow.ToString("yyyyMMdd-HHmmssfff") + ".zip";
+                using (var package = new ZipArchive(File.Create(Path.Combine(ShareableDataPath, name)), ZipArchiveMode.Create))
+                {
+                    foreach (var entry in entries)
+                    {
+                        using (var stream = package.CreateEntry(entry.Key).Open())
+                            stream.Write(entry.Value, 0, entry.Value.Length);
+                    }
+                }
+                return new ShareableDataShareResult { Success = true, Message = name + ": " + string.Join(", ", entries.Keys) };
+            });
         }
         #endregion
     }

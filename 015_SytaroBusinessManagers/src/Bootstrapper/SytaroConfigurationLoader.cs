@@ -55,6 +55,7 @@ namespace Sytaro.Business.Bootstrapper
             SEQLogPath = Read(nameof(SEQLogPath), "");
             ServerLogFileLimit = Read(nameof(ServerLogFileLimit), 50);
             ServerLogEventLevel = Read(nameof(ServerLogEventLevel), 2);
+            ShareableDataPath = Read(nameof(ShareableDataPath), Path.Combine(Path.GetDirectoryName(FileStorageHelper.QuaviViaServerConfigPath), "ShareableData"));
 
             VideoIntegrationEnabled = Read(nameof(VideoIntegrationEnabled), false);
             VideoIntegrationType = Read(nameof(VideoIntegrationType), VideoIntegrationTypes.WisenetWave);
@@ -143,6 +144,12 @@ namespace Sytaro.Business.Bootstrapper
 
         [Export(ContractPrefix + nameof(ServerLogEventLevel))]
         public int ServerLogEventLevel { get; }
+
+        /// <summary>
+        /// The folder the shared data packages are written to; it stands for the service that receives them.
+        /// </summary>
+        [Export(ContractPrefix + nameof(ShareableDataPath))]
+        public string ShareableDataPath { get; }
 
         [Export(typeof(ICloudServerProxyConfig))]
         public ICloudServerProxyConfig CloudServerProxyConfig { get; }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ServiceModel;
 using Sytaro.Business.Entities;
 
@@ -15,5 +16,17 @@ namespace Sytaro.Business.Contracts.ServiceContracts
 
         [OperationContract]
         Guid GetSystemId();
+
+        [OperationContract]
+        ShareableDataSettings GetShareableDataSettings();
+
+        [OperationContract]
+        ShareableDataSettings UpdateShareableDataSettings(ShareableDataSettings settings);
+
+        [OperationContract]
+        ShareableDataShareResult ShareShareableDataNow(List<string> requestIds);
+
+        [OperationContract]
+        List<ShareableDataCatalogItem> GetShareableDataCatalog();
     }
 }
