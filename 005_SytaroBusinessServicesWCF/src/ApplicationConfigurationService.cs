@@ -45,6 +45,16 @@ namespace Sytaro.Business.Services.WCF
             return _applicationConfigurationManager.SaveConfiguration(configuration);
         }
 
+        public Media GetDigitalIdLogo()
+        {
+            return _applicationConfigurationManager.GetDigitalIdLogo();
+        }
+
+        public int UpdateDigitalIdLogo(Media media)
+        {
+            return _applicationConfigurationManager.UpdateDigitalIdLogo(media);
+        }
+
         #endregion
     }
 }

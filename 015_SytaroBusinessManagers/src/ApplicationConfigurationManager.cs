@@ -54,5 +54,37 @@ namespace Sytaro.Business.Managers
             return SystemId;
         }
         #endregion
+
+        #region DIGITAL ID LOGO
+        /// <summary>
+        /// The logo media named by the saved digital ID settings' HeaderLogoMediaId; null when none is set.
+        /// </summary>
+        public Media GetDigitalIdLogo()
+        {
+            return ExecuteFaultHandledOperation(() =>
+            {
+                var mediaId = SavedHeaderLogoMediaId();
+                return mediaId == 0 ? null : new MediaManager().GetMedia(mediaId);
+            });
+        }
+
+        /// <summary>
+        /// Stores the logo in place of the saved one (as a new media when none is saved) and returns its media id,
+        /// which the caller puts into the digital ID settings it saves next.
+        /// </summary>
+        public int UpdateDigitalIdLogo(Media media)
+        {
+            return ExecuteFaultHandledOperation(() =>
+            {
+                media.MediaId = SavedHeaderLogoMediaId();
+                return new MediaManager().UpdateMedia(media).MediaId;
+            });
+        }
+
+        private static int SavedHeaderLogoMediaId()
+        {
+            return JsonConvert.DeserializeObject<Sytaro.Core.DigitalId.DigitalIdSettings>(App.Configuration.DigitalIdSettingsJson ?? string.Empty)?.HeaderLogoMediaId ?? 0;
+        }
+        #endregion
     }
 }

@@ -15,5 +15,11 @@ namespace Sytaro.Business.Contracts.ServiceContracts
 
         [OperationContract]
         Guid GetSystemId();
+
+        [OperationContract]
+        Media GetDigitalIdLogo();
+
+        [OperationContract]
+        int UpdateDigitalIdLogo(Media media);
     }
 }
