@@ -66,6 +66,16 @@ namespace Sytaro.Business.Services.WCF
             return _applicationConfigurationManager.GetShareableDataCatalog();
         }
 
+        public Media GetDigitalIdLogo()
+        {
+            return _applicationConfigurationManager.GetDigitalIdLogo();
+        }
+
+        public int UpdateDigitalIdLogo(Media media)
+        {
+            return _applicationConfigurationManager.UpdateDigitalIdLogo(media);
+        }
+
         #endregion
     }
 }

@@ -28,5 +28,11 @@ namespace Sytaro.Business.Contracts.ServiceContracts
 
         [OperationContract]
         List<ShareableDataCatalogItem> GetShareableDataCatalog();
+
+        [OperationContract]
+        Media GetDigitalIdLogo();
+
+        [OperationContract]
+        int UpdateDigitalIdLogo(Media media);
     }
 }
