@@ -315,6 +315,8 @@ namespace Sytaro.Business.Entities
         public LEDColorMask LockdownNotificationColorMask { get; set; }
         [DataMember]
         public string DigitalIdSettingsJson { get; set; }
+        [DataMember]
+        public string CustomFieldSettingsJson { get; set; }
         public bool NewConfigDetected { get; set; } = false;
         /// <summary>
         /// Sets the defaults a fresh installation starts with. When an existing JSON file is
