@@ -13,7 +13,7 @@ namespace Sytaro.Business.Entities
     /// <summary>
     /// Represents a Credential entity that can be managed by the system.
     /// </summary>
-    public class Credential : EntityBase, IIdentifiableEntity, IRemovableEntity, IDateTrackable
+    public class Credential : CustomFieldsEntityBase, ICustomFieldsEntity, IIdentifiableEntity, IRemovableEntity, IDateTrackable
     {
         /// <summary>
         /// Backing fields for the navigation collections; the constructor sets each one to an empty

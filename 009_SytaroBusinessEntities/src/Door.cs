@@ -22,7 +22,7 @@ namespace Sytaro.Business.Entities
     [Serializable]
     [KnownType(typeof(IntegerWithDefault))]
     [DataContract]
-    public class Door : EntityBase, IIdentifiableEntity, IObjectWithState, IRemovableEntity, IDateTrackable
+    public class Door : CustomFieldsEntityBase, ICustomFieldsEntity, IIdentifiableEntity, IObjectWithState, IRemovableEntity, IDateTrackable
     {
         public Door()
         {

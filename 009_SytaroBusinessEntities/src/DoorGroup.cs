@@ -14,7 +14,7 @@ namespace Sytaro.Business.Entities
     /// DoorGroupName for the common entity interfaces.
     /// </summary>
     [DataContract]
-    public class DoorGroup : EntityBase, IIdentifiableEntity, IObjectWithState, IRemovableEntity, IDateTrackable
+    public class DoorGroup : CustomFieldsEntityBase, ICustomFieldsEntity, IIdentifiableEntity, IObjectWithState, IRemovableEntity, IDateTrackable
     {
         private ICollection<Door> _assignedDoors;
         /// <summary>

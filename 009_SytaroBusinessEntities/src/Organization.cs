@@ -13,7 +13,7 @@ namespace Sytaro.Business.Entities
     /// users, schedules and the other per-organization sets.
     /// </summary>
     [DataContract]
-    public class Organization : EntityBase, IIdentifiableEntity, IObjectWithState, IRemovableEntity, IDateTrackable, IOrganization
+    public class Organization : CustomFieldsEntityBase, ICustomFieldsEntity, IIdentifiableEntity, IObjectWithState, IRemovableEntity, IDateTrackable, IOrganization
     {
         #region members
 

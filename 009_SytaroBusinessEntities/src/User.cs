@@ -15,7 +15,7 @@ namespace Sytaro.Business.Entities
     [Serializable]
     [DataContract]
     [KnownType(typeof(IntegerWithDefault))]
-    public class User : EntityBase, IIdentifiableEntity, IRemovableEntity, IDateTrackable
+    public class User : CustomFieldsEntityBase, ICustomFieldsEntity, IIdentifiableEntity, IRemovableEntity, IDateTrackable
     {
         public User()
         {

@@ -13,7 +13,7 @@ namespace Sytaro.Business.Entities
     /// the UserGroupUser rows. EntityId and EntityName alias UserGroupId and UserGroupName.
     /// </summary>
     [DataContract]
-    public class UserGroup : EntityBase, IIdentifiableEntity, IObjectWithState, IRemovableEntity, IDateTrackable
+    public class UserGroup : CustomFieldsEntityBase, ICustomFieldsEntity, IIdentifiableEntity, IObjectWithState, IRemovableEntity, IDateTrackable
     {
         public UserGroup()
         {

@@ -23,6 +23,7 @@ namespace Sytaro.Client.Entities
             }
         }
         private string _customFieldsJson;
+        [DataMember]
         public string CustomFieldsJson
         {
             get
@@ -66,6 +67,7 @@ namespace Sytaro.Client.Entities
         /// This converts CustomFields to and from text. It goes through the CustomFields setter, so
         /// HasCustomFields is raised. It does not touch the CustomFieldsJson backing field.
         /// </summary>
+        [DataMember]
         public string CustomFieldsJsonForWcf
         {
             get => ClientCustomFieldsHelper.SafeSerialize(CustomFields);
