@@ -45,6 +45,16 @@ namespace Sytaro.Business.Services.WCF
             return _applicationConfigurationManager.SaveConfiguration(configuration);
         }
 
+        public Sytaro.Core.Custom.CustomFieldJsonMutationResult RenameCustomFieldJsonProperty(Sytaro.Core.Custom.CustomFieldJsonRenameRequest request)
+        {
+            return _applicationConfigurationManager.RenameCustomFieldJsonProperty(request);
+        }
+
+        public Sytaro.Core.Custom.CustomFieldJsonMutationResult RemoveCustomFieldJsonProperty(Sytaro.Core.Custom.CustomFieldJsonRemovePropertyRequest request)
+        {
+            return _applicationConfigurationManager.RemoveCustomFieldJsonProperty(request);
+        }
+
         #endregion
     }
 }

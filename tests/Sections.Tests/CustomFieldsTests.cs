@@ -17,9 +17,11 @@ namespace Sections.Tests
 {
     /// <summary>
     /// Custom fields: the settings' custom fields tab keeps the definitions in the server's
-    /// configuration, and an entity's values are stored with it on the server. The user editor holds
-    /// a WPF image, which does not load here: its values are saved through the user provider as its
-    /// SaveCommand does.
+    /// configuration, an entity's values are stored with it on the server, and renaming or removing
+    /// a definition's property name changes the stored values of every entity of its type. The user
+    /// editor holds a WPF image, which does not load here: its values are saved through the user
+    /// provider as its SaveCommand does. Removing a definition asks in a MetroWindow first, which
+    /// does not load either: the removal is asked of the settings provider as the list asks it.
     /// </summary>
     [Collection("Sections")]
     public class CustomFieldsTests
@@ -64,6 +66,46 @@ namespace Sections.Tests
             field = Field(userId, "badge");
             Assert.False(field.IsDefault);
             Assert.Equal("B-17", field.Value);
+        }
+
+        [Fact]
+        public async Task RenameAndRemove_ChangeEveryUsersValue_AndARequestWithoutScopeOrNameIsRefused()
+        {
+            await AddUserDefinition("locker", "");
+            var userId = await AddUser("Lockered");
+            var otherId = await AddUser("Lockered too");
+            await SaveValue(userId, "locker", "L-4");
+            await SaveValue(otherId, "locker", "L-5");
+
+            var tab = await LoadTab();
+            var row = tab.CustomUserFieldsViewModel.RowViewModels.Single(x => x.Model.PropertyName == "locker");
+            _fixture.Dialogs.Answer = dialog =>
+            {
+                var input = Assert.IsType<TextInputDialogViewModel>(dialog);
+                input.InputText = "lockerNumber";
+                input.OkCommand.Execute().Subscribe();
+            };
+            // A refused rename shows its message in a MetroWindow, which does not load here: the
+            // command then fails (and the test with it) rather than waiting.
+            row.RenamePropertyNameCommand.ThrownExceptions.Subscribe(_ => { });
+            await row.RenamePropertyNameCommand.Execute();
+
+            Assert.Equal("L-4", Field(userId, "lockerNumber").Value);
+            Assert.Equal("L-5", Field(otherId, "lockerNumber").Value);
+
+            var settings = Locator.Current.GetService<ISettingsProvider>();
+            var removed = await settings.RemoveCustomFieldJsonPropertyAsync(new CustomFieldJsonRemovePropertyRequest { Scope = CustomFieldJsonEntityScope.User, PropertyName = "lockerNumber" });
+            Assert.True(removed.Success, removed.ErrorMessage);
+            Assert.Equal(2, removed.UpdatedRowCount);
+            Assert.DoesNotContain("locker", StoredValues(userId));
+            Assert.DoesNotContain("locker", StoredValues(otherId));
+
+            var noScope = await settings.RemoveCustomFieldJsonPropertyAsync(new CustomFieldJsonRemovePropertyRequest { Scope = CustomFieldJsonEntityScope.CustomSystemFields, PropertyName = "lockerNumber" });
+            Assert.False(noScope.Success);
+            Assert.NotEmpty(noScope.ErrorMessage);
+            var noName = await settings.RenameCustomFieldJsonPropertyAsync(new CustomFieldJsonRenameRequest { Scope = CustomFieldJsonEntityScope.User, OldPropertyName = "badge", NewPropertyName = " " });
+            Assert.False(noName.Success);
+            Assert.NotEmpty(noName.ErrorMessage);
         }
 
         private async Task<EditCustomFieldSettingsViewModel> LoadTab()
@@ -113,5 +155,12 @@ namespace Sections.Tests
             return Locator.Current.GetService<IUserProvider>().GetUser(userId).CustomFields.Single(x => x.Definition.PropertyName == propertyName);
         }
 
+        private static string StoredValues(int userId)
+        {
+            using (var context = new CommonModelContext())
+            {
+                return context.Users.Single(x => x.UserId == userId).CustomFieldsJson;
+            }
+        }
     }
 }

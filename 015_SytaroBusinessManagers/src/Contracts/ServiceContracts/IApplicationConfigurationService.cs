@@ -1,6 +1,7 @@
 using System;
 using System.ServiceModel;
 using Sytaro.Business.Entities;
+using Sytaro.Core.Custom;
 
 namespace Sytaro.Business.Contracts.ServiceContracts
 {
@@ -15,5 +16,11 @@ namespace Sytaro.Business.Contracts.ServiceContracts
 
         [OperationContract]
         Guid GetSystemId();
+
+        [OperationContract]
+        CustomFieldJsonMutationResult RenameCustomFieldJsonProperty(CustomFieldJsonRenameRequest request);
+
+        [OperationContract]
+        CustomFieldJsonMutationResult RemoveCustomFieldJsonProperty(CustomFieldJsonRemovePropertyRequest request);
     }
 }
