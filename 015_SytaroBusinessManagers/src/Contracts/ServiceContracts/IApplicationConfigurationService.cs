@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using Sytaro.Business.Entities;
+using Sytaro.Core.Custom;
 
 namespace Sytaro.Business.Contracts.ServiceContracts
 {
@@ -34,5 +35,11 @@ namespace Sytaro.Business.Contracts.ServiceContracts
 
         [OperationContract]
         int UpdateDigitalIdLogo(Media media);
+
+        [OperationContract]
+        CustomFieldJsonMutationResult RenameCustomFieldJsonProperty(CustomFieldJsonRenameRequest request);
+
+        [OperationContract]
+        CustomFieldJsonMutationResult RemoveCustomFieldJsonProperty(CustomFieldJsonRemovePropertyRequest request);
     }
 }
