@@ -7,7 +7,7 @@
 // - as a server, a NetMQ ResponseSocket on its own host and port (the address its pings report),
 //   answering the ControllerCommands the server sends under the same session key and keeping what
 //   they set: credentials, door info, connector and IO configuration, outputs, door states, scans,
-//   firmware;
+//   firmware; after a scan it reports the Bluetooth addresses it hears (Hear) with their RSSI;
 // - before it knows the server, as a beacon (019's BeaconServer and BeaconClient): UDP check-ins on the
 //   server's beacon port, and a TCP port where the server, once the check-in is allowed, sends its location.
 using System;
@@ -43,6 +43,7 @@ namespace ControllerDevice
         private readonly Dictionary<uint, LockState> _doorStates = new Dictionary<uint, LockState>();
         private readonly List<DoorStateCommand> _doorCommands = new List<DoorStateCommand>();
         private readonly List<byte> _firmwareChunks = new List<byte>();
+        private readonly Dictionary<string, int> _heard = new Dictionary<string, int>();
         private byte[] _sessionKey;
         private ulong _counter;
         private long _clockOffsetMillis;
@@ -83,6 +84,7 @@ namespace ControllerDevice
         public AvCommand LastAv { get; private set; }
         public string FirmwareMd5 { get; private set; }
         public int Restarts { get; private set; }
+        public int ScanReports { get; private set; }
 
         public IList<CredentialInfo> Credentials { get { lock (_lock) return _credentials.Values.ToList(); } }
         public IList<DoorStateCommand> DoorCommands { get { lock (_lock) return _doorCommands.ToList(); } }
@@ -90,9 +92,24 @@ namespace ControllerDevice
         public IDictionary<uint, LockState> DoorStates { get { lock (_lock) return new Dictionary<uint, LockState>(_doorStates); } }
 
         /// <summary>
+        /// A Bluetooth device (a lock) in range: its address and the RSSI (dBm) it is heard with,
+        /// reported after each scan the server asks for.
+        /// </summary>
+        public void Hear(string bluetoothAddress, int rssi)
+        {
+            lock (_lock)
+                _heard[bluetoothAddress] = rssi;
+        }
+
+        /// <summary>
         /// Raised after each command from the server has been answered.
         /// </summary>
         public event Action<ControllerCommand> CommandReceived;
+
+        /// <summary>
+        /// Raised after the server took a report of scan results.
+        /// </summary>
+        public event Action<BLE_ScanResultCommand> ScanResultsReported;
 
         public RsaPublicKey PublicKey
         {
@@ -332,6 +349,22 @@ namespace ControllerDevice
             return Send(new AcsCommand { RequestPushCommand = new RequestPushCommand { Request = request } }).RequestPushResponse;
         }
 
+        /// <summary>
+        /// Reports the scan's results: each device heard, with its RSSI, last seen now. Counted in
+        /// ScanReports once the server took it.
+        /// </summary>
+        public void ReportScanResults()
+        {
+            var command = new BLE_ScanResultCommand { Response = BLE_ScanResultCommand.Types.Response.Success };
+            lock (_lock)
+                foreach (var heard in _heard)
+                    command.Scaninfo.Add(new BleScanInfo { BluetoothAddress = heard.Key, RSSI = heard.Value, LastUpdatedUnixMillis = Now() });
+            Send(new AcsCommand { BleScanResultCommand = command });
+            lock (_lock)
+                ScanReports++;
+            ScanResultsReported?.Invoke(command);
+        }
+
         public GetCredentialInfoResponse GetCredentialInfo(ByteString cryptoIdCredentialId)
         {
             return Send(new AcsCommand { GetCredentialInfoCommand = new GetCredentialInfoCommand { CryptoIdCredentialId = cryptoIdCredentialId } }).GetCredentialInfoResponse;
@@ -517,6 +550,12 @@ namespace ControllerDevice
                 {
                     Scan = command.BleScanCommand;
                     response.BleScanResponse = new BLE_ScanResponse { Response = BLE_ScanResponse.Types.Response.Success };
+                    // The scan's results follow the answer, as from a controller whose scan has run.
+                    if (_heard.Count > 0)
+                        Task.Run(() =>
+                        {
+                            try { ReportScanResults(); } catch (Exception) { }
+                        });
                 }
                 if (command.PresentMobileCredentialCommand != null)
                     response.PresentMobileCredentialResponse = new PresentMobileCredentialResponse { Recieved = true };
