@@ -144,6 +144,16 @@ namespace Sytaro.Business.Services.WCF
             return _controllerManager.TriggerAuxOutput(controllerGuid, outputNumber, actionAuxOutputTiming);
         }
 
+        public bool RestartController(Guid controllerGuid, bool osRestart)
+        {
+            return _controllerManager.RestartController(controllerGuid, osRestart);
+        }
+
+        public bool RefreshBleScanList(Guid controllerGuid)
+        {
+            return _controllerManager.RefreshBleScanList(controllerGuid);
+        }
+
 
         [OperationBehavior(TransactionScopeRequired = true)]
         public Controller UpdateController(Controller o)

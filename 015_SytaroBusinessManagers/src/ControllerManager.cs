@@ -593,5 +593,25 @@ namespace Sytaro.Business.Managers
 
 			return result;
 		}
+
+		/// <summary>
+		/// Restarts the controller: its service, or with osRestart its whole system. True when the
+		/// controller acknowledged the restart.
+		/// </summary>
+		[ClaimPermissionAttribute(SecurityAction.Demand, Resource = "controllers", Operation = "update")]
+		public bool RestartController(Guid controllerGuid, bool osRestart)
+		{
+			return _controllerCommandManager.RestartControllerAsync(controllerGuid, osRestart).Result;
+		}
+
+		/// <summary>
+		/// Asks the controller for a new BLE scan; what it hears is reported to the server as it
+		/// comes (see DoorManager.GetOfflineDoorRssiForController). True when the controller took the request.
+		/// </summary>
+		[ClaimPermissionAttribute(SecurityAction.Demand, Resource = "controllers", Operation = "read")]
+		public bool RefreshBleScanList(Guid controllerGuid)
+		{
+			return _controllerCommandManager.TryPushScanRequestToControllerAsync(controllerGuid).Result;
+		}
 	}
 }

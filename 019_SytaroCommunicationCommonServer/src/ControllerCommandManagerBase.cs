@@ -90,6 +90,8 @@ namespace Sytaro.Communication.Common.Server
         public abstract Business.Entities.Controller UpdateController(Business.Entities.Controller o, bool resetCodes, bool overridePending = false);
         public abstract void TriggerControllerDoorInfoPush(Guid controllerGuid);
         public abstract bool TriggerControllerAuxOutput(Guid controllerGuid, int outputNumber, Core.Enums.ActionAuxOutputTiming actionAuxOutputTiming);
+        public abstract Task<bool> RestartControllerAsync(Guid controllerGuid, bool osRestart);
+        public abstract Task<bool> TryPushScanRequestToControllerAsync(Guid controllerGuid);
         #endregion
 
 

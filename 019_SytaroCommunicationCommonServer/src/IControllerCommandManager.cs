@@ -34,5 +34,7 @@ namespace Sytaro.Communication.Common.Server
 		
 		void TriggerControllerDoorInfoPush(Guid controllerGuid);
 		bool TriggerControllerAuxOutput(Guid controllerGuid, int outputNumber, ActionAuxOutputTiming actionAuxOutputTiming);
+		Task<bool> RestartControllerAsync(Guid controllerGuid, bool osRestart);
+		Task<bool> TryPushScanRequestToControllerAsync(Guid controllerGuid);
 	}
 }

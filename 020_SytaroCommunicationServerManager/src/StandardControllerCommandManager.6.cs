@@ -504,7 +504,11 @@ namespace Sytaro.Communication.Server.Managers
             return ioConfigOutputStates;
         }
 
-        internal async Task<bool> TryPushScanRequestToControllerAsync(Guid controllerGuid)
+        /// <summary>
+        /// Asks the controller for a new BLE scan; what it hears comes later in its scan results
+        /// (HandleBleScanResultCommand). False for an unknown controller or one too old to scan.
+        /// </summary>
+        public override async Task<bool> TryPushScanRequestToControllerAsync(Guid controllerGuid)
         {
             this.Log(new LogEntry(LoggingEventType.Verbose, $"BLE scan start (ControllerGuid: {controllerGuid})"));
             var sendSuccess = false;
@@ -566,6 +570,48 @@ namespace Sytaro.Communication.Server.Managers
             }
 
             return sendSuccess && !stopped;
+        }
+
+        /// <summary>
+        /// Restarts the controller: its service, or with osRestart its whole system. True when the
+        /// controller acknowledged the restart; false for an unknown controller.
+        /// </summary>
+        public override async Task<bool> RestartControllerAsync(Guid controllerGuid, bool osRestart)
+        {
+            this.Log(new LogEntry(LoggingEventType.Verbose, $"Restart (ControllerGuid: {controllerGuid}, OS restart: {osRestart})"));
+            var received = false;
+            try
+            {
+                var controller = GetControllerByControllerGuid(controllerGuid);
+                if (controller == null)
+                {
+                    return false;
+                }
+
+                Func<ControllerCommand, ControllerCommand> sender = (ControllerCommand cc) =>
+                {
+                    cc.RestartCommand = new RestartCommand
+                    {
+                        RestartType = osRestart ? RestartCommand.Types.RestartType.HardRestart : RestartCommand.Types.RestartType.SoftRestart
+                    };
+                    return cc;
+                };
+
+                Func<ControllerResponse, bool> receiver = (ControllerResponse cr) =>
+                {
+                    received = cr.RestartResponse?.Received == true;
+                    return false;
+                };
+
+                var sendSuccess = await SendCommands(controller, sender, receiver);
+                this.Log(new LogEntry(LoggingEventType.Information, $"{controller.Name} ({controllerGuid}) restart sent - Success: {sendSuccess}, received: {received}"));
+                return sendSuccess && received;
+            }
+            catch (Exception e)
+            {
+                this.Log(new LogEntry(LoggingEventType.Error, "Exception when trying to restart the controller - " + e.Message, e));
+                return false;
+            }
         }
 
         private Task StartControllerPushTaskAsync()

@@ -58,6 +58,8 @@ namespace Communication.Tests
         public override Controller UpdateController(Controller o, bool resetCodes, bool overridePending = false) => throw new NotSupportedException();
         public override void TriggerControllerDoorInfoPush(Guid controllerGuid) => throw new NotSupportedException();
         public override bool TriggerControllerAuxOutput(Guid controllerGuid, int outputNumber, ActionAuxOutputTiming actionAuxOutputTiming) => throw new NotSupportedException();
+        public override Task<bool> RestartControllerAsync(Guid controllerGuid, bool osRestart) => throw new NotSupportedException();
+        public override Task<bool> TryPushScanRequestToControllerAsync(Guid controllerGuid) => throw new NotSupportedException();
     }
 
     public class ControllerHandshakeTests

@@ -80,5 +80,11 @@ namespace Sytaro.Business.Contracts.ServiceContracts
 
         [OperationContract]
         bool TriggerAuxOutput(Guid controllerGuid, int outputNumber, ActionAuxOutputTiming actionAuxOutputTiming);
+
+        [OperationContract]
+        bool RestartController(Guid controllerGuid, bool osRestart);
+
+        [OperationContract]
+        bool RefreshBleScanList(Guid controllerGuid);
     }
 }
