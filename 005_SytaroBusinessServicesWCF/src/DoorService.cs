@@ -296,6 +296,18 @@ namespace Sytaro.Business.Services.WCF
         }
 
         [ClaimPermission(SecurityAction.Demand, Resource = "doors", Operation = "read")]
+        public IEnumerable<ControllerBleScanInfo> GetNearbyControllersByBleAddress(string bleAddress)
+        {
+            return _doorManager.GetNearbyControllersByBleAddress(bleAddress);
+        }
+
+        [ClaimPermission(SecurityAction.Demand, Resource = "doors", Operation = "read")]
+        public IEnumerable<OfflineDoorRssiInfo> GetOfflineDoorRssiForController(int controllerId)
+        {
+            return _doorManager.GetOfflineDoorRssiForController(controllerId);
+        }
+
+        [ClaimPermission(SecurityAction.Demand, Resource = "doors", Operation = "read")]
         public bool RequestLockInfoUpdate(int doorId)
         {
             return _doorManager.RequestLockInfoUpdate(GetSourceContext(), doorId);

@@ -979,6 +979,40 @@ namespace Sytaro.Business.Managers
 			}
 		}
 
+		/// <summary>
+		/// The offline doors the controller's BLE scans heard (a door by its Bluetooth address), each
+		/// with the signal strength it was heard with.
+		/// </summary>
+		public IEnumerable<OfflineDoorRssiInfo> GetOfflineDoorRssiForController(int controllerId)
+		{
+			return ExecuteFaultHandledOperation(() =>
+			{
+				var offlineDoors = GetDoorsByDoorTypeAsKeyValue(DoorType.Offline).ToDictionary(x => x.Key, x => x.Value);
+				return _controllerCommandManager.GetAdvDataContexts()
+					.Where(x => x.FromControllerId == controllerId)
+					.Select(x => new { DoorId = GetDoorExtendedProperties(x.Address)?.DoorId ?? 0, x.RssiPercentage })
+					.Where(x => offlineDoors.ContainsKey(x.DoorId))
+					.GroupBy(x => x.DoorId)
+					.Select(x => new OfflineDoorRssiInfo { DoorId = x.Key, DoorName = offlineDoors[x.Key], RssiPercentage = x.Max(y => y.RssiPercentage) })
+					.ToList();
+			});
+		}
+
+		/// <summary>
+		/// The controllers whose BLE scans heard the address (or one of a door's comma-separated
+		/// addresses), each with the signal strength it heard.
+		/// </summary>
+		public IEnumerable<ControllerBleScanInfo> GetNearbyControllersByBleAddress(string bleAddress)
+		{
+			// Scanned addresses are kept upper-cased (HandleBleScanResultCommand).
+			var addresses = (bleAddress ?? "").Replace("\0", "").Split(',').Select(x => x.Trim().ToUpper()).ToList();
+			return _controllerCommandManager.GetAdvDataContexts()
+				.Where(x => x.FromControllerId != 0 && addresses.Contains(x.Address))
+				.GroupBy(x => x.FromControllerId)
+				.Select(x => new ControllerBleScanInfo { ControllerId = x.Key, RssiPercentage = x.Max(y => y.RssiPercentage) })
+				.ToList();
+		}
+
 		#endregion
 
 		#region Send Messages

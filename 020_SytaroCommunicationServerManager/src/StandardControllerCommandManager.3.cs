@@ -441,7 +441,9 @@ namespace Sytaro.Communication.Server.Managers
                     // controller.
                     var assignedDoorId = GetAssignedDoorIdByAddress(controllerGuid, scanInfo.BluetoothAddress);
 
-                    if (doorId != null && assignedDoorId != 0)
+                    // Every address keeps the controller that heard it (so the same address heard
+                    // by two controllers is two entries); only an assigned one gets its door.
+                    if (doorId != null)
                     {
                         dataContext.FromControllerId = doorId.Value;
                         dataContext.DoorId = assignedDoorId;

@@ -119,6 +119,12 @@ namespace Sytaro.Business.Contracts.ServiceContracts
         IEnumerable<int> GetAvailableControllersForOnlineDoor();
 
         [OperationContract]
+        IEnumerable<ControllerBleScanInfo> GetNearbyControllersByBleAddress(string bleAddress);
+
+        [OperationContract]
+        IEnumerable<OfflineDoorRssiInfo> GetOfflineDoorRssiForController(int controllerId);
+
+        [OperationContract]
         bool RequestLockInfoUpdate(int doorId);
 
         [OperationContract]
