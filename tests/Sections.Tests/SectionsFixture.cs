@@ -231,7 +231,7 @@ namespace Sections.Tests
                 throw error;
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -1,0 +1,79 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Security.Cryptography;
+using ControllerDevice;
+using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.Business.Entities;
+using Sytaro.Business.Managers;
+using Sytaro.Certificates;
+using Sytaro.Certificates.Handlers;
+using Sytaro.Communication.Server;
+using Sytaro.Core.Common;
+using Sytaro.Core.Enums;
+using Xunit;
+
+namespace Sections.Tests
+{
+    /// <summary>
+    /// The server's controller communication started as the program starts it (ServerCommuncationManager on free
+    /// ports, with the controller certificate in the store), and a controller stand-in that an operator trusted,
+    /// connected and pinging, with firmware that can restart, hearing one offline door's Bluetooth address.
+    /// </summary>
+    public sealed class ControllerDeviceFixture : IDisposable
+    {
+        public const string DoorAddress = "C0:FF:EE:00:21:01";
+        public const int DoorRssi = -60;
+
+        private readonly ServerCommuncationManager _server;
+
+        public ControllerDeviceFixture(SectionsFixture sections)
+        {
+            // The sections' server (its container and database) comes first.
+            _server = SectionsFixture.AsServer(() =>
+            {
+                if (CertificateManager.GetServerCertificate(ServerCommuncationManager.CONTROLLER_CERTIFICATE_NAME) == null)
+                    CertificateManager.GetOrCreateServerCertificate(ServerCommuncationManager.CONTROLLER_CERTIFICATE_NAME, new InteractiveGetServerCertificateHandler());
+                var server = ServerCommuncationManager.Instance;
+                AttributedModelServices.ComposeParts(ObjectBase.Container, server);
+                server.MPDPort = SectionsFixture.FreePort();
+                server.ControllerPort = SectionsFixture.FreePort();
+                server.ControllerBeaconPort = SectionsFixture.FreePort();
+                server.Start();
+
+                var doors = SectionsFixture.Server<IDoorService>();
+                Door = doors.UpdateDoor(new Door { Name = "Archive lock", LockType = LockType.Mortise, DoorType = DoorType.Offline });
+                doors.UpdateBluetoothAddresses(Door.DoorId, new[] { DoorAddress });
+
+                Device = new DoorController("tcp://127.0.0.1:" + server.ControllerPort, Guid.NewGuid(), new RSACryptoServiceProvider(2048));
+                Device.Hear(DoorAddress, DoorRssi);
+                Device.Start();
+                Assert.False(Device.Connect());
+                // An operator takes the controller from the pending list and trusts it.
+                var controllers = new ControllerManager();
+                Controller pending = null;
+                Eventually.True(() => (pending = controllers.GetPendingControllers().SingleOrDefault(x => x.ControllerGuid == Device.ControllerGuid)) != null, "the controller is pending").Wait();
+                pending.Name = "Archive controller";
+                pending.IsTrusted = true;
+                Controller = controllers.UpdateController(pending);
+                Assert.True(Device.Connect());
+                Device.SetVersions("1.11.3", "1.0");
+                Device.StartPinging();
+                Device.RequestSync();
+                return server;
+            });
+        }
+
+        public DoorController Device { get; private set; }
+
+        public Controller Controller { get; private set; }
+
+        public Door Door { get; private set; }
+
+        public void Dispose()
+        {
+            Device.Dispose();
+            _server.Stop();
+        }
+    }
+}
