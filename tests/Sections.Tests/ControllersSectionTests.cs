@@ -31,7 +31,7 @@ namespace Sections.Tests
         [Fact]
         public async Task List_ShowsTheServersControllers_AndRemovesOneOnlyWhenConfirmed()
         {
-            var controller = AddController("Gate controller");
+            var controller = AddController(_fixture, "Gate controller");
             var list = new ManageControllersDynamicViewModel(_fixture.Shell);
             var answer = false;
             list.ConfirmDelete.RegisterHandler(interaction => interaction.SetOutput(answer));
@@ -55,7 +55,7 @@ namespace Sections.Tests
         [Fact]
         public async Task Editor_SavesTheController()
         {
-            var controller = AddController("Side entrance controller");
+            var controller = AddController(_fixture, "Side entrance controller");
             var list = new ManageControllersDynamicViewModel(_fixture.Shell);
             await Eventually.True(() => list.Controllers.Any(x => x.ControllerGuid == controller.ControllerGuid), "the controller is listed");
 
@@ -69,7 +69,10 @@ namespace Sections.Tests
             Assert.Equal("Side entrance", ServerControllers().Single(x => x.ControllerId == controller.ControllerId).Name);
         }
 
-        private ServerController AddController(string name)
+        /// <summary>
+        /// A controller the server holds but that never connected.
+        /// </summary>
+        internal static ServerController AddController(SectionsFixture fixture, string name)
         {
             return SectionsFixture.AsServer(() => SectionsFixture.Server<IDataRepositoryFactory>()
                 .GetRepository<IControllerRepository>()
@@ -78,8 +81,8 @@ namespace Sections.Tests
                     Name = name,
                     ControllerGuid = Guid.NewGuid(),
                     ControllerIO = new ServerControllerIO(),
-                    OrganizationId = _fixture.MasterOrganization.OrganizationId,
-                    OrganizationGuid = _fixture.MasterOrganization.OrganizationGuid
+                    OrganizationId = fixture.MasterOrganization.OrganizationId,
+                    OrganizationGuid = fixture.MasterOrganization.OrganizationGuid
                 }));
         }
 

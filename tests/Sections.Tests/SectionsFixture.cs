@@ -242,6 +242,7 @@ namespace Sections.Tests
 
         public void Dispose()
         {
+            ControllerDeviceFixture.Stop();
             foreach (var host in Enumerable.Reverse(_hosts))
             {
                 host.Abort();
