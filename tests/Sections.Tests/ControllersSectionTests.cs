@@ -36,7 +36,8 @@ namespace Sections.Tests
             var answer = false;
             list.ConfirmDelete.RegisterHandler(interaction => interaction.SetOutput(answer));
 
-            await Eventually.True(() => list.Controllers.Any(x => x.ControllerGuid == controller.ControllerGuid), "the controller is listed");
+            // The reload lists the row; the refresh after it gives the row its status.
+            await Eventually.True(() => list.Controllers.Any(x => x.ControllerGuid == controller.ControllerGuid && x.Status != null), "the controller is listed with its status");
             var row = list.Controllers.Single(x => x.ControllerGuid == controller.ControllerGuid);
             Assert.Equal("Disconnected", row.Status);
 
