@@ -60,6 +60,10 @@ namespace Sections.Tests
             // under load even as a call comes in on it, and that call is lost ("I/O Exception (Dropped Connection?)");
             // the client keeps idle connections for 100 s, so here it keeps them for a second only.
             ServicePointManager.MaxServicePointIdleTime = 1000;
+            // Mono's WCF keeps thread-pool threads blocked in each service host's listener loops, and the fixture
+            // hosts some thirty services: with the pool's default minimum, timer callbacks (a controller's pings)
+            // and call completions waited tens of seconds for the pool to grow.
+            ThreadPool.SetMinThreads(200, 200);
             // The client's caches live under the local application data folder (XDG_DATA_HOME on Mono), the
             // server's files under SYTARO_DATA: folders of this run.
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_dataFolder, "client"));
