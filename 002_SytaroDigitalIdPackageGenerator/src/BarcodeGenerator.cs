@@ -121,6 +121,7 @@ namespace Sytaro.DigitalIdPackageGenerator
                 // The raw ZXing bitmap is disposed by the enclosing using; only this copy is
                 // saved.
                 resizedAndPaddedBitmap.Save(stream, format);
+                resizedAndPaddedBitmap.Dispose();
             }
             // Reset the stream position to the beginning
             stream.Position = 0;
@@ -172,6 +173,7 @@ namespace Sytaro.DigitalIdPackageGenerator
                 }
 
                 containerBitmap.Save(outputStream, format);
+                containerBitmap.Dispose();
             }
 
             // Reset the position of the output stream
