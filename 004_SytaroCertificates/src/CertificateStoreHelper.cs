@@ -128,11 +128,10 @@ namespace Sytaro.Certificates
                 loaders.Add(() => LoadCertificateBySubjectName(StoreName.Root, StoreLocation.CurrentUser, subjectName, preferredIssuer, keyRequired));
             }
 
-            // keyRequired is applied only to the Root lookups; the My lookups always pass false,
-            // so a My certificate without a private key can still be returned.
-            loaders.Add(() => LoadCertificateBySubjectName(StoreName.My, StoreLocation.LocalMachine, subjectName, preferredIssuer, false));
+            // keyRequired is applied to the Root lookups and the My lookups alike.
+            loaders.Add(() => LoadCertificateBySubjectName(StoreName.My, StoreLocation.LocalMachine, subjectName, preferredIssuer, keyRequired));
 
-            loaders.Add(() => LoadCertificateBySubjectName(StoreName.My, StoreLocation.CurrentUser, subjectName, preferredIssuer, false));
+            loaders.Add(() => LoadCertificateBySubjectName(StoreName.My, StoreLocation.CurrentUser, subjectName, preferredIssuer, keyRequired));
 
             foreach (var loader in loaders)
             {

@@ -42,6 +42,29 @@ namespace Server.Tests
         }
 
         /// <summary>
+        /// A lookup that needs the key passes over a certificate of the My store that has none.
+        /// </summary>
+        [Fact]
+        public void ALookupThatNeedsTheKeySkipsAStoredCertificateWithoutOne()
+        {
+            var random = CertificateHelper.GetSecureRandom();
+            var keyPair = CertificateHelper.GenerateKeyPair(random, 1024);
+            var host = "no-key-" + Guid.NewGuid();
+            var lifeSpan = Tuple.Create(DateTime.UtcNow, DateTime.UtcNow.AddDays(1));
+            var certificate = new X509Certificate2(CertificateHelper.GenerateCertificate("CN=" + host, keyPair.Public, BigInteger.One, lifeSpan, new Asn1SignatureFactory("SHA256WithRSA", keyPair.Private, random), null).GetEncoded());
+            CertificateStoreHelper.AddCertificateToMyStore(certificate);
+            try
+            {
+                Assert.NotNull(CertificateStoreHelper.LoadCertificateBySubjectName(host));
+                Assert.Null(CertificateStoreHelper.LoadCertificateBySubjectName(host, keyRequired: true));
+            }
+            finally
+            {
+                CertificateStoreHelper.RemoveCertificate(StoreName.My, StoreLocation.LocalMachine, certificate);
+            }
+        }
+
+        /// <summary>
         /// Mono's https listener takes a certificate's key as parameters, as CopyWithPrivateKey does; its TLS library
         /// refuses about one key in twenty so, and the server's https binding of such a certificate could not serve.
         /// </summary>
