@@ -85,7 +85,9 @@ namespace Sytaro.Certificates
             }
             else
             {
-                var response = NetSH.CMD.Http.Delete.SSLCert(hostNameAddressPort: address.Authority);
+                var response = IsLegacyOS()
+                    ? NetSH.CMD.Http.Delete.SSLCert(ipPort: "0.0.0.0:" + address.Port)
+                    : NetSH.CMD.Http.Delete.SSLCert(hostNameAddressPort: address.Authority);
                 return new NetworkConfigResponse(response);
             }
         }
