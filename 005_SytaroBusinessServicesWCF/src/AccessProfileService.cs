@@ -14,7 +14,11 @@ namespace Sytaro.Business.Services.WCF
       InstanceContextMode = InstanceContextMode.PerCall,
       ConcurrencyMode = ConcurrencyMode.Multiple,
       ReleaseServiceInstanceOnTransactionComplete = false,
+#if DEBUG
       IncludeExceptionDetailInFaults = true)]
+#else
+      IncludeExceptionDetailInFaults = false)]
+#endif
 
     public class AccessProfileService : IAccessProfileService
     {
@@ -56,11 +60,13 @@ namespace Sytaro.Business.Services.WCF
             _accessProfileManager.RemoveAccessProfile(accessProfileId);
         }
 
+        [ClaimPermission(SecurityAction.Demand, Resource = "accessprofiles", Operation = "delete")]
         public void RemoveDoorGroupPrivilege(int privilegeId)
         {
             _accessProfileManager.RemoveDoorGroupPrivilege(privilegeId);
         }
 
+        [ClaimPermission(SecurityAction.Demand, Resource = "accessprofiles", Operation = "delete")]
         public void RemoveDoorPrivilege(int privilegeId)
         {
             _accessProfileManager.RemoveDoorPrivilege(privilegeId);

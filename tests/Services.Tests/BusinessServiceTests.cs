@@ -45,6 +45,16 @@ namespace Services.Tests
         }
 
         [Fact]
+        public void AccessProfileService_RefusesAReaderThePrivilegeRemovals()
+        {
+            var client = _fixture.Client<IAccessProfileService>();
+
+            ServicesFixture.Caller = _fixture.Operator(SytaroClaimTypes.ModuleClaims.AccessProfileModuleRead);
+            ServiceAssert.Refused(() => client.RemoveDoorPrivilege(1), "accessprofiles/delete");
+            ServiceAssert.Refused(() => client.RemoveDoorGroupPrivilege(1), "accessprofiles/delete");
+        }
+
+        [Fact]
         public void ApplicationConfigurationService_IsTheManagerWithTheConfiguredSystemId()
         {
             var client = _fixture.Client<IApplicationConfigurationService>();
