@@ -18,7 +18,11 @@ using Sytaro.Security;
 namespace Sytaro.Business.Services.WCF
 {
     [Export(typeof(IDoorService))]
+#if DEBUG
     [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+#else
+    [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
+#endif
     public class DoorService : WCFServiceBase, IDoorService
     {
         private DoorManager _doorManager;
@@ -324,11 +328,13 @@ namespace Sytaro.Business.Services.WCF
             return _doorManager.SendToggleDoorMessage(GetSourceContext(), doorId, messageUuid);
         }
 
+        [ClaimPermission(SecurityAction.Demand, Resource = "doors", Operation = "lockdown")]
         public bool SendLockdownDoorMessage(int doorId, Guid messageUuid)
         {
             return _doorManager.SendLockdownDoorMessage(GetSourceContext(), doorId, messageUuid);
         }
 
+        [ClaimPermission(SecurityAction.Demand, Resource = "doors", Operation = "cancellockdown")]
         public bool SendCancelLockdownDoorMessage(int doorId, Guid messageUuid)
         {
             return _doorManager.SendCancelLockdownDoorMessage(GetSourceContext(), doorId, messageUuid);
@@ -356,7 +362,7 @@ namespace Sytaro.Business.Services.WCF
             return _doorManager.SendResetReaderComms(doorId, readerIds);
         }
 
-        [ClaimPermission(SecurityAction.Demand, Resource = "doors", Operation = "read")]
+        [ClaimPermission(SecurityAction.Demand, Resource = "doors", Operation = "update")]
         public bool SendRemoteUpdateFirmwareMessage(int doorId, Guid messageUuid, int firmwareId)
         {
             return _doorManager.SendRemoteUpdateFirmwareMessage(GetSourceContext(), doorId, messageUuid, firmwareId);

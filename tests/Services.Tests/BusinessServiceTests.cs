@@ -131,6 +131,18 @@ namespace Services.Tests
         }
 
         [Fact]
+        public void DoorService_RefusesADoorReaderALockdownAndAFirmwareUpdate()
+        {
+            var door = ServicesFixture.AsServer(() => new DoorManager().UpdateDoor(NewDoor("Side gate", DoorType.Online)));
+            var client = _fixture.Client<IDoorService>();
+
+            ServicesFixture.Caller = _fixture.Operator(SytaroClaimTypes.ModuleClaims.DoorModuleRead);
+            ServiceAssert.Refused(() => client.SendLockdownDoorMessage(door.DoorId, Guid.NewGuid()), "doors/lockdown");
+            ServiceAssert.Refused(() => client.SendCancelLockdownDoorMessage(door.DoorId, Guid.NewGuid()), "doors/cancellockdown");
+            ServiceAssert.Refused(() => client.SendRemoteUpdateFirmwareMessage(door.DoorId, Guid.NewGuid(), 1), "doors/update");
+        }
+
+        [Fact]
         public void OperatorService_ListsTheOperators_AndRefusesADoorManager()
         {
             var client = _fixture.Client<IOperatorService>();
