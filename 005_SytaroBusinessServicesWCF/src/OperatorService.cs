@@ -20,7 +20,7 @@ using System.Linq.Expressions;
 namespace Sytaro.Business.Services.WCF
 {
     [Export(typeof(IOperatorService))]
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
     public class OperatorService : ManagerBase, IOperatorService, IRoleClaimsProvider
     {
         [Import]
