@@ -12,11 +12,15 @@ using Sytaro.Core.Enums.AdvancedFilter;
 namespace Sytaro.Business.Services.WCF
 {
 	/// <summary>
-	/// Exception details are returned in faults in every build configuration, and each call gets a
+	/// Exception details are returned in faults in debug builds only, and each call gets a
 	/// fresh instance that may run concurrently with others.
 	/// </summary>
 	[Export(typeof(IUserService))]
+#if DEBUG
 	[ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+#else
+	[ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
+#endif
 	public class UserService : IUserService
 	{
 		[Import]
