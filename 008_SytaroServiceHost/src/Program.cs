@@ -117,7 +117,15 @@ namespace Sytaro.ServiceHost
 
                     if (key.Key == ConsoleKey.B)
                     {
-                        RunDatabaseBackup();
+                        try
+                        {
+                            RunDatabaseBackup();
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.Error(ex, "Database backup failed");
+                            Console.WriteLine($"Database backup failed: {ex.Message}");
+                        }
                     }
                     if(key.Key == ConsoleKey.A)
                     {

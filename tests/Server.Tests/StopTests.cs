@@ -48,7 +48,7 @@ namespace Server.Tests
 
         /// <summary>
         /// B runs the given T-SQL BACKUP DATABASE through the configured provider: PostgreSQL refuses it, the failure
-        /// is logged and the server ends on it (the given T-SQL stays).
+        /// is logged and the server goes on (the given T-SQL stays) until X.
         /// </summary>
         [Fact]
         public void BRunsTheDatabaseBackupWhichPostgreSqlRefuses()
@@ -60,6 +60,11 @@ namespace Server.Tests
                 server.Press('b');
 
                 server.WaitForLine("syntax error at or near \"BACKUP\"");
+
+                server.Press('x');
+
+                Assert.True(server.Process.WaitForExit(30000));
+                Assert.Equal(0, server.Process.ExitCode);
             }
         }
     }
