@@ -208,9 +208,9 @@ namespace Sytaro.ServiceHost
             var host = serviceInfo.Item2;
             if (host == null) return;
 
-            // Close throws if the host is faulted, which stops the remaining hosts in the loop
-            // from closing.
-            host.Close();
+            // A faulted host cannot be closed, so it is aborted to let the remaining hosts in the
+            // loop close.
+            if (host.State == CommunicationState.Faulted) host.Abort(); else host.Close();
             Log.Information("Stopped {description} service.", description);
         }
     }
