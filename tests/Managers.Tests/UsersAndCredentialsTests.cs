@@ -62,6 +62,35 @@ namespace Managers.Tests
         }
 
         [Fact]
+        public void ADoorPrivilegeEditedFromTheList_KeepsItsExternalId()
+        {
+            var door = new DoorManager().UpdateDoor(_fixture.NewDoor("Print room"));
+            var user = new UserManager().UpdateUser(_fixture.NewUser("lin"));
+            var credentials = new CredentialManager();
+            var credential = credentials.UpdateCredential(new Credential
+            {
+                Name = "Lin's card",
+                UserId = user.UserId,
+                CredentialStatus = CredentialStatus.Active,
+                ExpirationDate = DateTime.UtcNow.AddYears(1)
+            });
+            credentials.SavePrivilege(new PrivilegeItem
+            {
+                ItemType = PrivilegeItemType.Door,
+                ItemId = door.DoorId,
+                ParentId = credential.CredentialId,
+                TimeScheduleId = _fixture.AlwaysScheduleId,
+                ExternalId = "hr-privilege-7"
+            });
+
+            var privilege = credentials.GetDirectPrivileges(credential.CredentialId).Single();
+            privilege.Toggle = true;
+            credentials.SavePrivilege(privilege);
+
+            Assert.Equal("hr-privilege-7", credentials.GetDirectPrivileges(credential.CredentialId).Single().ExternalId);
+        }
+
+        [Fact]
         public void ASecondUserWithTheSameExternalId_GetsItSuffixed()
         {
             var users = new UserManager();

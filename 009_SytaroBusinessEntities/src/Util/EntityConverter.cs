@@ -10,8 +10,8 @@ namespace Sytaro.Business.Entities.Util
     public static class EntityConverter
     {
         /// <summary>
-        /// Unlike the other overloads, this one does not copy ExternalId, so a door credential
-        /// privilege converts with no external id.
+        /// Like the other overloads, this one copies ExternalId, so a door credential
+        /// privilege converts with its external id.
         /// </summary>
         public static IPrivilegeItem ConvertToPrivilegeItem(this CredentialDoorPrivilege privilege)
         {            
@@ -29,6 +29,7 @@ namespace Sytaro.Business.Entities.Util
                 Lockdown = privilege.Lockdown,
                 TimeScheduleId = privilege.TimeScheduleId,
                 ParentId = privilege.CredentialId,
+                ExternalId = privilege.ExternalId,
                 ItemExternalId = privilege.ItemExternalId
             };
         }
