@@ -50,8 +50,9 @@ namespace Sytaro.Security.IdentityServer
                 }
                 return clients;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError("Failed to load clients from '{0}': {1}", _jsonFilePath, ex);
                 var empty = new List<Client>();
                 return empty;
             }
