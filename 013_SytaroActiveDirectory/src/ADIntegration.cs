@@ -95,17 +95,20 @@ namespace Sytaro.ActiveDirectory
         public List<DomainUser> GetADUsers()
         {
             List<DomainUser> users = new List<DomainUser>();
+            DirectoryEntry Distinct = null;
+            DirectorySearcher ADSrec = null;
+            SearchResultCollection sResults = null;
             try
             {
                 // Username and Password are set before the searcher uses the entry, so the search
                 // binds with these credentials. When they are null, the current Windows security
                 // context is used.
-                DirectoryEntry Distinct = new DirectoryEntry(DomainPath);
+                Distinct = new DirectoryEntry(DomainPath);
                 Distinct.Username = LoginName;
                 // DirectoryEntry takes a plain string password, so the SecureString is converted
                 // here for the bind.
                 Distinct.Password = DPAPIEncryption.ToInsecureString(LoginPassword); 
-                DirectorySearcher ADSrec = new DirectorySearcher(Distinct);
+                ADSrec = new DirectorySearcher(Distinct);
                 ADSrec.Filter = userQuery; //Here you can specify a specific domain name / directory path for specifically targeting users within an OU for example. Or you can keep very generic and just use objectClass = user etc...
                 //Learn more here: https://msdn.microsoft.com/en-us/library/aa746475(v=vs.85).aspx
                 ADSrec.PropertiesToLoad.Add("samaccountname");
@@ -122,7 +125,7 @@ namespace Sytaro.ActiveDirectory
 
                 // FindAll returns every match under the entry at DomainPath that passes the
                 // filter. Only the attributes listed above are populated on each row.
-                SearchResultCollection sResults = ADSrec.FindAll();
+                sResults = ADSrec.FindAll();
                 SearchResult sRow;
 
                 if (sResults != null)
@@ -157,7 +160,7 @@ namespace Sytaro.ActiveDirectory
                             {
                                 su.Email = (string)sRow.Properties["mail"][0];
                             }
-                            else
+                            else if (sRow.Properties["userPrincipalName"].Count > 0)
                             {
                                 su.Email = (string)sRow.Properties["userPrincipalName"][0];
                             }
@@ -221,6 +224,12 @@ namespace Sytaro.ActiveDirectory
                 // empty list can therefore mean either no matches or a failure.
                 this.Log(ex.Message);
             }
+            finally
+            {
+                if (sResults != null) sResults.Dispose();
+                if (ADSrec != null) ADSrec.Dispose();
+                if (Distinct != null) Distinct.Dispose();
+            }
 
             return users;
         }
@@ -232,12 +241,15 @@ namespace Sytaro.ActiveDirectory
         public List<DomainUser> GetADOps()
         {
             List<DomainUser> users = new List<DomainUser>();
+            DirectoryEntry Distinct = null;
+            DirectorySearcher ADSrec = null;
+            SearchResultCollection sResults = null;
             try
             {
-                DirectoryEntry Distinct = new DirectoryEntry(DomainPath);
+                Distinct = new DirectoryEntry(DomainPath);
                 Distinct.Username = LoginName;
                 Distinct.Password = DPAPIEncryption.ToInsecureString(LoginPassword);
-                DirectorySearcher ADSrec = new DirectorySearcher(Distinct);
+                ADSrec = new DirectorySearcher(Distinct);
                 ADSrec.Filter = opQuery; //Here you can specify a specific domain name / directory path for specifically targeting users within an OU for example. Or you can keep very generic and just use objectClass = user etc...
                 //Learn more here: https://msdn.microsoft.com/en-us/library/aa746475(v=vs.85).aspx
                 ADSrec.PropertiesToLoad.Add("samaccountname");
@@ -251,7 +263,7 @@ namespace Sytaro.ActiveDirectory
                 ADSrec.PropertiesToLoad.Add("useraccountcontrol");
                 ADSrec.PropertiesToLoad.Add("objectGUID");
 
-                SearchResultCollection sResults = ADSrec.FindAll();
+                sResults = ADSrec.FindAll();
                 SearchResult sRow;
 
                 if(sResults != null)
@@ -278,7 +290,7 @@ namespace Sytaro.ActiveDirectory
                             {
                                 su.Email = (string)sRow.Properties["mail"][0];
                             }
-                            else
+                            else if (sRow.Properties["userPrincipalName"].Count > 0)
                             {
                                 su.Email = (string)sRow.Properties["userPrincipalName"][0];
                             }
@@ -318,6 +330,12 @@ namespace Sytaro.ActiveDirectory
                 // Failures are logged and the partial list is returned, as in GetADUsers.
                 this.Log(e.Message);
             }
+            finally
+            {
+                if (sResults != null) sResults.Dispose();
+                if (ADSrec != null) ADSrec.Dispose();
+                if (Distinct != null) Distinct.Dispose();
+            }
 
             return users;
         }
@@ -353,18 +371,21 @@ namespace Sytaro.ActiveDirectory
         public List<DomainGroup> GetADGroups()
         {
             List<DomainGroup> groups = new List<DomainGroup>();
+            DirectoryEntry Distinct = null;
+            DirectorySearcher ADSrec = null;
+            SearchResultCollection sResults = null;
             try
             {
-                DirectoryEntry Distinct = new DirectoryEntry(DomainPath);
+                Distinct = new DirectoryEntry(DomainPath);
                 Distinct.Username = LoginName;
                 Distinct.Password = DPAPIEncryption.ToInsecureString(LoginPassword);
-                DirectorySearcher ADSrec = new DirectorySearcher(Distinct);
+                ADSrec = new DirectorySearcher(Distinct);
                 ADSrec.Filter = "(objectCategory=group)"; //Here you can specify a specific domain name / directory path for specifically targeting users within an OU for example. Or you can keep very generic and just use objectClass = user etc...
                 ADSrec.PropertiesToLoad.Add("cn");
                 
                 ADSrec.PropertiesToLoad.Add("distinguishedName");
 
-                SearchResultCollection sResults = ADSrec.FindAll();
+                sResults = ADSrec.FindAll();
                 SearchResult sRow;
 
                 if (sResults != null)
@@ -389,6 +410,12 @@ namespace Sytaro.ActiveDirectory
             {
                 // Failures are logged and the groups collected so far are returned.
                 this.Log(e.Message);
+            }
+            finally
+            {
+                if (sResults != null) sResults.Dispose();
+                if (ADSrec != null) ADSrec.Dispose();
+                if (Distinct != null) Distinct.Dispose();
             }
 
             return groups;

@@ -3,7 +3,7 @@
 // calls.
 namespace System.DirectoryServices
 {
-    public class DirectoryEntry
+    public class DirectoryEntry : IDisposable
     {
         public DirectoryEntry(string path)
         {
@@ -18,5 +18,12 @@ namespace System.DirectoryServices
         public string Username { get; set; }
 
         public string Password { get; set; }
+
+        /// <summary>
+        /// Nothing to release: no connection stays open between searches.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 }

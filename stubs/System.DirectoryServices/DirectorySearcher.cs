@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace System.DirectoryServices
 {
-    public class DirectorySearcher
+    public class DirectorySearcher : IDisposable
     {
         private const int DefaultPort = 389;
 
@@ -54,6 +54,13 @@ namespace System.DirectoryServices
                 if (connection.Connected)
                     connection.Disconnect();
             }
+        }
+
+        /// <summary>
+        /// Nothing to release: FindAll disconnects before it returns.
+        /// </summary>
+        public void Dispose()
+        {
         }
 
         private static void ParsePath(string path, out string host, out int port, out string baseDn)

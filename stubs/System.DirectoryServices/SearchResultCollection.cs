@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace System.DirectoryServices
 {
-    public class SearchResultCollection
+    public class SearchResultCollection : IDisposable
     {
         private readonly List<SearchResult> _results;
 
@@ -16,5 +16,12 @@ namespace System.DirectoryServices
         public int Count => _results.Count;
 
         public SearchResult this[int index] => _results[index];
+
+        /// <summary>
+        /// Nothing to release: the rows are read in full when the search runs.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 }
