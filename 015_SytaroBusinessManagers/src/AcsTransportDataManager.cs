@@ -182,8 +182,8 @@ namespace Sytaro.Business.Managers
         }
 
         /// <summary>
-        /// Builds door privileges for each door, then door-group privileges for the groups gathered
-        /// so far. The same credential can produce several entries.
+        /// Builds door privileges for each door, then door-group privileges for that door's groups.
+        /// The same credential can produce several entries.
         /// </summary>
         public Task<List<AcsPrivilegeViewModel>> GetTransportPrivilegeListAsync(IEnumerable<int> credentialIds, IEnumerable<int> doorIds)
         {
@@ -197,6 +197,7 @@ namespace Sytaro.Business.Managers
 
                 foreach (int doorId in doorIds)
                 {
+                    allDoorGroupIds.Clear();
                     var dgs = doorManager.GetAssignedDoorGroups(doorId);
 
                     foreach (DoorGroup doorGroup in dgs)
@@ -248,9 +249,8 @@ namespace Sytaro.Business.Managers
                                     string.Format("add  BuildPrivilegeViewModel for door group {0} | cred {1}",
                                         privilege.ItemId, credential.Name)));
                                 // Door-group privileges are built with the door currently being
-                                // processed as their door id. allDoorGroupIds keeps growing across
-                                // doors, so each later door gets group privileges for every group
-                                // collected so far.
+                                // processed as their door id. allDoorGroupIds holds only the groups
+                                // of that door.
                                 vms.Add(BuildPrivilegeViewModel(credential, user, doorId, privilege));
                             }
                         }

@@ -1,6 +1,10 @@
+using System;
 using System.Linq;
+using Sytaro.Business.Contracts.ServiceContracts;
 using Sytaro.Business.Entities;
 using Sytaro.Business.Managers;
+using Sytaro.Core.Common;
+using Sytaro.Core.Enums;
 using Xunit;
 
 namespace Managers.Tests
@@ -62,6 +66,34 @@ namespace Managers.Tests
             var group = doorGroups.GetDoorGroupByExternalId("zone-42");
             Assert.Equal("All stores", group.DoorGroupName);
             Assert.Equal(new[] { door.DoorId }, doorGroups.GetAssignedDoors(group.DoorGroupId).Select(x => x.DoorId));
+        }
+
+        [Fact]
+        public void TransportPrivilegesOfADoorGroup_NameOnlyTheDoorsOfThatGroup()
+        {
+            var doorManager = new DoorManager();
+            var lobby = doorManager.UpdateDoor(_fixture.NewDoor("Cloud lobby"));
+            var lab = doorManager.UpdateDoor(_fixture.NewDoor("Cloud lab"));
+            var doorGroups = new DoorGroupManager();
+            var lobbies = doorGroups.UpdateDoorGroup(new DoorGroup { DoorGroupName = "Lobbies", OrganizationGuid = _fixture.MasterOrganization.OrganizationGuid });
+            var labs = doorGroups.UpdateDoorGroup(new DoorGroup { DoorGroupName = "Labs", OrganizationGuid = _fixture.MasterOrganization.OrganizationGuid });
+            doorGroups.AssignDoorToDoorGroup(lobbies.DoorGroupId, lobby.DoorId);
+            doorGroups.AssignDoorToDoorGroup(labs.DoorGroupId, lab.DoorId);
+            var user = new UserManager().UpdateUser(_fixture.NewUser("hedy"));
+            var credentials = new CredentialManager();
+            var credential = credentials.UpdateCredential(new Credential
+            {
+                Name = "Hedy's phone",
+                UserId = user.UserId,
+                CredentialStatus = CredentialStatus.Active,
+                ExpirationDate = DateTime.UtcNow.AddYears(1)
+            });
+            credentials.SavePrivilege(new PrivilegeItem { ItemType = PrivilegeItemType.DoorGroup, ItemId = lobbies.DoorGroupId, ParentId = credential.CredentialId, TimeScheduleId = _fixture.AlwaysScheduleId });
+
+            var transport = ObjectBase.Container.GetExportedValue<IAcsTransportDataService>();
+            var privileges = transport.GetTransportPrivilegeListAsync(new[] { credential.CredentialId }, new[] { lobby.DoorId, lab.DoorId }).Result;
+
+            Assert.Equal(new[] { lobby.DoorId }, privileges.Where(x => x.CredentialId == credential.CredentialId).Select(x => x.DoorId));
         }
 
         [Fact]
