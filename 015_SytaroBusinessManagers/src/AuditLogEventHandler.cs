@@ -27,7 +27,7 @@ namespace Sytaro.Business.Managers
 
 
         [Import]
-        readonly AuditLogManager _auditLogService;
+        AuditLogManager _auditLogService;
 
         /// <summary>
         /// The MEF [Import] may fill _auditLogService after this constructor runs, so the field is
