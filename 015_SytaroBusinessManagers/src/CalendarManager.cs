@@ -185,6 +185,9 @@ namespace Sytaro.Business.Managers
 				else
 				{ 
 					ClaimPermission.CheckAccess("calendars", "update", calendar.OrganizationGuid);
+					var storedCalendar = repository.Get(calendar.CalendarId);
+					if (storedCalendar != null)
+					{ ClaimPermission.CheckAccess("calendars", "update", storedCalendar.OrganizationGuid); }
 					result = repository.Update(calendar); 
 				}
 
@@ -198,6 +201,9 @@ namespace Sytaro.Business.Managers
 		public void RemoveCalendar(int calendarId)
 		{
 			var repository = _removableDataRepositoryFactory.GetRepository<ICalendarRepository>();
+			var calendar = repository.Get(calendarId);
+			if (calendar != null)
+			{ ClaimPermission.CheckAccess("calendars", "delete", calendar.OrganizationGuid); }
 			repository.Remove(calendarId);
 		}
 
