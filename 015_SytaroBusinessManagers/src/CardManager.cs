@@ -114,6 +114,9 @@ namespace Sytaro.Business.Managers
 		// Cache for storing computed credential configuration hashes
 		private static readonly ConcurrentDictionary<int, string> _credentialPropertyHashCache = new ConcurrentDictionary<int, string>();
 
+		// Signature of the time schedule intervals the cached hashes were computed against
+		private static string _timeScheduleSignature;
+
 		// Cache for hash collision detection - stores hashes and their corresponding credential IDs
 		private static readonly ConcurrentDictionary<string, List<int>> _hashCollisionDetectionCache = new ConcurrentDictionary<string, List<int>>();
 
@@ -263,6 +266,25 @@ namespace Sytaro.Business.Managers
 			}
 
 			return true;
+		}
+
+		/// <summary>
+		/// Builds a signature of all time schedules and their intervals
+		/// </summary>
+		private static string ComputeTimeScheduleSignature(Dictionary<int, TimeSchedule> timeScheduleCache)
+		{
+			var sb = new StringBuilder();
+			foreach (var ts in timeScheduleCache.OrderBy(k => k.Key))
+			{
+				sb.Append(ts.Key).Append(':');
+				foreach (var ti in ts.Value.TimeIntervals)
+				{
+					sb.Append(ti.StartTimeMinutes).Append(',').Append(ti.Duration).Append(',')
+						.Append(ti.Sunday).Append(ti.Monday).Append(ti.Tuesday).Append(ti.Wednesday)
+						.Append(ti.Thursday).Append(ti.Friday).Append(ti.Saturday).Append(ti.Holiday).Append(';');
+				}
+			}
+			return sb.ToString();
 		}
 
 		/// <summary>
@@ -782,6 +804,14 @@ namespace Sytaro.Business.Managers
 			int credentialsSkipped = 0;
 
 
+			// Cached hashes do not cover schedule intervals, so drop them when any schedule changes
+			var scheduleSignature = ComputeTimeScheduleSignature(timeScheduleCache);
+			if (_timeScheduleSignature != scheduleSignature)
+			{
+				_credentialPropertyHashCache.Clear();
+				_timeScheduleSignature = scheduleSignature;
+			}
+
 			// PERFORMANCE OPTIMIZATION: Batch load all credential data upfront using shared timeScheduleCache
 			var batchData = BatchLoadCredentialData(credentials, timeScheduleCache);
 
@@ -865,6 +895,10 @@ namespace Sytaro.Business.Managers
 									cardUpdatesList.Add(cardUpdates);
 									Interlocked.Increment(ref credentialsBuilt);
 								}
+								else
+								{
+									_credentialPropertyHashCache.TryRemove(credential.CredentialId, out _);
+								}
 							}
 							else
 							{
@@ -892,6 +926,7 @@ namespace Sytaro.Business.Managers
 					catch (Exception ex)
 					{
 						this.Log($"Error building credential for controller: {ex.Message} ");
+						_credentialPropertyHashCache.TryRemove(credential.CredentialId, out _);
 					}
 					return cardUpdatesList;
 				}), default(System.Threading.CancellationToken)).SelectMany(x => x).ToList();

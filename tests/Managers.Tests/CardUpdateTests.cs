@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
 using LandeVex;
@@ -81,6 +82,45 @@ namespace Managers.Tests
             credentials.BlacklistCredential(credential.CredentialId);
             var stripped = ProtoBufCaster.StructToCard(null, cards.BuildCardUpdates(credential.CredentialId).PrivilegeFile, null, null, key);
             Assert.Empty(stripped.Privileges.AccessPrivileges);
+        }
+
+        [Fact]
+        public void EditingTheIntervalOfASchedule_RebuildsTheCardsThatUseIt()
+        {
+            var schedules = new TimeScheduleManager();
+            var schedule = schedules.UpdateTimeSchedule(new TimeSchedule
+            {
+                Name = "Day shift",
+                TimeIntervals = new List<TimeInterval> { new TimeInterval { StartTimeMinutes = 8 * 60, Duration = 8 * 60, Monday = true } }
+            });
+            var door = new DoorManager().UpdateDoor(_fixture.NewDoor("Workshop"));
+            var user = new UserManager().UpdateUser(_fixture.NewUser("margaret"));
+            var credentials = new CredentialManager();
+            var credential = credentials.UpdateCredential(new Credential
+            {
+                Name = "Margaret's card",
+                UserId = user.UserId,
+                CredentialStatus = CredentialStatus.Active,
+                ExpirationDate = new DateTime(2031, 6, 30, 0, 0, 0, DateTimeKind.Utc),
+                CryptoCredentialId = new byte[] { 0x02, 0x13, 0x24, 0x35, 0x46, 0x57, 0x68, 0x79 }
+            });
+            credentials.SavePrivilege(new PrivilegeItem
+            {
+                ItemType = PrivilegeItemType.Door,
+                ItemId = door.DoorId,
+                ParentId = credential.CredentialId,
+                TimeScheduleId = schedule.TimeScheduleId
+            });
+            var cards = ObjectBase.Container.GetExportedValue<Sytaro.Business.Contracts.ServiceContracts.ICardService>();
+            Assert.Contains(cards.BuildAllActiveCardUpdates(), x => x.CredentialId == credential.CredentialId);
+
+            var interval = schedules.GetTimeSchedule(schedule.TimeScheduleId).TimeIntervals.Single();
+            interval.Duration = 4 * 60;
+            schedules.UpdateTimeInterval(interval);
+
+            var update = cards.BuildAllActiveCardUpdates().Single(x => x.CredentialId == credential.CredentialId);
+            var card = ProtoBufCaster.StructToCard(update.UserFilePlainText, update.PrivilegeFilePlainText, null, null);
+            Assert.Equal(240u, card.Privileges.AccessPrivileges.Single().AccessIntervals[0].Duration);
         }
     }
 }
