@@ -172,6 +172,7 @@ namespace Sytaro.Business.Managers
 		/// Updates a controller to the database using the OperationBehavior property
 		/// </summary>
 		/// <param name="controller"></param>
+		[ClaimPermissionAttribute(SecurityAction.Demand, Resource = "controllers", Operation = "update")]
 		[OperationBehavior(TransactionScopeRequired = true)]
 		public Controller UpdateController(Controller controller)
 		{
@@ -260,6 +261,8 @@ namespace Sytaro.Business.Managers
 
 				foreach (var controllerId in controllerIds)
 				{
+					repository.ClearAllAssignedDoors(controllerId);
+
 					_auditLogManager.LogEvent(EventCodes.CONTROLLER_REMOVE, GetController(controllerId), "");
 
 					repository.Delete(controllerId);
@@ -552,6 +555,7 @@ namespace Sytaro.Business.Managers
 			return con.GetPassword(DBKey);
 		}
 
+		[ClaimPermissionAttribute(SecurityAction.Demand, Resource = "controllers", Operation = "update")]
 		public bool ReassignController(Guid newControllerGuid, Guid existingControllerGuid)
 		{
 			var pendingController = GetPendingControllers().Where(x => x.ControllerGuid == newControllerGuid).FirstOrDefault();
