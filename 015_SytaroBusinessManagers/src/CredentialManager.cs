@@ -75,6 +75,7 @@ namespace Sytaro.Business.Managers
 
         public void Dispose()
         {
+            _eventThrottler.CredentialEventsBatch -= OnCredentialEventsBatch;
         }
 
         [ClaimPermission(SecurityAction.Demand, Resource = "credentials", Operation = "read")]
