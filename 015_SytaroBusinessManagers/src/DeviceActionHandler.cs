@@ -139,7 +139,7 @@ namespace Sytaro.Business.Managers
                         HandleDeviceAction(sourceContext, deviceAction, triggerSourceDoorId, AttemptRequestLockRemoteUpdate);
                         break;
                     case DeviceActionType.RequestLockInfo:                        
-                        HandleDeviceAction(sourceContext, deviceAction, triggerSourceDoorId, AttemptRequestLockRemoteUpdate);
+                        HandleDeviceAction(sourceContext, deviceAction, triggerSourceDoorId, AttemptRequestLockInfo);
                         break;
                     default:
                         this.Log(new LogEntry(LoggingEventType.Debug, string.Format("Device Action Type not handled {0}", deviceAction.ActionType)));
