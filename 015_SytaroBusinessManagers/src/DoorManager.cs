@@ -204,6 +204,7 @@ namespace Sytaro.Business.Managers
 			if (matchedLock != null)
 				return new DoorExtendedProperties
 				{
+					DoorId = doorId,
 					HasUpdates = matchedLock.ConfigurationRequired,
 					BatteryPowerRemaining = (byte) Math.Min(matchedLock.BatteryPercentRemaining, 100),
 					ExteriorFirmwareVersion = matchedLock.FirmwareVersion,
@@ -1093,9 +1094,9 @@ namespace Sytaro.Business.Managers
 			var newBluetoothAddresses = bluetoothAddresses.Where(x => !string.IsNullOrEmpty(x)).Select(x => x.Trim().ToUpper()).ToList();
 			RemoveDuplicateAddresses(doorId, newBluetoothAddresses);
 			var oldBluetoothAddresses = doorExtendedProperties.BluetoothAddresses.ToList();
-			if (!oldBluetoothAddresses.SequenceEqual(bluetoothAddresses))
+			if (!oldBluetoothAddresses.SequenceEqual(newBluetoothAddresses))
 			{
-				doorExtendedProperties.BluetoothAddresses = bluetoothAddresses;
+				doorExtendedProperties.BluetoothAddresses = newBluetoothAddresses;
 				UpdateDoorExtendedProperties(doorExtendedProperties);
 			}
 		}
