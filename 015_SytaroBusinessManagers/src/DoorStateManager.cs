@@ -189,12 +189,12 @@ namespace Sytaro.Business.Managers
 
         public IEnumerable<DoorStateNotification> GetDoorStateNotifications()
         {
-            return DoorStateNotificationCache;
+            return _sourceCache.Items.ToList();
         }
 
         public IEnumerable<DoorReaderStateNotification> GetDoorReaderStateNotifications()
         {
-            return DoorReaderStateNotificationCache;
+            return _sourceReaderCache.Items.ToList();
         }
 
         public LockMessageTrackerItem GetLatestLockMessageTrackerItemsForUuid(Guid messageUuid)
