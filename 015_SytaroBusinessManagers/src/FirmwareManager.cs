@@ -25,7 +25,7 @@ namespace Sytaro.Business.Managers
     /// instance, so fields hold no state between calls.
     /// </summary>
     [Export(typeof(IFirmwareService))]
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = false)]
     public class FirmwareManager : ManagerBase, IFirmwareService
     {
         [Import]
