@@ -52,6 +52,7 @@ namespace Sytaro.Business.Managers
         // the server and Client.
         private readonly ConcurrentDictionary<int, DateTime> _lastLockCacheUpdates = new ConcurrentDictionary<int, DateTime>();
         private readonly TimeSpan _lockCacheDebounceTime = TimeSpan.FromMilliseconds(200);
+        private readonly ConcurrentDictionary<int, bool> _pendingLockCacheUpdates = new ConcurrentDictionary<int, bool>();
         
         [Import("SytaroConfigurationLoader.SystemId")]
         public System.Guid SystemId
@@ -189,7 +190,7 @@ namespace Sytaro.Business.Managers
                     door.CardOnlyTimeScheduleId = null;
                 // The door is saved before the cache refresh so the reload reads the cleared
                 // schedule ids. This save may itself raise a door update event, which the debounce
-                // can then skip.
+                // can then defer.
                 _doorService.UpdateDoor(door);
                 AddOrUpdateLockToCache(door.DoorId);
             }
@@ -221,9 +222,9 @@ namespace Sytaro.Business.Managers
 
         /// <summary>
         /// Debounce per door: if the door is already in the cache and its last accepted update was
-        /// under 200 ms ago, the call returns without refreshing. Example: accepted at t=0, calls
-        /// at t=120 and t=190 are dropped, and a call at t=210 is accepted and becomes the new
-        /// reference time.
+        /// under 200 ms ago, the call schedules one trailing refresh after the window instead of
+        /// refreshing now. Example: accepted at t=0, calls at t=120 and t=190 are folded into a
+        /// single refresh about 200 ms after t=120, which becomes the new reference time.
         /// </summary>
         private void AddOrUpdateLockToCache(int doorId)
         {
@@ -242,8 +243,18 @@ namespace Sytaro.Business.Managers
                 }
                 else 
                 {
-                    // Within the debounce window, so skip this update.
-                    Console.WriteLine("Skipping Lock cache update due to debouncing");
+                    // Within the debounce window, so defer this update to the end of the window.
+                    Console.WriteLine("Deferring Lock cache update due to debouncing");
+                    if (_pendingLockCacheUpdates.TryAdd(doorId, true))
+                    {
+                        _ = Task.Run(async () =>
+                        {
+                            await Task.Delay(_lockCacheDebounceTime);
+                            _pendingLockCacheUpdates.TryRemove(doorId, out _);
+                            _lastLockCacheUpdates[doorId] = DateTime.Now;
+                            await AddOrUpdateLockToCacheAsync(doorId);
+                        });
+                    }
                     return;
                 }
             }
@@ -401,9 +412,8 @@ namespace Sytaro.Business.Managers
                         _sourceCache.Edit(innerCache =>
                         {
                             innerCache.Clear();
-                            // The add goes through _sourceCache inside its own Edit callback
-                            // instead of innerCache.
-                            _sourceCache.AddOrUpdate(convertedLockList);
+                            // The add goes through innerCache so clear and add form one change set.
+                            innerCache.AddOrUpdate(convertedLockList);
                         });
                     }
                 }
