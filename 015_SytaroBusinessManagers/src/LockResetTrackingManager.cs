@@ -24,9 +24,10 @@ namespace Sytaro.Business.Managers
 
             // An entry lives until TimeLastCalled, which is set to UtcNow when the entry is added,
             // so it is already due and is removed at the next 10-second check. The expiry only
-            // runs while subscribed, and this observable is never subscribed here.
+            // runs while subscribed, so it is subscribed here for the lifetime of the manager.
             var autoRemover = _lockResetTrackerCache
-            .ExpireAfter(x => x.TimeLastCalled.Subtract(DateTime.UtcNow), TimeSpan.FromSeconds(10), System.Reactive.Concurrency.TaskPoolScheduler.Default);
+            .ExpireAfter(x => x.TimeLastCalled.Subtract(DateTime.UtcNow), TimeSpan.FromSeconds(10), System.Reactive.Concurrency.TaskPoolScheduler.Default)
+            .Subscribe();
         }
 
         public void AddOrUpdate(Guid messageGuid, string bleAddress, Models.AcsMpd.Lock lockInfo, LockUpdateInfo lockUpdateInfo)
