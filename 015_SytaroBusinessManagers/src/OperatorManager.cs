@@ -411,6 +411,10 @@ namespace Sytaro.Business.Managers
 				var user = existingUser;
 				UpdateOperatorMapper(o, ref user);
 				var result = manager.Update(user);
+				if (!result.Succeeded)
+				{
+					return null;
+				}
 				var updatedOperatorUser = manager.FindById(o.OperatorUserId);
 
 				_auditLogManager.LogEvent(EventCodes.OPERATOR_UPDATE, o);
@@ -588,6 +592,10 @@ namespace Sytaro.Business.Managers
 					var currentRole = manager.FindById(operatorRole.EntityId);
 					UpdateOperatorRoleMapper(operatorRole, ref currentRole);
 					var result = manager.Update(currentRole);
+					if (!result.Succeeded)
+					{
+						return null;
+					}
 					var updatedRole = manager.FindById(operatorRole.EntityId);
 					var updatedOperatorRole = SimpleRoleMapper(updatedRole);
 					_auditLogManager.LogEvent(EventCodes.OPERATORROLE_UPDATE, updatedOperatorRole);
