@@ -117,6 +117,7 @@ namespace Sytaro.Business.Managers
             ExecuteFaultHandledOperation(() =>
             {
 
+                ClaimPermission.CheckAccess("organizations", "delete", organizationGuid);
                 var orgRepository = _removableRepositoryFactory.GetRepository<IOrganizationRepository>();
                 var entity = orgRepository.GetOrganizationByGuid(organizationGuid);
                 orgRepository.Remove(entity);
@@ -127,6 +128,7 @@ namespace Sytaro.Business.Managers
         {
             ExecuteFaultHandledOperation(() =>
             {
+                ClaimPermission.CheckAccess("organizations", "delete", organizationGuid);
                 var orgRepository = _removableRepositoryFactory.GetRepository<IOrganizationRepository>();
                 var entity = orgRepository.GetOrganizationByGuid(organizationGuid);
                 orgRepository.Delete(entity);
@@ -285,6 +287,7 @@ namespace Sytaro.Business.Managers
 
             });
         }
+        [ClaimPermission(SecurityAction.Demand, Resource = "operators", Operation = "create")]
         public GenericResult RemoveFromOrganization(int operatorUserId, Guid organizationGuid)
         {
             return ExecuteFaultHandledOperation(() =>

@@ -142,5 +142,20 @@ namespace Managers.Tests
             var master = organizations.GetMasterOrganization();
             Assert.Equal(_fixture.MasterOrganization.OrganizationGuid, master.OrganizationGuid);
         }
+
+        [Fact]
+        public void AnOperatorWhoMayOnlyReadOrganisations_CannotRemoveOne()
+        {
+            try
+            {
+                _fixture.UseOperatorPrincipal(new[] { "organizations" }, "read");
+                var fault = Assert.ThrowsAny<FaultException>(() => new OrganizationManager().RemoveOrganization(Guid.NewGuid(), false));
+                Assert.Contains("Access denied to organizations/delete", fault.Message);
+            }
+            finally
+            {
+                ManagersFixture.UseLocalPrincipal();
+            }
+        }
     }
 }
