@@ -58,6 +58,7 @@ namespace Sytaro.Business.Managers
                         if (_currentSettings == null)
                         {
                             _currentSettings = LoadSettings();
+                            InitializeFileWatcher();
                         }
                     }
                 }
@@ -327,13 +328,13 @@ namespace Sytaro.Business.Managers
 
                     // Update cached settings
                     _currentSettings = settingsToSave;
+                    PopulateSecurityConfiguration(settingsToSave);
 
                     // Fire settings changed event
                     OnSettingsChanged(settingsToSave);
 
-                    // The cache is updated here but PopulateSecurityConfiguration is not called;
-                    // live validation picks up the change only through the watcher reload or a
-                    // later load.
+                    // The cache and the security configuration are both updated here, so live
+                    // validation uses the saved policy at once.
                     return true;
                 }
                 catch (Exception ex)

@@ -63,5 +63,23 @@ namespace Managers.Tests
             var adminClaims = operators.GetClaimsForRole("SytaroAdministrator").Select(x => x.Type).ToList();
             Assert.Contains(SytaroClaimTypes.ModuleClaims.UserModuleManage.Type, adminClaims);
         }
+
+        [Fact]
+        public void ASavedPasswordPolicy_HoldsForTheNextPasswordAtOnce()
+        {
+            var policies = new PasswordPolicyManager();
+            var settings = policies.CurrentSettings.Clone();
+            settings.MinimumLength = 12;
+            try
+            {
+                Assert.True(policies.SaveSettings(settings));
+                Assert.Contains("Password must be at least 12 characters",
+                    new Sytaro.Security.Identity.SytaroPasswordValidator().ValidateAsync("Abcdef1!x").Result.Errors);
+            }
+            finally
+            {
+                policies.SaveSettings(new PasswordPolicySettings());
+            }
+        }
     }
 }
