@@ -24,7 +24,7 @@ namespace Sytaro.Business.Managers
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
     public class TimeScheduleManager : ManagerBase, ITimeScheduleService
     {
-        private long _lastUpdate = 0;
+        private static long _lastUpdate = 0;
         #region MEF Imports
         /// <summary>
         /// Data Repository Factory (MEF Import)
@@ -69,7 +69,7 @@ namespace Sytaro.Business.Managers
                 {
                     ITimeScheduleRepository repo = _removableDataRepositoryFactory.GetRepository<ITimeScheduleRepository>();
                     IEnumerable<Claim> claims = ClaimsPrincipal.Current.Claims;
-                    Claim task = claims.Where(x => x.Type == "http://sytaro.com/module/accessprofiles/read").FirstOrDefault();
+                    Claim task = claims.Where(x => x.Type == "http://sytaro.com/module/timeschedules/read").FirstOrDefault();
 
                     Guid[] orgGuids =
                         ClaimHelper
@@ -256,6 +256,9 @@ namespace Sytaro.Business.Managers
                     }
                     else //Update
                     {
+                        TimeSchedule stored = repo.Get(timeSchedule.TimeScheduleId);
+                        if (stored != null)
+                            ClaimPermission.CheckAccess("timeschedules", "update", stored.OrganizationGuid);
                         ClaimPermission.CheckAccess("timeschedules", "update", timeSchedule.OrganizationGuid);
                         savedTimeSchedule = repo.Update(timeSchedule);
                     }
@@ -309,6 +312,7 @@ namespace Sytaro.Business.Managers
         /// <summary>
         /// Adds or updates a TimeInterval
         /// </summary>
+        [ClaimPermission(SecurityAction.Demand, Resource = "timeschedules", Operation = "update")]
         public TimeInterval UpdateTimeInterval(TimeInterval timeInterval)
         {
             _lastUpdate = DateTimeOffset.Now.ToUnixTimeSeconds();

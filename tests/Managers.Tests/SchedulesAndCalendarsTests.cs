@@ -54,6 +54,21 @@ namespace Managers.Tests
         }
 
         [Fact]
+        public void AnOperatorWhoMayReadSchedules_IsOfferedTheSchedulesOfItsOrganisation()
+        {
+            var schedule = new TimeScheduleManager().UpdateTimeSchedule(new TimeSchedule { Name = "Night shift" });
+            try
+            {
+                _fixture.UseOperatorPrincipal(new[] { "timeschedules" }, "read");
+                Assert.Contains(new TimeScheduleManager().GetAvailableTimeSchedules(), x => x.TimeScheduleId == schedule.TimeScheduleId);
+            }
+            finally
+            {
+                ManagersFixture.UseLocalPrincipal();
+            }
+        }
+
+        [Fact]
         public void ACalendarKeepsItsHolidays()
         {
             var calendars = new CalendarManager();
