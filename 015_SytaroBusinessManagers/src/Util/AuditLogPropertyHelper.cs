@@ -218,7 +218,7 @@ namespace Sytaro.Business.Managers.Util
                         }
 
                         memberExpression = Expression.Property(ex2.Parameters[0], prop);
-                        expressionBody = PropertyHelper.Replace(ex2.Body, ex2.Parameters[1], memberExpression);
+                        expressionBody = PropertyHelper.Replace(ex2.Body, ex2.Parameters[1], Expression.Convert(memberExpression, typeof(decimal)));
                         filterExpression = Expression.Lambda<Func<T, bool>>(expressionBody, ex2.Parameters[0]);
                     }
                     else if (memberExpression.Type == typeof(bool))
