@@ -194,7 +194,7 @@ namespace Sytaro.Business.Managers.Util
                                 throw new Exception("Unrecognized compare type");
                         }
                         typeOfSourceObject = Expression.Property(eDecimal.Parameters[0], nameOfProperty);
-                        var objSearchBody = PropertyHelper.Replace(eDecimal.Body, eDecimal.Parameters[1], typeOfSourceObject);
+                        var objSearchBody = PropertyHelper.Replace(eDecimal.Body, eDecimal.Parameters[1], typeOfSourceObject.Type == typeof(decimal) ? (Expression)typeOfSourceObject : Expression.Convert(typeOfSourceObject, typeof(decimal)));
                         filterPredicate = Expression.Lambda<Func<T, bool>>(objSearchBody, eDecimal.Parameters[0]);
                     }
                     //bool switch
