@@ -245,7 +245,7 @@ namespace Sytaro.Business.Managers.Util
                                 throw new Exception("Unrecognized compare type");
                         }
 
-                        thisMemberExpr = Expression.Property(valueCheckOnTypedVariable.Parameters[0], subProperty);
+                        thisMemberExpr = Expression.Convert(Expression.Property(valueCheckOnTypedVariable.Parameters[0], subProperty), typeof(decimal));
                         var finalBody = PropertyHelper.Replace(valueCheckOnTypedVariable.Body, valueCheckOnTypedVariable.Parameters[1], thisMemberExpr);
                         finalLambda = Expression.Lambda<Func<T, bool>>(finalBody, valueCheckOnTypedVariable.Parameters[0]);
                     }
