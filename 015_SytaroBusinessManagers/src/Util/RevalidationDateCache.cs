@@ -23,6 +23,7 @@ namespace Sytaro.Business.Managers.Util
         private static DateTime? _cachedRevalidationDate;
         private static DateTime _cacheCalculatedAt;
         private static RevalidationMode _cachedMode;
+        private static double _cachedValidationPeriod;
 
         /// <summary>
         /// Gets a consistent revalidation date for the current period.
@@ -40,6 +41,7 @@ namespace Sytaro.Business.Managers.Util
                 // Check if we have a valid cached date
                 bool shouldRecalculate = !_cachedRevalidationDate.HasValue ||
                                        _cachedMode != mode ||
+                                       _cachedValidationPeriod != user.ValidationPeriod.ComputedValue ||
                                        now - _cacheCalculatedAt > _cacheValidityPeriod ||
                                        ShouldRecalculateForNewPeriod(now, _cacheCalculatedAt, mode);
 
@@ -51,6 +53,7 @@ namespace Sytaro.Business.Managers.Util
                     // mode recalculates and replaces the cache for every mode.
                     _cacheCalculatedAt = now;
                     _cachedMode = mode;
+                    _cachedValidationPeriod = user.ValidationPeriod.ComputedValue;
 
                     // Debug log for tracking cache updates
                     System.Diagnostics.Debug.WriteLine($"RevalidationDateCache: Updated cache for {mode} mode. " +
