@@ -21,8 +21,8 @@ namespace Sytaro.Client.Entities
             _ = this.WhenAnyValue(
                 x => x.IsDefault,
                 x => x.DefaultValue,
-                x => x.LocalValue.Value,
-                (i, d, l) => i ? d : l
+                x => x.LocalValue,
+                (i, d, l) => i ? d : (l ?? d)
                 )
                 .ToProperty(
                     this,
