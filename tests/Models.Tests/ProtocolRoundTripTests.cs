@@ -88,6 +88,24 @@ namespace Models.Tests
             Assert.Equal(blacklist, new BlacklistBundleSerializer().Deserialize(receivedUnion.Bundle.ToByteArray()));
         }
 
+        [Fact]
+        public void BlacklistOfMoreCardsThanItsCountByteHolds_KeepsCountAndCardsInStep()
+        {
+            var blacklist = new BlacklistBundle { Wipe = true };
+            for (var i = 1; i <= 300; i++)
+            {
+                blacklist.BlacklistedCards.Add(new BlockedCard
+                {
+                    EncodedId = ByteString.CopyFrom(new byte[] { 0, 0, 0, 0, 0, 0, (byte)(i >> 8), (byte)i }),
+                    Expiration = new DateTime { UnixDateTime = 1893456000 }
+                });
+            }
+
+            var received = new BlacklistBundleSerializer().Deserialize(new BlacklistBundleSerializer().Serialize(blacklist));
+
+            Assert.Equal(blacklist.BlacklistedCards.Take(255), received.BlacklistedCards);
+        }
+
         private static CalendarBundle Holidays()
         {
             var calendar = new CalendarBundle();

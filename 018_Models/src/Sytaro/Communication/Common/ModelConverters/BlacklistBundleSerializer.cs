@@ -17,10 +17,11 @@ namespace Sytaro.Communication.Common.ModelConverters
         {
             List<byte> bytes = new List<byte>();
             bytes.Add(PrimConverters.BoolType.GetByte(bb.Wipe));
-            // The count is one byte, so more than 255 cards do not fit this field.
-            bytes.Add(PrimConverters.UInt8Type.GetByte((ushort)bb.BlacklistedCards.Count));
+            // The count is one byte, so at most 255 cards are written, and the count matches them.
+            var blockedCards = bb.BlacklistedCards.Take(byte.MaxValue).ToList();
+            bytes.Add(PrimConverters.UInt8Type.GetByte((ushort)blockedCards.Count));
 
-            foreach (var blockedCard in bb.BlacklistedCards)
+            foreach (var blockedCard in blockedCards)
             {
                 bytes.AddRange(this.SerializeBlockedCard(blockedCard));
             }
