@@ -113,6 +113,8 @@ namespace Sytaro.Communication.Common.Server.Beacon
                     var clearNodesTimer = new NetMQTimer(TimeSpan.FromSeconds(1));
                     clearNodesTimer.Elapsed += ClearDeadNodes;
 
+                    m_shim.ReceiveReady += OnShimReady;
+
                     m_poller = new NetMQPoller { m_shim, m_subscriber, m_beacon, clearNodesTimer };
 
                     m_shim.SignalOK();
