@@ -655,7 +655,8 @@ namespace Sytaro.Communication.Common.Server
                         global::Models.AcsController.AcsResponse r = new global::Models.AcsController.AcsResponse();
 
                         r.GetACSVersionResponse = cmdresp;
-
+                        resp.CommandStatus = global::Models.Shared.CommandStatus.Ok;
+                        resp.EncryptedResponse = ByteString.CopyFrom(r.ToByteArray());
                         return resp;
                     }
                 }

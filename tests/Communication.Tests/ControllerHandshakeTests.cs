@@ -37,7 +37,7 @@ namespace Communication.Tests
         protected override GetCredentialInfoResponse HandleGetCredentialInfoCommand(Guid controllerGuid, GetCredentialInfoCommand command) => throw new NotSupportedException();
         protected override BLE_ScanResultResponse HandleBleScanResultCommand(Guid controllerGuid, BLE_ScanResultCommand command) => throw new NotSupportedException();
         protected override PushInputEventAuditsResponse HandlePushInputEventAuditsCommand(Guid controllerGuid, PushInputEventAuditsCommand command) => throw new NotSupportedException();
-        protected override GetACSVersionResponse GetACSVersion() => throw new NotSupportedException();
+        protected override GetACSVersionResponse GetACSVersion() => new GetACSVersionResponse { AcsVersionMajor = 7 };
         public override IList<AdvertisementDataContext> GetAdvDataContexts() => throw new NotSupportedException();
         public override Task<bool> UpdateFirmwareAsync(Guid controllerGuid, byte[] bytes) => throw new NotSupportedException();
         public override Task<bool> PushCredentialInfoAsync() => throw new NotSupportedException();
@@ -135,6 +135,15 @@ namespace Communication.Tests
             Assert.Equal(_controllerGuid, reported.ControllerGuid);
             Assert.Equal(2u, reported.ReaderCommStates[0].ReaderId);
             Assert.True(_server.IsControllerConnected(_controllerGuid));
+        }
+
+        [Fact]
+        public void AControllerGetsTheServerVersionBeforeItHasASession()
+        {
+            var resp = SendPlain(new AcsCommand { GetACSVersionCommand = new GetACSVersionCommand() });
+
+            Assert.Equal(CommandStatus.Ok, resp.CommandStatus);
+            Assert.Equal(7u, AcsResponse.Parser.ParseFrom(resp.EncryptedResponse).GetACSVersionResponse.AcsVersionMajor);
         }
 
         [Fact]
