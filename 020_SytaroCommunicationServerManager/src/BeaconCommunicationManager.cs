@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reactive.Disposables;
+using System.Reactive.Linq;
 
 namespace Sytaro.Communication.Server.Managers
 {
@@ -15,6 +16,7 @@ namespace Sytaro.Communication.Server.Managers
 	public class BeaconCommunicationManager : ILoggable, IBeaconCommunicationManager
 	{
 		object _beaconLock;
+		readonly object _responseLock = new object();
 		private readonly IObservableCache<BeaconInfo, string> _all;
 		private readonly ISourceCache<BeaconInfo, string> _source;
 		private readonly IDisposable _cleanup;
@@ -35,6 +37,7 @@ namespace Sytaro.Communication.Server.Managers
 			IDisposable cleanup = changeSet
 				.ExpireAfter(item => TimeSpan.FromMinutes(5), scheduler: null)
 				.Filter(x => x.BeaconStatus != BeaconStatus.Reboot_Done && x.BeaconStatus != BeaconStatus.Scan_Done && x.BeaconStatus != BeaconStatus.Discover_Done)
+				.Synchronize(_beaconLock)
 				.Bind(out _statusBeaconCheckins, 100)
 				.DisposeMany()
 				.Subscribe();
@@ -45,6 +48,7 @@ namespace Sytaro.Communication.Server.Managers
 			IDisposable newAndReCleanup = changeSet
 				.ExpireAfter(item => TimeSpan.FromSeconds(6), scheduler: null)
 				.Filter(x => x.BeaconStatus == BeaconStatus.Reboot_Done || x.BeaconStatus == BeaconStatus.Scan_Done || x.BeaconStatus == BeaconStatus.Discover_Done)
+				.Synchronize(_beaconLock)
 				.Bind(out _newAndReBeaconCheckins, 100)
 				.DisposeMany()
 				.Subscribe();			
@@ -57,7 +61,7 @@ namespace Sytaro.Communication.Server.Managers
 		{
 			// The two filters are disjoint on BeaconStatus, so an address appears at most once in
 			// the combined list.
-			return _statusBeaconCheckins.Concat(_newAndReBeaconCheckins).ToList();
+			lock (_beaconLock) return _statusBeaconCheckins.Concat(_newAndReBeaconCheckins).ToList();
 		}
 
 		public void AllowResponseForAddress(string address)
@@ -66,7 +70,7 @@ namespace Sytaro.Communication.Server.Managers
 
 			// Flags are set on the cached instance, then AddOrUpdate republishes it so the expiry
 			// timer restarts and watchers see the change.
-			var response = _statusBeaconCheckins.Concat(_newAndReBeaconCheckins).Where(b => b.Address == address).FirstOrDefault();
+			var response = GetPendingBeaconInfos().Where(b => b.Address == address).FirstOrDefault();
 			if (response is object && response.Address == address)
 			{
 				response.AllowResponse = true;
@@ -78,7 +82,7 @@ namespace Sytaro.Communication.Server.Managers
 		{
 			this.Log($"Beacon - AllowSendIdentifyForAddress called for {address}");
 
-			var response = _statusBeaconCheckins.Concat(_newAndReBeaconCheckins).Where(b => b.Address == address).FirstOrDefault();
+			var response = GetPendingBeaconInfos().Where(b => b.Address == address).FirstOrDefault();
 			if (response is object && response.Address == address)
 			{
 				response.SendIdentify = true;
@@ -90,8 +94,10 @@ namespace Sytaro.Communication.Server.Managers
 		{
 			// Returns a value that indicates whether a beacon response should be sent.
 
+			lock (_responseLock)
+			{
 			// Is there already a currently enqueued response for the same address?
-			int count = _statusBeaconCheckins.Concat(_newAndReBeaconCheckins).Where(b => b.Address == beaconInfo.Address && b.AllowResponse == true).Count();
+			int count = GetPendingBeaconInfos().Where(b => b.Address == beaconInfo.Address && b.AllowResponse == true).Count();
 			// A response is allowed only when one was granted earlier; removing the entry means
 			// each grant answers a single check-in.
 			if (count > 0)
@@ -106,6 +112,7 @@ namespace Sytaro.Communication.Server.Managers
 				_source.AddOrUpdate(beaconInfo);
 				return false;
 			}
+			}
 		}
 
 		/// <summary>
@@ -116,7 +123,7 @@ namespace Sytaro.Communication.Server.Managers
 		{
 			// Returns a value that indicates whether a beacon identify message should be sent.
 
-			var identify = _statusBeaconCheckins.Concat(_newAndReBeaconCheckins)
+			var identify = GetPendingBeaconInfos()
 				.Where(b => b.Address == beaconInfo.Address && b.SendIdentify == true).FirstOrDefault();
 			if (identify is object)
 			{
