@@ -46,7 +46,10 @@ namespace Sytaro.Communication.Server.Managers
                 IDoorExtendedPropertiesRepository doorExtRepository = _dataRepositoryFactory.GetRepository<IDoorExtendedPropertiesRepository>();
                 string bluetoothAddress = command.CommsStatus.BluetoothAddress.TrimEnd('\0');
                 var shouldBeNull = doorExtRepository.GetDoorExtendedPropertiesForBLEAddress(bluetoothAddress);
-                itemInCache = CreateNewPendingMessageTrackerItem(shouldBeNull.DoorId, returnedLockMessageUuid, command.LockMessage.LockMessageType);
+                if (shouldBeNull != null)
+                {
+                    itemInCache = CreateNewPendingMessageTrackerItem(shouldBeNull.DoorId, returnedLockMessageUuid, command.LockMessage.LockMessageType);
+                }
             }
 
             if (itemInCache != null)
