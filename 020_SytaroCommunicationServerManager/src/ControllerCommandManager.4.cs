@@ -150,7 +150,8 @@ namespace Sytaro.Communication.Server.Managers
                                     }
                                 }
 
-                                return true;
+                                iteration++;    //Move to the next chunk once this one completes.
+                                return iteration < chunkCount;   //True makes SendCommands send again, now with the next chunk.
                             }
                         #endregion
 
