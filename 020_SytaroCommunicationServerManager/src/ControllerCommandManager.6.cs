@@ -193,10 +193,10 @@ namespace Sytaro.Communication.Server.Managers
                 
                 Log(new LogEntry(LoggingEventType.INFORMATION, $"Adding firmware chunk:{iteration}. Chunk length:{bytes.Length}"));
 
-                // The full 1024-byte buffer is passed as the chunk, not chunkSize. isFirst is true
+                // Only the first chunkSize bytes of the buffer are passed as the chunk. isFirst is true
                 // only on the first pass and isLast only on the final one, so the lock gets
                 // exactly one wipe flag and one process flag.
-                MessageUnion mgu3 = createFirmwareMessageUnion(bytes, bytes.Length, versionString, isFirst, isLast);
+                MessageUnion mgu3 = createFirmwareMessageUnion(bytes, chunkSize, versionString, isFirst, isLast);
                 byte[] serializedMessageUnionBytes = mus.Serialize(mgu3);
                 serializedLockFirmwareContent.Add(serializedMessageUnionBytes);
                 chunkIndex++;
@@ -225,7 +225,7 @@ namespace Sytaro.Communication.Server.Managers
             var firmwareBundle = new FirmwareBundle();
 
             firmwareBundle.FirmwareVersion = ByteString.CopyFrom(firmwareVersion, System.Text.Encoding.ASCII);
-            firmwareBundle.FirmwareUpdate = ByteString.CopyFrom(firmwareData);
+            firmwareBundle.FirmwareUpdate = ByteString.CopyFrom(firmwareData, 0, length);
             // Wipe and Process are driven only by the chunk's position in the sequence. A
             // single-chunk image sets both on the same bundle.
             firmwareBundle.Wipe = isFirst; //boolean wipe data on the controller before receiving firmware, should be the first item we send when updating
