@@ -171,7 +171,7 @@ namespace Sytaro.Communication.Server.Managers
 
         public override void Initialize()
         {
-            // Initialize can be called more than once, but this flag is never set in this method.
+            // Initialize can be called more than once, and later calls return here once the flag is set.
             if (Initialized) return;
 
             if (_userCredentialInfoCacheManager == null)
@@ -201,6 +201,8 @@ namespace Sytaro.Communication.Server.Managers
                 .Bind(out PendingControllerList)
                 .DisposeMany()
                 .Subscribe();
+
+            Initialized = true;
         }
 
         public override ReadOnlyObservableCollection<Controller> GetPendingControllerList()
