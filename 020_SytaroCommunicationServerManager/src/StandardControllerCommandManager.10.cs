@@ -678,7 +678,7 @@ namespace Sytaro.Communication.Server.Managers
                 this.Log(new LogEntry(LoggingEventType.Debug, "firmware chunk transmission finished", null));
             }
 
-            return true;
+            return !stopped && iteration >= chunkCount;
         }
     }
 }
