@@ -82,7 +82,7 @@ namespace Sytaro.Communication.Server.Managers
                             LockLocation = Convert.ToInt32(controller.LocationId.Value),
                             StartIndexInGlobalRecord = 0,
                             SqlId = "",
-                            Key = Google.Protobuf.ByteString.Empty
+                            Key = Google.Protobuf.ByteString.CopyFrom(key)
                         };
 
                         // Mups uses a collection initializer, so the parsed packages are added to
