@@ -112,9 +112,8 @@ namespace Sytaro.Communication.Server.Managers
 
             int chunkIndex = 0;
             int chunkLength = 1024;
-            // One buffer is reused for every chunk and only its first l bytes are overwritten. The
-            // last chunk therefore still carries bytes left over from the chunk before it after
-            // position l, and every chunk is always sent at the full 1024-byte length.
+            // Each chunk gets its own buffer sized to the bytes it carries, so the last chunk is
+            // only as long as the data that remains.
             byte[] firmwareChunk = new byte[chunkLength];
 
             firmwareVersion = $"{firmware.VersionMajor}.{firmware.VersionMinor}.{firmware.VersionBuild}";
@@ -135,6 +134,7 @@ namespace Sytaro.Communication.Server.Managers
                 // Set fw Chunk
                 var pos = (chunkIndex * chunkLength);
                 int l = Math.Min(chunkLength, dataLength - pos);
+                firmwareChunk = new byte[l];
                 Buffer.BlockCopy(m, pos, firmwareChunk, 0, l);
 
                 // Check for limits
