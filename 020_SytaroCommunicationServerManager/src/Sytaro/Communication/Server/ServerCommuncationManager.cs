@@ -202,11 +202,18 @@ namespace Sytaro.Communication.Server
             _mpdSocketManager = new MPDSocketManager(MPDCommandHandler);
 
             // Long-running so the listener gets a dedicated thread rather than a pool thread.
-            // Exceptions from Start here stay on the returned task and are never observed.
+            // Exceptions from Start here are logged on the listener thread and do not reach the caller.
             Task.Factory.StartNew(() =>
             {
                 Thread.CurrentThread.Name = "mpdSocketManager";
-                _mpdSocketManager.Start(MPDPort);
+                try
+                {
+                    _mpdSocketManager.Start(MPDPort);
+                }
+                catch (Exception ex)
+                {
+                    this.Log(new LogEntry(LoggingEventType.Error, "MPD socket manager encountered an error. Devices will be unable to communicate with ACS until this issue is resolved.", ex));
+                }
             }, TaskCreationOptions.LongRunning);
 
             try
@@ -261,7 +268,7 @@ namespace Sytaro.Communication.Server
                             try
                             {
                                 this.Log($"Attempt {attempt}: Starting controller socket manager task...");
-                                Thread.CurrentThread.Name = "controllerSocketManager";
+                                if (Thread.CurrentThread.Name == null) Thread.CurrentThread.Name = "controllerSocketManager";
                                 _controllerSocketManager.Start(controllerPort);
                                 this.Log("Controller socket manager task completed successfully.");
                                 // A normal return from Start ends the loop without a retry.
