@@ -30,6 +30,15 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ASourceAndTypeThatSeveralCodesShareLooksUpAsOneOfThem()
+        {
+            var code = EventCodeHelper.EventCodeLookup(EventSourceType.Door, EventCodeType.FAILED);
+
+            Assert.Equal(EventSourceType.Door, code.EventSourceType);
+            Assert.Equal(EventCodeType.FAILED, code.EventCodeType);
+        }
+
+        [Fact]
         public void FinishedLockMessagesAreNotActive()
         {
             Assert.False(LockMessageStatusHelper.IsActiveStatus(LockMessageStatus.DONE));

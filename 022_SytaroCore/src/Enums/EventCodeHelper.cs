@@ -91,7 +91,7 @@ namespace Sytaro.Core.Enums
 
         public static EventCode EventCodeLookup(EventSourceType eventSourceType, EventCodeType eventCodeType)
         {
-            var eventCode = AllEventCodes.SingleOrDefault(x => x.EventSourceType == eventSourceType && x.EventCodeType == eventCodeType);
+            var eventCode = AllEventCodes.FirstOrDefault(x => x.EventSourceType == eventSourceType && x.EventCodeType == eventCodeType);
             // A default struct marks "not found", and UNKNOWN_EVENT is returned in its place.
             if (eventCode.Equals(default(EventCode))) // EventCode not found
             {
