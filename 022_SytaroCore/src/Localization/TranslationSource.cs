@@ -12,7 +12,7 @@ namespace Sytaro.Core.Localization
     /// Process-wide singleton whose indexer returns the text for a key in the selected culture,
     /// raising PropertyChanged when that culture changes.
     /// </summary>
-    public class TranslationSource
+    public class TranslationSource : INotifyPropertyChanged
     {
         private readonly System.Resources.ResourceManager resManager = Resx.ResourceManager;
         private static readonly TranslationSource instance = new TranslationSource();
