@@ -56,6 +56,34 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void AWaitingMessageExpiresAfterTheRunningOneIsPastItsExpiration()
+        {
+            var gate = new TaskCompletionSource<string>();
+            var expired = new ManualResetEventSlim();
+            var queue = new SemaphoreQueue<Message, string>(m => m.Key, m => gate.Task);
+            queue.Expired += (s, a) => { if (a.Message.Name == "stale") expired.Set(); };
+
+            queue.AddMessage(new Message { Name = "busy", Expiration = DateTime.Now.AddMilliseconds(100) });
+            queue.AddMessage(new Message { Name = "stale", Expiration = DateTime.Now.AddMilliseconds(300) });
+
+            Assert.True(expired.Wait(TimeSpan.FromSeconds(5)));
+            gate.SetResult("busy");
+        }
+
+        [Fact]
+        public void TheCompletedEventCarriesTheJobsResult()
+        {
+            var completed = new TaskCompletionSource<string>();
+            var queue = new SemaphoreQueue<Message, string>(m => m.Key, m => Task.FromResult(m.Name));
+            queue.Completed += (s, a) => completed.TrySetResult(a.Result);
+
+            queue.AddMessage(new Message { Name = "done" });
+
+            Assert.True(completed.Task.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal("done", completed.Task.Result);
+        }
+
+        [Fact]
         public void TheTaskLimitHoldsBackOtherKeys()
         {
             var gate = new TaskCompletionSource<string>();

@@ -212,7 +212,7 @@ namespace Sytaro.Core.Queue
                 // Only the single earliest expiry is scheduled; the timer re-arms itself after
                 // each cleanup.
                 var earliestExpirationJob = _queue
-                    .Where(x => (x.Message as ISemaphoreQueueMessage).Expiration.HasValue && (x.Message as ISemaphoreQueueMessage).Expiration.HasValue && (x.Message as ISemaphoreQueueMessage).Expiration.Value > DateTime.MinValue)
+                    .Where(x => !x.IsStarted && (x.Message as ISemaphoreQueueMessage).Expiration.HasValue && (x.Message as ISemaphoreQueueMessage).Expiration.HasValue && (x.Message as ISemaphoreQueueMessage).Expiration.Value > DateTime.MinValue)
                     .OrderBy(x => (x.Message as ISemaphoreQueueMessage).Expiration)
                     .FirstOrDefault();
 
@@ -410,11 +410,11 @@ namespace Sytaro.Core.Queue
                 {
                     job.Exception = e;
                 }
-                // Completion runs on success and failure alike, freeing the key and the
-                // concurrency slot.
-                CompleteJob(job);
                 return result;
             });
+            // Completion runs on success and failure alike, freeing the key and the
+            // concurrency slot.
+            job.Task.ContinueWith(t => CompleteJob(job));
         }
 
         private void CompleteJob(SemaphoreQueueJob<T, U> job)
