@@ -22,6 +22,20 @@ namespace Sytaro.Core.Utils
                     return -1;
                 }
             }
+            for (int i = minLength; i < versionNums1.Length; i++)
+            {
+                if (versionNums1[i] != 0)
+                {
+                    return versionNums1[i] > 0 ? +1 : -1;
+                }
+            }
+            for (int i = minLength; i < versionNums2.Length; i++)
+            {
+                if (versionNums2[i] != 0)
+                {
+                    return versionNums2[i] > 0 ? -1 : +1;
+                }
+            }
             return 0;
         }
 
