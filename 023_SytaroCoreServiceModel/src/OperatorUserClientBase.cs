@@ -46,7 +46,7 @@ namespace Sytaro.Core.ServiceModel
                             .CertificateValidationMode = X509CertificateValidationMode.PeerTrust;
                     }
 
-                    var token = GetSecurityTokenWithRetry().GetAwaiter().GetResult();
+                    var token = Task.Run(() => GetSecurityTokenWithRetry()).GetAwaiter().GetResult();
                     return CreateChannelWithIssuedToken(token);
                 }
 
