@@ -322,7 +322,7 @@ namespace Sytaro.Data.Migrations
                     })
                 .PrimaryKey(t => t.Id);
             
-            // A StepRule goes with its WorkflowRule or its ProjectSchema through the cascades.
+            // A StepRule goes with its WorkflowRule through the cascade; ProjectSchemaId doesn't cascade.
             // ProjectStateId is an optional link to MasterData without cascade. Deleting a
             // StepRule removes its tabs and attachments. The delete fails while
             // WorkflowStep.ParentWorkflowStepId still points at it, or while a component sits on
@@ -378,7 +378,7 @@ namespace Sytaro.Data.Migrations
                     })
                 .PrimaryKey(t => t.Id)
                 .ForeignKey("dbo.MasterData", t => t.ProjectStateId)
-                .ForeignKey("dbo.ProjectSchema", t => t.ProjectSchemaId, cascadeDelete: true)
+                .ForeignKey("dbo.ProjectSchema", t => t.ProjectSchemaId, cascadeDelete: false)
                 .ForeignKey("dbo.WorkflowRule", t => t.ParentWorkflowRuleId, cascadeDelete: true)
                 .Index(t => t.ParentWorkflowRuleId)
                 .Index(t => t.ProjectSchemaId)
