@@ -126,11 +126,11 @@ namespace Sytaro.Security.Identity.Repositories
         }
 
         /// <summary>
-        /// Unlike GetEntities, this loads soft-deleted rows too.
+        /// Like GetEntities, this excludes soft-deleted rows.
         /// </summary>
         protected override async Task<IEnumerable<OperatorOrganization>> GetEntitiesAsync(SytaroIdentityDbContext entityContext)
         {
-            return await entityContext.OperatorOrganizations.Select(e => e).ToListAsync();
+            return await entityContext.OperatorOrganizations.Where(e => e.DeleteFlag == false).ToListAsync();
         }
         protected override OperatorOrganization GetEntity(SytaroIdentityDbContext entityContext, int id)
         {
