@@ -77,11 +77,11 @@ namespace Sytaro.Security.Identity.Repositories
         }
 
         /// <summary>
-        /// Includes soft-deleted links, unlike GetEntities.
+        /// Excludes soft-deleted links, like GetEntities.
         /// </summary>
         protected override async Task<IEnumerable<OrganizationOperatorUser>> GetEntitiesAsync(SytaroIdentityDbContext entityContext)
         {
-            return await entityContext.OrganizationOperatorUsers.Select(e => e).ToListAsync();
+            return await entityContext.OrganizationOperatorUsers.Where(e => e.DeleteFlag == false).ToListAsync();
         }
 
         protected override OrganizationOperatorUser GetEntity(SytaroIdentityDbContext entityContext, int id)
