@@ -162,12 +162,13 @@ namespace Sytaro.LandeLin.Extensions.Localization
                     }
                 }
 
-                // Remove empty target references
-                foreach (var key in keysToRemove)
+                // Remove empty target references. A collected key no longer hashes as it did when
+                // stored, so the table is rebuilt from the entries that remain.
+                var remaining = _trackedBindings.Where(kvp => !keysToRemove.Any(k => ReferenceEquals(k, kvp.Key))).ToList();
+                _trackedBindings.Clear();
+                foreach (var kvp in remaining)
                 {
-                    // Dictionary.Remove on a key that was already removed above just returns
-                    // false.
-                    _trackedBindings.Remove(key);
+                    _trackedBindings[kvp.Key] = kvp.Value;
                 }
             }
 
@@ -251,10 +252,13 @@ namespace Sytaro.LandeLin.Extensions.Localization
                     }
                 }
 
-                // Remove all entries marked for removal
-                foreach (var key in keysToRemove)
+                // Remove all entries marked for removal. A collected key no longer hashes as it
+                // did when stored, so the table is rebuilt from the entries that remain.
+                var remaining = _trackedBindings.Where(kvp => !keysToRemove.Any(k => ReferenceEquals(k, kvp.Key))).ToList();
+                _trackedBindings.Clear();
+                foreach (var kvp in remaining)
                 {
-                    _trackedBindings.Remove(key);
+                    _trackedBindings[kvp.Key] = kvp.Value;
                 }
             }
 
