@@ -122,7 +122,14 @@ namespace Sytaro.LandeLin.Extensions.Localization
                     // Clear binding source reference
                     if (_binding != null)
                     {
-                        _binding.Source = null;
+                        try
+                        {
+                            _binding.Source = null;
+                        }
+                        catch (InvalidOperationException)
+                        {
+                            // A binding that has already been used is sealed and keeps its source.
+                        }
                         _binding = null;
                         MemoryLeakMonitor.Log("LOCALIZATION",
                             "Binding source cleared");
