@@ -81,7 +81,10 @@ namespace Sytaro.LandeLin.Providers
             });
             // The cache is updated with whatever the service returned, so cached calendars reflect
             // the server's version rather than the argument.
-            _source.AddOrUpdate(result);
+            if (result != null)
+            {
+                _source.AddOrUpdate(result);
+            }
             return result;
         }
 
