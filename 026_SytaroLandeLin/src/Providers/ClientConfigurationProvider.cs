@@ -61,7 +61,7 @@ namespace Sytaro.LandeLin.Providers
             ClientConfiguration clientConfiguration,
             bool makeActive = true, bool delete = false)
         {
-            clientConfiguration.Active = makeActive;
+            clientConfiguration.Active = makeActive && !delete;
             var list = await BlobCache.UserAccount.GetOrCreateObject(CLIENT_CONFIGURATION_SETTINGS_CACHE_KEY, 
                                                                       GetNewSavedClientConfigurationsList);
             var current =
@@ -104,6 +104,11 @@ namespace Sytaro.LandeLin.Providers
                 // With delete set, the item is not re-added. The key is invalidated and then
                 // rewritten with the reduced list.
                 await BlobCache.UserAccount.Invalidate(CLIENT_CONFIGURATION_SETTINGS_CACHE_KEY);
+                if (_activeConfiguration != null &&
+                    (_activeConfiguration.Guid == clientConfiguration.Guid || _activeConfiguration.Host == clientConfiguration.Host))
+                {
+                    _activeConfiguration = null;
+                }
             }
 
             await BlobCache.UserAccount.InsertObject(CLIENT_CONFIGURATION_SETTINGS_CACHE_KEY, list);
