@@ -298,6 +298,9 @@ namespace Sytaro.LandeLin.Providers
             var auditLogProvider = Locator.Current.GetService<IAuditLogProvider>();
             var timeScheduleProvider = Locator.Current.GetService<ITimeScheduleProvider>();
             var calendarProvider = Locator.Current.GetService<ICalendarProvider>();
+            var accessProfileProvider = Locator.Current.GetService<IAccessProfileProvider>();
+            var systemScheduleProvider = Locator.Current.GetService<SystemScheduleProvider>();
+            var doorTemplateProvider = Locator.Current.GetService<IDoorTemplateProvider>();
 
             doorProvider.ClearCache();
             userProvider.ClearCache();
@@ -313,6 +316,9 @@ namespace Sytaro.LandeLin.Providers
             auditLogProvider.ClearCache();
             timeScheduleProvider.ClearCache();
             calendarProvider.ClearCache();
+            accessProfileProvider.ClearCache();
+            systemScheduleProvider.ClearCache();
+            doorTemplateProvider.ClearCache();
         }
 
         public async Task<LicenseValidation> UpdateServerLicenseAsync()
