@@ -190,7 +190,8 @@ namespace Sytaro.LandeLin.Providers
                         {
                             // Status is derived only from membership in the connected-GUID list:
                             // present means "Connected", absent means "Disconnected".
-                            var found = connectedControllerList.Any(x => x == updatedController.ControllerGuid);
+                            var found = connectedControllerList != null &&
+                                        connectedControllerList.Any(x => x == updatedController.ControllerGuid);
                             updatedController.Status = found ? "Connected" : "Disconnected";
 
                             // The match is by ControllerGuid, not by the cache key. This is a
@@ -374,9 +375,12 @@ namespace Sytaro.LandeLin.Providers
                 }
 
                 // The door provider is resolved at call time. Its cache is updated with the
-                // assigned door ids even when the save returned null.
-                var doorProvider = Locator.Current.GetService<IDoorProvider>();
-                doorProvider.UpdateCacheWithAssignedControllers(assignedDoorIds, controller.ControllerId);
+                // assigned door ids only when the save returned a controller.
+                if (controller != null)
+                {
+                    var doorProvider = Locator.Current.GetService<IDoorProvider>();
+                    doorProvider.UpdateCacheWithAssignedControllers(assignedDoorIds, controller.ControllerId);
+                }
 
                 return args;
             });
