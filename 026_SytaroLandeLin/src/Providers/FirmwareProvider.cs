@@ -58,7 +58,8 @@ namespace Sytaro.LandeLin.Providers
                     // The server copy replaces the empty placeholder and is marked not new because
                     // it came from the server.
                     controller = client.GetControllerFirmware(mpd.ControllerFirmwareId);
-                    controller.IsNew = false;
+                    if (controller != null)
+                        controller.IsNew = false;
                 });
 
             if (controller != null)
