@@ -175,7 +175,8 @@ namespace Sytaro.LandeLin.Providers
 
                 // The service's reply is cached, not the argument, so All holds what the server
                 // saved under its UserId.
-                _source.AddOrUpdate(mcu);
+                if (mcu != null)
+                    _source.AddOrUpdate(mcu);
 
                 // This refreshes the user provider's cached copy of the same user. _userProvider
                 // is null when neither the caller nor the locator supplied one.
