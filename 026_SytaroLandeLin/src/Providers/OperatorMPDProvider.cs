@@ -54,7 +54,7 @@ namespace Sytaro.LandeLin.Providers
             {
                 _operatorMPD = client.GetOperatorMPD(mpd.OperatorMPDId);
                 // The returned device already exists on the service, so it is not treated as new.
-                _operatorMPD.IsNew = false;
+                if (_operatorMPD != null) _operatorMPD.IsNew = false;
             });
 
             if (_operatorMPD != null)
@@ -98,12 +98,15 @@ namespace Sytaro.LandeLin.Providers
             this.WithClient(_serviceFactory.CreateClient<IOperatorMPDService>(), (IOperatorMPDService client) =>
             {
                 _operatorMPD = client.ResetOperatorMPDCodes(mpd.OperatorMPDId);
-                _operatorMPD.IsNew = false;
+                if (_operatorMPD != null) _operatorMPD.IsNew = false;
             });
 
-            lock (_locker)
+            if (_operatorMPD != null)
             {
-                _sourceCache.AddOrUpdate(_operatorMPD);
+                lock (_locker)
+                {
+                    _sourceCache.AddOrUpdate(_operatorMPD);
+                }
             }
             return _operatorMPD;
         }
@@ -214,7 +217,7 @@ namespace Sytaro.LandeLin.Providers
                 {
                     operatorMPD = client.UpdateOperatorMPD(operatorMPD);
                 });
-                operatorMPD = updateOperatorUserName(operatorMPD);
+                if (operatorMPD != null) operatorMPD = updateOperatorUserName(operatorMPD);
                 if (operatorMPD != null)
                 {
                     _savemsg = new GenericSaveEventArgs(operatorMPD, isNew);
