@@ -167,7 +167,10 @@ namespace Sytaro.LandeLin.Providers
 
             // Only the audit-pull cache receives the saved schedule. All reflects it after the
             // next RefreshAsync.
-            _auditPullScheduleCache.AddOrUpdate(result);
+            if (result != null)
+            {
+                _auditPullScheduleCache.AddOrUpdate(result);
+            }
             return result;
         }
 
@@ -186,7 +189,10 @@ namespace Sytaro.LandeLin.Providers
 
             // Stores the server's returned copy, so ids assigned by the server end up as cache
             // keys.
-            _auditPullScheduleFilterCache.AddOrUpdate(result);
+            if (result != null)
+            {
+                _auditPullScheduleFilterCache.AddOrUpdate(result);
+            }
             return result;
         }
 
