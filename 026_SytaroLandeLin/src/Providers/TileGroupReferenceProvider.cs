@@ -67,6 +67,7 @@ namespace Sytaro.LandeLin.Providers
                 new TileReference() { TileCodeName = "calendars" , SortOrder = 8 },
             };
             dashboard.TileReferences = dashboardTiles;
+            tileGroups.Add(dashboard);
 
             _source.AddOrUpdate(tileGroups);
         } 
