@@ -92,6 +92,29 @@ namespace Sections.Tests
             Assert.False(await userGroups.CreateNewUserGroupCommand.CanExecute.FirstAsync());
         }
 
+        [Fact]
+        public async Task Provider_UsersGroupIdsShowAGroupAssignedAfterTheyWereRead()
+        {
+            var user = SectionsFixture.AsServer(() => SectionsFixture.Server<IUserService>().UpdateUser(new ServerUser
+            {
+                FirstName = "Ines",
+                LastName = "Berg",
+                OrganizationId = _fixture.MasterOrganization.OrganizationId,
+                OrganizationGuid = _fixture.MasterOrganization.OrganizationGuid,
+            }));
+            var group = SectionsFixture.AsServer(() => SectionsFixture.Server<IUserGroupService>().UpdateUserGroup(new ServerUserGroup
+            {
+                UserGroupName = "Gardeners",
+                OrganizationGuid = _fixture.MasterOrganization.OrganizationGuid,
+            }));
+            var provider = Locator.Current.GetService<IUserGroupProvider>();
+            Assert.Empty(await provider.GetUsersUserGroupIdsAsync(user.UserId));
+
+            await provider.AddUserGroupToUserAsync(group.UserGroupId, user.UserId);
+
+            Assert.Contains(group.UserGroupId, await provider.GetUsersUserGroupIdsAsync(user.UserId));
+        }
+
         private static ServerUserGroup[] ServerGroups()
         {
             return SectionsFixture.AsCaller(() => SectionsFixture.Server<IUserGroupService>().GetUserGroups(false));

@@ -27,9 +27,9 @@ namespace Sytaro.LandeLin.Providers {
         private readonly Object _locker = new Object();
 
         /// <summary>
-        /// Per-user lists of group ids, keyed by user id. Only GetUsersUserGroupIdsAsync writes
-        /// here. ClearCache, RefreshAsync and the assign and remove methods leave these entries as
-        /// they are.
+        /// Per-user lists of group ids, keyed by user id. GetUsersUserGroupIdsAsync fills these
+        /// entries and the assign and remove methods drop the entry of the user they change.
+        /// ClearCache and RefreshAsync leave these entries as they are.
         /// </summary>
         private readonly Dictionary<int, List<int>> _UsersUserGroupsCache =
             new Dictionary<int, List<int>>();
@@ -254,7 +254,7 @@ namespace Sytaro.LandeLin.Providers {
                 client => {
                     client.AssignUserToUserGroup(userGroupId, userId);
                 });
-
+            _UsersUserGroupsCache.Remove(userId);
         }
 
         /// <summary>
@@ -285,6 +285,7 @@ namespace Sytaro.LandeLin.Providers {
                    // added to _source.
                    client.AssignUserToUserGroup(userGroup.UserGroupId, userId);
                });
+            _UsersUserGroupsCache.Remove(userId);
         }
 
         /// <summary>
@@ -309,6 +310,7 @@ namespace Sytaro.LandeLin.Providers {
                 client => {
                     client.RemoveUserFromUserGroup(userGroupId, userId);
                 });
+            _UsersUserGroupsCache.Remove(userId);
         }
 
         /// <summary>
