@@ -35,7 +35,7 @@ namespace Sytaro.LandeLin.Support
         private static readonly object _lock = new object();
         private static readonly Stopwatch _stopwatch = new Stopwatch();
         private static bool _isEnabled = false;
-        private static bool _isMonitoring = true;
+        private static bool _isMonitoring = false;
         /// <summary>
         /// Heap size at the previous LogMemoryUsage call. The first call reports its change against
         /// zero.
@@ -716,8 +716,8 @@ namespace Sytaro.LandeLin.Support
         /// <param name="description">Description of the object</param>
         public static void SafeDispose(object obj, string description)
         {
-            // When IsEnabled is false the object is not disposed at all.
-            if (!IsEnabled || obj == null)
+            // When IsEnabled is false the object is still disposed; only the log lines are suppressed.
+            if (obj == null)
                 return;
 
             try
