@@ -81,7 +81,7 @@ namespace Sytaro.LandeLin.Support
         /// <param name="logLevel"></param>
         void ILogger.Write(Exception exception, string message, LogLevel logLevel)
         {
-            logger.Log(NLogLogLevelToSplatLogLevel(logLevel), message);
+            logger.Log(NLogLogLevelToSplatLogLevel(logLevel), exception, message);
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace Sytaro.LandeLin.Support
         /// <param name="logLevel"></param>
         void ILogger.Write(Exception exception, string message, Type type, LogLevel logLevel)
         {
-            logger.Log(NLogLogLevelToSplatLogLevel(logLevel), message);
+            logger.Log(NLogLogLevelToSplatLogLevel(logLevel), exception, message);
         }
         #endregion
     }
