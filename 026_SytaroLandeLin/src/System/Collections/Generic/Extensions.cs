@@ -21,7 +21,7 @@ namespace System.Collections.Generic
             // The check is made here and not left to WithDelimiter, which is an iterator: its own
             // check would only run once Join starts enumerating it.
             if (source == null) throw new ArgumentNullException("source");
-            return string.Join(delimiter, source.WithDelimiter(delimiter));
+            return string.Join(string.Empty, source.WithDelimiter(delimiter));
         }
 
         /// <summary>
