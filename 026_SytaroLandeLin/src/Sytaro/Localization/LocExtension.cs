@@ -113,7 +113,14 @@ namespace Sytaro.Localization
                     // Explicitly clear bindings
                     if (_binding != null)
                     {
-                        _binding.Source = null;
+                        try
+                        {
+                            _binding.Source = null;
+                        }
+                        catch (InvalidOperationException)
+                        {
+                            // A binding that has been used is sealed; its Source cannot change.
+                        }
                         _binding = null;
                         MemoryLeakMonitor.Log("LOCALIZATION", $"{nameof(LocExtension)} binding source cleared");
                     }
