@@ -323,6 +323,8 @@ namespace Sytaro.Localization
                     }
                     
                     // Explicitly clear bindings
+                    try
+                    {
                     if (formatBinding != null)
                         formatBinding.Source = null;
                     if (prop0Binding != null)
@@ -350,6 +352,13 @@ namespace Sytaro.Localization
                         _multiBinding.Bindings.Clear();
                         _multiBinding = null;
                         MemoryLeakMonitor.Log("LOCALIZATION", $"{nameof(LocFormatExtension)} multi-binding cleared");
+                    }
+                    }
+                    catch (InvalidOperationException ex)
+                    {
+                        // Bindings already in use by ProvideValue are sealed and cannot be changed.
+                        _multiBinding = null;
+                        MemoryLeakMonitor.Log("LOCALIZATION", $"Error clearing bindings: {ex.Message}");
                     }
                     
                     // Clear weak reference
