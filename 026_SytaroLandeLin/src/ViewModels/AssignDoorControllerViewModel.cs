@@ -99,8 +99,8 @@ namespace Sytaro.LandeLin.ViewModels
             var canSubmit = this.WhenAnyValue(vm => vm.SelectedController)
                 .Select(sc => sc != null);
 
-            // Every branch resets IsLoading itself before it returns, because no finally block
-            // does it.
+            // Every branch resets IsLoading itself before it returns; a thrown exception resets it
+            // in the ThrownExceptions handler below.
             LoadSuggestedControllersCommand = ReactiveCommand.CreateFromTask(async _ =>
             {
                 this.IsLoading = true;
@@ -208,6 +208,12 @@ namespace Sytaro.LandeLin.ViewModels
                 }
             });
 
+            LoadSuggestedControllersCommand.ThrownExceptions.Subscribe(ex =>
+            {
+                this.StatusMessage = "Failed to load controllers. Use View All to see all controllers.";
+                IsLoading = false;
+            });
+
             ViewAllControllersCommand = ReactiveCommand.CreateFromTask(async _ =>
             {
                 this.IsLoading = true;
@@ -218,6 +224,12 @@ namespace Sytaro.LandeLin.ViewModels
                 
                 this.StatusMessage = $"Showing all {Controllers.Count} controller(s).";
                 IsViewAll = true;
+                IsLoading = false;
+            });
+
+            ViewAllControllersCommand.ThrownExceptions.Subscribe(ex =>
+            {
+                this.StatusMessage = "Failed to load controllers.";
                 IsLoading = false;
             });
 
