@@ -69,26 +69,28 @@ public class AuditLogAdvancedFilterGroupViewModel : ReactiveObject
         if (FilterGroup.SubFilterGroups != null && FilterGroup.SubFilterGroups.Count > 0)
         {
             subFilterGroupList.AddRange(FilterGroup.SubFilterGroups);
-            // DisposeMany disposes child view models when they leave the list, as happens when the
-            // group is replaced. ObserveOn keeps changes to the bound collection on the UI thread.
-            subFilterGroupList.Connect()
-                .Transform(x => new AuditLogAdvancedFilterGroupViewModel(x))
-                .ObserveOn(RxApp.MainThreadScheduler)
-                .Bind(out _filterGroupVMs)
-                .DisposeMany()
-                .Subscribe();
         }
+
+        // DisposeMany disposes child view models when they leave the list, as happens when the
+        // group is replaced. ObserveOn keeps changes to the bound collection on the UI thread.
+        subFilterGroupList.Connect()
+            .Transform(x => new AuditLogAdvancedFilterGroupViewModel(x))
+            .ObserveOn(RxApp.MainThreadScheduler)
+            .Bind(out _filterGroupVMs)
+            .DisposeMany()
+            .Subscribe();
 
         if (FilterGroup.Filters != null && FilterGroup.Filters.Count > 0)
         {
             filterList.AddRange(FilterGroup.Filters);
-            filterList.Connect()
-                .Transform(x => new AuditLogAdvancedFilterViewModel(x, this))
-                .ObserveOn(RxApp.MainThreadScheduler)
-                .Bind(out _filterVMs)
-                .DisposeMany()
-                .Subscribe();
         }
+
+        filterList.Connect()
+            .Transform(x => new AuditLogAdvancedFilterViewModel(x, this))
+            .ObserveOn(RxApp.MainThreadScheduler)
+            .Bind(out _filterVMs)
+            .DisposeMany()
+            .Subscribe();
 
         // Skip(1) drops the initial group, which is already loaded above, so only later
         // replacements rebuild the lists. Clearing first makes each source list mirror the new
@@ -119,7 +121,7 @@ public class AuditLogAdvancedFilterGroupViewModel : ReactiveObject
         RemoveFilter = ReactiveCommand.Create<AdvancedFilter<AuditLogSearchableProperties, UsingRule, string>, Unit>(itemAsFilter =>
         {
             filterList.Remove(itemAsFilter);
-            filterGroup.Filters.Remove(itemAsFilter);
+            FilterGroup.Filters.Remove(itemAsFilter);
             return Unit.Default;
         });
 
