@@ -115,10 +115,11 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.Text, x))
                 .Subscribe(x =>
                 {
+                    var savedRule = Filter.SelectedRule;
                     LoadAvailableUsingRules(PropertySearchType.Text);
-                    // The first loaded rule becomes the default each time the property changes to
-                    // this type.
-                    if (AvailableUsingRules != null)
+                    // The first loaded rule becomes the default when the filter's rule is not one
+                    // of the rules for this type.
+                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
                         Filter.SelectedRule = AvailableUsingRules[0].Item2;
                     ShowDropDown = false;
                     ShowDatePicker = false;
@@ -131,8 +132,9 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.Bool, x))
                 .Subscribe(x =>
                 {
+                    var savedRule = Filter.SelectedRule;
                     LoadAvailableUsingRules(PropertySearchType.Bool);
-                    if (AvailableUsingRules != null)
+                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
                         Filter.SelectedRule = AvailableUsingRules[0].Item2;
                     ShowDropDown = false;
                     ShowTextBox = false;
@@ -145,8 +147,9 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.DateTime, x))
                 .Subscribe(x =>
                 {
+                    var savedRule = Filter.SelectedRule;
                     LoadAvailableUsingRules(PropertySearchType.DateTime);
-                    if (AvailableUsingRules != null)
+                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
                         Filter.SelectedRule = AvailableUsingRules[0].Item2;
                     // The saved value is parsed with the current culture. This matches the
                     // ToShortDateString format written when a date is picked, so a stored date
