@@ -71,6 +71,7 @@ namespace Sytaro.LandeLin.ViewModels
 
         public AuditLogAdvancedSearchViewModel(IScreen screen, IAuditLogProvider auditLogProvider = null)
         {
+            HostScreen = screen;
             _savePrompt = new Interaction<string, string>();
             // A provider passed in (for example in tests) takes precedence over the one registered
             // with Splat.
