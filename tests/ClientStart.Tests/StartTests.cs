@@ -4,6 +4,7 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Akavache;
 using Sytaro.Client.Entities;
+using Sytaro.LandeLin.ViewModels;
 using Xunit;
 
 namespace ClientStart.Tests
@@ -15,8 +16,11 @@ namespace ClientStart.Tests
     [Collection("Client")]
     public class StartTests
     {
+        private readonly ClientFixture _fixture;
+
         public StartTests(ClientFixture fixture)
         {
+            _fixture = fixture;
         }
 
         [Fact]
@@ -31,6 +35,20 @@ namespace ClientStart.Tests
             Assert.Equal(ConfigurationManager.AppSettings["IdentityAuthorityUrl"], active.IdentityAuthorityUrl);
             Assert.Equal("landelin", active.IdentityClientId);
             Assert.Equal(ConfigurationManager.AppSettings["IdentityClientSecret"], active.IdentityClientSecret);
+        }
+
+        [Fact]
+        public async Task DecliningToRemoveAProfile_KeepsTheListedProfiles()
+        {
+            var shell = new BasicShellViewModel(_fixture.Bootstrapper.Shell);
+            shell.ConfirmRemoveClientConfiguration.RegisterHandler(interaction => interaction.SetOutput(false));
+            await shell.GetClientConfigurationsCommand.Execute();
+            var listed = shell.ClientConfigurations.Count;
+
+            await shell.DeleteClientConfigurationCommand.Execute(shell.ClientConfigurations[0]);
+
+            Assert.NotEqual(0, listed);
+            Assert.Equal(listed, shell.ClientConfigurations.Count);
         }
     }
 }

@@ -239,9 +239,9 @@ namespace Sytaro.LandeLin.ViewModels
                     return await _clientConfigurationProvider.SaveClientConfiguration(config, false, true);
                 }
 
-                // Declining saves nothing and hands back the current collection instead of a
-                // provider result.
-                return ClientConfigurations;
+                // Declining saves nothing and hands back a copy of the current collection instead
+                // of a provider result.
+                return ClientConfigurations.ToList();
             });
 
             DeleteClientConfigurationCommand.Subscribe(configs =>
