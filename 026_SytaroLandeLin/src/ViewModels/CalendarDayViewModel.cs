@@ -151,15 +151,16 @@ namespace Sytaro.LandeLin.ViewModels
 
                 // Only one of the three flags is set. Both outranks previous, and previous
                 // outranks next. A one-day event leaves all three false.
-                if (calendarEvent.StartDateTime.Day < day && calendarEvent.EndDateTime.Day > day)
+                DateTime thisDate = new DateTime(year, month, day);
+                if (calendarEvent.StartDateTime.Date < thisDate && calendarEvent.EndDateTime.Date > thisDate)
                 {
                     _eventExtendsIntoBoth = true;
                 }
-                else if (calendarEvent.StartDateTime.Day < day)
+                else if (calendarEvent.StartDateTime.Date < thisDate)
                 {
                     _eventExtendsIntoPreviousDay = true;
                 }
-                else if (calendarEvent.EndDateTime.Day > day)
+                else if (calendarEvent.EndDateTime.Date > thisDate)
                 {
                     _eventExtendsIntoNextDay = true;
                 }
