@@ -327,7 +327,7 @@ namespace Sytaro.LandeLin.ViewModels
                 EndTimeOptions = new CustomObservableCollection<TimeItem>();
                 // On the start day, end choices begin at the start time; on a later day, at
                 // midnight. Only Day is compared, which holds within one month.
-                LocalTime endTimeFromStart = CurrentCalendarEvent.StartDateTime.Day == CurrentCalendarEvent.EndDateTime.Day ? SelectedStartTimeOption.LocalTime : LocalTime.Midnight;
+                LocalTime endTimeFromStart = CurrentCalendarEvent.StartDateTime.Day == CurrentCalendarEvent.EndDateTime.Day ? (SelectedStartTimeOption?.LocalTime ?? new LocalTime(CurrentCalendarEvent.StartDateTime.Hour, CurrentCalendarEvent.StartDateTime.Minute / 15 * 15)) : LocalTime.Midnight;
                 List<TimeItem> endOptions = GetTimeOptions(endTimeFromStart, LocalTime.Midnight, false, true);
                 foreach (TimeItem endTimeOption in endOptions)
                 {
