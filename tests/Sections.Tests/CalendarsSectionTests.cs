@@ -58,6 +58,19 @@ namespace Sections.Tests
             Assert.False(await dialog.OkCommand.CanExecute.FirstAsync());
         }
 
+        [Fact]
+        public async Task Month_ShowsAnEventOnEachDayUntilItEndsInTheNextMonth()
+        {
+            var calendarEvent = new Sytaro.Client.Entities.CalendarEvent { StartDateTime = new DateTime(2025, 1, 30), EndDateTime = new DateTime(2025, 2, 2, 23, 59, 0) };
+            var month = new CalendarMonthViewModel(null, NodaTime.CalendarSystem.Iso, 1, 2025, 1, new[] { calendarEvent });
+
+            await month.LoadMonth.Execute();
+
+            var lastDay = month.Days.Single(x => x.Day == 31);
+            Assert.True(lastDay.HasEvent);
+            Assert.True(lastDay.EventExtendsIntoBoth);
+        }
+
         private static Sytaro.Business.Entities.Calendar[] ServerCalendars()
         {
             // The stored calendars: the service's list is filtered by the caller's organizations.

@@ -111,7 +111,7 @@ namespace Sytaro.LandeLin.ViewModels
                         //if the calendar event for the reporting month starts before or on this day of the month
                         x.StartDateTime.Day <= d &&
                         //and does not end before this day of the month
-                        !(x.EndDateTime.Day < d)
+                        !(x.EndDateTime.Year == year && x.EndDateTime.Month == month && x.EndDateTime.Day < d)
                         );
                     calendarDays.Add(new CalendarDayViewModel(manageCalendarsViewModel, year, month, d, isWeekendDay, this, calendarId, calendarEvent,
                             _calendarProvider, _dialogManager, HasManagementPermissions));
