@@ -161,6 +161,8 @@ namespace Sytaro.LandeLin.ViewModels
         public ClientConfigurationViewModel(IScreen screen, IClientConfigurationProvider clientConfigurationProvider = null, string loadFileName = "") 
         {
 
+            HostScreen = screen;
+            LoadConfigFileName = loadFileName;
             _clientConfigurationProvider = clientConfigurationProvider ?? Splat.Locator.Current.GetService<IClientConfigurationProvider>();
 
             bool CanShowRootCert(bool isNew, string encodedRootCert)
