@@ -168,6 +168,7 @@ namespace Sytaro.LandeLin.ViewModels
                     // controller still load.
                     this.SelectedControllerGuid = controllerInputItem.ControllerGuid;
                     this.SelectedControllerAuxInputTriggerId = controllerInputItem.ControllerAuxPort;
+                    this.SelectedInputMonitoringMode = controllerInputItem.InputMonitoringMode;
                 }
                 catch(Exception ex)
                 {
