@@ -114,6 +114,7 @@ namespace Sytaro.LandeLin.ViewModels
             // service locator.
             _credentialProvider = credentialProvider ?? Locator.Current.GetService<ICredentialProvider>();
             _userProvider = userProvider ?? Locator.Current.GetService<IUserProvider>();
+            HostScreen = screen;
 
             // Starts on the Name property with an empty value.
             AdvancedEdit = new AdvancedEdit<CredentialEditableProperties, string>
