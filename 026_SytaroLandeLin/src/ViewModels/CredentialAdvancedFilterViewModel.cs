@@ -155,9 +155,11 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.Text, x))
                 .Subscribe(x =>
                 {
+                    var savedRule = Filter.SelectedRule;
                     LoadAvailableUsingRules(PropertySearchType.Text);
-                    // Defaults to the first matching rule in UsingRule declaration order.
-                    if (AvailableUsingRules != null) Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    // Keeps a rule that fits this type, else the first matching rule in UsingRule
+                    // declaration order.
+                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule))) Filter.SelectedRule = AvailableUsingRules[0].Item2;
                     ShowDropDown = false;
                     ShowDatePicker = false;
                     ShowTextBox = true;
@@ -167,8 +169,9 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.Number, x))
                 .Subscribe(x =>
                 {
+                    var savedRule = Filter.SelectedRule;
                     LoadAvailableUsingRules(PropertySearchType.Number);
-                    if (AvailableUsingRules != null) Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule))) Filter.SelectedRule = AvailableUsingRules[0].Item2;
                     ShowDropDown = false;
                     ShowDatePicker = false;
                     ShowTextBox = true;
@@ -178,8 +181,9 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.Bool, x))
                 .Subscribe(x =>
                 {
+                    var savedRule = Filter.SelectedRule;
                     LoadAvailableUsingRules(PropertySearchType.Bool);
-                    if (AvailableUsingRules != null) Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule))) Filter.SelectedRule = AvailableUsingRules[0].Item2;
                     // Bool properties show no input; the selected rule alone carries the
                     // condition.
                     ShowDropDown = false;
@@ -191,8 +195,9 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.DateTime, x))
                 .Subscribe(x =>
                 {
+                    var savedRule = Filter.SelectedRule;
                     LoadAvailableUsingRules(PropertySearchType.DateTime);
-                    if (AvailableUsingRules != null) Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule))) Filter.SelectedRule = AvailableUsingRules[0].Item2;
 
                     // On construction this turns a stored date string back into SelectedDate. On a
                     // later property change the clearing subscription above runs first and empties
@@ -217,7 +222,7 @@ namespace Sytaro.LandeLin.ViewModels
                     LoadAvailableUsingRules(PropertySearchType.User);
                     if (AvailableUsingRules != null) Filter.SelectedRule = AvailableUsingRules[0].Item2;
 
-                    if (Users == null)
+                    if (Users.Count == 0 && LoadUsersCommand != null)
                     {
                         LoadUsersCommand.Execute().Subscribe();
                     }
@@ -255,6 +260,14 @@ namespace Sytaro.LandeLin.ViewModels
                     foreach (var calendar in result)
                     {
                         Users.Add(calendar);
+                    }
+                    if (IsPropertyType(PropertySearchType.User, Filter.SearchProperty))
+                    {
+                        SelectedPropertyValueOptions.Clear();
+                        foreach (var user in Users)
+                        {
+                            SelectedPropertyValueOptions.Add(user);
+                        }
                     }
                 }
             });
