@@ -167,6 +167,10 @@ namespace Sytaro.LandeLin.ViewModels
 			});
 
 			RemoveSavedAdvancedSearchCriteria.Subscribe();
+			RemoveSavedAdvancedSearchCriteria.ThrownExceptions.Subscribe(ex =>
+			{
+				this.Log().ErrorException("Error removing door advanced search criteria", ex);
+			});
 		}
 
 		public IScreen HostScreen { get; protected set; }
