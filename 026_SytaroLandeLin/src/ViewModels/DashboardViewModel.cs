@@ -150,6 +150,7 @@ namespace Sytaro.LandeLin.ViewModels
                     if (TileGroups != null)
                     {
                         Console.WriteLine($"[MEMORY] Disposing {TileGroups.Count} existing tile groups in subscription");
+                        SelectedItem = null;
                         // Dispose old tile groups to prevent memory leaks
                         foreach (var group in TileGroups.ToList())
                         {
@@ -167,6 +168,10 @@ namespace Sytaro.LandeLin.ViewModels
                         TileGroups.Add(group);
                     }
                     Console.WriteLine($"[MEMORY] Added {TileGroups.Count} tile groups to collection");
+                    if (TileGroups.Count > 0)
+                    {
+                        SelectedItem = TileGroups[SelectedTabIndex];
+                    }
                 })
                 .DisposeWith(Disposables);
 
