@@ -130,6 +130,7 @@ namespace Sytaro.LandeLin.ViewModels.DesignTimeModels
             _shellViewModel = shell ?? Locator.Current.GetService<ShellViewModel>();
             _timeScheduleProvider = timeScheduleProvider ?? Locator.Current.GetService<ITimeScheduleProvider>();
             IsNewFormVisible = false;
+            _timeSchedules = new ReactiveList<TimeScheduleViewModel>();
 
             LoadTimeSchedules = ReactiveCommand.CreateAsyncTask(async _ =>
             {
