@@ -66,6 +66,22 @@ namespace Sections.Tests
         }
 
         [Fact]
+        public async Task Editor_OpensTheDeviceActionDialog()
+        {
+            var general = await NewNotification(new ManageNotificationsDynamicViewModel(_fixture.Shell));
+            object shown = null;
+            _fixture.Dialogs.Answer = dialog =>
+            {
+                shown = dialog;
+                Assert.IsType<DeviceActionDialogViewModel>(dialog).CancelCommand.Execute().Subscribe();
+            };
+
+            Assert.Null(await general.NewDeviceActionCommand.Execute());
+
+            Assert.NotNull(shown);
+        }
+
+        [Fact]
         public async Task EventsList_ShowsTheServersEvents()
         {
             var notificationEvent = SectionsFixture.AsServer(() => SectionsFixture.Server<IRemovableDataRepositoryFactory>()

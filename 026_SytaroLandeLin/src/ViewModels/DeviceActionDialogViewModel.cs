@@ -206,6 +206,7 @@ namespace Sytaro.LandeLin.ViewModels
                 _selectedControllerAuxPort = DeviceAction.SelectedSubItemId.Value;
             }
             _filterTriggeredItem = deviceAction.FilterTriggerSource;
+            _selectedActionAuxOutputTiming = deviceAction.ActionAuxOutputTiming;
 
             // && binds tighter than ||, so this is true either for a non-controller item type with
             // a target chosen, or for the Controller item type with an aux port above 0. For
@@ -254,6 +255,8 @@ namespace Sytaro.LandeLin.ViewModels
                         ShowAuxSelectionMenu = true;
                         ShowAuxMissingMessage = false;
                         this.AvailableControllerAuxPorts = new CustomObservableCollection<SimpleKeyValuePair>();
+                        if (!AuxPortList.Contains(SelectedControllerAuxPort))
+                            SelectedControllerAuxPort = 0;
 
                         foreach (int port in AuxPortList)
                         {
@@ -264,6 +267,8 @@ namespace Sytaro.LandeLin.ViewModels
                     {
                         ShowAuxSelectionMenu = false;
                         ShowAuxMissingMessage = true;
+                        this.AvailableControllerAuxPorts = new CustomObservableCollection<SimpleKeyValuePair>();
+                        SelectedControllerAuxPort = 0;
                     }
                 }
                 else
@@ -291,10 +296,9 @@ namespace Sytaro.LandeLin.ViewModels
                 .Subscribe(port =>
                 {
                     DeviceAction.SelectedSubItemId = port;
-                    // This appends to the current name rather than rebuilding it, so "Panel A"
-                    // becomes "Panel A | Output 2 (Terminal 23)". The timing handler below
-                    // rebuilds the name from SelectedDeviceItem instead.
-                    DeviceAction.SelectedItemName = $"{DeviceAction.SelectedItemName} | {GetAuxOutputPortDescription(DeviceAction.SelectedSubItemId.Value)}";
+                    // This rebuilds the name from the device item, so "Panel A" becomes
+                    // "Panel A | Output 2 (Terminal 23)". The timing handler below does the same.
+                    DeviceAction.SelectedItemName = port > 0 ? $"{GetBaseItemName()} | {GetAuxOutputPortDescription(port)}{GetTimingLabel()}" : GetBaseItemName();
                     Console.WriteLine($" -  -  - DeviceAction.SelectedSubItemId {DeviceAction.SelectedSubItemId}");
                 });
 
@@ -307,17 +311,9 @@ namespace Sytaro.LandeLin.ViewModels
                     DeviceAction.ActionAuxOutputTiming = actionAuxOutputTiming;
                     // The name is rebuilt from the device item each time, so changing the timing
                     // repeatedly does not stack suffixes, e.g. "Panel A | Relay (Terminals 13-15)
-                    // | Keep On". This needs SelectedDeviceItem and SelectedSubItemId to be set
-                    // already.
-                    DeviceAction.SelectedItemName = $"{SelectedDeviceItem.Value} | {GetAuxOutputPortDescription(DeviceAction.SelectedSubItemId.Value)}";
-                    if (actionAuxOutputTiming == ActionAuxOutputTiming.TurnOff)
-                    {
-                        DeviceAction.SelectedItemName = $"{DeviceAction.SelectedItemName} | Turn Off";
-                    }
-                    else if(actionAuxOutputTiming == ActionAuxOutputTiming.KeepOn)
-                    {
-                        DeviceAction.SelectedItemName = $"{DeviceAction.SelectedItemName} | Keep On";
-                    }
+                    // | Keep On". Without a port there is nothing to label.
+                    if (DeviceAction.SelectedSubItemId > 0)
+                        DeviceAction.SelectedItemName = $"{GetBaseItemName()} | {GetAuxOutputPortDescription(DeviceAction.SelectedSubItemId.Value)}{GetTimingLabel()}";
                 });
 
             // This pipeline is diagnostic logging only and changes no state.
@@ -534,6 +530,34 @@ namespace Sytaro.LandeLin.ViewModels
                     break;
             }
             return desc;
+        }
+
+        /// <summary>
+        /// Returns the chosen device item's name, or the stored name up to its first port label.
+        /// </summary>
+        private string GetBaseItemName()
+        {
+            if (SelectedDeviceItem is not null)
+            {
+                return SelectedDeviceItem.Value;
+            }
+            return DeviceAction.SelectedItemName?.Split(new[] { " | " }, StringSplitOptions.None)[0];
+        }
+
+        /// <summary>
+        /// The label the chosen timing adds after the port: " | Turn Off", " | Keep On" or none.
+        /// </summary>
+        private string GetTimingLabel()
+        {
+            switch (DeviceAction.ActionAuxOutputTiming)
+            {
+                case ActionAuxOutputTiming.TurnOff:
+                    return " | Turn Off";
+                case ActionAuxOutputTiming.KeepOn:
+                    return " | Keep On";
+                default:
+                    return "";
+            }
         }
 
         /// <summary>
