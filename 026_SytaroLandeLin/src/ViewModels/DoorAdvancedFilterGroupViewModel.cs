@@ -123,7 +123,7 @@ namespace Sytaro.LandeLin.ViewModels
             RemoveFilter = ReactiveCommand.Create<AdvancedFilter<DoorSearchableProperties, UsingRule, string>, Unit>(filter =>
             {
                 filterList.Remove(filter);
-                filterGroup.Filters.Remove(filter);
+                FilterGroup.Filters.Remove(filter);
                 return Unit.Default;
             });
             RemoveFilter.Subscribe();
