@@ -190,6 +190,7 @@ namespace Sytaro.LandeLin.ViewModels
 
                     this.ShowDropDown = true;
                     this.ShowTextBox = false;
+                    this.ShowDatePicker = false;
                 });
 
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => this.IsPropertyType(PropertySearchType.TimeSchedule, x))
@@ -214,13 +215,15 @@ namespace Sytaro.LandeLin.ViewModels
 
                     this.ShowDropDown = true;
                     this.ShowTextBox = false;
+                    this.ShowDatePicker = false;
                 });
 
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => this.IsPropertyType(PropertySearchType.Text, x))
                 .Subscribe(x =>
                 {
+                    var savedRule = this.Filter.SelectedRule;
                     LoadAvailableUsingRules(PropertySearchType.Text);
-                    if (AvailableUsingRules != null)
+                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
                         this.Filter.SelectedRule = AvailableUsingRules[0].Item2;
 
                     string searchString = this.Filter.SearchValue;
@@ -233,8 +236,9 @@ namespace Sytaro.LandeLin.ViewModels
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => this.IsPropertyType(PropertySearchType.Bool, x))
                 .Subscribe(x =>
                 {
+                    var savedRule = this.Filter.SelectedRule;
                     LoadAvailableUsingRules(PropertySearchType.Bool);
-                    if (AvailableUsingRules != null)
+                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
                         this.Filter.SelectedRule = AvailableUsingRules[0].Item2;
 
                     // A Bool field shows no value input, so the chosen rule alone carries the
@@ -247,8 +251,9 @@ namespace Sytaro.LandeLin.ViewModels
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => this.IsPropertyType(PropertySearchType.DateTime, x))
                .Subscribe(x =>
                {
+                   var savedRule = this.Filter.SelectedRule;
                    LoadAvailableUsingRules(PropertySearchType.DateTime);
-                   if (AvailableUsingRules != null)
+                   if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
                        this.Filter.SelectedRule = AvailableUsingRules[0].Item2;
 
                    // Restores the picker from a saved value. Text that does not parse leaves the
@@ -296,6 +301,14 @@ namespace Sytaro.LandeLin.ViewModels
                     {
                         this.Calendars.Add(ob);
                     }
+                    if (this.IsPropertyType(PropertySearchType.Calendar, this.Filter.SearchProperty))
+                    {
+                        this.SelectedPropertyValueOptions.Clear();
+                        foreach (var calendar in _calendars)
+                        {
+                            this.SelectedPropertyValueOptions.Add(calendar);
+                        }
+                    }
                 }
             });
             // Handling ThrownExceptions keeps a failed load from reaching ReactiveUI's default
@@ -317,6 +330,14 @@ namespace Sytaro.LandeLin.ViewModels
                     foreach ( var ob in result)
                     {
                         this.TimeSchedules.Add(ob);
+                    }
+                    if (this.IsPropertyType(PropertySearchType.TimeSchedule, this.Filter.SearchProperty))
+                    {
+                        this.SelectedPropertyValueOptions.Clear();
+                        foreach (var timeSchedule in _timeSchedules)
+                        {
+                            this.SelectedPropertyValueOptions.Add(new SimpleKeyValuePair { Key = timeSchedule.TimeScheduleId, Value = timeSchedule.NameAndOrganizationName });
+                        }
                     }
                 }
             });
