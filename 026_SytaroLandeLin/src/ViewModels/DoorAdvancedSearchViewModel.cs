@@ -74,6 +74,8 @@ namespace Sytaro.LandeLin.ViewModels
         /// </summary>
         public DoorAdvancedSearchViewModel(IScreen screen, IDoorProvider doorProvider = null)
         {
+            HostScreen = screen;
+
             // If no provider has been passed (usually by design-mode method), grab it from teh service locator
             _doorProvider = doorProvider ?? Locator.Current.GetService<IDoorProvider>();
 
