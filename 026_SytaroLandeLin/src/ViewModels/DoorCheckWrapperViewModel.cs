@@ -22,6 +22,7 @@ namespace Sytaro.LandeLin.ViewModels
         public DoorCheckWrapperViewModel(SimpleDoor door, DoorGroup doorGroup)
         {
             Door = door;
+            DoorGroup = doorGroup;
 
             // Setting DoorId here starts the membership lookup. The other values are assigned in
             // the same initializer.
