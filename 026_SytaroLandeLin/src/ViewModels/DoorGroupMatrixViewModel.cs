@@ -87,6 +87,7 @@ namespace Sytaro.LandeLin.ViewModels
             _doorProvider = Splat.Locator.Current.GetService<IDoorProvider>();
             _clientStateProvider = Splat.Locator.Current.GetService<IClientStateProvider>();
             _organizationProvider = Splat.Locator.Current.GetService<IOrganizationProvider>();
+            _enableOrganizations = this.WhenAnyValue(vm => vm._clientStateProvider.EnableOrganizations).ToProperty(this, x => x.EnableOrganizations);
 
             // Follows the nested property only while the client-state provider raises change
             // notifications for it; results are moved to the UI thread before SelectedOrgGuid
