@@ -57,6 +57,34 @@ namespace Sections.Tests
             Assert.False(await general.SaveCommand.CanExecute.FirstAsync());
         }
 
+        [Fact]
+        public async Task Assignments_MovingAnAssignmentToAnotherGroupListsItOnce()
+        {
+            var button = SectionsFixture.AsServer(() => SectionsFixture.Server<IAssistanceButtonService>().UpdateAssistanceButtonConfiguration(new Sytaro.Business.Entities.AssistanceButtonConfiguration { ButtonLabel = "Call reception" }));
+            var first = UserGroup("Front desk");
+            var second = UserGroup("Back office");
+            var assignments = new EditAssistanceButtonAssignmentsViewModel(_fixture.Shell, new Sytaro.Client.Entities.AssistanceButtonConfiguration { AssistanceButtonConfigurationId = button.AssistanceButtonConfigurationId, ButtonLabel = "Call reception" }, true);
+            var pick = first;
+            _fixture.Dialogs.Answer = dialog =>
+            {
+                var select = Assert.IsType<SelectUserGroupDialogViewModel>(dialog);
+                select.SelectedUserGroup = select.UserGroups.Single(x => x.Key == pick.UserGroupId);
+                select.AffirmativeCommand.Execute().Subscribe();
+            };
+            await assignments.AddUserGroupCommand.Execute();
+            await Eventually.True(() => assignments.UserGroupAssignments.Count == 1, "the assignment is listed");
+
+            pick = second;
+            await assignments.EditUserGroupCommand.Execute(assignments.UserGroupAssignments[0]);
+
+            await Eventually.True(() => assignments.UserGroupAssignments.Count == 1 && assignments.UserGroupAssignments[0].UserGroupId == second.UserGroupId, "only the moved assignment is listed");
+        }
+
+        private Sytaro.Business.Entities.UserGroup UserGroup(string name)
+        {
+            return SectionsFixture.AsServer(() => SectionsFixture.Server<IUserGroupService>().UpdateUserGroup(new Sytaro.Business.Entities.UserGroup { UserGroupName = name, OrganizationGuid = _fixture.MasterOrganization.OrganizationGuid }));
+        }
+
         private async Task<EditAssistanceButtonGeneralViewModel> NewButton(ManageAssistanceButtonsViewModel list)
         {
             var editor = await list.NewButtonCommand.Execute();

@@ -296,6 +296,10 @@ namespace Sytaro.LandeLin.ViewModels
                         Priority = result.Priority
                     };
                     // The row is shown before the server save completes.
+                    if (existingAssignment != null && existingAssignment.UserGroupId != assignment.UserGroupId)
+                    {
+                        _assignmentsSource.Remove(existingAssignment);
+                    }
                     _assignmentsSource.AddOrUpdate(assignment);
 
                     try
