@@ -130,6 +130,8 @@ namespace Sytaro.LandeLin.ViewModels
                 });
             SaveCommand.ThrownExceptions.Subscribe(ex =>
             {
+                this.Log().ErrorException("Error saving System Schedule", ex);
+                MessageBox.Show("Error saving System Schedule. See logs for details");
             });
 
             NewSystemScheduleCommand = ReactiveCommand.CreateFromTask(async (Unit _) =>
@@ -166,6 +168,11 @@ namespace Sytaro.LandeLin.ViewModels
                 // Reached only on cancel, so this always yields null.
                 return newSchedule;
             });
+            NewSystemScheduleCommand.ThrownExceptions.Subscribe(ex =>
+            {
+                this.Log().ErrorException("Error adding System Schedule", ex);
+                MessageBox.Show("Error adding System Schedule. See logs for details");
+            });
 
             // The parameter is the id of the schedule the new filter belongs to. The command
             // yields the dialog result, not the saved filter.
@@ -186,6 +193,11 @@ namespace Sytaro.LandeLin.ViewModels
             });
             NewAuditPullScheduleFilterCommand.Subscribe(
                 async result => { });
+            NewAuditPullScheduleFilterCommand.ThrownExceptions.Subscribe(ex =>
+            {
+                this.Log().ErrorException("Error adding Audit Pull Schedule Filter", ex);
+                MessageBox.Show("Error adding Audit Pull Schedule Filter. See logs for details");
+            });
 
 
             EditSystemScheduleCommand = ReactiveCommand.CreateFromTask(async (SystemSchedule schedule) =>
