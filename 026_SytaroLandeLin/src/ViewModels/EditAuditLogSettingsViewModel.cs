@@ -97,7 +97,7 @@ namespace Sytaro.LandeLin.ViewModels
             GetApplicationSettings.ThrownExceptions.Subscribe(
             ex =>
             {
-                throw ex;
+                System.Diagnostics.Trace.TraceError(ex.ToString());
             });
 
             // Setup Interaction Confirmation Command
@@ -120,15 +120,16 @@ namespace Sytaro.LandeLin.ViewModels
                 if (result.SavedObject != null)
                 {
                     await _saveConfirmation.Handle(string.Format(Core.Properties.Resources.ResourceManager.GetString("Settings_AuditLogSaved", TranslationSource.Instance.CurrentCulture))); // Handles the confirmation
-                    // This assigns the field rather than Configuration, so no property change is
-                    // raised and nothing bound to Configuration reacts to the saved copy.
-                    _configuration = result.SavedObject as SytaroConfiguration;
+                    // This assigns Configuration, so a property change is raised and anything bound
+                    // to Configuration reacts to the saved copy.
+                    Configuration = result.SavedObject as SytaroConfiguration;
                 }
             });
 
             SaveCommand.ThrownExceptions.Subscribe(
             ex =>
             {
+                System.Diagnostics.Trace.TraceError(ex.ToString());
             });
 
             // The header Save button shares SaveCommand's can-execute state, so it is disabled for
