@@ -206,7 +206,7 @@ namespace Sytaro.LandeLin.ViewModels
                     {
                         _controller.IsNew = false;
                         //Re-Initialize Screen with new object
-                        if (HostScreen != null && HostScreen.Router.NavigationStack.Last().GetType() == typeof(IEditControllerGeneralViewModel))
+                        if (HostScreen != null && HostScreen.Router.NavigationStack.Last() is IEditControllerViewModel)
                         {
                             HostScreen.Router.NavigationStack.Remove(HostScreen.Router.NavigationStack.Last());
                             await HostScreen.Router.Navigate.Execute(new ManageControllersDynamicViewModel(HostScreen, _controllerProvider, "Access"));
@@ -237,6 +237,8 @@ namespace Sytaro.LandeLin.ViewModels
             // the global handler, which would otherwise tear down the app.
             SaveCommand.ThrownExceptions.Subscribe(ex =>
             {
+                this.Log().ErrorException("Error saving controller for Edit Controller General", ex);
+                _shellViewModel.StatusUpdate = $"Error saving controller";
             });
 
             this.HeaderCommands = new List<CommandWrapper>()
@@ -358,7 +360,7 @@ namespace Sytaro.LandeLin.ViewModels
             NavigateToFirmwareCommand = ReactiveCommand.Create(() =>
             {
                 var newPage = new ManageFirmwaresViewModel(HostScreen, navigationSource: "Access");
-                HostScreen.Router.Navigate.Execute(newPage);
+                HostScreen.Router.Navigate.Execute(newPage).Subscribe();
             }, canManageController);
             // The empty catch keeps a missing or failing completion handler from escaping the
             // async void callback.
@@ -566,6 +568,11 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 ControllerConnected = result;
                 Controller.Status = result ? "Connected" : "Disconnected";
+            });
+
+            LoadControllerOnline.ThrownExceptions.Subscribe(ex =>
+            {
+                this.Log().ErrorException("Error loading controller connection status for Edit Controller General", ex);
             });
 
             LoadOnlineDoors.Subscribe(result =>
