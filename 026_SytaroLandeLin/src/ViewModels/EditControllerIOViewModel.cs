@@ -337,10 +337,12 @@ namespace Sytaro.LandeLin.ViewModels
                 });
 
             // Subscribing to ThrownExceptions stops ReactiveUI from routing a failed save to its
-            // default exception handler. The exception is dropped here, and no status or dialog is
+            // default exception handler. The exception is logged here and a failure status is
             // shown.
             SaveCommand.ThrownExceptions.Subscribe(ex =>
             {
+                this.Log().Error("Controller I/O Save Error", ex);
+                _shellViewModel.StatusUpdate = "Save failed";
             });
 
             // Only Save appears in the header; the aux output commands are exposed as properties
@@ -420,6 +422,9 @@ namespace Sytaro.LandeLin.ViewModels
                 var result = await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 3, ActionAuxOutputTiming.TurnOff);
                 return result;
             }, isValid);
+
+            foreach (var auxCommand in new[] { TestAuxOutput1Command, AuxOutput1ForceOnCommand, AuxOutput1ForceOffCommand, TestAuxOutput2Command, AuxOutput2ForceOnCommand, AuxOutput2ForceOffCommand, TestAuxOutput3Command, AuxOutput3ForceOnCommand, AuxOutput3ForceOffCommand })
+                auxCommand.ThrownExceptions.Subscribe(ex => this.Log().Error("Aux Output Command Error", ex));
 
         }
 
