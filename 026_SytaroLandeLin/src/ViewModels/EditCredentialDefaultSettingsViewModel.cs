@@ -187,8 +187,11 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 Configuration = x;
             });
-            // Load failures are rethrown here rather than logged like the list loads.
-            GetApplicationSettings.ThrownExceptions.Subscribe((ex) => { throw ex; });
+            // Load failures are logged like the list loads.
+            GetApplicationSettings.ThrownExceptions.Subscribe((ex) =>
+            {
+                this.Log().ErrorException("Loading application settings failed.", ex);
+            });
 
 
             _saveConfirmation = new Interaction<string, bool>();
@@ -212,9 +215,11 @@ namespace Sytaro.LandeLin.ViewModels
                     this._configuration = result.SavedObject as SytaroConfiguration;
                 }
             });
-            // Save failures are observed and discarded. No confirmation appears, and the command
-            // stays usable.
-            SaveCommand.ThrownExceptions.Subscribe(ex =>{});
+            // Save failures are logged. No confirmation appears, and the command stays usable.
+            SaveCommand.ThrownExceptions.Subscribe(ex =>
+            {
+                this.Log().ErrorException("Saving application settings failed.", ex);
+            });
 
 
 
