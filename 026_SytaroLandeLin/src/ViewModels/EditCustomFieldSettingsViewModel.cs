@@ -65,7 +65,7 @@ namespace Sytaro.LandeLin.ViewModels
                 });
             GetApplicationSettings
                 .ThrownExceptions
-                .Subscribe(ex => throw ex);
+                .Subscribe(ex => this.Log().ErrorException("Loading application settings failed.", ex));
 
             _saveConfirmation = new Interaction<string, bool>();
             _validationError = new Interaction<string, bool>();
@@ -105,7 +105,7 @@ namespace Sytaro.LandeLin.ViewModels
                 });
             SaveCommand
                 .ThrownExceptions
-                .Subscribe(ex => { });
+                .Subscribe(async ex => await _validationError.Handle(ex.Message ?? string.Empty));
 
             HeaderCommands = new List<CommandWrapper>() {
                 new CommandWrapper() { Content = Core.Properties.Resources.ResourceManager.GetString("Save", TranslationSource.Instance.CurrentCulture), Command = SaveCommand }
