@@ -115,7 +115,7 @@ namespace Sytaro.LandeLin.ViewModels
             GetApplicationSettings.ThrownExceptions.Subscribe(
             ex =>
             {
-                throw ex;
+                this.Log().ErrorException("Error Loading Application Settings", ex);
             });
 
             // Setup Interaction Confirmation Command
@@ -144,6 +144,7 @@ namespace Sytaro.LandeLin.ViewModels
             SaveCommand.ThrownExceptions.Subscribe(
             ex =>
             {
+                this.Log().ErrorException("Error Saving Digital ID Settings", ex);
             });
 
             // Fetches the logo media currently stored by the provider. Failures are only logged,
@@ -172,14 +173,14 @@ namespace Sytaro.LandeLin.ViewModels
                 .Select(a => System.Reactive.Unit.Default)
                 .InvokeCommand(this, x => x.LoadDigitalIdLogoCommand);
 
-            // Configuration is observed only so the value is recomputed when it changes. The
-            // result is just the permission flag.
+            // Configuration is observed so the value is recomputed when it changes. The result
+            // needs the permission flag and a loaded configuration with digital ID settings.
             IObservable<bool> AddLogoEnabled =
-                this.WhenAnyValue(x => x.Configuration, x => x.HasManagementPermissions, (u, p) => p);
+                this.WhenAnyValue(x => x.Configuration, x => x.HasManagementPermissions, (u, p) => p && u != null && u.DigitalIdSettings != null);
 
             AddDigitalIdLogoCommand = ReactiveCommand.CreateFromTask(async _ =>
             {
-                var media = await Task.Run(() =>
+                var media = await Task.Factory.StartNew(() =>
                 {
                     var ofd = new OpenFileDialog();
                     ofd.DefaultExt = ".png";
@@ -225,7 +226,10 @@ namespace Sytaro.LandeLin.ViewModels
                     }
                     else
                         return null;
-                });
+                }
+                , CancellationToken.None
+                , TaskCreationOptions.None
+                , TaskScheduler.FromCurrentSynchronizationContext());
 
                 return media;
             }, AddLogoEnabled);
