@@ -116,8 +116,7 @@ namespace Sytaro.LandeLin.ViewModels
                 Configuration = x;
             });
 
-            //All exceptions are unhandled (at least for now)
-            GetApplicationSettings.ThrownExceptions.Subscribe(ex => throw ex);
+            GetApplicationSettings.ThrownExceptions.Subscribe(ex => System.Diagnostics.Trace.TraceError("Loading door default settings failed: {0}", ex));
 
             //Legacy setting - if this is set, add the legacy mode to the filter for the combo box
             this.WhenAnyValue(x => x.Configuration)
@@ -151,6 +150,7 @@ namespace Sytaro.LandeLin.ViewModels
             });
             SaveCommand.ThrownExceptions.Subscribe(ex =>
             {
+                System.Diagnostics.Trace.TraceError("Saving door default settings failed: {0}", ex);
             });
 
             HeaderCommands = new List<CommandWrapper>()
