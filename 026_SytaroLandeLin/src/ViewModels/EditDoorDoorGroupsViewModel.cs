@@ -287,6 +287,8 @@ namespace Sytaro.LandeLin.ViewModels
 
             RemoveDoorGroupFromDoor.Subscribe(a => { this.Log().Info("Door Group removed from Door"); });
 
+            RemoveDoorGroupFromDoor.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error removing door group from door", ex));
+
             NavigateToDoorGroupCommand = ReactiveCommand.CreateFromTask(async (DoorGroup selectedDoorGroup) =>
             {
                 // Null groups and unsaved or placeholder entries (id 0 or below) are ignored.
