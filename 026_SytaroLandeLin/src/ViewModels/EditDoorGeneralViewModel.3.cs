@@ -23,13 +23,14 @@ namespace Sytaro.LandeLin.ViewModels
         public async Task<GenericSaveEventArgs> SaveDoor()
         {
             var requestSave = await _doorProvider.SaveDoorAsync(Door);
+            Door savedDoor = null;
 
             // The template is applied only after the door itself is saved, and only when the
             // template id differs from the last applied one.
-            if (HasAppliedDoorTemplateIdChanged())
+            if (requestSave.SavedObject != null && HasAppliedDoorTemplateIdChanged())
             {
                 // save door template changes
-                var savedDoor = await _doorTemplateProvider.ApplyTemplateToDoorAsync(Door.DoorId, Door.AppliedDoorTemplateId);
+                savedDoor = await _doorTemplateProvider.ApplyTemplateToDoorAsync(((Door)requestSave.SavedObject).DoorId, Door.AppliedDoorTemplateId);
                 MergeDoor(savedDoor);
                 // Record the applied id so the next save does not apply the same template again.
                 _originalAppliedDoorTemplateId = Door.AppliedDoorTemplateId;
@@ -45,6 +46,7 @@ namespace Sytaro.LandeLin.ViewModels
                     // Replace the local door with the saved object so that auto-enrolment and the
                     // next view use the stored door and its assigned id.
                     _door = (Door)requestSave.SavedObject;
+                    if (savedDoor != null) MergeDoor(savedDoor);
                     await AutoEnrollDoorToDoorGroupsAsync(_door);
                     // Enrolment runs while the door is still flagged as new; the flag is cleared
                     // only afterwards.
@@ -115,8 +117,6 @@ namespace Sytaro.LandeLin.ViewModels
             // Ask before sending, because the clear-logs choice is part of the pull request.
             bool ClearLogs = await _clearLogsAfterPullPrompt.Handle("");
 
-            // Request for log activities remotely
-            bool PullLogsSuccess = await _doorProvider.SendRemotePullLogsMessageAsync(Door.DoorId, uuid, ClearLogs);
 
             // Set current door status so we can present the progress to the user
             if (CurrentDoorStatusVM != null)
@@ -127,6 +127,9 @@ namespace Sytaro.LandeLin.ViewModels
             CurrentDoorStatusVM.CurrentLockMessageType = Core.Enums.LockMessageType.LM_REQUEST_AUDITS;
             CurrentDoorStatusVM.CurrentLockMessageUuid = uuid;
             CurrentDoorStatusVM.CurrentLockMessageUuid = uuid;
+
+            // Request for log activities remotely
+            bool PullLogsSuccess = await _doorProvider.SendRemotePullLogsMessageAsync(Door.DoorId, uuid, ClearLogs);
 
             // Show progress dialog
             var progressVM = new BridgeProgressDialogViewModel(HostScreen, Core.Properties.Resources.ResourceManager.GetString("DoorBridgePullingLogs", Core.Localization.TranslationSource.Instance.CurrentCulture), "", CurrentDoorStatusVM);
