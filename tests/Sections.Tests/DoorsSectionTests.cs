@@ -86,6 +86,16 @@ namespace Sections.Tests
             Assert.NotEmpty(await general.LoadDoorTemplates.Execute());
         }
 
+        [Fact]
+        public async Task Editor_ShowsTheButtonOptionsOfAMortiseButtonDoor()
+        {
+            var created = SectionsFixture.AsServer(() => SectionsFixture.Server<IDoorService>().UpdateDoor(new Sytaro.Business.Entities.Door { Name = "Reception", LockType = LockType.Mortise, HardwareVariant = HardwareVariant.Button }));
+
+            var general = await Editor(new SimpleDoor { DoorId = created.DoorId });
+
+            Assert.True(general.HasMortiseButtonProperties);
+        }
+
         /// <summary>
         /// The door's general tab as the list's edit command opens it.
         /// </summary>

@@ -636,7 +636,7 @@ namespace Sytaro.LandeLin.ViewModels
         public bool HasMortiseDeadboltProperties => _hasMortiseDeadboltProperties.Value;
 
         public bool IsMortiseDeadboltLockdownEnabled => _isMortiseDeadboltLockdownEnabled.Value;
-        public bool HasMortiseButtonProperties => _hasMortiseDeadboltProperties.Value;
+        public bool HasMortiseButtonProperties => _hasMortiseButtonProperties.Value;
         public bool HasInteriorButtonProperties => _hasInteriorButtonProperties.Value;
 
         public bool HasButtonLockdownProperties => _hasButtonLockdownProperties.Value;
