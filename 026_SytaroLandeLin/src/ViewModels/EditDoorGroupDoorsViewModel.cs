@@ -261,6 +261,12 @@ namespace Sytaro.LandeLin.ViewModels
 				this.Log().Info("Door removed from DoorGroup");
 			});
 
+			RemoveDoorFromDoorGroup.ThrownExceptions.Subscribe(ex =>
+			{
+				this.Log().Error("Could not remove door");
+				this.Log().DebugException("Could not remove door", ex);
+			});
+
 			// Navigate to the Add/Edit Door page for the given Door
 			NavigateToDoorCommand = ReactiveCommand.CreateFromTask<SimpleKeyValueWithOrganization, Unit>(async selectedDoor =>
             {
