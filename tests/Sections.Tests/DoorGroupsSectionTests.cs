@@ -2,7 +2,10 @@ using System;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
+using ReactiveUI;
+using Splat;
 using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.ViewModels;
 using Xunit;
 
@@ -51,6 +54,24 @@ namespace Sections.Tests
             answer = true;
             Assert.Equal("Loading docks", await list.RemoveDoorGroupCommand.Execute(row));
             Assert.DoesNotContain(ServerGroups(), g => g.DoorGroupId == created.DoorGroupId);
+        }
+
+        [Fact]
+        public async Task Editor_SavesAnEditMadeAfterASave()
+        {
+            var provider = Locator.Current.GetService<IDoorGroupProvider>();
+            var group = (Sytaro.Client.Entities.DoorGroup)(await provider.SaveDoorGroupAsync(new Sytaro.Client.Entities.DoorGroup { DoorGroupName = "Stairwells", OrganizationGuid = _fixture.MasterOrganization.OrganizationGuid })).SavedObject;
+            var general = new EditDoorGroupGeneralViewModel(_fixture.Shell, group, true, provider);
+            general.SaveConfirmation.RegisterHandler(interaction => interaction.SetOutput(true));
+            Sytaro.Client.Entities.DoorGroup shown = null;
+            general.WhenAnyValue(x => x.DoorGroup).Subscribe(x => shown = x);
+
+            await general.SaveCommand.Execute();
+            await Eventually.True(() => general.DoorGroup != group, "the saved group is taken");
+            shown.DoorGroupName = "Stairwells north";
+            await general.SaveCommand.Execute();
+
+            Assert.Contains(ServerGroups(), g => g.DoorGroupId == group.DoorGroupId && g.DoorGroupName == "Stairwells north");
         }
 
         private static Sytaro.Business.Entities.DoorGroup[] ServerGroups()

@@ -95,7 +95,7 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     // Keeps the returned instance so that a newly created group passes its
                     // assigned id to the editor it reopens in.
-                    _doorGroup = result.SavedObject as DoorGroup;
+                    DoorGroup = result.SavedObject as DoorGroup;
 
                     // Waits for the view to acknowledge before navigating. The bool answer is
                     // ignored, so navigation happens whatever the reply.
