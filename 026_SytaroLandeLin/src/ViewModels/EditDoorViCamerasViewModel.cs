@@ -231,6 +231,11 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 this.Log().Info("Camera removed from Door");
             });
+            RemoveCameraFromDoor.ThrownExceptions.Subscribe(ex =>
+            {
+                this.Log().Error("Error Removing Camera");
+                this.Log().DebugException($"Could not remove camera from Door \"{door.Name}\"", ex);
+            });
 
             ExpandImage = ReactiveCommand.CreateFromTask(async (ViCamera selectedCamera) =>
             {
@@ -238,6 +243,11 @@ namespace Sytaro.LandeLin.ViewModels
                     await _videoIntegrationProvider.GetCameraThumbnailAsync(selectedCamera.ViCameraId, -1, width: 800);
                 BitmapSource image = ImageHelper.LoadImage(media, "\\Resources\\Blank.jpg");
                 return image;
+            });
+            ExpandImage.ThrownExceptions.Subscribe(ex =>
+            {
+                this.Log().Error("Error Expanding Camera Image");
+                this.Log().DebugException("Could not load camera image", ex);
             });
             ExpandImage.Subscribe(result =>
             {
