@@ -147,6 +147,10 @@ namespace Sytaro.LandeLin.ViewModels
                     }
                 });
             RemoveLocation.Subscribe();
+            RemoveLocation.ThrownExceptions.Subscribe(ex =>
+            {
+                this.Log().ErrorException("Error removing location", ex);
+            });
         }
         #endregion
         public IScreen HostScreen { get; protected set; }
