@@ -173,15 +173,22 @@ namespace Sytaro.LandeLin.ViewModels
                 async _ => {
                     var result = await _operatorProvider.RegisterAsync(Operator, SetPasswordVM.NewPassword);
                     // The role is added only after registration returns an Operator with a
-                    // positive id and a role is selected. If AddRoleAsync throws, the command
-                    // fails and the subscriber below does not run, even though the operator was
-                    // registered.
+                    // positive id and a role is selected. If AddRoleAsync throws, the error is
+                    // logged and the result is still returned, so the subscriber below runs for
+                    // the registered operator.
                     if (result?.SavedObject != null && SelectedRole != null)
                     {
                         var operatorId = (result.SavedObject as Operator)?.OperatorUserId ?? 0;
                         if (operatorId > 0)
                         {
-                            await _operatorProvider.AddRoleAsync(operatorId, SelectedRole.Value);
+                            try
+                            {
+                                await _operatorProvider.AddRoleAsync(operatorId, SelectedRole.Value);
+                            }
+                            catch (Exception ex)
+                            {
+                                this.Log().ErrorException("Error Adding Role To New Operator ", ex);
+                            }
                         }
                     }
                     return result;
