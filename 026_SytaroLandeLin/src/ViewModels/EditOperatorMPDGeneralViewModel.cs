@@ -96,7 +96,7 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     // The instance returned by the provider replaces the edited one as the current
                     // device.
-                    _operatorMPD = result.SavedObject as OperatorMPD;
+                    OperatorMPD = result.SavedObject as OperatorMPD;
                     // The view must register a handler for SaveConfirmation. The status text and
                     // navigation wait until that handler completes.
                     await _saveConfirmation.Handle(string.Format(Sytaro.Core.Properties.Resources.ResourceManager.GetString("MobileDeviceSaveConfirm", TranslationSource.Instance.CurrentCulture)));
@@ -114,6 +114,8 @@ namespace Sytaro.LandeLin.ViewModels
             });
             SaveCommand.ThrownExceptions.Subscribe(ex =>
             {
+                this.Log().ErrorException("Error saving mobile device for Edit Mobile Device General", ex);
+                _shellViewModel.StatusUpdate = ex.Message;
             });
 
 
@@ -126,8 +128,18 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 // The link is removed on the in-memory device first, so the save sends a null
                 // MPDId.
+                var previousMPDId = OperatorMPD.MPDId;
                 OperatorMPD.MPDId = null;
-                GenericSaveEventArgs result = await _operatorMPDProvider.SaveOperatorMPDAsync(OperatorMPD);
+                GenericSaveEventArgs result;
+                try
+                {
+                    result = await _operatorMPDProvider.SaveOperatorMPDAsync(OperatorMPD);
+                }
+                catch
+                {
+                    OperatorMPD.MPDId = previousMPDId;
+                    throw;
+                }
                 return result;
 
             }, canClearMPDId);
@@ -136,7 +148,7 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 if (result.SavedObject != null)
                 {
-                    _operatorMPD = result.SavedObject as OperatorMPD;
+                    OperatorMPD = result.SavedObject as OperatorMPD;
                     await _saveConfirmation.Handle(string.Format(Sytaro.Core.Properties.Resources.ResourceManager.GetString("MobileDeviceSaveConfirm", TranslationSource.Instance.CurrentCulture)));
                     if (result.IsNew)
                     {
@@ -149,6 +161,8 @@ namespace Sytaro.LandeLin.ViewModels
             });
             ClearMPDIdCommand.ThrownExceptions.Subscribe(ex =>
             {
+                this.Log().ErrorException("Error clearing device link for Edit Mobile Device General", ex);
+                _shellViewModel.StatusUpdate = ex.Message;
             });
 
             // This uses the same save and the same enabling rules as SaveCommand, and its result
