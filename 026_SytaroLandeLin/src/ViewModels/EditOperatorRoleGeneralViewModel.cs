@@ -107,7 +107,7 @@ namespace Sytaro.LandeLin.ViewModels
                 this.Log().ErrorException("Error Saving Operator Role", ex);
             });
 
-            if (OperatorRole.IsNew)
+            if (OperatorRole == null || OperatorRole.IsNew)
             {
                 HeaderCommands = new List<CommandWrapper>
                 {
