@@ -45,7 +45,7 @@ namespace Sytaro.LandeLin.ViewModels
                 .Subscribe(x => Configuration = x);
             GetApplicationSettings
                 .ThrownExceptions
-                .Subscribe(ex => throw ex);
+                .Subscribe(ex => LogHost.Default.Error(ex.ToString()));
 
             _saveConfirmation = new Interaction<string, bool>();
             // Save is enabled only while HasManagementPermissions is true.
@@ -72,12 +72,16 @@ namespace Sytaro.LandeLin.ViewModels
                         // the newly selected language.
                         var restartWarning = Core.Properties.Resources.ResourceManager.GetString("Settings_Saved", TranslationSource.Instance.CurrentCulture);
                         await _saveConfirmation.Handle(string.Format(restartWarning));
-                        _configuration = result.SavedObject as SytaroConfiguration;
+                        Configuration = result.SavedObject as SytaroConfiguration;
                     }
                 });
             SaveCommand
                 .ThrownExceptions
-                .Subscribe(ex => { });
+                .Subscribe(ex =>
+                {
+                    this.Log().ErrorException("Error Saving System Settings", ex);
+                    Locator.Current.GetService<ShellViewModel>().StatusUpdate = Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError", TranslationSource.Instance.CurrentCulture);
+                });
 
             HeaderCommands = new List<CommandWrapper>() {
                 new CommandWrapper() { Content = Core.Properties.Resources.ResourceManager.GetString("Save", TranslationSource.Instance.CurrentCulture), Command = SaveCommand }
