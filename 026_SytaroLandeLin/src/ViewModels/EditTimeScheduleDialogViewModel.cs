@@ -560,7 +560,6 @@ namespace Sytaro.LandeLin.ViewModels
             CancelCommand.ThrownExceptions.Subscribe(ex =>
                     {
                         this.Log().ErrorException("Cancel Error", ex);
-                        throw ex;
                     });
             #endregion
 
