@@ -202,7 +202,7 @@ namespace Sytaro.LandeLin.ViewModels
             // portrait is stored against an existing user.
             AddPortraitCommand = ReactiveCommand.CreateFromTask(async _ =>
             {
-                Entities.Media media = await Task.Run(() =>
+                Entities.Media media = await Observable.Start(() =>
                 {
                     var newMedia = new Entities.Media();
 
@@ -247,7 +247,7 @@ namespace Sytaro.LandeLin.ViewModels
                         return newMedia;
                     }
                     return null;
-                });
+                }, RxApp.MainThreadScheduler);
 
                 return media;
             }, canSave);
