@@ -206,6 +206,11 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 this.Log().Info("User removed from UserGroup");
             });
+            this.RemoveUserFromUserGroup.ThrownExceptions.Subscribe(ex =>
+            {
+                this.Log().Error("Could not remove user from UserGroup");
+                this.Log().DebugException("Could not remove user from UserGroup", ex);
+            });
 
             this.NavigateToUserCommand = ReactiveCommand.CreateFromTask<SimpleKeyValuePair, Unit>(async selectedUser =>
             {
