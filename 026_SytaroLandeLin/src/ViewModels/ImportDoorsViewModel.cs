@@ -643,8 +643,7 @@ namespace Sytaro.LandeLin.ViewModels
 
             csv.Context.RegisterClassMap(new ImportDoorDTOClassMap(dynamicHeader));
 
-            // If reading throws here, the error is only logged and ImportDoors is returned as
-            // null.
+            // If reading throws here, the error is logged and passed on to the caller.
             try
             {
               var result = csv.GetRecords<ImportDoorDTO>();
@@ -679,6 +678,7 @@ namespace Sytaro.LandeLin.ViewModels
 
               LogHost.Log(this).ErrorException("There was an error reading the CSV file", ex);
 
+              throw;
             }
 
           }
@@ -707,12 +707,13 @@ namespace Sytaro.LandeLin.ViewModels
 
     private async Task ReadCSV()
     {
-      var props = typeof(ImportDoorGroupDTO).GetProperties();
+      var props = typeof(ImportDoorDTO).GetProperties();
 
       foreach (var prop in props)
       {
         ColumnVisibility[prop.Name] = true;
       }
+      ColumnVisibility["CustomFields"] = false;
 
       HasCSVLoaded = false;
 
