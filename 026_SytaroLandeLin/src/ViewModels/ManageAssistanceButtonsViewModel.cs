@@ -160,6 +160,10 @@ namespace Sytaro.LandeLin.ViewModels
                 .ObserveOn(RxApp.MainThreadScheduler)
                 .ToProperty(this, x => x.EnableOrganizations);
 
+            _selectedOrgGuid = this.WhenAnyValue(x => x._clientStateProvider.SelectedOrganizationGuid)
+                .ObserveOn(RxApp.MainThreadScheduler)
+                .ToProperty(this, x => x.SelectedOrgGuid);
+
             // Bind the provider's collection to an observable collection
             _cleanUp.Add(
                 _buttonProvider.All.Connect()
@@ -207,7 +211,7 @@ namespace Sytaro.LandeLin.ViewModels
             // Refresh when this view model becomes active
             this.WhenAnyObservable(x => x.HostScreen.Router.CurrentViewModel)
                 .Where(vm => vm == this)
-                .SelectMany(a => RefreshCommand.Execute())
+                .SelectMany(a => RefreshCommand.Execute().Catch(Observable.Empty<Unit>()))
                 .Subscribe()
                 .DisposeWith(_cleanUp);
 
