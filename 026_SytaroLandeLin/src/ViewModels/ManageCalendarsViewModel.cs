@@ -333,8 +333,8 @@ namespace Sytaro.LandeLin.ViewModels
                 );
 
             // A null argument creates a new calendar in the selected organization, or in the
-            // master organization when none is selected. Only a confirmed dialog saves it, but the
-            // calendar is returned either way.
+            // master organization when none is selected. Only a confirmed dialog saves it. A
+            // cancelled new calendar returns the current selection instead.
             SetCalendar = ReactiveCommand.CreateFromTask<Calendar, Calendar>(async calendar =>
             {
                 bool isNew = false;
@@ -354,6 +354,10 @@ namespace Sytaro.LandeLin.ViewModels
                 if (dialogResult != null)
                 {
                     calendar = _calendarProvider.SaveCalendar(calendar);
+                }
+                else if (isNew)
+                {
+                    calendar = SelectedCalendar;
                 }
                 return calendar;
 
