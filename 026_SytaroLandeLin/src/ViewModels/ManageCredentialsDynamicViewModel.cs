@@ -348,7 +348,8 @@ namespace Sytaro.LandeLin.ViewModels
             .ObserveOn(RxApp.MainThreadScheduler)
             .Bind(out _credentials, 25)
             .DisposeMany()
-            .Subscribe();
+            .Subscribe()
+            .DisposeWith(_cleanUp);
 
             // Publish shares one subscription to the selection between the text query and the
             // bound list. Nothing flows until Connect is called below.
@@ -420,11 +421,12 @@ namespace Sytaro.LandeLin.ViewModels
                 // The whole edit runs on the thread pool, and each selected credential is fetched
                 // and saved one at a time. Only the filtered, visible list is walked, so a
                 // selected credential hidden by the current filters is not edited.
+                var credentialsSnapshot = Credentials?.ToList();
                 await Task.Run(() =>
                 {
-                    if (Credentials != null)
+                    if (credentialsSnapshot != null)
                     {
-                        foreach (var credentialDTO in Credentials)
+                        foreach (var credentialDTO in credentialsSnapshot)
                         {
                             if (credentialDTO.IsSelected)
                             {
@@ -490,7 +492,7 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 ShowAdvancedSearch = false;
                 ShowDefault = true;
-                RefreshCommand.Execute();
+                RefreshCommand.Execute().Subscribe();
             });
 
             CloseAdvancedSearchCommand.Subscribe();
@@ -508,7 +510,7 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 ShowAdvancedEdit = false;
                 ShowDefault = true;
-                RefreshCommand.Execute();
+                RefreshCommand.Execute().Subscribe();
             });
 
             CloseAdvancedEditCommand.Subscribe();
@@ -524,6 +526,8 @@ namespace Sytaro.LandeLin.ViewModels
                     SavedAdvancedSearchCriteriaList.Add(filterGroup);
                 }
             });
+
+            SaveAdvancedSearchCriteria.ThrownExceptions.Subscribe(ex => { this.Log().ErrorException("Error saving advanced search criteria", ex); });
 
             LoadSelectedSavedAdvancedSearch = ReactiveCommand.Create<AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string>, Unit>(item =>
             {
@@ -711,8 +715,8 @@ namespace Sytaro.LandeLin.ViewModels
                 .Select(x => Unit.Default)
                 .InvokeCommand(this, x => x.LoadSavedAdvancedSearchCriteria);
 
-            // This is the only subscription added to _cleanUp, so OnDispose releases only this
-            // one.
+            // This subscription is added to _cleanUp, along with the credential list pipeline,
+            // and OnDispose releases them.
             this.WhenAnyValue(vm => vm._clientStateProvider.EnableOrganizations)
                 .ToProperty(this, x => x.EnableOrganizations, out _enableOrganizations)
                 .DisposeWith(_cleanUp);
@@ -845,7 +849,7 @@ namespace Sytaro.LandeLin.ViewModels
   
         public void Dispose()
         {
-            RunDispose();
+            RunDispose().Dispose();
         }
 
         private IDisposable RunDispose()
