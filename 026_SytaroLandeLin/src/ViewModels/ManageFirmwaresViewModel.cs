@@ -282,6 +282,8 @@ namespace Sytaro.LandeLin.ViewModels
 
                 // Refresh list command
                 RefreshCommand = ReactiveCommand.CreateFromTask((a) => _firmwareProvider.RefreshAsync());
+                RefreshCommand.ThrownExceptions
+                    .Subscribe(ex => this.Log().ErrorException("Error refreshing controller firmware list", ex));
                 // Subscribe to report
                 RefreshCommand
                     .Subscribe(a =>
@@ -339,6 +341,8 @@ namespace Sytaro.LandeLin.ViewModels
                 DeleteSelectedControllerFirmwaresCommand
                     .Subscribe(result =>
                     {
+                        if (!result.Any())
+                            return;
                         // Collect the names
                         var names = Resources.ResourceManager.GetString("FirmwareDeletedMessage", TranslationSource.Instance.CurrentCulture) + " ";
                         // Each name is followed by a comma, e.g. "Deleted 1.0,1.1,".
@@ -446,8 +450,12 @@ namespace Sytaro.LandeLin.ViewModels
                 var ids = controllerFirmwares.Select(x => x.ControllerFirmwareId);
                 _firmwareProvider.DeleteControllerFirmwares(ids);
             }
+            else
+            {
+                names.Clear();
+            }
 
-            // Returns the collected versions whether or not the user confirmed.
+            // Returns the collected versions, or an empty list if the user declined.
             return names;
         }
     }
