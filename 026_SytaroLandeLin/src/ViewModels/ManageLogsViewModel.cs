@@ -345,6 +345,9 @@ namespace Sytaro.LandeLin.ViewModels
 					this.Log().Debug("===Log: Total Memory after RefreshCommand " + GC.GetTotalMemory(true));
 				});
 
+			RefreshCommand.ThrownExceptions.Subscribe(
+				ex => this.Log().ErrorException("Error refreshing log list", ex));
+
 			EditLogCommand = ReactiveCommand.Create<AuditLog, Unit>(log =>
 			{
 				HostScreen.Router.Navigate.Execute(new EditLogViewModel(screen, log, _auditLogProvider, 0, "Logs")).Subscribe();
@@ -515,8 +518,10 @@ namespace Sytaro.LandeLin.ViewModels
 				EnableVideoIntegration = result;
 				return EnableVideoIntegration;
 			});
+			GetIsVideoIntegrationEnabled.ThrownExceptions.Subscribe(
+				ex => this.Log().ErrorException("Error reading video integration setting", ex));
 			// The video integration setting is read once, at construction.
-			GetIsVideoIntegrationEnabled.Execute().Subscribe().DisposeWith(_cleanUp);
+			GetIsVideoIntegrationEnabled.Execute().Subscribe(_ => { }, _ => { }).DisposeWith(_cleanUp);
 
 			ToggleTimeZoneCommand = ReactiveCommand.Create<int, Unit>(selectedIndex =>
 			{
@@ -581,7 +586,7 @@ namespace Sytaro.LandeLin.ViewModels
 				// Filter results are cleared before the refresh so the refreshed list is no longer
 				// limited to the search.
 				_auditLogProvider.ClearFilterResults();
-				RefreshCommand.Execute().Subscribe();
+				RefreshCommand.Execute().Subscribe(_ => { }, _ => { });
 			});
 			CloseAdvancedSearch.Subscribe();
 		}
