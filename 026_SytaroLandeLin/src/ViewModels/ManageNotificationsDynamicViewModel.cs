@@ -139,6 +139,9 @@ namespace Sytaro.LandeLin.ViewModels
 
             RefreshCommand = ReactiveCommand.CreateFromTask(_ => _notificationProvider.RefreshAsync());
             RefreshCommand.Subscribe(_ => { });
+            RefreshCommand.ThrownExceptions.Subscribe(ex => {
+                this.Log().ErrorException("Error on refresh notifications", ex);
+            });
 
             RemoveNotificationCommand = ReactiveCommand.CreateFromTask<NotificationTrigger, string>(async notification => {
                 var result = await RemoveNotificationAsync(notification);
@@ -201,7 +204,7 @@ namespace Sytaro.LandeLin.ViewModels
 
         void IDisposable.Dispose()
         {
-            _cleanUp.Dispose();
+            _cleanUp?.Dispose();
         }
     }
 }
