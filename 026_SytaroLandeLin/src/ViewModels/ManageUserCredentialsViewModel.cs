@@ -161,7 +161,7 @@ namespace Sytaro.LandeLin.ViewModels
                 if (EditCredentialVM != null)
                 {
                     // Close the credential edit and return to this view.
-                    CloseCredentialCommand.Execute(Unit.Default);
+                    CloseCredentialCommand.Execute(Unit.Default).Subscribe();
                 }
                 
             });
@@ -217,15 +217,15 @@ namespace Sytaro.LandeLin.ViewModels
             LoadCommand.ThrownExceptions
                 .Subscribe(ex => LogHost.Log(this).ErrorException("Error loading user credentials", ex));
 
-            NewCredentialCommand = ReactiveCommand.Create(() =>
+            NewCredentialCommand = ReactiveCommand.CreateFromTask(async () =>
             {
                 var currentCredential = new Credential(user.UserId);
 
-                // Blocks on the async call, then tries the synchronous getter if that still yields
+                // Awaits the async call, then tries the synchronous getter if that still yields
                 // null.
                 if (Configuration == null)
                 {
-                    Configuration = _settingsProvider.GetApplicationConfigurationAsync().Result;
+                    Configuration = await _settingsProvider.GetApplicationConfigurationAsync();
                 }
 
                 if (Configuration == null)
