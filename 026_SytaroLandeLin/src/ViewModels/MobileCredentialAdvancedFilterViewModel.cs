@@ -240,6 +240,16 @@ namespace Sytaro.LandeLin.ViewModels
                     {
                         Users.Add(usr);
                     }
+
+                    // A user-type row shows the users that have just been loaded.
+                    if (IsPropertyType(PropertySearchType.User, Filter.SearchProperty))
+                    {
+                        SelectedPropertyValueOptions.Clear();
+                        foreach (var user in Users)
+                        {
+                            SelectedPropertyValueOptions.Add(user);
+                        }
+                    }
                 }
             });
             // Observing ThrownExceptions keeps ReactiveUI from passing a failed load to its
@@ -251,7 +261,7 @@ namespace Sytaro.LandeLin.ViewModels
             
             RemoveFilter = ReactiveCommand.Create(() =>
             {
-                MobileCredentialAdvancedFilterGroupVM.RemoveFilter.Execute(Filter);
+                MobileCredentialAdvancedFilterGroupVM.RemoveFilter.Execute(Filter).Subscribe();
             });
             RemoveFilter.Subscribe();
 
@@ -269,9 +279,8 @@ namespace Sytaro.LandeLin.ViewModels
             foreach (UsingRule r in Enum.GetValues(typeof(UsingRule)))
             {
                 var attrib = Sytaro.Core.Enums.AdvancedFilter.EnumHelper.GetAttributeOfType<PropertySearchTypeAttribute>(r);
-                // Enumeration stops at the first rule without the attribute, so the member order
-                // of UsingRule decides which rules can ever be offered.
-                if (attrib == null) break;
+                // A rule without the attribute is skipped.
+                if (attrib == null) continue;
                 foreach (var se in attrib.PropertySearchType)
                 {
                     if (se == searchType)
