@@ -133,6 +133,10 @@ namespace Sytaro.LandeLin.ViewModels
                 return Unit.Default;
             });
             RemoveSavedAdvancedSearchCriteria.Subscribe();
+            RemoveSavedAdvancedSearchCriteria.ThrownExceptions.Subscribe(ex =>
+            {
+                this.Log().ErrorException("Error removing door advanced search criteria", ex);
+            });
             #endregion
         }
 
