@@ -111,9 +111,15 @@ namespace Sytaro.LandeLin.ViewModels
                 .Subscribe((x) =>
                 {
                     filterList.Clear();
-                    filterList.AddRange(x.Filters);
+                    if (x.Filters != null)
+                    {
+                        filterList.AddRange(x.Filters);
+                    }
                     subFilterGroupList.Clear();
-                    subFilterGroupList.AddRange(x.SubFilterGroups);
+                    if (x.SubFilterGroups != null)
+                    {
+                        subFilterGroupList.AddRange(x.SubFilterGroups);
+                    }
                 });
 
             AddFilter = ReactiveCommand.Create(() =>
