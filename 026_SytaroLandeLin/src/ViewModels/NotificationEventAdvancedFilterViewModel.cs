@@ -307,7 +307,7 @@ namespace Sytaro.LandeLin.ViewModels
 
                 if (propertyAttribute == null)
                 {
-                    break;
+                    continue;
                 }
 
                 foreach (var type in propertyAttribute.PropertySearchType)
