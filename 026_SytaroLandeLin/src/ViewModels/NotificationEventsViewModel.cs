@@ -41,7 +41,7 @@ namespace Sytaro.LandeLin.ViewModels
         public ReadOnlyObservableCollection<NotificationEvent> NotificationEvents => _notificationEvents;
 
         private ObservableAsPropertyHelper<bool> _hasMoreItems;
-        public bool HasMoreItems => _hasMoreItems.Value;
+        public bool HasMoreItems => _hasMoreItems?.Value ?? false;
 
         #endregion
 
@@ -73,6 +73,7 @@ namespace Sytaro.LandeLin.ViewModels
             // must be passed in, because it is dereferenced right below.
             _notificationEventProvider = notificationEventProvider;
             _cleanUp = new CompositeDisposable();
+            HostScreen = screen;
 
 
             List<string> crumbs = new List<string> { "View All", _title, };
