@@ -96,6 +96,18 @@ namespace Sections.Tests
             await Eventually.True(() => events.NotificationEvents.Any(x => x.NotificationEventId == notificationEvent.NotificationEventId && x.NotificationMessage == "Door held open"), "the server's event is listed");
         }
 
+        [Fact]
+        public async Task RecipientDialog_TakesNoGroupAsAUser()
+        {
+            var dialog = new RecipientDialogViewModel(_fixture.Shell, new Sytaro.Client.Entities.Recipient());
+            dialog.IsUserGroupSelected = true;
+            dialog.Recipient.UserGroupId = 7;
+
+            dialog.IsUserGroupSelected = false;
+
+            Assert.False(await dialog.AffirmativeCommand.CanExecute.FirstAsync());
+        }
+
         private async Task<EditNotificationGeneralViewModel> NewNotification(ManageNotificationsDynamicViewModel list)
         {
             await list.NewNotificationCommand.Execute();

@@ -79,6 +79,8 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     Recipient.RecipientType = RecipientType.USER;
                     Recipient.DeliveryType = DeliveryType.USER_EMAIL;
+                    // User mode takes the entity id from UserId so no group id carries over.
+                    Recipient.RecipientEntityId = Recipient.UserId;
                 }
             }
         }
