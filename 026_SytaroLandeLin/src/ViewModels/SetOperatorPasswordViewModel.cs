@@ -224,7 +224,7 @@ namespace Sytaro.LandeLin.ViewModels
 
                     var lowerPassword = n.ToLower();
                     return !_policySettings.PasswordBannedWordsList.Any(word =>
-                        lowerPassword.Contains(word.ToLower()));
+                        !string.IsNullOrEmpty(word) && lowerPassword.Contains(word.ToLower()));
                 })
                 .ToProperty(this, x => x.NoBannedWords, out _noBannedWords);
 
@@ -469,8 +469,7 @@ namespace Sytaro.LandeLin.ViewModels
                                 // Find which banned word was used
                                 var lowerPassword = password.ToLower();
                                 // Only the first banned word in list order is named. Empty entries
-                                // are skipped, so the message can be left out even though
-                                // NoBannedWords is false.
+                                // are skipped, as they are in NoBannedWords.
                                 var bannedWord = _policySettings.PasswordBannedWordsList
                                     .FirstOrDefault(word => !string.IsNullOrEmpty(word) &&
                                                            lowerPassword.Contains(word.ToLower()));
@@ -574,8 +573,15 @@ namespace Sytaro.LandeLin.ViewModels
             // logged.
             ChangePassword.ThrownExceptions.Subscribe(async ex =>
             {
-                await _passwordChangeInteraction.Handle($"Unexpected error changing password. Details:{ex}");
                 this.Log().ErrorException("Error changing password", ex);
+                try
+                {
+                    await _passwordChangeInteraction.Handle($"Unexpected error changing password. Details:{ex}");
+                }
+                catch (Exception handleEx)
+                {
+                    this.Log().ErrorException("Error showing password change message", handleEx);
+                }
             });
         }
 
