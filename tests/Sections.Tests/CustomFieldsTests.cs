@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
@@ -8,6 +9,7 @@ using Sytaro.Core.Enums;
 using Sytaro.Data.Contexts;
 using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.ViewModels;
+using Sytaro.LandeLin.ViewModels.Settings;
 using Xunit;
 using CustomFieldDefinition = Sytaro.Client.Entities.CustomFieldDefinition;
 using CustomField = Sytaro.Client.Entities.CustomField;
@@ -106,6 +108,18 @@ namespace Sections.Tests
             var noName = await settings.RenameCustomFieldJsonPropertyAsync(new CustomFieldJsonRenameRequest { Scope = CustomFieldJsonEntityScope.User, OldPropertyName = "badge", NewPropertyName = " " });
             Assert.False(noName.Success);
             Assert.NotEmpty(noName.ErrorMessage);
+        }
+
+        [Fact]
+        public async Task List_AddsADefinitionAfterAnEmptyEntry()
+        {
+            var definitions = new ObservableCollection<CustomFieldDefinition> { null, new CustomFieldDefinition() };
+            var list = new EditCustomFieldDefinitionListViewModel(CustomFieldJsonEntityScope.Door, () => Task.FromResult<Sytaro.Core.UI.GenericSaveEventArgs>(null));
+            list.SetDefinitions(definitions, true);
+
+            await list.AddCommand.Execute();
+
+            Assert.Same(definitions[2], list.RowViewModels.Last().Model);
         }
 
         private async Task<EditCustomFieldSettingsViewModel> LoadTab()

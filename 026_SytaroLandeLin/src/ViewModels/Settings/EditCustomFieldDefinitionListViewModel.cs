@@ -123,7 +123,8 @@ public class EditCustomFieldDefinitionListViewModel : ReactiveObject
 
                         // Insert at the collection's index so the rows keep the definitions'
                         // order.
-                        RowViewModels.Insert(e.NewStartingIndex + i, CreateRowViewModel(added));
+                        var rowIndex = _definitions?.Take(e.NewStartingIndex + i).Count(d => d != null) ?? 0;
+                        RowViewModels.Insert(rowIndex, CreateRowViewModel(added));
                     }
                 }
 
