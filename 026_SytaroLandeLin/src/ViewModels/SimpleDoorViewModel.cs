@@ -240,6 +240,10 @@ namespace Sytaro.LandeLin.ViewModels
                 .Subscribe(tracker =>
             {
                     // Handle tracker result.
+                    if (CurrentDoorStatusVM == null)
+                    {
+                        CurrentDoorStatusVM = new DoorStatusViewModel(_simpleDoor.DoorId);
+                    }
                     CurrentDoorStatusVM.LastLockMessageTrackerItem = tracker;
             });
 
@@ -426,8 +430,8 @@ namespace Sytaro.LandeLin.ViewModels
             };
 
             // The parameter is true when the caller has already authenticated the operator;
-            // otherwise the password dialog is shown first. Passing null as can-execute leaves
-            // this command always executable.
+            // otherwise the password dialog is shown first. Can-execute follows
+            // CanCancelLockdown.
             CancelLockdownOnlineDoorCommand = ReactiveCommand.CreateFromTask<bool, Unit>(
                async alreadyAuthenticated =>
                {
@@ -480,7 +484,7 @@ namespace Sytaro.LandeLin.ViewModels
                    }
                    return Unit.Default;
 
-               }, null);
+               }, this.WhenAnyValue(x => x.CanCancelLockdown));
             CancelLockdownOnlineDoorCommand.Subscribe(_ =>
             {
             }).DisposeWith(_cleanup);
