@@ -76,6 +76,16 @@ namespace Sections.Tests
             Assert.Equal(before, ServerSchedules().Length);
         }
 
+        [Fact]
+        public void CronGenerator_LeavesOutAnUntickedDay()
+        {
+            var generator = new SystemScheduleCronGeneratorViewModel("0 0 2 ? * * *", true);
+
+            generator.Sun = false;
+
+            Assert.Equal("0 0 2 ? * MON,TUE,WED,THU,FRI,SAT *", generator.GeneratedCronExpression);
+        }
+
         private static ServerSystemSchedule[] ServerSchedules()
         {
             return SectionsFixture.AsServer(() => SectionsFixture.Server<ISystemScheduleService>().GetAllSystemSchedules().ToArray());

@@ -190,6 +190,9 @@ namespace Sytaro.LandeLin.ViewModels
                     }
                 });
 
+            this.WhenAnyValue(x => x.Mon, x => x.Tue, x => x.Wed, x => x.Thur, x => x.Fri, x => x.Sat, x => x.Sun)
+                .Subscribe(_ => UpdateEveryDay());
+
             this.WhenAnyValue(x => x.SelectedIntervalType)
                 .Subscribe(x =>
                 {
@@ -268,7 +271,7 @@ namespace Sytaro.LandeLin.ViewModels
             var cronParts = (cronExpression ?? "").Split(' ');
 
             // Null, blank or too-short input leaves every selection unchanged.
-            if (cronParts.Length < 5) return;
+            if (cronParts.Length < 6) return;
 
             // These are cleared without notification so that a later AllDay = true or EveryDay =
             // true still counts as a change. Otherwise, if EveryDay was already true, it would not
