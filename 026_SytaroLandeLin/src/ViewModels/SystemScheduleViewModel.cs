@@ -16,9 +16,10 @@ namespace Sytaro.LandeLin.ViewModels
     /// Read-only view of one stored schedule, with the audit-pull filters that belong to it and a
     /// cron editor seeded from its expression.
     /// </summary>
-    public class SystemScheduleViewModel : ReactiveObject
+    public class SystemScheduleViewModel : ReactiveObject, IDisposable
     {
         private SystemScheduleProvider _systemScheduleProvider;
+        private readonly IDisposable _filterSubscription;
         private readonly SystemSchedule _systemSchedule;
 
         private ReadOnlyObservableCollection<AuditPullScheduleFilterViewModel> _auditPullScheduleFilterViewModels;
@@ -47,7 +48,7 @@ namespace Sytaro.LandeLin.ViewModels
             // Filters are sorted by id and kept only for this schedule. Passing true suppresses
             // the empty change sets produced by other schedules' filters. Results are moved to the
             // UI thread before binding because WPF reads the bound collection.
-            filterChangeSet
+            _filterSubscription = filterChangeSet
                 .Sort(SortExpressionComparer<AuditPullScheduleFilter>.Ascending(x => x.AuditPullScheduleFilterId))
                 .Filter(x => x.SystemScheduleId == systemSchedule.SystemScheduleId, true)
                 .Transform(x => new AuditPullScheduleFilterViewModel(x))
@@ -73,6 +74,11 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 this.RaiseAndSetIfChanged(ref _systemScheduleCronGeneratorViewModel, value);
             }
+        }
+
+        public void Dispose()
+        {
+            _filterSubscription?.Dispose();
         }
     }
 }
