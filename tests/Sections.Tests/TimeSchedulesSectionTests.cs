@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reactive.Linq;
+using System.Reactive.Subjects;
 using System.Threading.Tasks;
 using Sytaro.Core.Contracts;
 using Sytaro.LandeLin.ViewModels;
@@ -69,6 +70,19 @@ namespace Sections.Tests
             list.NewTimeScheduleName = "  ";
 
             Assert.False(await list.CreateNewTimeSchedule.CanExecute.FirstAsync());
+        }
+
+        [Fact]
+        public void Interval_KeepsAnOffGridTimeWhenTheStepArrives()
+        {
+            var interval = new Sytaro.Client.Entities.TimeInterval { TimeIntervalId = 1, TimeScheduleId = 1, StartTimeMinutes = 487, Duration = 53 };
+            var minutes = new Subject<int>();
+            new TimeIntervalViewModel(interval, true, null, minutes);
+
+            minutes.OnNext(15);
+
+            Assert.Equal(487, interval.StartTimeMinutes);
+            Assert.Equal(53, interval.Duration);
         }
 
         private static Sytaro.Business.Entities.TimeSchedule[] ServerSchedules()

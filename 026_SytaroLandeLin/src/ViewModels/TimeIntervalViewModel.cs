@@ -204,10 +204,10 @@ namespace Sytaro.LandeLin.ViewModels
 
             // Enabled only while the schedule holds more than one interval, so its last interval
             // cannot be removed here.
-            RemoveTimeIntervalFromTimeSchedule = ReactiveCommand.CreateFromTask(_ => {
+            RemoveTimeIntervalFromTimeSchedule = ReactiveCommand.CreateFromTask(async _ => {
 
-                _timeScheduleProvider.DeleteTimeIntervalAsync(TimeInterval.TimeIntervalId);
-                return Task.Run(() =>
+                await _timeScheduleProvider.DeleteTimeIntervalAsync(TimeInterval.TimeIntervalId);
+                return await Task.Run(() =>
                 {
                     return Unit.Default;
                 });
@@ -217,6 +217,7 @@ namespace Sytaro.LandeLin.ViewModels
             RemoveTimeIntervalFromTimeSchedule.ObserveOn(RxApp.MainThreadScheduler).Subscribe(x => {
                 this.Log().Info("Removed Time Interval");
             });
+            RemoveTimeIntervalFromTimeSchedule.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error removing time interval", ex));
 
             BuildDefaultTimeOptions = ReactiveCommand.CreateFromTask(_ => {
                 StartTimeOptions = new DynamicData.Binding.ObservableCollectionExtended<TimeItem>();
@@ -412,15 +413,16 @@ namespace Sytaro.LandeLin.ViewModels
 
         /// <summary>
         /// Clears and refills the existing collections in place rather than replacing them. It
-        /// always uses TimeIntervalTime, without the 1-minute case used on load.
+        /// uses the same step as on load, including the 1-minute case.
         /// </summary>
         private void RebuildTimeOptionsForCurrentInterval()
         {
             if (TimeInterval == null) return;
 
             // Rebuild StartTimeOptions for the new granularity.
+            var step = GetOptionsStep();
             StartTimeOptions.Clear();
-            var options = GetTimeOptions(LocalTime.Midnight, LocalTime.Midnight, TimeIntervalTime, true);
+            var options = GetTimeOptions(LocalTime.Midnight, LocalTime.Midnight, step, true);
             // Defensive filter: guarantees no null item ever reaches the binding.
             var filteredStartOptions = options?.Where(t => t != null).ToList() ?? new List<TimeItem>();
             foreach (var o in filteredStartOptions) StartTimeOptions.Add(o);
@@ -444,7 +446,7 @@ namespace Sytaro.LandeLin.ViewModels
 
                 // Rebuild EndTimeOptions relative to that new start.
                 EndTimeOptions.Clear();
-                var endOptions = GetTimeOptions(TimeInterval.StartTimeMinutes, TimeIntervalTime);
+                var endOptions = GetTimeOptions(TimeInterval.StartTimeMinutes, step);
                 var filteredEndOptions = endOptions?.Where(t => t != null).ToList() ?? new List<TimeItem>();
                 foreach (var o in filteredEndOptions) EndTimeOptions.Add(o);
 
@@ -461,6 +463,13 @@ namespace Sytaro.LandeLin.ViewModels
         #endregion
 
         #region Methods
+
+        private int GetOptionsStep()
+        {
+            return (TimeInterval != null && TimeInterval.Duration != 0 && TimeInterval.Duration != 1440 &&
+                    ShouldUseOneMinuteGranularity(new TimeInterval[] { TimeInterval }))
+                ? 1 : TimeIntervalTime;
+        }
 
         private static System.Collections.Generic.List<TimeItem> GetTimeOptions(int startTimeInMinutes, int timeIntervalTime, bool showDefaults = false)
         {
@@ -572,7 +581,7 @@ namespace Sytaro.LandeLin.ViewModels
 
             Console.WriteLine($"   adding EndTimeOptions");
             // Defensive filter: skip any null End time options (same pattern as StartTimeOptions).
-            var options = GetTimeOptions(selectedOption.LocalTime, selectedOption.LocalTime.PlusHours(24), TimeIntervalTime);
+            var options = GetTimeOptions(selectedOption.LocalTime, selectedOption.LocalTime.PlusHours(24), GetOptionsStep());
             {
                 foreach (var option in options)
                 {
