@@ -138,6 +138,7 @@ namespace Sytaro.LandeLin.ViewModels
         {
             // Setup data access
             _userProvider = userProvider ?? Locator.Current.GetService<IUserProvider>();
+            HostScreen = screen;
 
             // The starting filter is an OR group holding one sub-group with a single "last name
             // contains" row and no value yet, so the screen opens with one ready-to-fill last-name
