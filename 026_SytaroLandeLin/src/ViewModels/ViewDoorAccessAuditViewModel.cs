@@ -82,7 +82,6 @@ namespace Sytaro.LandeLin.ViewModels
 			LoadAssignedCredentials.ThrownExceptions.Subscribe(ex =>
 			{
 				this.Log().ErrorException("Error loading access audit users assigned to a door", ex);
-				throw ex;
 			});
 
 			ShowNodeView = ReactiveCommand.Create<CredentialAccessAuditDTO, Unit>(credentialDTOItem =>
