@@ -290,13 +290,13 @@ namespace Sytaro.LandeLin.ViewModels
                 .WhereNotNull();
 
             // Offsets continue from the first page that LoadTopDoorSpecificAudits pulls at offset
-            // 0. loadCounter is captured by this closure and incremented before the pull, so the
-            // first call asks for offset 50000, the second for 100000, and so on.
-            LoadMoreAuditLogs = ReactiveCommand.CreateFromTask(() => 
+            // 0. loadCounter is captured by this closure and incremented after a successful pull, so
+            // the first call asks for offset 50000, the second for 100000, and so on.
+            LoadMoreAuditLogs = ReactiveCommand.CreateFromTask(async () => 
             {
+                await _auditLogProvider
+                    .PullTopDoorSpecificAuditsAsync(CurrentDoor.DoorId, PAGE_SIZE, PAGE_SIZE * (loadCounter + 1));
                 loadCounter++;
-                return _auditLogProvider
-                    .PullTopDoorSpecificAuditsAsync(CurrentDoor.DoorId, PAGE_SIZE, PAGE_SIZE * loadCounter);
             }, canLoadMore);
 
             LoadMoreAuditLogs
@@ -493,14 +493,18 @@ namespace Sytaro.LandeLin.ViewModels
                 .DisposeWith(Disposables);
 
             // Starts the first page at offset 0 as soon as the screen is built.
-            LoadTopDoorSpecificAudits.Execute().Subscribe().DisposeWith(Disposables);
+            LoadTopDoorSpecificAudits.Execute().Subscribe(_ => { }, _ => { }).DisposeWith(Disposables);
             
             GetIsVideoIntegrationEnabled = ReactiveCommand.CreateFromTask(async (_) => 
             {
                 EnableVideoIntegration = await _videoIntegrationProvider.IsVideoIntegrationEnabledAsync();
                 return EnableVideoIntegration;
             });
-            GetIsVideoIntegrationEnabled.Execute().Subscribe().DisposeWith(Disposables);
+            GetIsVideoIntegrationEnabled.ThrownExceptions.Subscribe(ex =>
+            {
+                this.Log().ErrorException("Error checking video integration", ex);
+            }).DisposeWith(Disposables);
+            GetIsVideoIntegrationEnabled.Execute().Subscribe(_ => { }, _ => { }).DisposeWith(Disposables);
 
             ToggleTimeZoneCommand = ReactiveCommand.Create((int selectedIndex) =>
             {
