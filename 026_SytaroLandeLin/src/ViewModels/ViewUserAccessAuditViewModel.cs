@@ -149,8 +149,6 @@ namespace Sytaro.LandeLin.ViewModels
              LoadDoorAccessAuditItems.ThrownExceptions.Subscribe(ex =>
              {
                  LogHost.Log(this).ErrorException("Error loading acces audit users assigned to a door", ex);
-
-                 throw ex;
              });
 
              ShowNodeView = ReactiveCommand.Create((DoorAccessAuditDTO credentialDTOItem) =>
