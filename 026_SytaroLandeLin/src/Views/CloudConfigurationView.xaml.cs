@@ -68,10 +68,9 @@ namespace Sytaro.LandeLin.Views
                 d(this.OneWayBind(this.ViewModel, vm => vm.IsLoading, v => v.ctrlLoadingRing.Visibility));
                 d(this.OneWayBind(this.ViewModel, vm => vm.HasLoadingErrors, v => v.btnReload.Visibility));
                 d(this.BindCommand(this.ViewModel, vm => vm.GetSettingsCommand, v => v.btnReload));
-                d(this.OneWayBind(this.ViewModel, vm => vm.IsLoading, v => v.pnlCloudSettings.Visibility,
-                    BooleanToVisibilityHint.Inverse));
-                d(this.OneWayBind(this.ViewModel, vm => vm.HasLoadingErrors, v => v.pnlCloudSettings.Visibility,
-                    BooleanToVisibilityHint.Inverse));
+                d(this.WhenAnyValue(x => x.ViewModel.IsLoading, x => x.ViewModel.HasLoadingErrors,
+                    (isLoading, hasLoadingErrors) => isLoading || hasLoadingErrors ? Visibility.Collapsed : Visibility.Visible)
+                    .BindTo(this, v => v.pnlCloudSettings.Visibility));
                 // On a load failure the warning icon and Reload button take the ring's place.
                 d(this.OneWayBind(ViewModel, vm => vm.HasLoadingErrors, v => v.ctrlLoadingRing.Visibility, BooleanToVisibilityHint.Inverse));
                 d(this.OneWayBind(ViewModel, vm => vm.HasLoadingErrors, v => v.iconServerUnavailable.Visibility));
