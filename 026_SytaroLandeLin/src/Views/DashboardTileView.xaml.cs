@@ -168,13 +168,13 @@ namespace Sytaro.LandeLin.Views
 			}
 
 
-			// Here we are converting the PackIconModernKind into a string for the binding.
-			else if (from is PackIconModernKind fromPackIconName)
+			// Here we are converting the icon kind into a string for the binding.
+			else if (toType == typeof(string) && (from is PackIconModernKind || from is PackIconMaterialKind || from is PackIconFontAwesomeKind))
 			{
 				result = from.ToString();
 			}
 
-			return true;
+			return toType.IsInstanceOfType(result);
 		}
 	}
 }
