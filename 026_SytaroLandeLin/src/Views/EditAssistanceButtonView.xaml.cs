@@ -27,8 +27,8 @@ namespace Sytaro.LandeLin.Views
                 // Lets XAML bindings resolve against the view model as well as the typed bindings
                 // below.
                 d(this.WhenAnyValue(x => x.ViewModel).BindTo(this, x => x.DataContext));
-                this.OneWayBind(ViewModel, vm => vm.TabItems, v => v.tabs.ItemsSource);
-                this.Bind(ViewModel, vm => vm.SelectedItem, v => v.tabs.SelectedItem);
+                d(this.OneWayBind(ViewModel, vm => vm.TabItems, v => v.tabs.ItemsSource));
+                d(this.Bind(ViewModel, vm => vm.SelectedItem, v => v.tabs.SelectedItem));
                 d(this.OneWayBind(ViewModel, vm => vm.Header, v => v.header.ViewModel));
                 // The shared header shows the breadcrumbs of whichever tab is selected, updating
                 // when the tab or its breadcrumbs change.
