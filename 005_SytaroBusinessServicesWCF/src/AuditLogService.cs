@@ -19,7 +19,11 @@ namespace Sytaro.Business.Services.WCF
     [ServiceBehavior(
     InstanceContextMode = InstanceContextMode.PerCall,
     ConcurrencyMode = ConcurrencyMode.Multiple,
+#if DEBUG
     IncludeExceptionDetailInFaults = true
+#else
+    IncludeExceptionDetailInFaults = false
+#endif
     )]
     public class AuditLogService : IAuditLogService
     {
