@@ -16,7 +16,11 @@ namespace Sytaro.Business.Services.WCF
         InstanceContextMode = InstanceContextMode.PerCall,
         ConcurrencyMode = ConcurrencyMode.Multiple,
         ReleaseServiceInstanceOnTransactionComplete = false,
+#if DEBUG
         IncludeExceptionDetailInFaults = true
+#else
+        IncludeExceptionDetailInFaults = false
+#endif
         )]
     [Export(typeof(ControllerService))]
 
