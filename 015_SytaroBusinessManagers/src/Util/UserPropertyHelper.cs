@@ -204,21 +204,21 @@ namespace Sytaro.Business.Managers.Util
 							case UsingRule.Equal:
 								Expression<Func<T, decimal, bool>> equal = (ex, value) => value == decimalConvertedValue;
 								memberExp = Expression.Property(equal.Parameters[0], propertyName);
-								Expression body = PropertyHelper.Replace(equal.Body, equal.Parameters[1], memberExp);
+								Expression body = PropertyHelper.Replace(equal.Body, equal.Parameters[1], Expression.Convert(memberExp, typeof(decimal)));
 								Expression<Func<T, bool>> predicate = Expression.Lambda<Func<T, bool>>(body, equal.Parameters[0]);
 								expression = filterGroup.LogicalOperator == LogicalOperatorType.And ? expression.And(predicate) : filterGroup.LogicalOperator == LogicalOperatorType.Or ? expression.Or(predicate) : expression.Or(predicate);
 								break;
 							case UsingRule.GreaterThan:
 								Expression<Func<T, decimal, bool>> greater = (ex, value) => value > decimalConvertedValue;
 								memberExp = Expression.Property(greater.Parameters[0], propertyName);
-								Expression body1 = PropertyHelper.Replace(greater.Body, greater.Parameters[1], memberExp);
+								Expression body1 = PropertyHelper.Replace(greater.Body, greater.Parameters[1], Expression.Convert(memberExp, typeof(decimal)));
 								Expression<Func<T, bool>> predicate1 = Expression.Lambda<Func<T, bool>>(body1, greater.Parameters[0]);
 								expression = filterGroup.LogicalOperator == LogicalOperatorType.And ? expression.And(predicate1) : filterGroup.LogicalOperator == LogicalOperatorType.Or ? expression.Or(predicate1) : expression.Or(predicate1);
 								break;
 							case UsingRule.LessThan:
 								Expression<Func<T, decimal, bool>> smaller = (ex, value) => value < decimalConvertedValue;
 								memberExp = Expression.Property(smaller.Parameters[0], propertyName);
-								Expression body2 = PropertyHelper.Replace(smaller.Body, smaller.Parameters[1], memberExp);
+								Expression body2 = PropertyHelper.Replace(smaller.Body, smaller.Parameters[1], Expression.Convert(memberExp, typeof(decimal)));
 								Expression<Func<T, bool>> predicate2 = Expression.Lambda<Func<T, bool>>(body2, smaller.Parameters[0]);
 								expression = filterGroup.LogicalOperator == LogicalOperatorType.And ? expression.And(predicate2) : filterGroup.LogicalOperator == LogicalOperatorType.Or ? expression.Or(predicate2) : expression.Or(predicate2);
 								break;
