@@ -108,9 +108,10 @@ namespace Sytaro.Communication.Server.Managers {
           // address.
           var bluetoothAddressWithoutNullCharacter = command.CommsStatus.BluetoothAddress.TrimEnd(new char[] { '\0' });
           var DoorExtendedProperties = doorExtendedPropertiesRepository.GetDoorExtendedPropertiesForBLEAddress(bluetoothAddressWithoutNullCharacter);
-          // Uses DoorExtendedProperties without a null check, so an address with no stored door
-          // throws here.
-          item = CreateNewPendingMessageTrackerItem(DoorExtendedProperties.DoorId, returnedLockMessageUuid, (LockMessageType)command.LockMessage.LockMessageType);
+          // An address with no stored door leaves item null, and the not-found error is logged below.
+          if (DoorExtendedProperties != null) {
+            item = CreateNewPendingMessageTrackerItem(DoorExtendedProperties.DoorId, returnedLockMessageUuid, (LockMessageType)command.LockMessage.LockMessageType);
+          }
         }
 
         if (item != null) {
