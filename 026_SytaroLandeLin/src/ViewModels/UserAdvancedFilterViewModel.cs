@@ -155,10 +155,11 @@ namespace Sytaro.LandeLin.ViewModels {
             this.WhenAnyValue(x => x.Filter.SearchProperty)
                 .Where(x => IsPropertyType(PropertySearchType.Text, x))
                 .Subscribe(x => {
+                    var savedRule = Filter.SelectedRule;
                     LoadAvailableUsingRules(PropertySearchType.Text);
-                    // The first matching rule in enum order becomes the default rule for the new
-                    // field.
-                    if (AvailableUsingRules != null)
+                    // A rule that fits the field is kept; otherwise the first matching rule in enum
+                    // order becomes the default rule for the new field.
+                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
                         Filter.SelectedRule = AvailableUsingRules[0].Item2;
 
                     ShowDropDown = false;
@@ -170,8 +171,9 @@ namespace Sytaro.LandeLin.ViewModels {
             this.WhenAnyValue(x => x.Filter.SearchProperty)
                 .Where(x => IsPropertyType(PropertySearchType.Bool, x))
                 .Subscribe(x => {
+                    var savedRule = Filter.SelectedRule;
                     LoadAvailableUsingRules(PropertySearchType.Bool);
-                    if (AvailableUsingRules != null)
+                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
                         Filter.SelectedRule = AvailableUsingRules[0].Item2;
 
                     ShowDropDown = false;
@@ -184,8 +186,9 @@ namespace Sytaro.LandeLin.ViewModels {
             this.WhenAnyValue(x => x.Filter.SearchProperty)
                 .Where(x => IsPropertyType(PropertySearchType.Number, x))
                 .Subscribe(x => {
+                    var savedRule = Filter.SelectedRule;
                     LoadAvailableUsingRules(PropertySearchType.Number);
-                    if (AvailableUsingRules != null)
+                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
                         Filter.SelectedRule = AvailableUsingRules[0].Item2;
                     
                     ShowDropDown = false;
@@ -197,8 +200,9 @@ namespace Sytaro.LandeLin.ViewModels {
             this.WhenAnyValue(x => x.Filter.SearchProperty)
                 .Where(x => IsPropertyType(PropertySearchType.DateTime, x))
                 .Subscribe(x => {
+                    var savedRule = Filter.SelectedRule;
                     LoadAvailableUsingRules(PropertySearchType.DateTime);
-                    if (AvailableUsingRules != null)
+                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
                         Filter.SelectedRule = AvailableUsingRules[0].Item2;
 
                     // Restores the picker from a saved value when the row opens on a date field.
@@ -249,9 +253,8 @@ namespace Sytaro.LandeLin.ViewModels {
                         EnumHelper.GetAttributeOfType<PropertySearchTypeAttribute>(usingRuleOption);
                 if (propertySearchTypeAttribute == null)
                 {
-                    // Enum order matters: the scan stops at the first UsingRule without the
-                    // attribute, so rules declared after it are never offered.
-                    break;
+                    // A UsingRule without the attribute is skipped.
+                    continue;
                 }
 
                 foreach (var propertySearchTypeOption in propertySearchTypeAttribute.PropertySearchType)
