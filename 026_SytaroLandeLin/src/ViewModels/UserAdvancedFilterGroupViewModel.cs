@@ -63,29 +63,29 @@ namespace Sytaro.LandeLin.ViewModels
             if (FilterGroup.SubFilterGroups != null && FilterGroup.SubFilterGroups.Count > 0)
             {
                 subFilterGroupList.AddRange(FilterGroup.SubFilterGroups);
-
-                // Each subgroup becomes a nested view model of this same type. Results are bound
-                // on the main scheduler so the UI-bound collection only changes on that thread.
-                subFilterGroupList.Connect()
-                .Transform(x => new UserAdvancedFilterGroupViewModel(x))
-                .ObserveOn(RxApp.MainThreadScheduler)
-                .Bind(out _filterGroupVMs)
-                .DisposeMany()
-                .Subscribe();
             }
+
+            // Each subgroup becomes a nested view model of this same type. Results are bound
+            // on the main scheduler so the UI-bound collection only changes on that thread.
+            subFilterGroupList.Connect()
+            .Transform(x => new UserAdvancedFilterGroupViewModel(x))
+            .ObserveOn(RxApp.MainThreadScheduler)
+            .Bind(out _filterGroupVMs)
+            .DisposeMany()
+            .Subscribe();
 
             if (FilterGroup.Filters != null && FilterGroup.Filters.Count > 0)
             {
                 filterList.AddRange(FilterGroup.Filters);
-
-                // Each condition view model receives this group as its parent.
-                filterList.Connect()
-                .Transform(x => new UserAdvancedFilterViewModel(x, this))
-                .ObserveOn(RxApp.MainThreadScheduler)
-                .Bind(out _filterVMs)
-                .DisposeMany()
-                .Subscribe();
             }
+
+            // Each condition view model receives this group as its parent.
+            filterList.Connect()
+            .Transform(x => new UserAdvancedFilterViewModel(x, this))
+            .ObserveOn(RxApp.MainThreadScheduler)
+            .Bind(out _filterVMs)
+            .DisposeMany()
+            .Subscribe();
 
             this.WhenAnyValue(x => x.FilterGroup)
                 .Where(x => x != null)
@@ -93,10 +93,10 @@ namespace Sytaro.LandeLin.ViewModels
                 .Subscribe(x =>
                 {
                     filterList.Clear();
-                    filterList.AddRange(x.Filters);
+                    if (x.Filters != null) filterList.AddRange(x.Filters);
 
                     subFilterGroupList.Clear();
-                    subFilterGroupList.AddRange(x.SubFilterGroups);
+                    if (x.SubFilterGroups != null) subFilterGroupList.AddRange(x.SubFilterGroups);
                 });
             #endregion
 
@@ -117,7 +117,7 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 // Removal updates both lists for the same reason.
                 filterList.Remove(itemAsFilter);
-                filterGroup.Filters.Remove(itemAsFilter);
+                FilterGroup.Filters.Remove(itemAsFilter);
 
                 return Unit.Default;
             });
