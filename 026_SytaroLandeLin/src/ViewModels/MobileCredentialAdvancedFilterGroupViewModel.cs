@@ -76,32 +76,31 @@ namespace Sytaro.LandeLin.ViewModels
             var filterList = new SourceList<AdvancedFilter<CredentialSearchableProperties, UsingRule, string>>();
             var subFilterGroupList = new SourceList<AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string>>();
 
-            // The nested-group view models are bound only when the group starts with at least one
-            // nested group; otherwise FilterGroupVMs stays null.
+            // The nested-group and filter view models are bound even when the group starts empty,
+            // so groups and filters added later are shown.
             if (FilterGroup.SubFilterGroups != null && FilterGroup.SubFilterGroups.Count > 0)
             {
                 subFilterGroupList.AddRange(FilterGroup.SubFilterGroups);
-
-                subFilterGroupList.Connect()
-                    .Transform(x => new CredentialAdvancedFilterGroupViewModel(x))
-                    .ObserveOn(RxApp.MainThreadScheduler)
-                    .Bind(out _filterGroupVMs)
-                    .DisposeMany()
-                    .Subscribe();
             }
 
-            // FilterVMs is likewise bound only when the group starts with at least one filter.
+            subFilterGroupList.Connect()
+                .Transform(x => new CredentialAdvancedFilterGroupViewModel(x))
+                .ObserveOn(RxApp.MainThreadScheduler)
+                .Bind(out _filterGroupVMs)
+                .DisposeMany()
+                .Subscribe();
+
             if (FilterGroup.Filters != null && FilterGroup.Filters.Count > 0)
             {
                 filterList.AddRange(FilterGroup.Filters);
-
-                filterList.Connect()
-                    .Transform(x => new MobileCredentialAdvancedFilterViewModel(x, this))
-                    .ObserveOn(RxApp.MainThreadScheduler)
-                    .Bind(out _filterVMs)
-                    .DisposeMany()
-                    .Subscribe();
             }
+
+            filterList.Connect()
+                .Transform(x => new MobileCredentialAdvancedFilterViewModel(x, this))
+                .ObserveOn(RxApp.MainThreadScheduler)
+                .Bind(out _filterVMs)
+                .DisposeMany()
+                .Subscribe();
 
             this.WhenAnyValue(x => x.FilterGroup)
                 .Where(x => x is object)
@@ -109,10 +108,10 @@ namespace Sytaro.LandeLin.ViewModels
                 .Subscribe(x =>
                 {
                     filterList.Clear();
-                    filterList.AddRange(x.Filters);
+                    if (x.Filters != null) filterList.AddRange(x.Filters);
 
                     subFilterGroupList.Clear();
-                    subFilterGroupList.AddRange(x.SubFilterGroups);
+                    if (x.SubFilterGroups != null) subFilterGroupList.AddRange(x.SubFilterGroups);
                 }
                 );
 
