@@ -71,6 +71,7 @@ namespace Sytaro.LandeLin.ViewModels
         /// <param name="screen">The current screen.</param>
         public NotificationEventAdvancedSearchViewModel(IScreen screen, INotificationEventProvider notificationEventProvider = null)
         {
+            HostScreen = screen;
             // Uses the injected provider for tests, otherwise the one registered with Splat.
             _notificationEventProvider = notificationEventProvider ?? Locator.Current.GetService<INotificationEventProvider>()!;
 
