@@ -86,6 +86,7 @@ namespace Sytaro.LandeLin.ViewModels
         {
             _credentialProvider = credentialProvider ?? Locator.Current.GetService<ICredentialProvider>();
             _userProvider = userProvider ?? Locator.Current.GetService<IUserProvider>();
+            HostScreen = screen;
 
             AdvancedEdit = new AdvancedEdit<CredentialEditableProperties, string>()
             {
@@ -150,8 +151,7 @@ namespace Sytaro.LandeLin.ViewModels
                 }
                 SelectedPropertyValueOptions.Clear();
                 // The options are a copy of Users taken at the moment the property is chosen.
-                // Users that finish loading afterwards appear only when the property is selected
-                // again.
+                // Users that finish loading afterwards are copied in by LoadUsersCommand.
                 foreach (SimpleKeyValuePair user in Users)
                 {
                     SelectedPropertyValueOptions.Add(user);
@@ -193,6 +193,16 @@ namespace Sytaro.LandeLin.ViewModels
                     foreach (SimpleKeyValuePair nextItem in result)
                     {
                         Users.Add(nextItem);
+                    }
+
+                    // A user-type edit shows the users that have just been loaded.
+                    if (IsPropertyType(PropertyEditType.User, AdvancedEdit.EditProperty))
+                    {
+                        SelectedPropertyValueOptions.Clear();
+                        foreach (SimpleKeyValuePair user in Users)
+                        {
+                            SelectedPropertyValueOptions.Add(user);
+                        }
                     }
                 }
             });
