@@ -262,10 +262,11 @@ namespace Sytaro.LandeLin.ViewModels
             int loadCounter = 0;
             LoadMoreAuditLogs = ReactiveCommand.CreateFromTask(async () =>
             {
+                // The offset grows by PAGE_SIZE each successful run. The first call asks for offset
+                // 5000, the second for 10000. The counter is never reset while this view model lives.
+                var result = await _auditLogProvider.PullTopUserSpecificAuditsAsync(user.UserId, PAGE_SIZE, PAGE_SIZE * (loadCounter + 1));
                 loadCounter++;
-                // The offset grows by PAGE_SIZE each run. The first call asks for offset 5000, the
-                // second for 10000. The counter is never reset while this view model lives.
-                return await _auditLogProvider.PullTopUserSpecificAuditsAsync(user.UserId, PAGE_SIZE, PAGE_SIZE * loadCounter);
+                return result;
             }, canLoadMoreLogsObservable);
 
             LoadMoreAuditLogs.Subscribe(async _ =>
@@ -456,7 +457,7 @@ namespace Sytaro.LandeLin.ViewModels
 
             // This runs only after the pipeline above has bound _auditLogs.
             // BuildCredentialNameCacheAsync reads that collection when the command completes.
-            LoadTopUserSpecificAudits.Execute().Subscribe();
+            LoadTopUserSpecificAudits.Execute().Subscribe(_ => { }, _ => { });
 
             GetIsVideoIntegrationEnabled = ReactiveCommand.CreateFromTask(async _ =>
             {
@@ -464,7 +465,9 @@ namespace Sytaro.LandeLin.ViewModels
                 return EnableVideoIntegration;
             });
 
-            GetIsVideoIntegrationEnabled.Execute().Subscribe().Dispose();
+            GetIsVideoIntegrationEnabled.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error checking video integration", ex));
+
+            GetIsVideoIntegrationEnabled.Execute().Subscribe(_ => { }, _ => { }).Dispose();
 
             /// <summary>
             /// Toggle timezone parameters
