@@ -23,7 +23,7 @@ namespace Sytaro.Business.Managers
     /// </summary>
     [Export(typeof(IAssistanceButtonService))]
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple,
-        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
     public class AssistanceButtonManager : ManagerBase, IAssistanceButtonService
     {
         [Import] private IRemovableDataRepositoryFactory _removableDataRepositoryFactory;

@@ -18,7 +18,7 @@ namespace Sytaro.Business.Managers
 	/// share no instance state.
 	/// </summary>
 	[Export(typeof(IAuthenticationService))]
-	[ServiceBehavior(InstanceContextMode = System.ServiceModel.InstanceContextMode.PerCall, ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
+	[ServiceBehavior(InstanceContextMode = System.ServiceModel.InstanceContextMode.PerCall, ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = false)]
 	public class AuthenticationManager : ManagerBase, IAuthenticationService
 	{
 		public AuthenticationManager()

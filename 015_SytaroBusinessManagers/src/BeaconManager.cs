@@ -16,7 +16,7 @@ namespace Sytaro.Business.Managers
     /// beacon communication manager.
     /// </summary>
     [Export(typeof(IBeaconService))]
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = false)]
     public class BeaconManager : ManagerBase, IBeaconService
     {
         [Import]

@@ -21,7 +21,7 @@ namespace Sytaro.Business.Managers
 	[Export(typeof(ICalendarService))]
 	[ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple,
 		ReleaseServiceInstanceOnTransactionComplete = false,
-		IncludeExceptionDetailInFaults = true)]
+		IncludeExceptionDetailInFaults = false)]
 	public class CalendarManager : ManagerBase, ICalendarService
 	{
 		#region Fields and Constructor(s) ....................................................

@@ -36,7 +36,7 @@ namespace Sytaro.Business.Managers
 {
 	[Export(typeof(ICardService))]
 	[PartCreationPolicy(CreationPolicy.Shared)]
-	[ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
+	[ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = false)]
 	[KnownType(typeof(ByteString))]
 	public class CardManager : ManagerBase, ICardService, ILoggable
 	{

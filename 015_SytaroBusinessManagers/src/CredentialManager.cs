@@ -33,7 +33,7 @@ using EntityConverter = Sytaro.Business.Entities.Util.EntityConverter;
 
 namespace Sytaro.Business.Managers
 {
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
     [Export(typeof(ICredentialService))]
     public class CredentialManager : ManagerBase, ICredentialService
     {

@@ -25,7 +25,7 @@ namespace Sytaro.Business.Managers
     /// </summary>
     [Export(typeof(IDoorGroupService))]
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple,
-        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
     public class DoorGroupManager : ManagerBase, IDoorGroupService
     {
         private const string DoorGroupsReadClaim = "http://sytaro.com/module/doors/read";

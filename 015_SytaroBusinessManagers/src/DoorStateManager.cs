@@ -23,7 +23,7 @@ namespace Sytaro.Business.Managers
     /// A single instance serves every call, so both caches and the event subscriptions made in the
     /// constructor are shared by all clients for the life of the service host.
     /// </summary>
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = false)]
     [Export(typeof(IDoorStateService))]
     public class DoorStateManager : ManagerBase, IDoorStateService, ILoggable
     {

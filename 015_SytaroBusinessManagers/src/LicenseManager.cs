@@ -24,7 +24,7 @@ namespace Sytaro.Business.Managers
     /// </summary>
     [Export(typeof(ILicenseService))]
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple,
-        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
     public class LicenseManager : ManagerBase, ILicenseService, ILoggable
     {
         #region Fields

@@ -19,7 +19,7 @@ namespace Sytaro.Business.Managers
     /// </summary>
     [Export(typeof(ILocationService))]
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple,
-        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
     public class LocationManager : ManagerBase, ILocationService
     {
         [Import] private IRemovableDataRepositoryFactory _removableDataRepositoryFactory;

@@ -28,7 +28,7 @@ namespace Sytaro.Business.Managers
     /// </summary>
     [Export(typeof(INotificationService))]
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple,
-        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
     public class NotificationManager : ManagerBase, INotificationService
     {
         [Import] private IRemovableDataRepositoryFactory _removableDataRepositoryFactory;

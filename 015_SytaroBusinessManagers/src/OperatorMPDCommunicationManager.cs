@@ -9,7 +9,7 @@ using Sytaro.Communication.Common;
 namespace Sytaro.Business.Managers
 {
     [Export(typeof(IOperatorMPDCommunicationService))]
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = false)]
     public class OperatorMPDCommunicationManager : ManagerBase, IOperatorMPDCommunicationService
     {
         public OperatorMPDCommunicationManager()

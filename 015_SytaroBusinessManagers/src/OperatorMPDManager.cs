@@ -25,7 +25,7 @@ namespace Sytaro.Business.Managers
 		InstanceContextMode = InstanceContextMode.PerCall,
 		ConcurrencyMode = ConcurrencyMode.Multiple,
 		ReleaseServiceInstanceOnTransactionComplete = false,
-		IncludeExceptionDetailInFaults = true)]
+		IncludeExceptionDetailInFaults = false)]
 	[Export]
 	public class OperatorMPDManager : ManagerBase, IOperatorMPDService
 	{

@@ -26,7 +26,7 @@ using Organization = Sytaro.Business.Entities.Organization;
 namespace Sytaro.Business.Managers
 {
     [System.ComponentModel.Composition.Export(typeof(IOrganizationService))]
-    [System.ServiceModel.ServiceBehavior(ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple, ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+    [System.ServiceModel.ServiceBehavior(ConcurrencyMode = System.ServiceModel.ConcurrencyMode.Multiple, ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
     public class OrganizationManager : ManagerBase, IOrganizationService, ILoggable
     {
         [System.ComponentModel.Composition.Import]

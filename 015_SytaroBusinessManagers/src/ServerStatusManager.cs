@@ -9,7 +9,7 @@ namespace Sytaro.Business.Managers
 {
     [Export(typeof(IServerStatusService))]
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall,
-        ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
+        ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = false)]
     public class ServerStatusManager : ManagerBase, IServerStatusService
     {
         /// <summary>

@@ -18,7 +18,7 @@ using System.Data.Entity;
 namespace Sytaro.Business.Managers
 {
     [Export(typeof(ISimpleDoorService))]
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = false)]
     public class SimpleDoorManager : ManagerBase, ISimpleDoorService
     {
         [Import]

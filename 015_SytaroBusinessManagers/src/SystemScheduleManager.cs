@@ -20,7 +20,7 @@ namespace Sytaro.Business.Managers
     /// </summary>
     [Export(typeof(ISystemScheduleService))]
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple,
-        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
     public class SystemScheduleManager : ManagerBase, ISystemScheduleService
     {
         [Import] private IRemovableDataRepositoryFactory _removableDataRepositoryFactory;

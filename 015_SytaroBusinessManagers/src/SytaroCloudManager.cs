@@ -33,7 +33,7 @@ namespace Sytaro.Business.Managers
     [Export(typeof(ISytaroCloudService))]
     [PartCreationPolicy(CreationPolicy.Shared)]
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple,
-        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
     public class SytaroCloudManager : ManagerBase, ISytaroCloudService, ISytaroCloudConfigGetter
     {
         [Import] private IDataRepositoryFactory _dataRepositoryFactory;

@@ -21,7 +21,7 @@ using System.ServiceModel;
 namespace Sytaro.Business.Managers
 {
     [Export(typeof(ITimeScheduleService))]
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple, ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
     public class TimeScheduleManager : ManagerBase, ITimeScheduleService
     {
         private static long _lastUpdate = 0;

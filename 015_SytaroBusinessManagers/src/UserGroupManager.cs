@@ -24,7 +24,7 @@ namespace Sytaro.Business.Managers
     /// </summary>
     [Export(typeof(IUserGroupService))]
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerCall, ConcurrencyMode = ConcurrencyMode.Multiple,
-        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = true)]
+        ReleaseServiceInstanceOnTransactionComplete = false, IncludeExceptionDetailInFaults = false)]
     public class UserGroupManager : ManagerBase, IUserGroupService
     {
         private const string UsersReadClaim = "http://sytaro.com/module/users/read";

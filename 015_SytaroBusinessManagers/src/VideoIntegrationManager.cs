@@ -25,7 +25,7 @@ namespace Sytaro.Business.Managers
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single,
                     ConcurrencyMode = ConcurrencyMode.Multiple,
                     ReleaseServiceInstanceOnTransactionComplete = false,
-                    IncludeExceptionDetailInFaults = true)]
+                    IncludeExceptionDetailInFaults = false)]
     public class VideoIntegrationManager : ManagerBase, IVideoIntegrationService, ILoggable
     {
         [Import]
