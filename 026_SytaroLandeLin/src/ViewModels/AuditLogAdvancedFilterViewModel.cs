@@ -115,12 +115,7 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.Text, x))
                 .Subscribe(x =>
                 {
-                    var savedRule = Filter.SelectedRule;
-                    LoadAvailableUsingRules(PropertySearchType.Text);
-                    // The first loaded rule becomes the default when the filter's rule is not one
-                    // of the rules for this type.
-                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
-                        Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Text);
                     ShowDropDown = false;
                     ShowDatePicker = false;
                     ShowTextBox = true;
@@ -132,10 +127,7 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.Bool, x))
                 .Subscribe(x =>
                 {
-                    var savedRule = Filter.SelectedRule;
-                    LoadAvailableUsingRules(PropertySearchType.Bool);
-                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
-                        Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Bool);
                     ShowDropDown = false;
                     ShowTextBox = false;
                     ShowDatePicker = false;
@@ -147,10 +139,7 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.DateTime, x))
                 .Subscribe(x =>
                 {
-                    var savedRule = Filter.SelectedRule;
-                    LoadAvailableUsingRules(PropertySearchType.DateTime);
-                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
-                        Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.DateTime);
                     // The saved value is parsed with the current culture. This matches the
                     // ToShortDateString format written when a date is picked, so a stored date
                     // round-trips.
@@ -217,6 +206,18 @@ namespace Sytaro.LandeLin.ViewModels
             });
 
             RemoveFilter.Subscribe();
+        }
+
+        /// <summary>
+        /// Loads the using rules of the property type and keeps the filter's rule when it is one of
+        /// them, as a saved filter opens; otherwise the first rule becomes the filter's rule.
+        /// </summary>
+        private void LoadAvailableUsingRulesKeepingTheRule(PropertySearchType searchType)
+        {
+            var savedRule = Filter.SelectedRule;
+            LoadAvailableUsingRules(searchType);
+            if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
+                Filter.SelectedRule = AvailableUsingRules[0].Item2;
         }
 
         /// <summary>

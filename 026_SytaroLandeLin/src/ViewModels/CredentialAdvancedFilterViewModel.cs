@@ -155,11 +155,7 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.Text, x))
                 .Subscribe(x =>
                 {
-                    var savedRule = Filter.SelectedRule;
-                    LoadAvailableUsingRules(PropertySearchType.Text);
-                    // Keeps a rule that fits this type, else the first matching rule in UsingRule
-                    // declaration order.
-                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule))) Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Text);
                     ShowDropDown = false;
                     ShowDatePicker = false;
                     ShowTextBox = true;
@@ -169,9 +165,7 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.Number, x))
                 .Subscribe(x =>
                 {
-                    var savedRule = Filter.SelectedRule;
-                    LoadAvailableUsingRules(PropertySearchType.Number);
-                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule))) Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Number);
                     ShowDropDown = false;
                     ShowDatePicker = false;
                     ShowTextBox = true;
@@ -181,9 +175,7 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.Bool, x))
                 .Subscribe(x =>
                 {
-                    var savedRule = Filter.SelectedRule;
-                    LoadAvailableUsingRules(PropertySearchType.Bool);
-                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule))) Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Bool);
                     // Bool properties show no input; the selected rule alone carries the
                     // condition.
                     ShowDropDown = false;
@@ -195,9 +187,7 @@ namespace Sytaro.LandeLin.ViewModels
                 .Where(x => IsPropertyType(PropertySearchType.DateTime, x))
                 .Subscribe(x =>
                 {
-                    var savedRule = Filter.SelectedRule;
-                    LoadAvailableUsingRules(PropertySearchType.DateTime);
-                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule))) Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.DateTime);
 
                     // On construction this turns a stored date string back into SelectedDate. On a
                     // later property change the clearing subscription above runs first and empties
@@ -303,6 +293,18 @@ namespace Sytaro.LandeLin.ViewModels
         }
 
 
+
+        /// <summary>
+        /// Loads the using rules of the property type and keeps the filter's rule when it is one of
+        /// them, as a saved filter opens; otherwise the first rule becomes the filter's rule.
+        /// </summary>
+        private void LoadAvailableUsingRulesKeepingTheRule(PropertySearchType searchType)
+        {
+            var savedRule = Filter.SelectedRule;
+            LoadAvailableUsingRules(searchType);
+            if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
+                Filter.SelectedRule = AvailableUsingRules[0].Item2;
+        }
 
         /// <summary>
         /// Rebuilds the rule list for one search type. Each entry pairs the enum's description text

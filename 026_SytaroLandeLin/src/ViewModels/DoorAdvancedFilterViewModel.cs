@@ -221,10 +221,7 @@ namespace Sytaro.LandeLin.ViewModels
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => this.IsPropertyType(PropertySearchType.Text, x))
                 .Subscribe(x =>
                 {
-                    var savedRule = this.Filter.SelectedRule;
-                    LoadAvailableUsingRules(PropertySearchType.Text);
-                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
-                        this.Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Text);
 
                     string searchString = this.Filter.SearchValue;
 
@@ -236,10 +233,7 @@ namespace Sytaro.LandeLin.ViewModels
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => this.IsPropertyType(PropertySearchType.Bool, x))
                 .Subscribe(x =>
                 {
-                    var savedRule = this.Filter.SelectedRule;
-                    LoadAvailableUsingRules(PropertySearchType.Bool);
-                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
-                        this.Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Bool);
 
                     // A Bool field shows no value input, so the chosen rule alone carries the
                     // condition.
@@ -251,10 +245,7 @@ namespace Sytaro.LandeLin.ViewModels
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => this.IsPropertyType(PropertySearchType.DateTime, x))
                .Subscribe(x =>
                {
-                   var savedRule = this.Filter.SelectedRule;
-                   LoadAvailableUsingRules(PropertySearchType.DateTime);
-                   if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
-                       this.Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                   LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.DateTime);
 
                    // Restores the picker from a saved value. Text that does not parse leaves the
                    // picker empty and SearchValue unchanged.
@@ -354,6 +345,18 @@ namespace Sytaro.LandeLin.ViewModels
                 .Select(x => Unit.Default)
                 .InvokeCommand(this, x => x.LoadCalendars);
 
+        }
+
+        /// <summary>
+        /// Loads the using rules of the property type and keeps the filter's rule when it is one of
+        /// them, as a saved filter opens; otherwise the first rule becomes the filter's rule.
+        /// </summary>
+        private void LoadAvailableUsingRulesKeepingTheRule(PropertySearchType searchType)
+        {
+            var savedRule = Filter.SelectedRule;
+            LoadAvailableUsingRules(searchType);
+            if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
+                Filter.SelectedRule = AvailableUsingRules[0].Item2;
         }
 
         /// <summary>

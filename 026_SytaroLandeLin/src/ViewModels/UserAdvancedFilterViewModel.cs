@@ -155,12 +155,7 @@ namespace Sytaro.LandeLin.ViewModels {
             this.WhenAnyValue(x => x.Filter.SearchProperty)
                 .Where(x => IsPropertyType(PropertySearchType.Text, x))
                 .Subscribe(x => {
-                    var savedRule = Filter.SelectedRule;
-                    LoadAvailableUsingRules(PropertySearchType.Text);
-                    // A rule that fits the field is kept; otherwise the first matching rule in enum
-                    // order becomes the default rule for the new field.
-                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
-                        Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Text);
 
                     ShowDropDown = false;
                     ShowDatePicker = false;
@@ -171,10 +166,7 @@ namespace Sytaro.LandeLin.ViewModels {
             this.WhenAnyValue(x => x.Filter.SearchProperty)
                 .Where(x => IsPropertyType(PropertySearchType.Bool, x))
                 .Subscribe(x => {
-                    var savedRule = Filter.SelectedRule;
-                    LoadAvailableUsingRules(PropertySearchType.Bool);
-                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
-                        Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Bool);
 
                     ShowDropDown = false;
                     // Bool fields show no value input; only the rule choice decides the match.
@@ -186,10 +178,7 @@ namespace Sytaro.LandeLin.ViewModels {
             this.WhenAnyValue(x => x.Filter.SearchProperty)
                 .Where(x => IsPropertyType(PropertySearchType.Number, x))
                 .Subscribe(x => {
-                    var savedRule = Filter.SelectedRule;
-                    LoadAvailableUsingRules(PropertySearchType.Number);
-                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
-                        Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Number);
                     
                     ShowDropDown = false;
                     ShowTextBox = true;
@@ -200,10 +189,7 @@ namespace Sytaro.LandeLin.ViewModels {
             this.WhenAnyValue(x => x.Filter.SearchProperty)
                 .Where(x => IsPropertyType(PropertySearchType.DateTime, x))
                 .Subscribe(x => {
-                    var savedRule = Filter.SelectedRule;
-                    LoadAvailableUsingRules(PropertySearchType.DateTime);
-                    if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
-                        Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                    LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.DateTime);
 
                     // Restores the picker from a saved value when the row opens on a date field.
                     // After a field change the value was cleared first, so TryParse fails and the
@@ -239,6 +225,18 @@ namespace Sytaro.LandeLin.ViewModels {
         #endregion Constructors
 
         #region Helpers
+
+        /// <summary>
+        /// Loads the using rules of the property type and keeps the filter's rule when it is one of
+        /// them, as a saved filter opens; otherwise the first rule becomes the filter's rule.
+        /// </summary>
+        private void LoadAvailableUsingRulesKeepingTheRule(PropertySearchType searchType)
+        {
+            var savedRule = Filter.SelectedRule;
+            LoadAvailableUsingRules(searchType);
+            if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
+                Filter.SelectedRule = AvailableUsingRules[0].Item2;
+        }
 
         /// <summary>
         /// Rebuilds the rule list in place for the given search type. A rule is added once for each
