@@ -292,9 +292,7 @@ namespace Sytaro.LandeLin.ViewModels
                     Console.WriteLine("TimeInterval Loaded...");
 
                     // Use 1-minute granularity for the options where the rounding rule requires it.
-                    var startTimeOptionsInterval = (TimeInterval.Duration != 0 && TimeInterval.Duration != 1440) ?
-                        (ShouldUseOneMinuteGranularity(new TimeInterval[] { TimeInterval })
-                            ? 1 : TimeIntervalTime) : TimeIntervalTime;
+                    var startTimeOptionsInterval = GetOptionsStep();
                     
                     StartTimeOptions = new DynamicData.Binding.ObservableCollectionExtended<TimeItem>();
                     var options = GetTimeOptions(LocalTime.Midnight, LocalTime.Midnight, startTimeOptionsInterval, true);
