@@ -96,22 +96,22 @@ namespace Sytaro.Communication.Server.Managers
 
 			lock (_responseLock)
 			{
-			// Is there already a currently enqueued response for the same address?
-			int count = GetPendingBeaconInfos().Where(b => b.Address == beaconInfo.Address && b.AllowResponse == true).Count();
-			// A response is allowed only when one was granted earlier; removing the entry means
-			// each grant answers a single check-in.
-			if (count > 0)
-			{
-				// Yes; remove this beacon info from the cache.
-				_source.Remove(beaconInfo);
-				return true;
-			}
-			else
-			{
-				// No; add or update this beacon info in the cache.
-				_source.AddOrUpdate(beaconInfo);
-				return false;
-			}
+				// Is there already a currently enqueued response for the same address?
+				int count = GetPendingBeaconInfos().Where(b => b.Address == beaconInfo.Address && b.AllowResponse == true).Count();
+				// A response is allowed only when one was granted earlier; removing the entry means
+				// each grant answers a single check-in.
+				if (count > 0)
+				{
+					// Yes; remove this beacon info from the cache.
+					_source.Remove(beaconInfo);
+					return true;
+				}
+				else
+				{
+					// No; add or update this beacon info in the cache.
+					_source.AddOrUpdate(beaconInfo);
+					return false;
+				}
 			}
 		}
 
