@@ -43,14 +43,14 @@ namespace Sytaro.LandeLin.Views
                 d(this.BindCommand(ViewModel, vm => vm.NavigateToFirmwareCommand, v => v.btnAddFirmware));
                 
                 // Host and port are read-only and disabled unless OverrideAddressInfo is true.
-                // Both are one-way bindings, so text typed here never flows back to
-                // Controller.Host or Controller.Port.
+                // Both are two-way bindings, so text typed here flows back to
+                // Controller.Host and Controller.Port.
                 d(this.OneWayBind(ViewModel, vm => vm.Controller.OverrideAddressInfo, v => v.host.IsReadOnly, b => !b));
                 d(this.OneWayBind(ViewModel, vm => vm.Controller.OverrideAddressInfo, v => v.port.IsReadOnly, b => !b));
                 d(this.OneWayBind(ViewModel, vm => vm.Controller.OverrideAddressInfo, v => v.host.IsEnabled));
                 d(this.OneWayBind(ViewModel, vm => vm.Controller.OverrideAddressInfo, v => v.port.IsEnabled));
-                d(this.OneWayBind(ViewModel, vm => vm.Controller.Host, v => v.host.Text));
-                d(this.OneWayBind(ViewModel, vm => vm.Controller.Port, v => v.port.Text));
+                d(this.Bind(ViewModel, vm => vm.Controller.Host, v => v.host.Text));
+                d(this.Bind(ViewModel, vm => vm.Controller.Port, v => v.port.Text));
                 d(this.OneWayBind(ViewModel, vm => vm.Controller.Status, v => v.status.Content));
                 d(this.OneWayBind(ViewModel, vm => vm.ControllerConnectionInfo.NetworkACSAddress, v => v.networkACSAddress.Content));
                 d(this.OneWayBind(ViewModel, vm => vm.ControllerConnectionInfo.NetworkControllerPort, v => v.networkPort.Content));
