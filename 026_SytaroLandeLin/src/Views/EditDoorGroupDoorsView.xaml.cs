@@ -38,7 +38,10 @@ namespace Sytaro.LandeLin.Views
                 d(this.WhenAnyValue(x => x.ViewModel.DoorGroup).Select(_ => Unit.Default)
                     .InvokeCommand(this, x => x.ViewModel.ReloadDoorKeyValueList));
 
-                d(this.BindCommand(ViewModel, vm => vm.ReloadDoorKeyValueList, v => v.btnExecuteReload));
+                d(Observable.FromEventPattern<RoutedEventHandler, RoutedEventArgs>(
+                        h => btnExecuteReload.Click += h, h => btnExecuteReload.Click -= h)
+                    .Select(_ => Unit.Default)
+                    .InvokeCommand(this, x => x.ViewModel.ReloadDoorKeyValueList));
                 d(this.BindCommand(ViewModel, vm => vm.ReloadAssignedDoors, v => v.btnExecuteReload));
 
                 d(this.OneWayBind(ViewModel, vm => vm.DoorKeyValueList, v => v.selectedDoor.ItemsSource));
