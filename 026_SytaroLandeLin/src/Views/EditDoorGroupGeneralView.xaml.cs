@@ -36,7 +36,6 @@ namespace Sytaro.LandeLin.Views
                 this.OneWayBind(this.ViewModel, vm => vm.HasManagementPermissions, v => v.txtNotes.IsEnabled, BooleanToVisibilityHint.Inverse).DisposeWith(disposables);
 
                 this.Bind(this.ViewModel, vm => vm.DoorGroup.AutoEnroll, v => v.cbAutoEnroll.IsChecked).DisposeWith(disposables);
-                this.OneWayBind(this.ViewModel, vm => vm.HasManagementPermissions, v => v.cbAutoEnroll.IsEnabled, BooleanToVisibilityHint.Inverse).DisposeWith(disposables);
                 this.OneWayBind(this.ViewModel, vm => vm.IsEditable, v => v.cbAutoEnroll.IsEnabled).DisposeWith(disposables);
 
                 this.OneWayBind(this.ViewModel, vm => vm.IsEditable, v => v.txtDoorGroupName.IsEnabled).DisposeWith(disposables);
@@ -50,8 +49,6 @@ namespace Sytaro.LandeLin.Views
                 // SelectedValuePath maps this to each item's OrganizationGuid. A guid that is not
                 // in AvailableOrganizations leaves the combo with nothing selected.
                 this.Bind(this.ViewModel, vm => vm.DoorGroup.OrganizationGuid, v => v.comboOrganization.SelectedValue).DisposeWith(disposables);
-
-                this.OneWayBind(this.ViewModel, vm => vm.HasManagementPermissions, v => v.comboOrganization.IsEnabled, BooleanToVisibilityHint.Inverse).DisposeWith(disposables);
 
                 this.Bind(this.ViewModel, vm => vm.DoorGroup.ShareWithChildrenOrgs, v => v.cbShareWithChildOrgs.IsChecked).DisposeWith(disposables);
                 this.OneWayBind(this.ViewModel, vm => vm.HasManagementPermissions, v => v.cbShareWithChildOrgs.IsEnabled, BooleanToVisibilityHint.Inverse).DisposeWith(disposables);
