@@ -17,6 +17,7 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
@@ -54,6 +55,9 @@ namespace Sytaro.LandeLin.Views
         private MahApps.Metro.Controls.Dialogs.CustomDialog portraitImageDialog = null;
         private ImageModal modal;
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         public EditOperatorMPDGeneralView()
         {
             InitializeComponent();
@@ -63,7 +67,7 @@ namespace Sytaro.LandeLin.Views
             {
                 // Runs LoadOperators for the view model seen on activation and again whenever
                 // ViewModel changes.
-                d(this.WhenAnyValue(x => x.ViewModel).Select(_ => Unit.Default).InvokeCommand(ViewModel, vm => vm.LoadOperators));
+                d(this.WhenAnyValue(x => x.ViewModel).Select(_ => Unit.Default).InvokeCommand(this, v => v.ViewModel.LoadOperators));
 
                 d(this.Bind(ViewModel, vm => vm.OperatorMPD.Enabled, v => v.enabled.IsChecked));
                 d(this.OneWayBind(ViewModel, vm => vm.HasManagementPermissions, v => v.enabled.IsEnabled, BooleanToVisibilityHint.Inverse));
@@ -149,11 +153,14 @@ namespace Sytaro.LandeLin.Views
                 // identical to the content of the downloaded .mpdconfig file.
                 var content = System.Convert.ToBase64String(acsDevice.ToByteArray());
                 var bitmap = QR.GenerateQr(content);
+                var hBitmap = bitmap.GetHbitmap();
                 var bitmapsource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                bitmap.GetHbitmap(),
+                hBitmap,
                 IntPtr.Zero,
                 Int32Rect.Empty,
                 BitmapSizeOptions.FromEmptyOptions());
+                DeleteObject(hBitmap);
+                bitmap.Dispose();
                 // Kept so the enlarge dialog can show the same image without encoding it again.
                 qrImageSource = bitmapsource;
                 return bitmapsource;
@@ -239,7 +246,10 @@ namespace Sytaro.LandeLin.Views
                     using (var bitmap_ = writer.Write(content))
                     {
                         bitmap_.Save(memory, System.Drawing.Imaging.ImageFormat.Bmp);
-                        bitmap = new System.Drawing.Bitmap(memory);
+                        using (var reloaded = new System.Drawing.Bitmap(memory))
+                        {
+                            bitmap = new System.Drawing.Bitmap(reloaded);
+                        }
                     }
                 }
 
