@@ -35,9 +35,9 @@ namespace Sytaro.LandeLin.Views
             this.WhenActivated(d => {
                 // DataContext tracks ViewModel so XAML bindings see the same object.
                 d(this.WhenAnyValue(x => x.ViewModel).BindTo(this, x => x.DataContext));
-                this.OneWayBind(ViewModel, vm => vm.TabItems, v => v.tabs.ItemsSource);
-                this.Bind(ViewModel, vm => vm.SelectedItem, v => v.tabs.SelectedItem);
-                this.OneWayBind(ViewModel, vm => vm.Header, v => v.header.ViewModel);
+                d(this.OneWayBind(ViewModel, vm => vm.TabItems, v => v.tabs.ItemsSource));
+                d(this.Bind(ViewModel, vm => vm.SelectedItem, v => v.tabs.SelectedItem));
+                d(this.OneWayBind(ViewModel, vm => vm.Header, v => v.header.ViewModel));
 
                 // The header is shared, so it takes the selected tab's breadcrumbs and updates
                 // when the selection changes.
