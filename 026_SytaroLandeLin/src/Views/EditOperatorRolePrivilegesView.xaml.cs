@@ -95,11 +95,11 @@ namespace Sytaro.LandeLin.Views
 			var targetValue = parameter.ToString();
 			if (useValue)
 			{
-				// Unlike Convert, this parse is case-sensitive; the parameter must exactly match a
+				// Like Convert, this parse ignores case; the parameter must match a
 				// member name of targetType or Enum.Parse throws.
-				return System.Enum.Parse(targetType, targetValue);
+				return System.Enum.Parse(targetType, targetValue, true);
 			}
-			return null;
+			return System.Windows.Data.Binding.DoNothing;
 		}
 	}
 }
