@@ -29,7 +29,6 @@ namespace Sytaro.LandeLin.Views
                 d(this.Bind(ViewModel, vm => vm.UserGroup.Notes, v => v.txtNotes.Text));
                 d(this.OneWayBind(ViewModel, vm => vm.HasManagementPermissions, v => v.txtNotes.IsEnabled, BooleanToVisibilityHint.Inverse));
                 d(this.Bind(ViewModel, vm => vm.UserGroup.AutoEnroll, v => v.cbAutoEnroll.IsChecked));
-                d(this.OneWayBind(ViewModel, vm => vm.HasManagementPermissions, v => v.cbAutoEnroll.IsEnabled, BooleanToVisibilityHint.Inverse));
                 
                 d(this.OneWayBind(ViewModel, vm => vm.IsEditable, v => v.cbAutoEnroll.IsEnabled));
                 d(this.OneWayBind(ViewModel, vm => vm.IsEditable, v => v.txtUserGroupName.IsEnabled));
@@ -42,7 +41,6 @@ namespace Sytaro.LandeLin.Views
                 d(this.OneWayBind(ViewModel, vm => vm.EnableOrganizations, v => v.pnlOrgSettings.Visibility));
                 d(this.OneWayBind(ViewModel, vm => vm.AvailableOrganizations, v => v.comboOrganization.ItemsSource));
                 d(this.Bind(ViewModel, vm => vm.UserGroup.OrganizationGuid, v => v.comboOrganization.SelectedValue));
-                d(this.OneWayBind(ViewModel, vm => vm.HasManagementPermissions, v => v.comboOrganization.IsEnabled, BooleanToVisibilityHint.Inverse));
                 d(this.Bind(ViewModel, vm => vm.UserGroup.ShareWithChildrenOrgs, v => v.cbShareWithChildOrgs.IsChecked));
                 d(this.OneWayBind(ViewModel, vm => vm.HasManagementPermissions, v => v.cbShareWithChildOrgs.IsEnabled, BooleanToVisibilityHint.Inverse));
                 // The share option and its label appear only when there is a parent organization.
