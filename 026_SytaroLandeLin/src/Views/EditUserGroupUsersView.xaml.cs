@@ -42,7 +42,7 @@ namespace Sytaro.LandeLin.Views
                 d(this.WhenAnyValue(x => x.ViewModel.UserGroup).Select(_ => Unit.Default).InvokeCommand(this, x => x.ViewModel.ReloadUserKeyValueList));
 
                 d(this.BindCommand(ViewModel, vm => vm.ReloadUserKeyValueList, v => v.btnExecuteReload));
-                d(this.BindCommand(ViewModel, vm => vm.ReloadAssignedUsers, v => v.btnExecuteReload));
+                d(Observable.FromEventPattern<RoutedEventHandler, RoutedEventArgs>(h => btnExecuteReload.Click += h, h => btnExecuteReload.Click -= h).Select(_ => Unit.Default).InvokeCommand(this, x => x.ViewModel.ReloadAssignedUsers));
 
                 d(this.OneWayBind(ViewModel, vm => vm.UserKeyValueList, v => v.selectedUser.ItemsSource));
                 d(this.Bind(ViewModel, vm => vm.SelectedUserInput, v => v.selectedUser.SelectedValue));
