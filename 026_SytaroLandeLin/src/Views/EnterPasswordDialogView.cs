@@ -45,7 +45,7 @@ namespace Sytaro.LandeLin.Views
 
                 d(this.Bind(ViewModel, vm => vm.Username, v => v.txtUsername.Text));
                 d(this.OneWayBind(ViewModel, vm => vm.IsUsernameReadOnly, v => v.txtUsername.IsReadOnly));
-                d(this.OneWayBind(ViewModel, vm => vm.IsUsernameReadOnly, v => v.txtUsername.IsEnabled));
+                d(this.OneWayBind(ViewModel, vm => vm.IsUsernameReadOnly, v => v.txtUsername.IsEnabled, readOnly => !readOnly));
                 d(this.OneWayBind(ViewModel, vm => vm.Title, v => v.lblTitle.Text));              
             });
         }
