@@ -37,7 +37,6 @@ namespace Sytaro.LandeLin.Views
         {
             var shellVm = Locator.Current.GetService<ShellViewModel>();
 
-            shellVm.HostScreen.Router.Navigate.Execute(vm);
             ShellView popoutShell = new ShellView(shellVm);
             popoutShell.Show();
             shellVm.HostScreen.Router.Navigate.Execute(vm);
