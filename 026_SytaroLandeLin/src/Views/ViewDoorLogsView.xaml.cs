@@ -62,7 +62,9 @@ namespace Sytaro.LandeLin.Views
                 d(this.OneWayBind(ViewModel, vm => vm.HasExternalLogs, v => v.btnPullExternalLogs.Visibility));
 
                 // Clear logs after pull dialog
-                d(ViewModel.ClearLogsAfterPullPrompt.RegisterHandler(async interaction =>
+                d(this.WhenAnyValue(x => x.ViewModel)
+                    .Where(vm => vm != null)
+                    .Select(vm => Observable.Create<Unit>(o => vm.ClearLogsAfterPullPrompt.RegisterHandler(async interaction =>
                 {
                     var myWindow = Application.Current.MainWindow as MetroWindow;
 
@@ -83,7 +85,9 @@ namespace Sytaro.LandeLin.Views
                     // Only the affirmative button returns true. Any other result leaves the logs
                     // in place.
                     interaction.SetOutput(result == MessageDialogResult.Affirmative);
-                }));
+                })))
+                    .Switch()
+                    .Subscribe());
                 d(this.WhenAnyValue(x => x.ViewModel)
                     .Where(x => x != null)
                     .Select(_ => Unit.Default)
