@@ -156,6 +156,10 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
             DoorGroupManager doorGroupManager = new DoorGroupManager();
 
             AccessProfile accessProfileInDb = manager.GetAccessProfileWithPrivileges(id);
+            if (accessProfileInDb == null)
+            {
+                return Content(HttpStatusCode.NotFound, $"An access profile with id {id} was not found");
+            }
             // These lists are snapshots of the stored privileges taken before any change. The
             // removal and add/update decisions below compare against this snapshot, not against
             // the database as it changes during the loops.
@@ -332,7 +336,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
 
 
                     // Add or update the item
-                    if (!profileDoorGroupPrivExternalIds.Contains(privilege.ExternalId) && privilege.PrivilegeId == 0)
+                    if (privilege.PrivilegeId == 0 && (String.IsNullOrEmpty(privilege.ExternalId) || !profileDoorGroupPrivExternalIds.Contains(privilege.ExternalId)))
                     {
                         manager.SavePrivilege(privilege.ToEntity(id));
                         continue;
@@ -427,6 +431,10 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
 
             AccessProfileManager manager = new AccessProfileManager();
 
+            if (manager.GetAccessProfileWithPrivileges(accessProfileId) == null)
+            {
+                return Content(HttpStatusCode.NotFound, $"An access profile with id {accessProfileId} was not found");
+            }
             // The privilege is saved for the profile id from the route. The returned item is not
             // used, because the whole profile is reloaded for the response.
             IPrivilegeItem privilege = manager.SavePrivilege(value.ToEntity(accessProfileId));
