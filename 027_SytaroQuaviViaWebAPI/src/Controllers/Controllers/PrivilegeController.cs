@@ -167,7 +167,8 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Controllers
         /// <summary>
         /// Replaces the credential's access profiles and direct door and door-group privileges with
         /// the posted collection. Returns 404 when the credential id is 0 or no credential graph
-        /// exists for it; otherwise returns 200 with no body.
+        /// exists for it, 400 when the access profile or door assignment list is missing;
+        /// otherwise returns 200 with no body.
         /// </summary>
         [Route("setprivilegecollection")]
         [HttpPost]
@@ -185,6 +186,9 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Controllers
             if (credentialGraph == null)
                 return NotFound();
 
+            if (value.AccessProfilePrivilegeAssignments == null || value.DirectDoorPrivilegeAssignments == null)
+                return BadRequest();
+
             var credentialId = credentialGraph.CredentialId;
 
             // Every currently assigned access profile is removed first, and then the posted list
@@ -195,7 +199,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Controllers
                 credentialManager.RemoveAccessProfile(credentialId, accessProfile.AccessProfileId);
             }
 
-            // A null AccessProfilePrivilegeAssignments list throws here. An empty list leaves the
+            // A null AccessProfilePrivilegeAssignments list is rejected above. An empty list leaves the
             // credential with no access profiles after the removal above.
             if (value.AccessProfilePrivilegeAssignments.Any())
             {
