@@ -187,10 +187,10 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Controllers
                 //determine if we have any new time intervals
                 foreach (var interval in value.TimeIntervals)
                 {
-                    // New intervals need id 0 and an ExternalId not already on this schedule. An
-                    // id-0 interval whose ExternalId matches an existing one falls through to the
-                    // ExternalId branch and updates it instead.
-                    if (!externalIds.Contains(interval.ExternalId) && interval.TimeIntervalId == 0)
+                    // New intervals need id 0 and either no ExternalId or one not already on this
+                    // schedule. An id-0 interval whose ExternalId matches an existing one falls
+                    // through to the ExternalId branch and updates it instead.
+                    if (interval.TimeIntervalId == 0 && (string.IsNullOrWhiteSpace(interval.ExternalId) || !externalIds.Contains(interval.ExternalId)))
                     {
                         manager.UpdateTimeInterval(interval.ToEntity(id));
                     }
