@@ -72,7 +72,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
 
         /// <summary>
         /// Merge for updates: identity, delete flag and creation time come from the stored profile;
-        /// empty Name or Notes keep the stored value.
+        /// empty ExternalId, Name or Notes keep the stored value.
         /// </summary>
         public static AccessProfile ToEntity(this AccessProfileRequest request, AccessProfile original)
         {
@@ -81,7 +81,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                 AccessProfile accessProfile = new AccessProfile
                 {
                     AccessProfileId = original.AccessProfileId,
-                    ExternalId = request.ExternalId,
+                    ExternalId = String.IsNullOrEmpty(request.ExternalId) ? original.ExternalId : request.ExternalId,
                     DeleteFlag = original.DeleteFlag,
                     CreatedDateTime = original.CreatedDateTime,
                     Name = String.IsNullOrEmpty(request.Name) ? original.Name : request.Name,
