@@ -41,8 +41,8 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
         }
 
         /// <summary>
-        /// Copies the item's own ExternalId, not ItemExternalId, and leaves DoorGroupExternalId
-        /// unset. The door variant below does the opposite.
+        /// Copies the item's own ExternalId, and fills DoorGroupExternalId from ItemExternalId.
+        /// The door variant below leaves ExternalId null.
         /// </summary>
         public DoorGroupPrivilegeAssignment(IPrivilegeItem privilegeItem)
         {
@@ -54,6 +54,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
             this.Lockdown = privilegeItem.Lockdown;
             this.PassThrough = privilegeItem.PassThrough;
             this.ExternalId = privilegeItem.ExternalId;
+            this.DoorGroupExternalId = privilegeItem.ItemExternalId;
         }
 
         public int DoorGroupId { get; set; }
