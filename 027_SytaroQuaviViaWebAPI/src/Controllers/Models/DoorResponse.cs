@@ -238,7 +238,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                                    CreatedDateTime = doorEntity.CreatedDateTime,
                                    ModifiedDateTime = doorEntity.ModifiedDateTime,
                                    LastUpdateDateTime = doorEntity.LastUpdateDateTime,
-                                   UpdateRequired = doorEntity.DoorExtendedProperties != null && doorEntity.DoorExtendedProperties.BluetoothAddresses != null ? doorEntity.DoorExtendedProperties.HasUpdates : false,
+                                   UpdateRequired = doorEntity.DoorExtendedProperties != null ? doorEntity.DoorExtendedProperties.HasUpdates : false,
                                    BluetoothAddresses = doorEntity.DoorExtendedProperties != null && doorEntity.DoorExtendedProperties.BluetoothAddresses != null ? doorEntity.DoorExtendedProperties.BluetoothAddresses.ToList() : new List<string>(),
                                    BatteryPowerRemaining = doorEntity.DoorExtendedProperties != null ? doorEntity.DoorExtendedProperties.BatteryPowerRemaining : 0,
                                    BatteryStatusLastUpdated = doorEntity.DoorExtendedProperties != null && doorEntity.DoorExtendedProperties.BatteryStatusLastUpdated.HasValue ? doorEntity.DoorExtendedProperties.BatteryStatusLastUpdated : GetEpoch(),
