@@ -25,6 +25,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                 ExternalId = request.ExternalId,
                 Name = request.Name,
                 Notes = request.Notes,
+                IsDefault = request.IsDefault,
                 CreatedDateTime = DateTime.UtcNow,
                 ModifiedDateTime = DateTime.UtcNow,
                 TimeIntervals = intervals
