@@ -46,8 +46,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
             if (request != null)
             {
                 // Empty and null strings both keep the stored value, so a field cannot be blanked
-                // through an update. CreatedDateTime is not copied from the original and stays at
-                // its default.
+                // through an update. CreatedDateTime is copied from the original.
                 user = new User
                 {
                     UserId = original.UserId,
@@ -62,6 +61,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     MiddleName = string.IsNullOrEmpty(request.MiddleName) ? original.MiddleName : request.MiddleName,
                     UserName = string.IsNullOrEmpty(request.UserName) ? original.UserName : request.UserName,
                     Notes = string.IsNullOrEmpty(request.Notes) ? original.Notes : request.Notes,
+                    CreatedDateTime = original.CreatedDateTime,
                     ModifiedDateTime = DateTime.UtcNow
                 };
                 // An explicit zero in the request means no validity period, so it is cleared to
