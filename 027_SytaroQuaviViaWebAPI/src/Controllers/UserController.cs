@@ -59,8 +59,12 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
             UserManager userManager = new UserManager();
             User entities = userManager.GetUser(id);
 
-            // No not-found handling here; a null user from the manager passes straight to
-            // ToResponse.
+            // A null user from the manager is reported as not found.
+            if (entities == null)
+            {
+                return Content(HttpStatusCode.NotFound, $"A user with id {id} was not found");
+            }
+
             return Ok(entities.ToResponse());
         }
 
