@@ -78,6 +78,7 @@ namespace Sytaro.QuaviVia.WebAPI.Models
                 return new Location
                 {
                     LocationId = request.LocationId,
+                    ExternalId = String.IsNullOrEmpty(request.ExternalId) ? original.ExternalId : request.ExternalId,
                     LocationName = String.IsNullOrEmpty(request.LocationName) ? original.LocationName : request.LocationName,
                     AddressLine1 = String.IsNullOrEmpty(request.AddressLine1) ? original.AddressLine1 : request.AddressLine1,
                     AddressLine2 = String.IsNullOrEmpty(request.AddressLine2) ? original.AddressLine2 : request.AddressLine2,
