@@ -57,8 +57,8 @@ namespace Sytaro.QuaviVia.WebAPI
                 // Web API without bearer validation.
                 if (!String.IsNullOrEmpty(identityURL))
                 {
-                    // A failure here is only logged; startup continues and the API is served
-                    // without token validation.
+                    // A failure here is logged and rethrown, so startup fails rather than serving
+                    // the API without token validation.
                     try
                     {
                         this.Log("Configuring Identity Server authentication...");
@@ -79,6 +79,7 @@ namespace Sytaro.QuaviVia.WebAPI
                     {
                         this.Log($"Identity Server authentication configuration failed: {ex.Message}");
                         this.Log($"Stack trace: {ex.StackTrace}");
+                        throw;
                     }
                 }
                 else
