@@ -77,6 +77,7 @@ namespace Sytaro.Repositories
         protected override async Task<IEnumerable<DoorGroup>> GetEntitiesAsync(CommonModelContext entityContext)
         {
             return await (from e in entityContext.DoorGroups
+                where e.DeleteFlag == false
                 select e).ToListAsync();
         }
 
