@@ -44,8 +44,8 @@ namespace Sytaro.Repositories
 
         protected override async Task<IEnumerable<Door>> GetEntitiesAsync(CommonModelContext entityContext)
         {
-            // Every door is returned here, including those with DeleteFlag set.
-            return await entityContext.Doors.Select(e => e).ToListAsync();
+            // Only doors without DeleteFlag set are returned, matching GetEntities.
+            return await entityContext.Doors.Where(e => e.DeleteFlag == false).ToListAsync();
         }
 
         protected override Door GetEntity(CommonModelContext entityContext, int id)
