@@ -36,9 +36,9 @@ namespace Sytaro.Repositories
 
 		protected override async Task<IEnumerable<Location>> GetEntitiesAsync(CommonModelContext entityContext)
 		{
-			// Unlike GetEntities, this loads every location, including soft-deleted ones, and
+			// Like GetEntities, this keeps only rows whose DeleteFlag is false, and
 			// materializes the whole list.
-			return await entityContext.Locations.Select(e => e).ToListAsync();
+			return await entityContext.Locations.Where(e => e.DeleteFlag == false).ToListAsync();
 		}
 
 		protected override Location UpdateEntity(CommonModelContext entityContext, Location entity)
