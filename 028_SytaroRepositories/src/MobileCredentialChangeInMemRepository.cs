@@ -156,7 +156,7 @@ namespace Sytaro.Repositories
         {
             lock (_lock)
             {
-                return _mobileCredentialChanges.Values.AsQueryable();
+                return _mobileCredentialChanges.Values.ToList().AsQueryable();
             }
         }
 
@@ -164,7 +164,7 @@ namespace Sytaro.Repositories
         {
             lock (_lock)
             {
-                return Task.FromResult(_mobileCredentialChanges.Values.AsEnumerable());
+                return Task.FromResult(_mobileCredentialChanges.Values.ToList().AsEnumerable());
             }
         }
 
