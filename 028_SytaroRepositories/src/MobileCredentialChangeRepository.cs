@@ -23,7 +23,7 @@ namespace Sytaro.Repositories
 
 		protected override MobileCredentialChange UpdateEntity(CommonModelContext entityContext, MobileCredentialChange entity)
 		{
-			var entityQuery = from e in entityContext.MobileCredentialChanges select e;
+			var entityQuery = from e in entityContext.MobileCredentialChanges where e.MobileCredentialChangeId == entity.MobileCredentialChangeId select e;
 
 			return entityQuery.FirstOrDefault();
 		}
@@ -105,9 +105,10 @@ namespace Sytaro.Repositories
 		{
 			using (var ec = new CommonModelContext())
 			{
-				// The passed entity is attached to this new context through Remove. A row that has
+				// The passed entity is attached to this new context and then removed. A row that has
 				// already been deleted raises a concurrency error, which is only written to the
 				// debug output.
+				ec.MobileCredentialChanges.Attach(mcc);
 				ec.MobileCredentialChanges.Remove(mcc);
 				try
 				{
