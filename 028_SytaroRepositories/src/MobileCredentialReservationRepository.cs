@@ -37,7 +37,7 @@ namespace Sytaro.Repositories
 
         protected override MobileCredentialReservation UpdateEntity(CommonModelContext entityContext, MobileCredentialReservation entity)
         {
-            var entityQuery = from e in entityContext.MobileCredentialReservations select e;
+            var entityQuery = from e in entityContext.MobileCredentialReservations where e.MobileCredentialReservationId == entity.MobileCredentialReservationId select e;
 
             return entityQuery.FirstOrDefault();
         }
