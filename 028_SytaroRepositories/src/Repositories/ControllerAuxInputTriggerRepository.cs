@@ -125,11 +125,9 @@ namespace Sytaro.Repositories.Repositories
         /// </returns>
         public IEnumerable<ControllerAuxInputTrigger> GetMaxCount(CommonModelContext entityContext, int maxReturnedRecords, int startIndex = 0)
         {
-            // Skip and Take come with no OrderBy, so the order of the rows and the contents of
-            // each page depend on the database. For example, startIndex 20 and maxReturnedRecords
-            // 10 ask for rows 21 to 30 of that order. Entity Framework normally requires an
-            // ordered query before Skip, so this may throw at run time.
-            var entry = entityContext.ControllerAuxInputTriggers.Skip(startIndex).Take(maxReturnedRecords).ToList();
+            // Rows are ordered by trigger id before Skip and Take, so each page is stable. For
+            // example, startIndex 20 and maxReturnedRecords 10 ask for rows 21 to 30 of that order.
+            var entry = entityContext.ControllerAuxInputTriggers.OrderBy(x => x.ControllerAuxInputTriggerId).Skip(startIndex).Take(maxReturnedRecords).ToList();
             return entry;
         }
 
@@ -161,8 +159,8 @@ namespace Sytaro.Repositories.Repositories
         public IEnumerable<ControllerAuxInputTrigger> GetTriggersByNotificationId(CommonModelContext entityContext, int maxReturnedRecords, int notificationId, int startIndex = 0)
         {
             // Filters by notification before paging, so startIndex counts only the triggers of
-            // that notification. The paging is unordered here as well.
-            var entry = entityContext.ControllerAuxInputTriggers.Where(x => x.NotificationId == notificationId).Skip(startIndex).Take(maxReturnedRecords).ToList();
+            // that notification. The paging is ordered by trigger id here as well.
+            var entry = entityContext.ControllerAuxInputTriggers.Where(x => x.NotificationId == notificationId).OrderBy(x => x.ControllerAuxInputTriggerId).Skip(startIndex).Take(maxReturnedRecords).ToList();
             return entry;
         }
 
