@@ -96,10 +96,11 @@ namespace Sytaro.Repositories.Repositories
         {
             DoorExtendedProperties doorExtendedProperties = null;
 
-            // The query uses the address as passed, not the stripped form, and matches by
-            // substring. An invalid or null address never reaches the database and takes the
-            // not-found branch.
-            List<DoorExtendedProperties> query = IsValidMacAddress(bleAddress) ? entityContext.DoorExtendedProperties.Where(x => x.BluetoothAddress.Contains(bleAddress)).ToList() : new List<DoorExtendedProperties>();
+            // The query compares the passed and stored addresses with spaces and colons stripped,
+            // and matches by substring. An invalid or null address never reaches the database and
+            // takes the not-found branch.
+            string strippedAddress = bleAddress == null ? null : bleAddress.Replace(" ", "").Replace(":", "");
+            List<DoorExtendedProperties> query = IsValidMacAddress(bleAddress) ? entityContext.DoorExtendedProperties.Where(x => x.BluetoothAddress.Replace(" ", "").Replace(":", "").Contains(strippedAddress)).ToList() : new List<DoorExtendedProperties>();
 
             if (query == null || query.Count() == 0)
             {
