@@ -66,8 +66,8 @@ namespace Sytaro.Repositories {
 
         /// <inheritdoc />
         protected override async Task<IEnumerable<TimeSchedule>> GetEntitiesAsync(CommonModelContext entityContext) {
-            // Unlike GetEntities, this also returns soft-deleted schedules.
-            return await entityContext.TimeSchedules.Select(e => e).ToListAsync();
+            // Like GetEntities, soft-deleted schedules are excluded.
+            return await entityContext.TimeSchedules.Where(e => e.DeleteFlag == false).ToListAsync();
         }
 
         /// <inheritdoc />
