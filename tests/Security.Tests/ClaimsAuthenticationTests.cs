@@ -82,14 +82,14 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void TheAccountNamedAdministratorIsMadeAdministrator()
+        public void TheAccountNamedAdministratorWithoutTheAdminRoleIsNotMadeAdministrator()
         {
             var provider = new RoleClaims { All = new List<Guid> { Guid.NewGuid() } };
 
             var principal = new SytaroClaimsAuthenticationManager(provider).Authenticate("", SignedIn("Administrator"));
 
-            Assert.True(principal.IsSytaroAdministrator());
-            Assert.True(principal.HasClaim(SytaroClaimTypes.ModuleClaims.SystemAdministratorManage.Type));
+            Assert.False(principal.IsSytaroAdministrator());
+            Assert.False(principal.HasClaim(SytaroClaimTypes.ModuleClaims.SystemAdministratorManage.Type));
         }
     }
 }

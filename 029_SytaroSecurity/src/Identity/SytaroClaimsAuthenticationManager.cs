@@ -47,14 +47,6 @@ namespace Sytaro.Security.Identity
                         bool isAdmin = incomingPrincipal.IsInRole(SytaroConstants.AdminRole) ||
                                       assignedRoles.Any(r => r.Equals(SytaroConstants.AdminRole, System.StringComparison.OrdinalIgnoreCase));
                         
-                        // If user named "Administrator" doesn't have admin role, add it
-                        if (!isAdmin && identity.Name == "Administrator")
-                        {
-                            // Ensure role claims are properly set
-                            EnsureAdminRoleAssignment(identity);
-                            isAdmin = true;
-                        }
-                        
                         if (isAdmin)
                         {
                             var adminClaims = new List<Claim>();
@@ -121,30 +113,6 @@ namespace Sytaro.Security.Identity
                     }
                 }
                 return outgoingPrincipal;
-            }
-        }
-
-        private void EnsureAdminRoleAssignment(ClaimsIdentity identity)
-        {
-            try
-            {
-                // Check if role claim exists
-                bool hasRoleClaim = identity.HasClaim(
-                    "http://schemas.microsoft.com/ws/2008/06/identity/claims/role", 
-                    SytaroConstants.AdminRole);
-
-                // If no admin role, explicitly add it
-                if (!hasRoleClaim)
-                {
-                    System.Console.WriteLine("Adding SytaroAdministrator role claim to user " + identity.Name);
-                    identity.AddClaim(new Claim(
-                        "http://schemas.microsoft.com/ws/2008/06/identity/claims/role",
-                        SytaroConstants.AdminRole));
-                }
-            }
-            catch (System.Exception ex)
-            {
-                System.Console.WriteLine("Error ensuring admin role assignment: " + ex.Message);
             }
         }
     }
