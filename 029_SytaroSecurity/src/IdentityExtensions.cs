@@ -118,10 +118,9 @@ namespace Sytaro.Security
 
                 if (hasClaim)
                 {
-                    // Single throws InvalidOperationException when the principal holds more than
-                    // one claim of this type.
-                    var claim = user.Claims.Single(x => x.Type == type);
-                    if (ClaimHelper.ContainsOrganizationGuids(claim, organizationGuids)) return true;
+                    // Each claim of this type is checked; one matching claim is enough.
+                    foreach (var claim in user.Claims.Where(x => x.Type == type))
+                        if (ClaimHelper.ContainsOrganizationGuids(claim, organizationGuids)) return true;
                 }
             }
             return false;
