@@ -1090,6 +1090,7 @@ namespace Sytaro.Security
                 ToggleCommandActionDependencies,
                 LockdownCommandActionDependencies,
                 CancelLockdownCommandActionDependencies,
+                ResetReaderCommsCommandActionDependencies,
                 OrganizationModuleManageDependencies
             };
 
