@@ -70,17 +70,17 @@ namespace Sytaro.Security
                             operation == "create")
                         {
                             // For read, create, update and delete, a module "manage" claim also
-                            // grants access. It returns true at once, without checking the
-                            // remaining resources.
+                            // grants access for this resource. The remaining resources are still
+                            // checked.
                             requiredClaimName = SytaroClaimTypes.ModuleActionClaimType(resources.Value, "manage");
 
-                            if (context.Principal.HasClaim(requiredClaimName)) return true;
+                            if (context.Principal.HasClaim(requiredClaimName)) continue;
 
                             // allow both built-in and server registrated client claims
                             if (!requiredClaimName.StartsWith("client_"))
                             {
                                 requiredClaimName = "client_" + requiredClaimName;
-                                if (context.Principal.HasClaim(requiredClaimName)) return true;
+                                if (context.Principal.HasClaim(requiredClaimName)) continue;
                             }
                         }
                         else
@@ -89,7 +89,7 @@ namespace Sytaro.Security
                             if (!requiredClaimName.StartsWith("client_"))
                             {
                                 requiredClaimName = "client_" + requiredClaimName;
-                                if (context.Principal.HasClaim(requiredClaimName)) return true;
+                                if (context.Principal.HasClaim(requiredClaimName)) continue;
                             }
                         }
                         // Denies on the first resource for which none of the accepted claim names
