@@ -476,9 +476,8 @@ namespace LandeVex
             }
             else if ((eventType & SytaroEvent.EVENT_GROUP_CONTACT_POINTS) > 0)
             {
-                // In the contact point group, detail bit 10 is not tested, so an event written
-                // from EgressDetected reads back with only the group set. Bits 11 to 23 map to the
-                // Unknown values.
+                // In the contact point group, detail bit 10 maps to EgressDetected. Bits 11 to 23
+                // map to the Unknown values.
                 eventUnion.Group = EventUnion.Types.EventType.ContactPoint;
                 if ((eventDetailsInt & SytaroEvent.EVENT_REX_ACTIVE) > 0)
                     eventUnion.ContactPoint = ContactPoint.RexActive;
@@ -500,6 +499,8 @@ namespace LandeVex
                     eventUnion.ContactPoint = ContactPoint.TamperActive;
                 else if ((eventDetailsInt & SytaroEvent.EVENT_TAMPER_SECURE) > 0)
                     eventUnion.ContactPoint = ContactPoint.TamperSecure;
+                else if ((eventDetailsInt & SytaroEvent.EVENT_CONTACT_RFU_B10) > 0)
+                    eventUnion.ContactPoint = ContactPoint.EgressDetected;
                 else if ((eventDetailsInt & SytaroEvent.EVENT_CONTACT_RFU_B11) > 0)
                     eventUnion.ContactPoint = ContactPoint.UnknownContactPointB11;
                 else if ((eventDetailsInt & SytaroEvent.EVENT_CONTACT_RFU_B12) > 0)
@@ -1038,7 +1039,7 @@ namespace LandeVex
             {
                 file.Add(b);
             }
-            foreach (byte b in audit.Id)
+            foreach (byte b in getExactBytes(audit.Id, ENCODED_ID_LENGTH))
             {
                 file.Add(b);
             }
@@ -1314,9 +1315,8 @@ namespace LandeVex
                 case ContactPoint.TamperActive:
                     eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_TAMPER_ACTIVE & 0XFFFFFF);
                     break;
-                // EgressDetected is written using the bit-10 constant. ParseEventUnion has no
-                // branch for bit 10, so this event reads back with only the ContactPoint group
-                // set.
+                // EgressDetected is written using the bit-10 constant, which ParseEventUnion maps
+                // back to EgressDetected.
                 case ContactPoint.EgressDetected:
                     eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B10 & 0XFFFFFF);
                     break;
