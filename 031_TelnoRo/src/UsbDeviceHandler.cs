@@ -89,14 +89,15 @@ namespace TelnoRo
             {
                 isRunning = true;
                 _cancelToken = new CancellationTokenSource();
-                await Task.Run(() => HandleUsb(), _cancelToken.Token);
+                CancellationToken loopCancel = _cancelToken.Token;
+                await Task.Run(() => HandleUsb(loopCancel), loopCancel);
             }
         }
 
         public void Stop()
         {
-            // Setting the gate first quiets the loop even before it sees isRunning go false; the
-            // token only guards the Task.Run start, not the loop body.
+            // Setting the gate first quiets the loop even before it sees the token cancelled; the
+            // token ends the loop of this Start even if a later Start sets isRunning again.
             _ioSuspended = true;
             if (_cancelToken != null)
             {
@@ -184,9 +185,11 @@ namespace TelnoRo
         /// <summary>
         /// Each tick sleeps 200 ms; an absent device backs off 3 s and an exception 1 s.
         /// </summary>
-        private void HandleUsb()
+        private void HandleUsb(CancellationToken loopCancel)
         {
-            while (isRunning)
+            // Each loop keeps the token of the Start that launched it, so a loop left over from an
+            // earlier Stop ends even when a later Start sets isRunning again.
+            while (isRunning && !loopCancel.IsCancellationRequested)
             {
                 try
                 {
