@@ -24,13 +24,10 @@ namespace Sytaro.LandeLin.Views {
                 d(this.OneWayBind(ViewModel, vm => vm.Users, v => v.comboUser.ItemsSource));
                 d(this.OneWayBind(ViewModel, vm => vm.UserGroups, v => v.comboUserGroup.ItemsSource));
                 d(this.OneWayBind(ViewModel, vm => vm.Title, v => v.lblTitle.Text));
-                // Inverse hides the user label, combo and warning while a group is selected; the
+                // Inverse hides the user label and combo while a group is selected; the
                 // group pair shows instead, so one picker is visible at a time.
                 d(this.OneWayBind(ViewModel, vm => vm.IsUserGroupSelected, v => v.lblSelectUser.Visibility, BooleanToVisibilityHint.Inverse));
                 d(this.OneWayBind(ViewModel, vm => vm.IsUserGroupSelected, v => v.comboUser.Visibility, BooleanToVisibilityHint.Inverse));
-                // UserHasEmail above writes the same Visibility; whichever source changed last
-                // decides.
-                d(this.OneWayBind(ViewModel, vm => vm.IsUserGroupSelected, v => v.lblEmailRequired.Visibility, BooleanToVisibilityHint.Inverse));
                 d(this.OneWayBind(ViewModel, vm => vm.IsUserGroupSelected, v => v.lblSelectUserGroup.Visibility));
                 d(this.OneWayBind(ViewModel, vm => vm.IsUserGroupSelected, v => v.comboUserGroup.Visibility));
                 d(this.BindCommand<RecipientDialogView, RecipientDialogViewModel, ReactiveCommand<Unit, Unit>, System.Windows.Controls.Button>(ViewModel, vm => vm.AffirmativeCommand, v => v.AffirmativeButton));
