@@ -84,6 +84,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
             try
             {
                 User entity = userManager.GetUserByExternalId(externalId);
+                if (entity == null) return NotFound();
                 UserResponse response = entity.ToResponse();
                 return Ok(response);
             }
@@ -162,6 +163,11 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
 
             UserManager userManager = new UserManager();
             User user = userManager.GetUser(id);
+            if (user == null)
+            {
+                return Content(HttpStatusCode.NotFound, $"A user with id {id} was not found");
+            }
+
             // The stored user is passed as the original so ToEntity can merge request values onto
             // it.
             User entity = userManager.UpdateUser(value.ToEntity(user));
