@@ -497,6 +497,10 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
 
             AccessProfileManager manager = new AccessProfileManager();
 
+            if (manager.GetAccessProfileWithPrivileges(accessProfileId) == null)
+            {
+                return Content(HttpStatusCode.NotFound, $"An access profile with id {accessProfileId} was not found");
+            }
             // Same pattern as the door assignment: save, then return the reloaded profile.
             IPrivilegeItem privilege = manager.SavePrivilege(value.ToEntity(accessProfileId));
 
