@@ -167,7 +167,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Controllers
         /// <summary>
         /// Replaces the credential's access profiles and direct door and door-group privileges with
         /// the posted collection. Returns 404 when the credential id is 0 or no credential graph
-        /// exists for it, 400 when the access profile or door assignment list is missing;
+        /// exists for it, 400 when the access profile, door or door-group assignment list is missing;
         /// otherwise returns 200 with no body.
         /// </summary>
         [Route("setprivilegecollection")]
@@ -186,7 +186,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Controllers
             if (credentialGraph == null)
                 return NotFound();
 
-            if (value.AccessProfilePrivilegeAssignments == null || value.DirectDoorPrivilegeAssignments == null)
+            if (value.AccessProfilePrivilegeAssignments == null || value.DirectDoorPrivilegeAssignments == null || value.DirectDoorGroupPrivilegeAssignments == null)
                 return BadRequest();
 
             var credentialId = credentialGraph.CredentialId;
