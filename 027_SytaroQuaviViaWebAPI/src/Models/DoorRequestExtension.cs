@@ -82,8 +82,8 @@ namespace Sytaro.QuaviVia.WebAPI.Models
         /// <summary>
         /// Builds an updated Door in which each request field overrides the original only when
         /// supplied. Null or empty strings, null settings, zero ids and MinValue dates keep the
-        /// original value. DoorId always comes from originalDoor, and ExternalId and
-        /// MinimumValidationDate are always taken from the request. originalDoor must be non-null,
+        /// original value. DoorId always comes from originalDoor, and MinimumValidationDate is
+        /// always taken from the request. originalDoor must be non-null,
         /// and its wrapped settings must be non-null, because their LocalValue is read whenever the
         /// request omits that field.
         /// </summary>
@@ -92,12 +92,12 @@ namespace Sytaro.QuaviVia.WebAPI.Models
             // Only the request is checked for null; originalDoor is dereferenced unconditionally.
             if (doorRequest != null)
             {
-                // A new entity is built instead of mutating originalDoor, and CreatedDateTime is
-                // not set here, so callers must carry it over if it needs preserving.
+                // A new entity is built instead of mutating originalDoor; CreatedDateTime is
+                // carried over from it.
                 var door = new Door()
                 {
                     DoorId = originalDoor.DoorId,
-                    ExternalId = doorRequest.ExternalId,
+                    ExternalId = string.IsNullOrEmpty(doorRequest.ExternalId) ? originalDoor.ExternalId : doorRequest.ExternalId,
                     Name = string.IsNullOrEmpty(doorRequest.Name) ? originalDoor.Name : doorRequest.Name,
                     LocationId = doorRequest.LocationId ?? originalDoor.LocationId,
                     TimeZoneLocal = string.IsNullOrEmpty(doorRequest.TimeZone) ? originalDoor.TimeZone.LocalValue : doorRequest.TimeZone,
@@ -138,6 +138,7 @@ namespace Sytaro.QuaviVia.WebAPI.Models
                     DoorForcedOpenAlarmSettingLocal = doorRequest.DoorForcedOpenAlarmSetting != null ? doorRequest.DoorForcedOpenAlarmSetting : originalDoor.DoorForcedOpenAlarmSetting.LocalValue,
                     EncryptReaderCommunicationsLocal = doorRequest.EncryptReaderCommunications != null ? doorRequest.EncryptReaderCommunications : originalDoor.EncryptReaderCommunications.LocalValue,
                     ControllerId = doorRequest.ControllerId == null || doorRequest.ControllerId <= 0 ? originalDoor.ControllerId : doorRequest.ControllerId,
+                    CreatedDateTime = originalDoor.CreatedDateTime,
                     ModifiedDateTime = DateTime.UtcNow,
                     MinimumValidationDate = doorRequest.MinimumValidationDate
                 };
