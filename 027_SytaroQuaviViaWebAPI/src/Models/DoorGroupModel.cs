@@ -98,8 +98,8 @@ namespace Sytaro.QuaviVia.WebAPI.Models
         }
 
         /// <summary>
-        /// Update mapping: empty Name or Notes keep the original's value, so they cannot be cleared
-        /// this way; CreatedDateTime is kept. original must be non-null.
+        /// Update mapping: empty ExternalId, Name or Notes keep the original's value, so they cannot
+        /// be cleared this way; CreatedDateTime is kept. original must be non-null.
         /// </summary>
         public static DoorGroup ToEntity(this DoorGroupRequest request, DoorGroup original)
         {
@@ -108,7 +108,7 @@ namespace Sytaro.QuaviVia.WebAPI.Models
                 DoorGroup dg = new DoorGroup()
                 {
                     DoorGroupId = request.DoorGroupId,
-                    ExternalId = request.ExternalId,
+                    ExternalId = string.IsNullOrEmpty(request.ExternalId) ? original.ExternalId : request.ExternalId,
                     DoorGroupName = string.IsNullOrEmpty(request.Name) ? original.DoorGroupName : request.Name,
                     Notes = string.IsNullOrEmpty(request.Notes) ? original.Notes : request.Notes,
                     AutoEnroll = request.AutoEnroll ?? original.AutoEnroll,
