@@ -223,7 +223,9 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
             if (id != value.DoorId) { return Content(System.Net.HttpStatusCode.BadRequest, "The id should match the DoorRequest door id of the door being updated"); }
 
             var manager = new DoorManager();
-            var currentDoor = manager.GetDoor(id);
+            Door currentDoor;
+            try { currentDoor = manager.GetDoor(id); }
+            catch (NotFoundException) { return Content(System.Net.HttpStatusCode.NotFound, $"A door with an id {id} was not found"); }
             // ToEntity is given the stored door so request values are merged onto it rather than
             // replacing the whole record.
             var updatedDoor = manager.UpdateDoor(value.ToEntity(currentDoor));
@@ -696,6 +698,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
             // The group is read before the update so its AssignedDoors list can drive the removal
             // step below.
             var currentDoorGroup = manager.GetDoorGroup(id);
+            if (currentDoorGroup == null) { return Content(System.Net.HttpStatusCode.NotFound, $"A door group with an id {id} was not found"); }
             var updatedDoorGroup = manager.UpdateDoorGroup(value.ToEntity(currentDoorGroup));
 
             /* Assigned Doors */
@@ -985,6 +988,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
 
             var manager = new LocationManager();
             var currentLocation = manager.GetLocation(id);
+            if (currentLocation == null) { return Content(System.Net.HttpStatusCode.NotFound, $"A location with an id {id} was not found"); }
             var updatedLocation = manager.UpdateLocation(value.ToEntity(currentLocation));
 
             return Ok(updatedLocation.ToResponse());
