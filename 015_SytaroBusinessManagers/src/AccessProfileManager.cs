@@ -143,6 +143,8 @@ namespace Sytaro.Business.Managers
             var orgGuids = ClaimHelper.GetOrganizationGuids(accessProfileClaim);
 
             var accessProfile = accessProfileRepository.GetAccessProfileWithPrivileges(accessProfileId);
+            if (accessProfile == null)
+                return null;
 
             var orgs = _organizationManager.GetOrgNameCache();
             var org = orgs.Where(x => x.Key == accessProfile.OrganizationGuid).FirstOrDefault();
