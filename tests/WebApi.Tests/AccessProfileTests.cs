@@ -33,5 +33,15 @@ namespace WebApi.Tests
 
             Assert.DoesNotContain(_fixture.Get("api/accessprofile/getaccessprofiles"), x => (int)x["AccessProfileId"] == accessProfileId);
         }
+
+        [Fact]
+        public void AnUpdateByIdWithoutAnExternalIdKeepsTheStoredOne()
+        {
+            var accessProfileId = (int)_fixture.Post("api/accessprofile/createaccessprofile", new { ExternalId = "profile-4101", Name = "Cleaners" })["AccessProfileId"];
+
+            _fixture.Put($"api/accessprofile/updateaccessprofile/{accessProfileId}", new { AccessProfileId = accessProfileId, Name = "Night cleaners" });
+
+            Assert.Equal("Night cleaners", (string)_fixture.Get("api/accessprofile/getaccessprofilebyexternalid/profile-4101")["Name"]);
+        }
     }
 }
