@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Http;
 using Xunit;
 
 namespace WebApi.Tests
@@ -42,6 +44,12 @@ namespace WebApi.Tests
             _fixture.Put($"api/accessprofile/updateaccessprofile/{accessProfileId}", new { AccessProfileId = accessProfileId, Name = "Night cleaners" });
 
             Assert.Equal("Night cleaners", (string)_fixture.Get("api/accessprofile/getaccessprofilebyexternalid/profile-4101")["Name"]);
+        }
+
+        [Fact]
+        public void AnUpdateOfAnUnknownProfileIsNotFound()
+        {
+            Assert.Equal(HttpStatusCode.NotFound, _fixture.StatusOf(HttpMethod.Put, "api/accessprofile/updateaccessprofile/4199", new { AccessProfileId = 4199, Name = "Nobody" }));
         }
     }
 }

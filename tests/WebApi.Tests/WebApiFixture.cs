@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Security.Cryptography.X509Certificates;
@@ -120,6 +121,14 @@ namespace WebApi.Tests
                 Assert.True(response.IsSuccessStatusCode, $"{method} {path}: {(int)response.StatusCode} {text}");
                 return text.Length == 0 ? null : JToken.Parse(text);
             }
+        }
+
+        /// <summary>The status of a call that is to fail.</summary>
+        public HttpStatusCode StatusOf(HttpMethod method, string path, object body)
+        {
+            var request = new HttpRequestMessage(method, path) { Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json") };
+            using (var response = Client.SendAsync(request).Result)
+                return response.StatusCode;
         }
 
         public JToken Get(string path) => Send(HttpMethod.Get, path);
