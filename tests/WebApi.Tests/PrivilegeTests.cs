@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -30,6 +32,20 @@ namespace WebApi.Tests
 
             var read = _fixture.Get($"api/privilege/getprivilegecollection?credentialId={credentialId}");
             Assert.Equal(new[] { doorId }, read["DirectDoorPrivilegeAssignments"].Select(x => (int)x["DoorId"]));
+            Assert.Equal(new[] { accessProfileId }, read["AccessProfilePrivilegeAssignments"].Select(x => (int)x["AccessProfileId"]));
+        }
+
+        [Fact]
+        public void ACollectionWithoutItsAccessProfileListIsRefusedAndLeavesTheCredentialsProfiles()
+        {
+            var credentialId = _fixture.NewCredential("card-7101");
+            var accessProfileId = (int)_fixture.Post("api/accessprofile/createaccessprofile", new { ExternalId = "profile-7101", Name = "Guards" })["AccessProfileId"];
+            _fixture.Post("api/privilege/assignaccessprofilebyexternalid?accessProfileExternalId=profile-7101&credentialExternalId=card-7101", null);
+
+            var collection = new { CredentialId = credentialId, DirectDoorPrivilegeAssignments = new object[0], DirectDoorGroupPrivilegeAssignments = new object[0] };
+            Assert.Equal(HttpStatusCode.BadRequest, _fixture.StatusOf(HttpMethod.Post, "api/privilege/setprivilegecollection", collection));
+
+            var read = _fixture.Get($"api/privilege/getprivilegecollection?credentialId={credentialId}");
             Assert.Equal(new[] { accessProfileId }, read["AccessProfilePrivilegeAssignments"].Select(x => (int)x["AccessProfileId"]));
         }
     }
