@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace WebApi.Tests
@@ -39,6 +40,16 @@ namespace WebApi.Tests
             _fixture.Delete("api/timeschedule/removetimeschedulebyexternalid/schedule-5001");
 
             Assert.DoesNotContain(_fixture.Get("api/timeschedule/gettimeschedules"), x => (int)x["TimeScheduleId"] == scheduleId);
+        }
+
+        [Fact]
+        public void AnIntervalWithoutAnExternalIdIsAddedBesideTheStoredOne()
+        {
+            var scheduleId = (int)_fixture.Post("api/timeschedule/createtimeschedule", new { ExternalId = "schedule-5101", Name = "Early shift", TimeIntervals = new[] { new { StartTimeMinutes = 360, Duration = 240, Monday = true } } })["TimeScheduleId"];
+
+            _fixture.Put($"api/timeschedule/updatetimeschedule/{scheduleId}", new { TimeScheduleId = scheduleId, TimeIntervals = new[] { new { StartTimeMinutes = 720, Duration = 240, Tuesday = true } } });
+
+            Assert.Equal(2, _fixture.Get($"api/timeschedule/gettimeschedule/{scheduleId}")["TimeIntervals"].Count());
         }
     }
 }
