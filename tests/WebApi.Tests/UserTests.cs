@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace WebApi.Tests
@@ -25,6 +26,7 @@ namespace WebApi.Tests
             Assert.Equal(userId, (int)read["UserId"]);
             Assert.Equal("Ada", (string)read["FirstName"]);
             Assert.Equal("King", (string)read["LastName"]);
+            Assert.Equal((DateTime)created["CreatedDateTime"], (DateTime)read["CreatedDateTime"], TimeSpan.FromMilliseconds(1));
             Assert.Contains(_fixture.Get("api/user/getusers"), x => (int)x["UserId"] == userId);
 
             _fixture.Delete("api/user/removeuserbyexternalid/hr-2001");
