@@ -64,6 +64,7 @@ namespace WebApi.Tests
             var read = _fixture.Get("api/door/getlocations").Single(x => (int)x["LocationId"] == locationId);
             Assert.Equal("North campus", (string)read["LocationName"]);
             Assert.Equal("Utrecht", (string)read["City"]);
+            Assert.Equal("site-3201", (string)read["ExternalId"]);
         }
     }
 }
