@@ -32,6 +32,7 @@ namespace Sytaro.Data.Tests
 
             doors.Remove(door.DoorId);
             Assert.DoesNotContain(doors.Get(), d => d.DoorId == door.DoorId);
+            Assert.DoesNotContain(doors.GetAsync().Result, d => d.DoorId == door.DoorId);
             Assert.True(doors.Get(door.DoorId).DeleteFlag);
         }
 
@@ -73,6 +74,16 @@ namespace Sytaro.Data.Tests
             Assert.Equal(new[] { group.DoorGroupId }, doors.GetDoorWithDoorGroups(second.DoorId).AssignedDoorGroups.Select(g => g.DoorGroupId));
             Assert.Empty(doors.GetDoorWithDoorGroups(first.DoorId).AssignedDoorGroups);
             Assert.Equal(new[] { second.DoorId }, doors.GetDoorIdsThatBelongToDoorGroups(new[] { group.DoorGroupId }));
+        }
+
+        [Fact]
+        public void DoorIsFoundByItsBluetoothAddressWrittenWithoutColons()
+        {
+            var door = _database.RemovableRepositories.GetRepository<IDoorRepository>().Add(_database.NewDoor("Side door"));
+            var properties = _database.DataRepositories.GetRepository<IDoorExtendedPropertiesRepository>();
+            properties.AddToDoor(new DoorExtendedProperties { DoorId = door.DoorId, BluetoothAddresses = new[] { "C0:FF:EE:00:00:01" } });
+
+            Assert.Equal(door.DoorId, properties.GetDoorExtendedPropertiesForBLEAddress("C0FFEE000001").DoorId);
         }
 
         [Fact]
