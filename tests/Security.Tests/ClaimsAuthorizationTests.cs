@@ -59,6 +59,20 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void EveryResourceOfTheRequestMustBeGranted()
+        {
+            var doorsManager = Operator(SytaroClaimTypes.ModuleActionClaimType("doors", "manage"));
+            var context = new AuthorizationContext(doorsManager,
+                new Collection<Claim> { new Claim(ResourceType, "doors"), new Claim(ResourceType, "operators") },
+                new Collection<Claim> { new Claim(ActionType, "read") });
+
+            Assert.False(new SytaroClaimsAuthorizationManager().CheckAccess(context));
+
+            ((ClaimsIdentity)doorsManager.Identity).AddClaim(new Claim(SytaroClaimTypes.ModuleActionClaimType("operators", "manage"), "active"));
+            Assert.True(new SytaroClaimsAuthorizationManager().CheckAccess(context));
+        }
+
+        [Fact]
         public void LocalPrincipalPassesAndOthersNeedAuthenticationAndTheActionClaimType()
         {
             Assert.True(Allows(new SytaroClaimsAuthorizationManager.LocalClaimsPrincipal(), "operators", "delete"));
