@@ -64,6 +64,29 @@ namespace Models.Tests
         }
 
         [Fact]
+        public void AuditFile_ReadsBackAnAuditWithoutIdAndAnEgressEvent()
+        {
+            var audits = new Audits();
+            audits.Audits_.Add(new Audit
+            {
+                DateTime = new DateTime { UnixDateTime = 1700000100 },
+                Event = new EventUnion { Group = EventUnion.Types.EventType.DoorAlert, DoorAlert = DoorAlert.DoorForcedOpen }
+            });
+            audits.Audits_.Add(new Audit
+            {
+                DateTime = new DateTime { UnixDateTime = 1700000200 },
+                Id = ByteString.CopyFrom(CryptoCredentialId),
+                Event = new EventUnion { Group = EventUnion.Types.EventType.ContactPoint, ContactPoint = ContactPoint.EgressDetected },
+                EventDetails = 3
+            });
+
+            var read = ProtoBufCaster.StructToAudits(ProtoBufCaster.CreateAuditFile(audits));
+
+            audits.Audits_[0].Id = ByteString.CopyFrom(new byte[8]);
+            Assert.Equal(audits, read);
+        }
+
+        [Fact]
         public void UserFile_ReadWithAnotherCredentialsKey_FailsItsCrc()
         {
             var userFile = ProtoBufCaster.CreateUserFile(NewUser(), CardCryptography.GetDerivedKey("site card key", CryptoCredentialId));
