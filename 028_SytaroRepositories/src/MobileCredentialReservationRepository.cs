@@ -55,7 +55,7 @@ namespace Sytaro.Repositories
 
         protected override MobileCredentialReservation GetEntity(CommonModelContext entityContext, int id)
         {
-            return (from e in entityContext.MobileCredentialReservations where e.EntityId == id select e).FirstOrDefault();
+            return (from e in entityContext.MobileCredentialReservations where e.MobileCredentialReservationId == id select e).FirstOrDefault();
         }
 
         // GetMobileCredentialReservationByCredentialId
