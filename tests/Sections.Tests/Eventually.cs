@@ -14,7 +14,7 @@ namespace Sections.Tests
         public static async Task True(Func<bool> condition, string what)
         {
             var watch = Stopwatch.StartNew();
-            while (!condition())
+            while (!Holds(condition))
             {
                 if (watch.Elapsed > TimeSpan.FromSeconds(20))
                 {
@@ -22,6 +22,13 @@ namespace Sections.Tests
                 }
                 await Task.Delay(100);
             }
+        }
+
+        // A list read while a worker thread fills it throws; that read counts as not yet.
+        private static bool Holds(Func<bool> condition)
+        {
+            try { return condition(); }
+            catch (InvalidOperationException) { return false; }
         }
     }
 }
