@@ -110,12 +110,17 @@ namespace WebApi.Tests
             }).CredentialId;
         }
 
-        public JToken Send(HttpMethod method, string path, object body = null)
+        private static HttpRequestMessage Request(HttpMethod method, string path, object body)
         {
             var request = new HttpRequestMessage(method, path);
             if (body != null)
                 request.Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
-            using (var response = Client.SendAsync(request).Result)
+            return request;
+        }
+
+        public JToken Send(HttpMethod method, string path, object body = null)
+        {
+            using (var response = Client.SendAsync(Request(method, path, body)).Result)
             {
                 var text = response.Content.ReadAsStringAsync().Result;
                 Assert.True(response.IsSuccessStatusCode, $"{method} {path}: {(int)response.StatusCode} {text}");
@@ -126,8 +131,7 @@ namespace WebApi.Tests
         /// <summary>The status of a call that is to fail.</summary>
         public HttpStatusCode StatusOf(HttpMethod method, string path, object body)
         {
-            var request = new HttpRequestMessage(method, path) { Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json") };
-            using (var response = Client.SendAsync(request).Result)
+            using (var response = Client.SendAsync(Request(method, path, body)).Result)
                 return response.StatusCode;
         }
 
