@@ -51,8 +51,11 @@ namespace System.DirectoryServices
             }
             finally
             {
+                // Mono's Novell.Directory.Ldap can throw a NullReferenceException here when its reader
+                // thread closes the connection at the same moment; the connection is closed either way
+                // and the results are already read.
                 if (connection.Connected)
-                    connection.Disconnect();
+                    try { connection.Disconnect(); } catch (NullReferenceException) { }
             }
         }
 
