@@ -33,7 +33,7 @@ namespace ClientStart.Tests
         public async Task Operator_SignsIn_AndTheShellGoesToTheDashboard()
         {
             var shell = _fixture.Bootstrapper.Shell;
-            // The dashboard view model is a section piece (not in the build yet): the shell is sent to whatever
+            // The dashboard view model's tiles are WPF types, which do not load here: the shell is sent to whatever
             // IDashboardViewModel is registered.
             Locator.CurrentMutable.Register(() => new Dashboard(shell), typeof(IDashboardViewModel));
             var login = ShowLogin(new List<string>());

@@ -7,7 +7,7 @@ namespace Models.Tests
 {
     public class DescriptorBindingTests
     {
-        // The *Reflection holders of the first commit name each message's properties; the
+        // The *Reflection holders name each message's properties; the
         // generated classes must carry them, or reflection (JSON, ToString) fails on first use.
         [Fact]
         public void EveryMessageField_BindsToItsClass()

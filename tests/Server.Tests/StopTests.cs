@@ -47,8 +47,8 @@ namespace Server.Tests
         }
 
         /// <summary>
-        /// B runs the given T-SQL BACKUP DATABASE through the configured provider: PostgreSQL refuses it, the failure
-        /// is logged and the server goes on (the given T-SQL stays) until X.
+        /// B runs the server's T-SQL BACKUP DATABASE through the configured provider: PostgreSQL refuses it, the
+        /// failure is logged and the server goes on until X.
         /// </summary>
         [Fact]
         public void BRunsTheDatabaseBackupWhichPostgreSqlRefuses()
