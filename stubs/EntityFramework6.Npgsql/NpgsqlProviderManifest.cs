@@ -23,8 +23,7 @@ namespace Npgsql
 
         private static XmlReader GetManifestReader()
         {
-            var stream = typeof(NpgsqlProviderManifest).Assembly.GetManifestResourceStream("Npgsql.NpgsqlProviderManifest.xml");
-            return XmlReader.Create(stream);
+            return XmlReader.Create(typeof(NpgsqlProviderManifest).Assembly.GetManifestResourceStream("Npgsql.NpgsqlProviderManifest.xml"));
         }
 
         protected override XmlReader GetDbInformation(string informationType)

@@ -69,8 +69,7 @@ namespace Npgsql
 
         protected override bool DbDatabaseExists(DbConnection connection, int? commandTimeout, StoreItemCollection storeItemCollection)
         {
-            var builder = new NpgsqlConnectionStringBuilder(connection.ConnectionString);
-            string database = builder.Database;
+            string database = new NpgsqlConnectionStringBuilder(connection.ConnectionString).Database;
             return Convert.ToInt32(RunOnMaintenanceDatabase(connection, commandTimeout, "SELECT COUNT(*) FROM pg_database WHERE datname = @name", database)) > 0;
         }
 

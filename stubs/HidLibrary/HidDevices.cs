@@ -27,8 +27,7 @@ namespace HidLibrary
             var cardFolder = Environment.GetEnvironmentVariable("SYTARO_USB_ENCODER");
             if (string.IsNullOrEmpty(cardFolder))
                 return Enumerable.Empty<HidSharp.HidDevice>();
-            var encoder = Type.GetType("UsbEncoder.EncoderDevice, UsbEncoder", true);
-            return new[] { (HidSharp.HidDevice)Activator.CreateInstance(encoder, cardFolder) };
+            return new[] { (HidSharp.HidDevice)Activator.CreateInstance(Type.GetType("UsbEncoder.EncoderDevice, UsbEncoder", true), cardFolder) };
         }
     }
 }
