@@ -59,10 +59,10 @@ namespace Sytaro.DigitalIdPackageGenerator
                 {
                     // FileName becomes the entry name as given, so duplicate names produce
                     // duplicate zip entries.
-                    var zac = archive.CreateEntry(imgSrc.FileName);
+                    var archiveEntry = archive.CreateEntry(imgSrc.FileName);
 
                     using (imgSrc.SourceStream)
-                    using (var entryStream = zac.Open())
+                    using (var entryStream = archiveEntry.Open())
                     {
                         await imgSrc.SourceStream.CopyToAsync(entryStream);
                     }

@@ -507,9 +507,9 @@ namespace Sytaro.Business.Managers
 		/// <returns></returns>
 		public IEnumerable<ControllerLogFile> GetLogFiles(int controllerId)
 		{
-			var t1 = _controllerCommandManager.GetLogFiles(controllerId);
-			t1.Wait();
-			var logFiles = t1.Result;
+			var logFilesTask = _controllerCommandManager.GetLogFiles(controllerId);
+			logFilesTask.Wait();
+			var logFiles = logFilesTask.Result;
 			if (logFiles != null && logFiles.Count() > 0) return logFiles.Select(x => LogFileConverter(x));
 			return null;
 		}

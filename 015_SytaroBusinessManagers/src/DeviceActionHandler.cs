@@ -106,7 +106,7 @@ namespace Sytaro.Business.Managers
                         }
 
                         var port = deviceAction.SelectedSubItemId.Value;
-                        var port2 = controller.ControllerIO.ControllerOutputs.Where(x => x.Port == port);
+                        var outputsOnPort = controller.ControllerIO.ControllerOutputs.Where(x => x.Port == port);
 
                         // The controller is addressed by its Guid, not by its numeric id.
                         var controllerOutputPairDeviceId = controller.ControllerGuid;

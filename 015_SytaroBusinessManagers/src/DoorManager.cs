@@ -743,10 +743,10 @@ namespace Sytaro.Business.Managers
 			{
 				var doorExtendedPropertyRepo = _dataRepositoryFactory.GetRepository<IDoorExtendedPropertiesRepository>();
 				DoorExtendedProperties result = null;
-				DoorExtendedProperties doorExtendedProperties1 = doorExtendedPropertyRepo.GetDoorExtendedPropertiesForDoor(doorExtendedProperties.DoorId);
+				DoorExtendedProperties storedDoorExtendedProperties = doorExtendedPropertyRepo.GetDoorExtendedPropertiesForDoor(doorExtendedProperties.DoorId);
 				doorExtendedProperties?.UpdateComputed();
 				// Create it
-				if (doorExtendedProperties1 == null)
+				if (storedDoorExtendedProperties == null)
 				{
 					result = doorExtendedPropertyRepo.AddToDoor(doorExtendedProperties);
 				}

@@ -69,11 +69,11 @@ namespace Sytaro.Business.Managers
                 {
                     ITimeScheduleRepository repo = _removableDataRepositoryFactory.GetRepository<ITimeScheduleRepository>();
                     IEnumerable<Claim> claims = ClaimsPrincipal.Current.Claims;
-                    Claim task = claims.Where(x => x.Type == "http://sytaro.com/module/timeschedules/read").FirstOrDefault();
+                    Claim claim = claims.Where(x => x.Type == "http://sytaro.com/module/timeschedules/read").FirstOrDefault();
 
                     Guid[] orgGuids =
                         ClaimHelper
-                            .GetOrganizationGuids(task)
+                            .GetOrganizationGuids(claim)
                             .ToArray();
 
                     IEnumerable<TimeSchedule> timeSchedules =

@@ -939,8 +939,8 @@ namespace Sytaro.Business.Managers
         {
             return Task.Run(() =>
             {
-                SytaroClaimsAuthorizationManager.LocalClaimsPrincipal c1 = new SytaroClaimsAuthorizationManager.LocalClaimsPrincipal();
-                Thread.CurrentPrincipal = c1;
+                SytaroClaimsAuthorizationManager.LocalClaimsPrincipal localPrincipal = new SytaroClaimsAuthorizationManager.LocalClaimsPrincipal();
+                Thread.CurrentPrincipal = localPrincipal;
 
                 if (!_cardService.IsCacheBuilding)
                 {

@@ -20,10 +20,10 @@ namespace Sytaro.DigitalIdPackageGenerator.Utils
             {
                 foreach (var zipEntry in zipEntries)
                 {
-                    var zac = archive.CreateEntry(zipEntry.Name);
+                    var archiveEntry = archive.CreateEntry(zipEntry.Name);
                    
                     using(zipEntry.Stream)
-                        using(var entryStream = zac.Open())
+                        using(var entryStream = archiveEntry.Open())
                         {
                             await zipEntry.Stream.CopyToAsync(entryStream);  
                         }
