@@ -81,8 +81,7 @@ namespace Sytaro.Business.Entities
 
             address = address.Replace(" ", "").Replace(":", "");
             Regex r = new Regex(@"^[a-fA-F0-9]{12}$");
-            var result = r.IsMatch(address);
-            return result;
+            return r.IsMatch(address);
         }
 
         /// <summary>

@@ -446,9 +446,7 @@ namespace Sytaro.Business.Managers
 
             // One credential can come through several paths, and Distinct keeps the first
             // occurrence of each id.
-            var result = allCredentialIdsWithDoorPrivilege.Distinct();
-
-            return result;
+            return allCredentialIdsWithDoorPrivilege.Distinct();
         }
     }
 }

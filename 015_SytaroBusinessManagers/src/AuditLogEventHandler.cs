@@ -150,8 +150,7 @@ namespace Sytaro.Business.Managers
                 list.AddRange(otherObservables);
             }
 
-            var observable = Observable.Merge(list);
-            return observable;
+            return Observable.Merge(list);
         }
 
         public EventSourceType EventSourceTypeConverter(string objectTypeName)

@@ -142,8 +142,7 @@ namespace Sytaro.Business.Managers
 			return ExecuteFaultHandledOperation(() =>
 			{
 				var repository = _removableDataRepositoryFactory.GetRepository<ICalendarRepository>();
-				var calendar = repository.GetCalendarWithEventsByExternalId(externalId);
-				return calendar;
+				return repository.GetCalendarWithEventsByExternalId(externalId);
 			});
 		}
 		

@@ -161,10 +161,7 @@ namespace Sytaro.Business.Managers
 			{
 				var repository = _dataRepositoryFactory.GetRepository<IControllerRepository>();
 
-				var entities = repository.Get();
-
-
-				return entities;
+				return repository.Get();
 			});
 		}
 
@@ -461,9 +458,7 @@ namespace Sytaro.Business.Managers
 		[ClaimPermissionAttribute(SecurityAction.Demand, Resource = "controllers", Operation = "read")]
 		public IEnumerable<Guid> GetConnectedControllerGuids()
 		{
-			var result = _controllerCommandManager.GetConnectedControllerGuids();
-
-			return result;
+			return _controllerCommandManager.GetConnectedControllerGuids();
 		}
 
 		/// <summary>
@@ -474,9 +469,7 @@ namespace Sytaro.Business.Managers
 		[ClaimPermissionAttribute(SecurityAction.Demand, Resource = "controllers", Operation = "read")]
 		public bool IsControllerConnected(Guid controllerGuid)
 		{
-			var result = _controllerCommandManager.IsControllerConnected(controllerGuid);
-
-			return result;
+			return _controllerCommandManager.IsControllerConnected(controllerGuid);
 		}
 
 		[ClaimPermissionAttribute(SecurityAction.Demand, Resource = "controllers", Operation = "update")]
@@ -593,9 +586,7 @@ namespace Sytaro.Business.Managers
 		[ClaimPermissionAttribute(SecurityAction.Demand, Resource = "controllers", Operation = "update")]
 		public bool TriggerAuxOutput(Guid controllerGuid, int outputNumber, ActionAuxOutputTiming actionAuxOutputTiming)
 		{
-			var result = _controllerCommandManager.TriggerControllerAuxOutput(controllerGuid, outputNumber, actionAuxOutputTiming);
-
-			return result;
+			return _controllerCommandManager.TriggerControllerAuxOutput(controllerGuid, outputNumber, actionAuxOutputTiming);
 		}
 
 		/// <summary>

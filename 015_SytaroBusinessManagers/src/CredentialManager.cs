@@ -122,9 +122,7 @@ namespace Sytaro.Business.Managers
             {
                 var credentialRepo = _removableDataRepositoryFactory.GetRepository<ICredentialRepository>();
 
-                IEnumerable<Credential> userCredential = (credentialRepo).GetUserCredentialByName(userId, name);
-
-                return userCredential;
+                return (credentialRepo).GetUserCredentialByName(userId, name);
             });
         }
 
@@ -167,8 +165,7 @@ namespace Sytaro.Business.Managers
             return ExecuteFaultHandledOperation(() =>
             {
                 var credentialRepo = _removableDataRepositoryFactory.GetRepository<ICredentialRepository>();
-                var cred = (credentialRepo).GetCredentialByCryptoCredentialId(cryptoCredentialId);
-                return cred;
+                return (credentialRepo).GetCredentialByCryptoCredentialId(cryptoCredentialId);
             });
         }
 
@@ -178,8 +175,7 @@ namespace Sytaro.Business.Managers
             return ExecuteFaultHandledOperation(() =>
             {
                 var credentialRepo = _removableDataRepositoryFactory.GetRepository<ICredentialRepository>();
-                var cred = credentialRepo.GetCredentialByCryptoExternallyPrintedNumber(cryptoExternallyPrintedNumber);
-                return cred;
+                return credentialRepo.GetCredentialByCryptoExternallyPrintedNumber(cryptoExternallyPrintedNumber);
             });
         }
 

@@ -147,8 +147,7 @@ namespace Sytaro.Business.Managers
         /// <returns></returns>
         public IEnumerable<DoorKey> GetDoorKeys(int doorId, DoorKeyType doorKeyType)
         {
-            var doorKeys = _repository.GetEntities(doorId, doorKeyType).OrderBy(k => k.Version).ToList();
-            return doorKeys;
+            return _repository.GetEntities(doorId, doorKeyType).OrderBy(k => k.Version).ToList();
         }
 
         /// <summary>
@@ -159,8 +158,7 @@ namespace Sytaro.Business.Managers
         /// <returns></returns>
         public IEnumerable<byte[]> GetDoorKeysBytes(int doorId, DoorKeyType doorKeyType)
         {
-            var doorKeys = _repository.GetEntities(doorId, doorKeyType).OrderBy(k => k.Version).ToList().Select(k => k.GetKeyBytes(_dbkey));
-            return doorKeys;
+            return _repository.GetEntities(doorId, doorKeyType).OrderBy(k => k.Version).ToList().Select(k => k.GetKeyBytes(_dbkey));
         }
 
         /// <summary>
@@ -171,9 +169,7 @@ namespace Sytaro.Business.Managers
         /// <returns></returns>
         public DoorKey GetLatestDoorKey(int doorId, DoorKeyType doorKeyType)
         {
-            DoorKey doorKey = _repository.GetLastKey(doorId, doorKeyType);
-
-            return doorKey;
+            return _repository.GetLastKey(doorId, doorKeyType);
         }
 
         /// <summary>

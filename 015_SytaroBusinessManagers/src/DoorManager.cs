@@ -303,8 +303,7 @@ namespace Sytaro.Business.Managers
 						return new SimpleDoor[] { };
 					}
 
-					var returnSimpleDoors = doors.Select(d => ConvertToSimpleDoor(d, orgNameCache));
-					return returnSimpleDoors;
+					return doors.Select(d => ConvertToSimpleDoor(d, orgNameCache));
 				}
 			});
 		}
@@ -472,9 +471,7 @@ namespace Sytaro.Business.Managers
 				}
 
 				// Required else the response doesn't get sent back with the door.
-				var door = GetDoorWithKeys(doorId);
-
-				return door;
+				return GetDoorWithKeys(doorId);
 			});
 		}
 

@@ -55,9 +55,7 @@ namespace Sytaro.Business.Managers
             return ExecuteFaultHandledOperation(() =>
             {
                 IFirmwareRepository firmwareRepository = _repositoryFactory.GetRepository<IFirmwareRepository>();
-                var firmwares = firmwareRepository.Get();
-
-                return firmwares;
+                return firmwareRepository.Get();
             });
         }
 
@@ -92,9 +90,7 @@ namespace Sytaro.Business.Managers
         public FirmwareFile GetControllerFirmwareByRawVersion(string rawVersion)
         {
             IFirmwareRepository firmwareRepository = _repositoryFactory.GetRepository<IFirmwareRepository>();
-            FirmwareFile controllerFirmwareFile = firmwareRepository.GetByRawVersion(rawVersion);
-
-            return controllerFirmwareFile;
+            return firmwareRepository.GetByRawVersion(rawVersion);
         }
 
         [ClaimPermission(SecurityAction.Demand, Resource = "controllerfirmware", Operation = "read")]

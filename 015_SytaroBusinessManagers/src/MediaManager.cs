@@ -47,8 +47,7 @@ namespace Sytaro.Business.Managers
             return ExecuteFaultHandledOperation(() =>
             {
                 var mediaRepository = _DataRepositoryFactory.GetRepository<IMediaRepository>();
-                IEnumerable<Media> medias = mediaRepository.Get();
-                return medias;
+                return mediaRepository.Get();
             });
         }
 
@@ -57,8 +56,7 @@ namespace Sytaro.Business.Managers
             return ExecuteFaultHandledOperation(() =>
             {
                 var mediaRepository = _DataRepositoryFactory.GetRepository<IMediaRepository>();
-                IEnumerable<Media> medias = mediaRepository.GetAllMediasOfMediaType(mediaType);
-                return medias;
+                return mediaRepository.GetAllMediasOfMediaType(mediaType);
             });
         }
 
@@ -67,8 +65,7 @@ namespace Sytaro.Business.Managers
             return ExecuteFaultHandledOperation(() =>
             {
                 var mediaRepository = _DataRepositoryFactory.GetRepository<IMediaRepository>();
-                IEnumerable<Media> medias = mediaRepository.GetAllMediasOfFileType(fileType);
-                return medias;
+                return mediaRepository.GetAllMediasOfFileType(fileType);
             });
         }
 

@@ -144,8 +144,7 @@ namespace Sytaro.Business.Managers
 			return ExecuteFaultHandledOperation(() =>
 			{
 				IOperatorMPDRepository repo = _DataRepositoryFactory.GetRepository<IOperatorMPDRepository>();
-				IEnumerable<OperatorMPD> operatorMPDs = repo.Get();
-				return operatorMPDs;
+				return repo.Get();
 			});
 		}
 

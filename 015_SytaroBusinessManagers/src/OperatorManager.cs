@@ -171,8 +171,7 @@ namespace Sytaro.Business.Managers
 			// Users are materialized first, so the mapping runs in memory rather than in the
 			// query.
 			var operatorList = _operatorUserStore.Users.ToList();
-			var result = operatorList.Select(ou => SimpleGuidKeyValuePairMapper(ou));
-			return result;
+			return operatorList.Select(ou => SimpleGuidKeyValuePairMapper(ou));
 		}
 
 		[ClaimPermission(
@@ -187,8 +186,7 @@ namespace Sytaro.Business.Managers
 			return ExecuteFaultHandledOperation(() =>
 			{
 				var operatorList = _operatorUserStore.Users.ToList();
-				var result = operatorList.Select(ou => OperatorMapper(ou, currentId));
-				return result;
+				return operatorList.Select(ou => OperatorMapper(ou, currentId));
 			});
 		}
 
@@ -510,8 +508,7 @@ namespace Sytaro.Business.Managers
 			return ExecuteFaultHandledOperation(() =>
 			{
 				var manager = new OperatorUserManager(_operatorUserStore);
-				var result = manager.GetRoles(operatorUserId);
-				return result;
+				return manager.GetRoles(operatorUserId);
 			});
 		}
 
@@ -569,8 +566,7 @@ namespace Sytaro.Business.Managers
 			{
 				var manager = new OperatorRoleManager(_operatorRoleStore);
 				var roles = manager.Roles.ToList();
-				var rolesEnitity = roles.Select(x => SimpleRoleMapper(x));
-				return rolesEnitity;
+				return roles.Select(x => SimpleRoleMapper(x));
 			});
 		}
 
@@ -695,8 +691,7 @@ namespace Sytaro.Business.Managers
 			// Identity errors are carried over unchanged into the failed GenericResult.
 			if (identityResult.Succeeded)
 			{
-				var result = new GenericResult(true);
-				return result;
+				return new GenericResult(true);
 			}
 			else
 			{

@@ -91,8 +91,7 @@ namespace Sytaro.Business.Managers
             return ExecuteFaultHandledOperation(() =>
             {
                 IOrganizationCredentialUserRepository organizationCredentialUserRepository = _removableRepositoryFactory.GetRepository<IOrganizationCredentialUserRepository>();
-                OrganizationCredentialUser returnOrganizationCredentialUser = organizationCredentialUserRepository.GetByUserId(userId, organizationId);
-                return returnOrganizationCredentialUser;
+                return organizationCredentialUserRepository.GetByUserId(userId, organizationId);
             });
         }
 

@@ -257,8 +257,7 @@ namespace Sytaro.Business.Managers
                
             }
 
-            var organizations = decententsOrganizations.Select(x => OperatorOrganizationConverter(x));
-            return organizations;
+            return decententsOrganizations.Select(x => OperatorOrganizationConverter(x));
         }
 
         public IEnumerable<Organization> GetDirectAssignedOrganizations(int operatorUserId)

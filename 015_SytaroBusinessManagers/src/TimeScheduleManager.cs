@@ -210,8 +210,7 @@ namespace Sytaro.Business.Managers
                  ExecuteFaultHandledOperation(() =>
                  {
                      var repo = _removableDataRepositoryFactory.GetRepository<ITimeScheduleRepository>();
-                     var ts = repo.GetTimeScheduleWithIntervalsByExternalId(externalId);
-                     return ts;
+                     return repo.GetTimeScheduleWithIntervalsByExternalId(externalId);
                  });
         }
 

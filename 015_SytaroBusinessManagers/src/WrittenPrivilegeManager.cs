@@ -102,8 +102,7 @@ namespace Sytaro.Business.Managers
                 IEnumerable<int> doorIdsFromDoorGroups = doorRepository.GetDoorIdsThatBelongToDoorGroups(privDoorGroupIds);
 
                 privDoorIds.AddRange(doorIdsFromDoorGroups);
-                IEnumerable<int> allDoorIds = privDoorIds.Distinct();
-                return allDoorIds;
+                return privDoorIds.Distinct();
             }
         }
 

@@ -59,15 +59,13 @@ namespace Sytaro.Business.Managers.Util
         {
             byte[] bytes_decrypted = Cryptography.Decrypt(bytes, key);
             // Strings are stored as UTF-8 bytes before encryption, and decoding must match that.
-            string strDecrypted = Encoding.UTF8.GetString(bytes_decrypted);
-            return strDecrypted;
+            return Encoding.UTF8.GetString(bytes_decrypted);
         }
 
         private static byte[] Encrypt(string keyCode, string dbkey)
         {
             byte[] bytes_keycode = Encoding.UTF8.GetBytes(keyCode);
-            byte[] bytes_keycode_encrypted = Cryptography.Encrypt(bytes_keycode, dbkey);
-            return bytes_keycode_encrypted;
+            return Cryptography.Encrypt(bytes_keycode, dbkey);
         }
     }
 }

@@ -14,8 +14,7 @@ namespace Sytaro.Business.Managers.Util
         {
             if (doorKey.KeyEnc is null)
                 return null;
-            byte[] bytes_Key_decrypted = Cryptography.Decrypt(doorKey.KeyEnc, dbkey);
-            return bytes_Key_decrypted;
+            return Cryptography.Decrypt(doorKey.KeyEnc, dbkey);
         }
 
         public static void SetKeyBytes(this DoorKey doorKey, string dbkey, byte[] keyBytes)
