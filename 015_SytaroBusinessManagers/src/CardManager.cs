@@ -1052,7 +1052,7 @@ namespace Sytaro.Business.Managers
 				// BitConverter output is reversed, which on a little-endian machine gives
 				// big-endian order: CredentialId 258 becomes 00 00 01 02.
 				ids.AddRange(BitConverter.GetBytes(credential.CredentialId).Reverse());
-				isCryptoCredentialValid = false; // We want to flag credentials that are generating invalid crypto ids SY-599
+				isCryptoCredentialValid = false; // We want to flag credentials that are generating invalid crypto ids
 				this.Log(new LogEntry(LoggingEventType.Error, $"Unable to assign crypto id. System may have exceeded mobile credential allotment. Invalid id created. {credential.Name} (CredentialId: {credential.CredentialId} | ExternalId: {credential.ExternalId} )"));
 				cryptoCredentialId = ids.ToArray();
 			}

@@ -244,7 +244,7 @@ namespace Sytaro.Business.Managers
                         timeSchedule.ExternalId = System.Guid.NewGuid().ToString();
                     }
                     TimeSchedule existing = repo.GetTimeScheduleByExternalId(timeSchedule.ExternalId);
-                    if (existing != null && existing.TimeScheduleId != timeSchedule.TimeScheduleId)//UG-10711 adding protection from duplicate ExternalId
+                    if (existing != null && existing.TimeScheduleId != timeSchedule.TimeScheduleId)// protection from a duplicate ExternalId
                     {
                         timeSchedule.ExternalId = timeSchedule.ExternalId + "_" + Core.Helpers.HexGenerator.GenerateRandomHex(6);
                     }
@@ -329,7 +329,7 @@ namespace Sytaro.Business.Managers
                     timeInterval.ExternalId = System.Guid.NewGuid().ToString();
                 }
                 TimeInterval existing = repo.GetTimeIntervalByExternalId(timeInterval.ExternalId);
-                if (existing != null && existing.TimeIntervalId != timeInterval.TimeIntervalId)//UG-10711 adding protection from duplicate ExternalId
+                if (existing != null && existing.TimeIntervalId != timeInterval.TimeIntervalId)// protection from a duplicate ExternalId
                 {
                     timeInterval.ExternalId = timeInterval.ExternalId + "_" + Core.Helpers.HexGenerator.GenerateRandomHex(6);
                 }
