@@ -43,10 +43,10 @@ namespace Sytaro.Business.Managers.Util
                     var localFilter = filter; //this is so that we're passing a copy instead of the same reference to the below expressions.
                     // Placeholder only. Its first parameter supplies the T parameter used to look
                     // up the property type before a rule is chosen.
-                    Expression<Func<T, string, bool>> eA = (ex, value) => value.Trim() == localFilter.SearchValue; //initialize to something regardless of what it's going to be converted to
+                    Expression<Func<T, string, bool>> eString = (ex, value) => value.Trim() == localFilter.SearchValue; //initialize to something regardless of what it's going to be converted to
                     // Throws if T has no property named after the search property; the resulting
                     // type selects the branch below.
-                    var typeOfSourceObject = Expression.Property(eA.Parameters[0], localFilter.SearchProperty.ToString());
+                    var typeOfSourceObject = Expression.Property(eString.Parameters[0], localFilter.SearchProperty.ToString());
                     var nameOfProperty = localFilter.SearchProperty.ToString();
                     Expression<Func<T, bool>> filterPredicate;
 
@@ -56,33 +56,33 @@ namespace Sytaro.Business.Managers.Util
                         switch (filter.SelectedRule)
                         {
                             case UsingRule.Equal:
-                                eA = (ex, value) => value == localFilter.SearchValue;
+                                eString = (ex, value) => value == localFilter.SearchValue;
                                 break;
                             case UsingRule.StartsWith:
-                                eA = (ex, value) => value.StartsWith(localFilter.SearchValue);
+                                eString = (ex, value) => value.StartsWith(localFilter.SearchValue);
                                 break;
                             case UsingRule.EndsWith:
-                                eA = (ex, value) => value.EndsWith(localFilter.SearchValue);
+                                eString = (ex, value) => value.EndsWith(localFilter.SearchValue);
                                 break;
                             case UsingRule.GreaterThan:
-                                eA = (ex, value) => String.Compare(value, localFilter.SearchValue) > 0;
+                                eString = (ex, value) => String.Compare(value, localFilter.SearchValue) > 0;
                                 break;
                             case UsingRule.LessThan:
-                                eA = (ex, value) => String.Compare(value, localFilter.SearchValue) < 0;
+                                eString = (ex, value) => String.Compare(value, localFilter.SearchValue) < 0;
                                 break;
                             case UsingRule.Contains:
-                                eA = (ex, value) => value.Contains(localFilter.SearchValue);
+                                eString = (ex, value) => value.Contains(localFilter.SearchValue);
                                 break;
                             default:
                                 throw new Exception("Unrecognized compare type");
                         }
                         // The property access is rebuilt on the chosen lambda's own parameter, so
                         // the final lambda binds to the same parameter as its body.
-                        typeOfSourceObject = Expression.Property(eA.Parameters[0], nameOfProperty);
+                        typeOfSourceObject = Expression.Property(eString.Parameters[0], nameOfProperty);
                         // Swaps the value parameter for the property access, turning (ex, value)
                         // => body into ex => body over ex.Property.
-                        var objSearchBody = PropertyHelper.Replace(eA.Body, eA.Parameters[1], typeOfSourceObject);
-                        filterPredicate = Expression.Lambda<Func<T, bool>>(objSearchBody, eA.Parameters[0]);
+                        var objSearchBody = PropertyHelper.Replace(eString.Body, eString.Parameters[1], typeOfSourceObject);
+                        filterPredicate = Expression.Lambda<Func<T, bool>>(objSearchBody, eString.Parameters[0]);
                     }
                     //int32 switch
                     else if (typeOfSourceObject.Type == typeof(int?)) //tip, when in doubt try typeof(int)
@@ -146,7 +146,7 @@ namespace Sytaro.Business.Managers.Util
                         //un/fortunately, we need to set it back to who it was.. (sigh)...
                         var localBackupName = $"{localFilter.SearchProperty.ToString()}{"Local"}";
 
-                        typeOfSourceObject = Expression.Property(eA.Parameters[0], localBackupName);
+                        typeOfSourceObject = Expression.Property(eString.Parameters[0], localBackupName);
                         // The fallback comes from the matching property on App.Configuration and
                         // is read once, when the predicate is built. Later configuration changes
                         // do not reach an already built predicate.
@@ -220,7 +220,7 @@ namespace Sytaro.Business.Managers.Util
                     {
                         //un/fortunately, we need to set it back to who it was.. (sigh)...
                         var localBackupName = $"{localFilter.SearchProperty.ToString()}{"Local"}";
-                        typeOfSourceObject = Expression.Property(eA.Parameters[0], localBackupName);
+                        typeOfSourceObject = Expression.Property(eString.Parameters[0], localBackupName);
                         // Same fallback as the int case: null local values take the configured
                         // bool default.
                         var configDefaultValue = (bool)PropertyHelper.GetPropertyValue(App.Configuration, localFilter.SearchProperty.ToString());
