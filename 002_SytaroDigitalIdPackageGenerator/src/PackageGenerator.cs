@@ -24,7 +24,7 @@ namespace Sytaro.DigitalIdPackageGenerator
         public static async Task GeneratePackageAsync_v1(IDigitalIdManifestV1 manifest, Stream outputStream) {
 
             // Version is written as 1 regardless of the manifest's own Version property.
-            var manifestTest = new
+            var manifestContent = new
             {
                 Version = 1,
                 Name = manifest.Name,
@@ -39,7 +39,7 @@ namespace Sytaro.DigitalIdPackageGenerator
                 ImageSources = manifest.ImageSources.Select(x => new  { Type = x.Type, FileName = x.FileName }),
             };
 
-            string manifestText = JsonConvert.SerializeObject(manifestTest, Formatting.Indented);
+            string manifestText = JsonConvert.SerializeObject(manifestContent, Formatting.Indented);
             MemoryStream manifestStream = new MemoryStream(Encoding.UTF8.GetBytes(manifestText));
 
             // The wrapper reports a write position to ZipArchive so it can write to non-seekable
