@@ -1,54 +1,80 @@
-using NodaTime;
-using Sytaro.Business.Entities;
-using Sytaro.Core;
-using Sytaro.Core.Enums;
-using Swashbuckle.Swagger.Annotations;
 using System;
-using System.Linq;
-using System.Net.Http;
-using System.Web.Http.Description;
+using System.Runtime.Serialization;
+using Newtonsoft.Json.Converters;
+using Sytaro.Core.Enums;
 
 namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
 {
-    [SwaggerSchema(Description = "AuditLog Response Contract")]
+    /// <summary>
+    /// Read-only audit shape; the two enum fields serialize as names rather than numbers for JSON
+    /// callers.
+    /// </summary>
     public class AuditLogResponse
     {
-
-        [SwaggerProperty(Description = "Auto-Generated AuditLogId. Primary Key of AuditLog Table", Required = true)]
+        [DataMember]
         public int AuditLogId { get; set; }
 
-        [SwaggerProperty(Description = "AuditLogTime in UTC.", Required = true)]
-        public DateTime CreationTimestampUTC { get; set; }
+        [DataMember]
+        public DateTime EventDateTime { get; set; }
 
-        [SwaggerProperty(Description = "ID of the event from Event Type Table", Required = true)]
-        public int EventMessageTypeId { get; set; }
+        [DataMember]
+        public string EventCodeName { get; set; }
 
-        [SwaggerProperty(Description = "Door Name and time in local timezone", Required = false)]
-        public string EventMessageDescription { get; set; }
-
-        [SwaggerProperty(Description = "Details Fields in Json Format.", Required = false, Format = "application/json")]
-        public string AuditLogDetails { get; set; }
-    }
-
-    public static class AuditLogExtensions
-    {
         /// <summary>
-        /// AuditLogId, timestamp and event type are copied from the entity as they are; the
-        /// description and the details are built from the entity, and only the details use the
-        /// lookup tables.
+        /// StringEnumConverter makes this a string like its enum name; renaming a member changes
+        /// the output.
         /// </summary>
-        public static AuditLogResponse ToResponse(this AuditLog entity, ExternalIdLookupDictionaries lookup)
-        {
-            var response = new AuditLogResponse
-            {
-                AuditLogId = entity.AuditLogId,
-                CreationTimestampUTC = entity.CreationTimestampUTC,
-                EventMessageTypeId = entity.EventMessageTypeId,
-                EventMessageDescription = entity.BuildEventMessageDescription(),
-                AuditLogDetails = entity.BuildJSONRequest(lookup),
-            };
+        [DataMember]
+        [Newtonsoft.Json.JsonConverter(typeof(StringEnumConverter))]
+        public EventCodeType EventCodeType { get; set; }
 
-            return response;
-        }
+        [DataMember]
+        public int EventCodeNumber { get; set; }
+
+        [DataMember]
+        public int EventCodeId { get; set; }
+
+        [DataMember]
+        public string SourceEntityName { get; set; }
+
+        [DataMember]
+        public int SourceEntityId { get; set; }
+
+        /// <summary>
+        /// Serialized by name too, so enum member renames are visible to API clients.
+        /// </summary>
+        [DataMember]
+        [Newtonsoft.Json.JsonConverter(typeof(StringEnumConverter))]
+        public EventSourceType EventSourceType { get; set; }
+
+        [DataMember]
+        public int ModifiedByOperatorUserId { get; set; }
+
+        [DataMember]
+        public int SourceCredentialId { get; set; }
+
+        [DataMember]
+        public int SourceCredentialUserId { get; set; }
+
+        [DataMember]
+        public string SourceEntityExternalId { get; set; }
+
+        [DataMember]
+        public string SourceCredentialExternalId { get; set; }
+
+        [DataMember]
+        public string SourceCredentialUserExternalId { get; set; }
+
+        [DataMember]
+        public string SourceUserDisplayName { get; set; }
+
+        [DataMember]
+        public DateTime CreatedDateTime { get; set; }
+
+        [DataMember]
+        public DateTime ModifiedDateTime { get; set; }
+
+        [DataMember]
+        public int ReportedBattery { get; set; }
     }
 }
