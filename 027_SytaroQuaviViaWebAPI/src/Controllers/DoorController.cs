@@ -431,8 +431,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
             var doorManager = new DoorManager();
             // Notifications with a DoorId of zero are dropped before the door lookup. Each
             // remaining notification triggers its own GetDoor call.
-            var result = notifications.Where(x => x.DoorId != 0).Select(x => x.ToResponse(doorManager.GetDoor(x.DoorId))).ToList();
-            return Ok(result);
+            return Ok(notifications.Where(x => x.DoorId != 0).Select(x => x.ToResponse(doorManager.GetDoor(x.DoorId))).ToList());
         }
 
         [HttpGet, Route("getdoorstatenotificationbyexternalid/{externalid}"), ResponseType(typeof(DoorStateNotificationResponse)), SwaggerOperation("GetDoorStateNotificationByExternalId", Tags = new[] { "Door" })]
@@ -465,8 +464,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                 var door = doorManager.GetDoor(doorId);
                 // All notifications are fetched and then filtered in memory by door id.
                 var notifications = _doorStateManager.GetDoorStateNotifications().Where(x => x.DoorId == doorId);
-                var results = notifications.Select(x => x.ToResponse(door));
-                return Ok(results);
+                return Ok(notifications.Select(x => x.ToResponse(door)));
             }
             catch (NotFoundException e)
             {
@@ -484,9 +482,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
             var notifications = _doorStateManager.GetDoorReaderStateNotifications();
             // Unlike GetDoorStateNotifications, there is no zero-DoorId filter here, so every
             // notification's DoorId is passed to GetDoor.
-            var results = notifications.Select(x => x.ToResponse(doorManager.GetDoor(x.DoorId)));
-
-            return Ok(results);
+            return Ok(notifications.Select(x => x.ToResponse(doorManager.GetDoor(x.DoorId))));
         }
 
         [HttpGet, Route("getlockmessagetrackeritems"), ResponseType(typeof(IEnumerable<LockMessageTrackerItemResponse>)), SwaggerOperation("GetAllLockMessageTrackerItems", Tags = new[] { "Door" })]
@@ -497,9 +493,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
             var doorManager = new DoorManager();
 
             var notifications = _doorStateManager.GetLockMessageTrackerItems();
-            var results = notifications.Select(x => x.ToResponse(doorManager.GetDoor(x.DoorId)));
-
-            return Ok(results);
+            return Ok(notifications.Select(x => x.ToResponse(doorManager.GetDoor(x.DoorId))));
         }
 
         [HttpGet, Route("getdoorgroups"), ResponseType(typeof(IEnumerable<DoorGroupResponse>)), SwaggerOperation("GetDoorGroups", Tags = new[] { "Door" })]
@@ -922,9 +916,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
 
             // The list comes from the time zone database bundled with NodaTime. Ids are IANA names
             // such as "Europe/London".
-            var timezones = DateTimeZoneProviders.Tzdb.Ids.ToList();
-
-            return Ok(timezones);
+            return Ok(DateTimeZoneProviders.Tzdb.Ids.ToList());
         }
 
         [HttpGet]
@@ -936,8 +928,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
             this.Log(new LogEntry(LoggingEventType.Information, "API: GetLocations", null));
 
             var manager = new LocationManager();
-            var res = manager.GetLocations().Select(x => x.ToResponse());
-            return Ok(res);
+            return Ok(manager.GetLocations().Select(x => x.ToResponse()));
         }
 
         [HttpPost]

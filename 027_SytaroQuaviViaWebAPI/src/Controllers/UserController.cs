@@ -85,8 +85,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
             {
                 User entity = userManager.GetUserByExternalId(externalId);
                 if (entity == null) return NotFound();
-                UserResponse response = entity.ToResponse();
-                return Ok(response);
+                return Ok(entity.ToResponse());
             }
             catch(NotFoundException)
             {

@@ -72,7 +72,7 @@ namespace Sytaro.QuaviVia.WebAPI.Models
         {
             if (beacon != null)
             {
-                BeaconInfoResponse _beaconInfoResponse = new BeaconInfoResponse
+                return new BeaconInfoResponse
                 {
                     Address = beacon.Address,
                     Port = beacon.Port,
@@ -80,7 +80,6 @@ namespace Sytaro.QuaviVia.WebAPI.Models
                     AllowResponse = beacon.AllowResponse,
                     BeaconType = beacon.BeaconType,
                 };
-                return _beaconInfoResponse;
             }
             return null;
         }

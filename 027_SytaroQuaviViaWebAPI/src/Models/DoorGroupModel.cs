@@ -51,7 +51,7 @@ namespace Sytaro.QuaviVia.WebAPI.Models
         {
             if (entity != null)
             {
-                var entityModel = new DoorGroupResponse()
+                return new DoorGroupResponse()
                 {
                     DoorGroupId = entity.DoorGroupId,
                     ExternalId = entity.ExternalId,
@@ -65,8 +65,6 @@ namespace Sytaro.QuaviVia.WebAPI.Models
                     AssignedDoorsIds = (entity.AssignedDoors != null) ? entity.AssignedDoors.Select(x => x.DoorId).ToList() : new List<int>(),
                     AssignedDoorsExternalIds = assignedExternalIds
                 };
-
-                return entityModel;
             }
             return null;
         }
@@ -81,7 +79,7 @@ namespace Sytaro.QuaviVia.WebAPI.Models
         {
             if (request != null)
             {
-                DoorGroup dg = new DoorGroup()
+                return new DoorGroup()
                 {
                     DoorGroupId = request.DoorGroupId,
                     ExternalId = request.ExternalId,
@@ -91,8 +89,6 @@ namespace Sytaro.QuaviVia.WebAPI.Models
                     CreatedDateTime = DateTime.UtcNow,
                     ModifiedDateTime = DateTime.UtcNow
                 };
-
-                return dg;
             }
             return null;
         }
@@ -105,7 +101,7 @@ namespace Sytaro.QuaviVia.WebAPI.Models
         {
             if (request != null)
             {
-                DoorGroup dg = new DoorGroup()
+                return new DoorGroup()
                 {
                     DoorGroupId = request.DoorGroupId,
                     ExternalId = string.IsNullOrEmpty(request.ExternalId) ? original.ExternalId : request.ExternalId,
@@ -115,8 +111,6 @@ namespace Sytaro.QuaviVia.WebAPI.Models
                     CreatedDateTime = original.CreatedDateTime,
                     ModifiedDateTime = DateTime.UtcNow, 
                 };
-
-                return dg;
             }
             return null;
         }

@@ -16,14 +16,13 @@ namespace Sytaro.QuaviVia.WebAPI.Models
         {
             if (readerStateNotification != null)
             {
-                var response = new DoorReaderStateNotificationResponse
+                return new DoorReaderStateNotificationResponse
                 {
                     DoorId = readerStateNotification.DoorId,
                     DoorExternalId = door.ExternalId,
                     ReaderStates = readerStateNotification.ReaderStates,
                     ReceivedDateTime = readerStateNotification.ReceivedDateTime
                 };
-                return response;
             }
             return null;
         }

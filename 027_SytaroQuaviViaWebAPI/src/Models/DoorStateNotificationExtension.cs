@@ -12,7 +12,7 @@ namespace Sytaro.QuaviVia.WebAPI.Models
         {
             if(doorStateNotification != null)
             {
-                var response = new DoorStateNotificationResponse
+                return new DoorStateNotificationResponse
                 {
                     DoorId = doorStateNotification.DoorId,
                     DoorExternalId = door.ExternalId,
@@ -21,7 +21,6 @@ namespace Sytaro.QuaviVia.WebAPI.Models
 				    SensorState = doorStateNotification.SensorState,
 				    LastStimuli = doorStateNotification.Stimuli,
 			    };
-			    return response;
             }
             return null;
         }

@@ -21,7 +21,7 @@ namespace Sytaro.QuaviVia.WebAPI.Models
 
                 // DoorId comes from the tracker while DoorExternalId comes from the door argument;
                 // callers must pass the matching door.
-                var response = new LockMessageTrackerItemResponse
+                return new LockMessageTrackerItemResponse
                 {
                     DoorExternalId = door.ExternalId,
                     CreatedDateTime = messageTracker.CreatedDateTime,
@@ -36,7 +36,6 @@ namespace Sytaro.QuaviVia.WebAPI.Models
                     TotalExpectedReponseBundleCount = messageTracker.TotalExpectedReponseBundleCount,
                     TotalMessageUnionCount = messageTracker.TotalMessageUnionCount
                 };
-                return response;
             }
             else
                 return null;

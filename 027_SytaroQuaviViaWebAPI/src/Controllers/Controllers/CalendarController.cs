@@ -252,8 +252,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Controllers
             var calendarEntity = mgr.UpdateCalendar(value.ToEntity(calendar));
             // The response is read again after the save, so the client receives the stored state
             // instead of an echo of its own request.
-            var response = mgr.GetCalendarWithEvents(id).ToResponse();
-            return Ok(response);
+            return Ok(mgr.GetCalendarWithEvents(id).ToResponse());
         }
 
         /// <summary>
@@ -408,8 +407,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Controllers
 
             var newEvent = mgr.UpdateCalendarEvent(entity);
             // The whole calendar is returned so the client can see the new event in context.
-            var response = mgr.GetCalendarWithEvents(calendarId).ToResponse();
-            return Ok(response);
+            return Ok(mgr.GetCalendarWithEvents(calendarId).ToResponse());
         }
 
         /// <summary>

@@ -221,8 +221,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Controllers
             TimeSchedule request = manager.UpdateTimeSchedule(value.ToEntity(timeSchedule));
             // Read back once more so the response shows the schedule after both interval and
             // schedule updates.
-            TimeScheduleResponse data = manager.GetTimeSchedule(id).ToResponse();
-            return Ok(data);
+            return Ok(manager.GetTimeSchedule(id).ToResponse());
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
             // Null in gives null out, so callers can map an optional lookup result directly.
             if (entity != null)
             {
-                AccessProfileResponse response = new AccessProfileResponse
+                return new AccessProfileResponse
                 {
                     AccessProfileId = entity.AccessProfileId,
                     ExternalId = entity.ExternalId,
@@ -23,8 +23,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     DoorPrivileges = entity.DoorsPrivileges.Select(x => x.ToResponse()),
                     DoorGroupPrivileges = entity.DoorGroupPrivileges.Select(x => x.ToResponse())
                 };
-
-                return response;
             }
             else return null;
         }

@@ -78,7 +78,9 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
         {
             if (request != null)
             {
-                AccessProfile accessProfile = new AccessProfile
+                // Privileges are not copied; the returned profile has no request or original
+                // privileges set.
+                return new AccessProfile
                 {
                     AccessProfileId = original.AccessProfileId,
                     ExternalId = String.IsNullOrEmpty(request.ExternalId) ? original.ExternalId : request.ExternalId,
@@ -88,10 +90,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     Notes = String.IsNullOrEmpty(request.Notes) ? original.Notes : request.Notes,
                     ModifiedDateTime = DateTime.UtcNow
                 };
-
-                // Privileges are not copied; the returned profile has no request or original
-                // privileges set.
-                return accessProfile;
             }
             else return null;
         }

@@ -39,7 +39,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
         /// </summary>
         public static AuditLogResponse ToResponse(this AuditLog entity, ExternalIdLookupDictionaries lookup)
         {
-            var response = new AuditLogResponse
+            return new AuditLogResponse
             {
                 AuditLogId = entity.AuditLogId,
                 CreationTimestampUTC = entity.CreationTimestampUTC,
@@ -47,8 +47,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                 EventMessageDescription = entity.BuildEventMessageDescription(),
                 AuditLogDetails = entity.BuildJSONRequest(lookup),
             };
-
-            return response;
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     request.StartDateTime = new DateTime(request.StartDateTime.Year, request.StartDateTime.Month, request.StartDateTime.Day, 0, 0, 0);
                 }
 
-                var mapped = new Sytaro.Business.Entities.CalendarEvent
+                return new Sytaro.Business.Entities.CalendarEvent
                 {
                     CalendarEventId = request.CalendarEventId,
                     CalendarId = parentCalendarId,
@@ -32,7 +32,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     EndDateTime = request.EndDateTime,
                     AllDay = request.AllDay == null ? false : request.AllDay.Value
                 };
-                return mapped;
             }
             else
             {
@@ -49,7 +48,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
         {
             if (request != null)
             {
-                var mapped = new Sytaro.Business.Entities.CalendarEvent
+                return new Sytaro.Business.Entities.CalendarEvent
                 {
                     CalendarId = original.CalendarId,
                     CalendarEventId = request.CalendarEventId,
@@ -61,7 +60,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     EndDateTime = request.EndDateTime == DateTime.MinValue ? original.EndDateTime : request.EndDateTime,
                     AllDay = request.AllDay == null ? original.AllDay : request.AllDay.Value
                 };
-                return mapped;
             }
             else
             {

@@ -15,7 +15,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
         {
             if (request != null)
             {
-                var mapped = new Calendar
+                return new Calendar
                 {
                     CalendarId = request.CalendarId,
                     ExternalId = request.ExternalId,
@@ -28,7 +28,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                                         request.CalendarEvents.Select(x=> x.ToEntity(request.CalendarId)).ToList() : 
                                         null
                 };
-                return mapped;
             }
             else
             {
@@ -45,7 +44,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
         {
             if (request != null)
             {
-                var mapped = new Calendar
+                return new Calendar
                 {
                     CalendarId = original.CalendarId,
                     DeleteFlag = original.DeleteFlag,
@@ -55,7 +54,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     Notes = string.IsNullOrEmpty(request.Notes) ? original.Notes : request.Notes,
                     ModifiedDateTime = DateTime.UtcNow
                 };
-                return mapped;
             }
             else
             {

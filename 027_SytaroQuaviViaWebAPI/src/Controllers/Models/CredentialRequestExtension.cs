@@ -31,7 +31,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models {
                 if (appConfigDefaultData.DefaultExpirationSetting == 0) today = today.AddMonths(appConfigDefaultData.ExpirationPeriod);
                 else if (appConfigDefaultData.DefaultExpirationSetting == 1) today = today.AddYears(appConfigDefaultData.ExpirationPeriod);
 
-                var mappedEntity = new Credential
+                return new Credential
                 {
                     CredentialId = request.CredentialId,
                     UserId = request.UserId,
@@ -48,7 +48,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models {
                     CreatedDateTime = DateTime.UtcNow,
                     ModifiedDateTime = DateTime.UtcNow
                 };
-                return mappedEntity;
             }
             else {
                 return null;
@@ -63,7 +62,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models {
         public static Credential ToEntity(this CredentialRequest request, Credential original) {
             if (request != null) {
                 try {
-                    var mappedEntity = new Credential {
+                    return new Credential {
                         CredentialId = original.CredentialId,
                         ExternalId = string.IsNullOrEmpty(request.ExternalId) ? original.ExternalId : request.ExternalId,
                         Name = string.IsNullOrEmpty(request.Name) ? original.Name : request.Name,
@@ -84,7 +83,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models {
                         CreatedDateTime = original.CreatedDateTime,
                         UserId = original.UserId,
                     };
-                    return mappedEntity;
                 }
                 catch (Exception e) {
                     var message = e.Message;

@@ -188,7 +188,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
             // Missing schedule ids default to 1 and a missing controller to 0. Absent extended
             // properties give an empty address list, zero battery and bundle version, null
             // firmware versions, and epoch timestamps.
-            var response = new DoorResponse
+            return new DoorResponse
                                {
                                    DoorId = doorEntity.DoorId,
                                    ExternalId = doorEntity.ExternalId,
@@ -247,8 +247,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                                    LockBundleVersion = doorEntity.DoorExtendedProperties != null ?  doorEntity.DoorExtendedProperties.LockBundleVersion : 0,
                                    LastLockBundleDateTime = doorEntity.DoorExtendedProperties != null && doorEntity.DoorExtendedProperties.LastLockBundleDateTime.HasValue ? doorEntity.DoorExtendedProperties.LastLockBundleDateTime : GetEpoch()
                                };
-
-            return response;
         }
 
         /// <summary>

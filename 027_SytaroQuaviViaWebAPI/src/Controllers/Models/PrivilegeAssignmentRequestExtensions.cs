@@ -33,7 +33,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                 }
 
                 // A DoorId of 0 with no external id passes through unchanged.
-                AccessProfileDoorPrivilege privilege = new AccessProfileDoorPrivilege
+                return new AccessProfileDoorPrivilege
                 {
                     AccessProfileId = parentAccessProfileId,
                     DoorId = request.DoorId,
@@ -45,8 +45,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     PassThrough = request.PassThrough,
                     Lockdown = request.Lockdown,
                 };
-
-                return privilege;
             }
             else return null;
         }
@@ -73,7 +71,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     }
                 }
 
-                AccessProfileDoorPrivilege privilege = new AccessProfileDoorPrivilege
+                return new AccessProfileDoorPrivilege
                 {
                     AccessProfileId = original.ParentId,
                     DoorId = (request.DoorId == 0) ? original.DoorId : request.DoorId,
@@ -85,8 +83,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     PassThrough = request.PassThrough,
                     Lockdown = request.Lockdown
                 };
-
-                return privilege;
             }
             else return null;
         }
@@ -112,7 +108,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     }
                 }
 
-                AccessProfileDoorGroupPrivilege privilege = new AccessProfileDoorGroupPrivilege
+                return new AccessProfileDoorGroupPrivilege
                 {
                     AccessProfileId = parentAccessProfileId,
                     DoorGroupId = request.DoorGroupId,
@@ -124,8 +120,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     PassThrough = request.PassThrough,
                     Lockdown = request.Lockdown,
                 };
-
-                return privilege;
             }
             else return null;
         }
@@ -152,7 +146,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     }
                 }
 
-                AccessProfileDoorGroupPrivilege privilege = new AccessProfileDoorGroupPrivilege
+                return new AccessProfileDoorGroupPrivilege
                 {
                     AccessProfileId = original.ParentId,
                     DoorGroupId = (request.DoorGroupId == 0) ? original.DoorGroupId : request.DoorGroupId,
@@ -164,8 +158,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                     PassThrough = request.PassThrough,
                     Lockdown = request.Lockdown
                 };
-
-                return privilege;
             }
             else return null;
         }

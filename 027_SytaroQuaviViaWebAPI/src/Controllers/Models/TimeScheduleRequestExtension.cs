@@ -19,7 +19,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
             // intervals.
             List<TimeInterval> intervals = (request.TimeIntervals != null && request.TimeIntervals.Any()) ? request.TimeIntervals.Select(x => x.ToEntity(request.TimeScheduleId)).ToList() : new List<TimeInterval>();
 
-            TimeSchedule insertTimeSchedule = new TimeSchedule()
+            return new TimeSchedule()
             {
                 TimeScheduleId = request.TimeScheduleId,
                 ExternalId = request.ExternalId,
@@ -30,7 +30,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                 ModifiedDateTime = DateTime.UtcNow,
                 TimeIntervals = intervals
             };
-            return insertTimeSchedule;
         }
 
         /// <summary>
@@ -43,7 +42,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
             if (request == null) return null;
 
             // The original must not be null, since it is dereferenced without a check.
-            TimeSchedule insertTimeSchedule = new TimeSchedule()
+            return new TimeSchedule()
             {
                 //IqProWebAPI-75-Change Major to Minor
                 TimeScheduleId = original.TimeScheduleId,
@@ -55,7 +54,6 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Models
                 CreatedDateTime = original.CreatedDateTime,
                 ModifiedDateTime = DateTime.UtcNow
             };
-            return insertTimeSchedule;
         }
     }
 }
