@@ -103,9 +103,9 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
 
             if (accessProfileExists)
             {
-                string mws = "A unique ExternalId is required for Access Profiles added via API ";
-                this.Log(new LogEntry(LoggingEventType.Warning, $"API: Access Profiles - " + mws, null));
-                return Content(HttpStatusCode.BadRequest, mws );
+                string msg = "A unique ExternalId is required for Access Profiles added via API ";
+                this.Log(new LogEntry(LoggingEventType.Warning, $"API: Access Profiles - " + msg, null));
+                return Content(HttpStatusCode.BadRequest, msg );
             }
 
             // Creation only accepts AccessProfileId 0. Any other value is refused so that this
@@ -188,7 +188,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                 //remove privileges (doors removed from list)
                 foreach (Tuple<int, string> tup in profileDoorPrivs)
                 {
-                    var removePrivilege = false;
+                    var keepPrivilege = false;
                     // A stored door privilege is kept if the request names it by PrivilegeId or by
                     // a non-empty ExternalId. Anything else is deleted. For example, if stored
                     // privileges are (5,"a") and (6,null) and the request holds only (0,"a"), then
@@ -196,12 +196,12 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                     if (currentDoorPrivIds.Contains(tup.Item1))
                     {
                         this.Log(new LogEntry(LoggingEventType.Debug, $"API: UpdateAccessProfile - Found Door Privilege by id {tup.Item1}. Keep and update later", null));
-                        removePrivilege = true;
+                        keepPrivilege = true;
                     }
                     else if (!String.IsNullOrEmpty(tup.Item2) && currentDoorPrivExternalIds.Contains(tup.Item2))
                     {
                         this.Log(new LogEntry(LoggingEventType.Debug, $"API: UpdateAccessProfile - Found Door Privilege by externalid " +tup.Item2 + ". Keep and update later", null));
-                        removePrivilege = true;
+                        keepPrivilege = true;
                     }
                     else
                     {
@@ -213,7 +213,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                 foreach (var privilege in value.DoorPrivileges)
                 {
                     // update the door id based on the door external id
-                    bool skip = false;
+                    bool doorFound = false;
                     // The door is resolved by external id only when DoorId is 0. If that lookup
                     // succeeds, DoorId is overwritten with the stored door's id before the
                     // privilege is converted.
@@ -223,7 +223,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                         if (updateDoor != null)
                         {
                             privilege.DoorId = updateDoor.DoorId;
-                            skip = true;
+                            doorFound = true;
                         }
                     }
                     else
@@ -231,12 +231,12 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                         Door updateDoor = doorManager.GetDoor(privilege.DoorId);
                         if (updateDoor != null)
                         {
-                            skip = true;
+                            doorFound = true;
                         }
                     }
                     // An unresolved door is only logged here. Processing of the item still
                     // continues into the add/update step below.
-                    if (!skip)
+                    if (!doorFound)
                     {
                         string verr = "An added door privilege did not have a door id or a valid DoorExternalId. Privilege item was skipped!";
                         this.Log(new LogEntry(LoggingEventType.Warning, $"API: UpdateAccessProfile - " +verr, null));
@@ -307,7 +307,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                 foreach (var privilege in value.DoorGroupPrivileges)
                 {
                     // update the door group id based on the door group external id
-                    bool skip = false;
+                    bool doorGroupFound = false;
                     // Same resolution rule as for doors: DoorGroupId is looked up from
                     // DoorGroupExternalId only when it is 0.
                     if (privilege.DoorGroupId == 0 && !String.IsNullOrEmpty(privilege.DoorGroupExternalId))
@@ -316,7 +316,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                         if (updateDoorGroup != null)
                         {
                             privilege.DoorGroupId = updateDoorGroup.DoorGroupId;
-                            skip = true;
+                            doorGroupFound = true;
                         }
                     }
                     else
@@ -324,11 +324,11 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                         DoorGroup updateDoorGroup = doorGroupManager.GetDoorGroup(privilege.DoorGroupId);
                         if (updateDoorGroup != null)
                         {
-                            skip = true;
+                            doorGroupFound = true;
                         }
                     }
 
-                    if (!skip)
+                    if (!doorGroupFound)
                     {
                         string verr = "An added door group privilege did not have a door group id or a valid DoorGroupExternalId. Privilege item was skipped!";
                         this.Log(new LogEntry(LoggingEventType.Warning, $"API: UpdateAccessProfile - " + verr, null));
@@ -344,19 +344,19 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                     else if (profileDoorGroupPrivIds.Contains(privilege.PrivilegeId))
                     {
                         // get the door group to update
-                        AccessProfileDoorGroupPrivilege privilegeDoorInDb = accessProfileInDb.DoorGroupPrivileges.Where(x => x.PrivilegeId == privilege.PrivilegeId).FirstOrDefault();
+                        AccessProfileDoorGroupPrivilege privilegeDoorGroupInDb = accessProfileInDb.DoorGroupPrivileges.Where(x => x.PrivilegeId == privilege.PrivilegeId).FirstOrDefault();
 
                         // update the existing item
-                        manager.SavePrivilege(privilege.ToEntity(privilegeDoorInDb));
+                        manager.SavePrivilege(privilege.ToEntity(privilegeDoorGroupInDb));
                         continue;
                     }
                     else if(profileDoorGroupPrivExternalIds.Contains(privilege.ExternalId))
                     {
                         // get the door group to update
-                        AccessProfileDoorGroupPrivilege privilegeDoorInDb = accessProfileInDb.DoorGroupPrivileges.Where(x => x.ExternalId == privilege.ExternalId).FirstOrDefault();
+                        AccessProfileDoorGroupPrivilege privilegeDoorGroupInDb = accessProfileInDb.DoorGroupPrivileges.Where(x => x.ExternalId == privilege.ExternalId).FirstOrDefault();
 
                         // update the existing item
-                        manager.SavePrivilege(privilege.ToEntity(privilegeDoorInDb));
+                        manager.SavePrivilege(privilege.ToEntity(privilegeDoorGroupInDb));
 
                         continue;
                     }

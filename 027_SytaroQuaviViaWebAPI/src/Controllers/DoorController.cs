@@ -358,10 +358,10 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
             // at zero and falls through to the not-found reply below.
             if(request.DoorId == 0 && !string.IsNullOrEmpty(request.DoorExternalId))
             {
-                var doorTest = doorManager.GetDoorByExternalId(request.DoorExternalId);
-                if (doorTest != null)
+                var doorByExternalId = doorManager.GetDoorByExternalId(request.DoorExternalId);
+                if (doorByExternalId != null)
                 {
-                    doorId = doorTest.DoorId;
+                    doorId = doorByExternalId.DoorId;
                 }
             }
 
@@ -597,9 +597,9 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
             // Passing false to GetDoorGroups here, versus true in GetDoorGroups, changes which
             // groups the uniqueness check sees. A request whose ExternalId is null matches any
             // group with a null ExternalId.
-            var existingDoorWithSameExternalId = manager.GetDoorGroups(false).Where(x => x.ExternalId == value.ExternalId).Any();
+            var existingDoorGroupWithSameExternalId = manager.GetDoorGroups(false).Where(x => x.ExternalId == value.ExternalId).Any();
 
-            if (existingDoorWithSameExternalId)
+            if (existingDoorGroupWithSameExternalId)
             {
                 var msg = "API: CreateDoorGroup - A unique ExternalId is required for door groups added via API";
                 this.Log(new LogEntry(LoggingEventType.Warning, msg, null));

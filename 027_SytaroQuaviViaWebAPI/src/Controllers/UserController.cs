@@ -57,15 +57,15 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
             this.Log(new LogEntry(LoggingEventType.Information, $"API: GetUser - {id}"));
 
             UserManager userManager = new UserManager();
-            User entities = userManager.GetUser(id);
+            User user = userManager.GetUser(id);
 
             // A null user from the manager is reported as not found.
-            if (entities == null)
+            if (user == null)
             {
                 return Content(HttpStatusCode.NotFound, $"A user with id {id} was not found");
             }
 
-            return Ok(entities.ToResponse());
+            return Ok(user.ToResponse());
         }
 
         /// <summary>

@@ -218,7 +218,7 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers.Controllers
             // not the stale copy from before.
             timeSchedule = manager.GetTimeSchedule(id);
 
-            TimeSchedule request = manager.UpdateTimeSchedule(value.ToEntity(timeSchedule));
+            TimeSchedule updatedTimeSchedule = manager.UpdateTimeSchedule(value.ToEntity(timeSchedule));
             // Read back once more so the response shows the schedule after both interval and
             // schedule updates.
             return Ok(manager.GetTimeSchedule(id).ToResponse());
