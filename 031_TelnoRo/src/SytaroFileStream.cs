@@ -45,17 +45,17 @@ namespace TelnoRo
         {
             // Counts failed steps so every requested file is still attempted after an earlier one
             // fails; the card is marked written only when all succeed.
-            var opts = 0;
+            var failedSteps = 0;
             if (rawCard.UserFile != null)
             {
                 if (!WriteSingleFileToCard(rawCard.UserFile.ToList(), (byte) CardFile.USER))
-                    opts++;
+                    failedSteps++;
             }
 
             if (rawCard.PrivilegeFile != null)
             {
                 if (!WriteSingleFileToCard(rawCard.PrivilegeFile.ToList(), (byte) CardFile.PRIVILEGES))
-                    opts++;
+                    failedSteps++;
             }
 
             // An empty audit array clears the audit file instead of writing zero bytes; a null
@@ -65,16 +65,16 @@ namespace TelnoRo
                 if (rawCard.AuditFile.Length != 0)
                 {
                     if (!WriteSingleFileToCard(rawCard.AuditFile.ToList(), (byte) CardFile.AUDITS))
-                        opts++;
+                        failedSteps++;
                 }
                 else
                 {
                     if (!_parentDevice.clearFileData((byte) CardFile.AUDITS))
-                        opts++;
+                        failedSteps++;
                 }
             }
 
-            if (opts != 0)
+            if (failedSteps != 0)
                 return false;
             _parentDevice.setCardWriteState();
             return true;
@@ -84,15 +84,15 @@ namespace TelnoRo
         //2.5) Get Response
         internal bool clearAllFilesOnCard()
         {
-            var opts = 0;
+            var failedSteps = 0;
             if (!_parentDevice.clearFileData((byte) CardFile.USER))
-                opts++;
+                failedSteps++;
             if (!_parentDevice.clearFileData((byte) CardFile.PRIVILEGES))
-                opts++;
+                failedSteps++;
             if (!_parentDevice.clearFileData((byte) CardFile.AUDITS))
-                opts++;
+                failedSteps++;
 
-            if (opts != 0)
+            if (failedSteps != 0)
                 return false;
             _parentDevice.setCardWriteState();
             return true;

@@ -16,12 +16,12 @@ namespace TelnoRo
         private int _activeIoCount = 0;
 
         //Wavelynx enrollment reader
-        private const short VID_1 = 11040;
-        private const short PID_1 = 0x0001;
+        private const short WAVELYNX_VID = 11040;
+        private const short WAVELYNX_PID = 0x0001;
 
         //Sytaro ENR
-        private const short VID_2 = 5840;
-        private const short PID_2 = 0x0FF7;
+        private const short SYTARO_ENR_VID = 5840;
+        private const short SYTARO_ENR_PID = 0x0FF7;
 
         /// <summary>
         /// One byte for the report ID plus 64 bytes of payload.
@@ -63,9 +63,9 @@ namespace TelnoRo
 
         public bool DeviceIsConnectable()
         {
-            var devices_1 = HidDevices.Enumerate(VID_1, new int[] {PID_1});
-            var devices_2 = HidDevices.Enumerate(VID_2, new int[] {PID_2});
-            return (devices_1 != null && devices_1.Any()) || (devices_2 != null && devices_2.Any());
+            var waveLynxDevices = HidDevices.Enumerate(WAVELYNX_VID, new int[] {WAVELYNX_PID});
+            var sytaroEnrDevices = HidDevices.Enumerate(SYTARO_ENR_VID, new int[] {SYTARO_ENR_PID});
+            return (waveLynxDevices != null && waveLynxDevices.Any()) || (sytaroEnrDevices != null && sytaroEnrDevices.Any());
         }
 
         public byte ConfirmRsp()
@@ -91,12 +91,12 @@ namespace TelnoRo
             lock (_deviceSync)
             {
                 IsDeviceConnected = false;
-                var devices_1 = HidDevices.Enumerate(VID_1, new int[] {PID_1});
-                var devices_2 = HidDevices.Enumerate(VID_2, new int[] {PID_2});
+                var waveLynxDevices = HidDevices.Enumerate(WAVELYNX_VID, new int[] {WAVELYNX_PID});
+                var sytaroEnrDevices = HidDevices.Enumerate(SYTARO_ENR_VID, new int[] {SYTARO_ENR_PID});
 
-                if (devices_2.Count() > 0)
+                if (sytaroEnrDevices.Count() > 0)
                 {
-                    _device = devices_2.First();
+                    _device = sytaroEnrDevices.First();
                     DeviceType = USBDeviceType.SytaroENR;
 
                     if (!_device.IsOpen)
@@ -125,9 +125,9 @@ namespace TelnoRo
                     _emptyResponseTracker = 0;
                     return true;
                 }
-                else if (devices_1.Count() > 0)
+                else if (waveLynxDevices.Count() > 0)
                 {
-                    _device = devices_1.First();
+                    _device = waveLynxDevices.First();
                     DeviceType = USBDeviceType.WaveLynxENR;
 
                     if (!_device.IsOpen)
