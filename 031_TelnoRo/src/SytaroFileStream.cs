@@ -112,16 +112,16 @@ namespace TelnoRo
             switch (fileToRead)
             {
                 case CardFile.USER:
-                    actualFile = 0;
+                    actualFile = (byte) CardFile.USER;
                     break;
                 case CardFile.PRIVILEGES:
-                    actualFile = 1;
+                    actualFile = (byte) CardFile.PRIVILEGES;
                     break;
                 case CardFile.AUDITS:
-                    actualFile = 2;
+                    actualFile = (byte) CardFile.AUDITS;
                     break;
                 case CardFile.CRYPTOID:
-                    actualFile = 3;
+                    actualFile = (byte) CardFile.CRYPTOID;
                     break;
             }
 
@@ -168,7 +168,7 @@ namespace TelnoRo
             var startWrite = new[] {Constants.CMD_PUT_DATA, (byte) 0x01, fileNumber};
             _parentDevice.usbDevice.Write(startWrite);
             _parentDevice.usbDevice.Read(out rxBuf);
-            if (_parentDevice.checkResponseSuccess(rxBuf) != 0)
+            if (_parentDevice.checkResponseSuccess(rxBuf) != Constants.VAL_SUCCESS)
                 return false;
 
             // The first chunk carries state 0x00; a file of 61 bytes or fewer goes entirely in
@@ -182,7 +182,7 @@ namespace TelnoRo
             Array.ConstrainedCopy(dataToTransmit, 0, bufToWrite, 3, transmitAmount);
             _parentDevice.usbDevice.Write(bufToWrite);
             _parentDevice.usbDevice.Read(out rxBuf);
-            if (_parentDevice.checkResponseSuccess(rxBuf) != 0)
+            if (_parentDevice.checkResponseSuccess(rxBuf) != Constants.VAL_SUCCESS)
                 return false;
 
             index += transmitAmount;
@@ -200,7 +200,7 @@ namespace TelnoRo
                 Array.ConstrainedCopy(data, 0, dataBuf, 3, dataPacketByteCount);
                 _parentDevice.usbDevice.Write(dataBuf);
                 _parentDevice.usbDevice.Read(out rxBuf);
-                if (_parentDevice.checkResponseSuccess(rxBuf) != 0)
+                if (_parentDevice.checkResponseSuccess(rxBuf) != Constants.VAL_SUCCESS)
                     return false;
 
                 index += dataPacketByteCount;
@@ -217,7 +217,7 @@ namespace TelnoRo
             Array.ConstrainedCopy(remainingData, 0, finalBufToWrite, 3, remainAmount);
             _parentDevice.usbDevice.Write(finalBufToWrite);
             _parentDevice.usbDevice.Read(out rxBuf);
-            if (_parentDevice.checkResponseSuccess(rxBuf) != 0)
+            if (_parentDevice.checkResponseSuccess(rxBuf) != Constants.VAL_SUCCESS)
                 return false;
             return true;
         }

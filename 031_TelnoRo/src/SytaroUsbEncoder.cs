@@ -473,7 +473,7 @@ namespace TelnoRo
 
             RecordPollFailure("USB poll response missing/invalid for CMD_RDR_STATE (reader not responding): " +
                               DescribePollResponse(rxBuf));
-            return 0x00;
+            return RDR_STATE_IDLE;
         }
 
         private static string DescribePollResponse(byte[] response)
@@ -537,7 +537,7 @@ namespace TelnoRo
             usbDevice.Read(out rxBuf);
             // Needs a reply of at least three bytes whose status byte is 0.
             if (rxBuf == null || rxBuf.Length == 0 || rxBuf[0] != Constants.RSP_MESSAGE ||
-                rxBuf[2] != 0x00)
+                rxBuf[2] != Constants.VAL_SUCCESS)
             {
                 return false;
             }
@@ -558,7 +558,7 @@ namespace TelnoRo
             byte[] rxBuf;
             usbDevice.Read(out rxBuf);
             if (rxBuf == null || rxBuf.Length == 0 || rxBuf[0] != Constants.RSP_MESSAGE ||
-                rxBuf[2] != 0x00)
+                rxBuf[2] != Constants.VAL_SUCCESS)
             {
                 return false;
             }
@@ -576,7 +576,7 @@ namespace TelnoRo
                 return resp[2];
             }
 
-            return 0x01;
+            return Constants.VAL_FAILED;
         }
     }
 }

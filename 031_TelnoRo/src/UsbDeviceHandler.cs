@@ -250,7 +250,7 @@ namespace TelnoRo
         {
             // Reader state 1 acts on the card according to HandlerState; only an IDLE handler
             // reads, so one presented card is read once until state 0 resets it.
-            if (readerState == 1 && HandlerState == UsbState.IDLE)
+            if (readerState == SytaroUsbEncoder.RDR_STATE_CARD_READ && HandlerState == UsbState.IDLE)
             {
                 try
                 {
@@ -277,7 +277,7 @@ namespace TelnoRo
                     }
                 }
             }
-            else if (readerState == 1 && HandlerState == UsbState.CARD_WRITE_REQUEST)
+            else if (readerState == SytaroUsbEncoder.RDR_STATE_CARD_READ && HandlerState == UsbState.CARD_WRITE_REQUEST)
             {
                 // Writes happen on every tick with state 1 until the reader reports 3 or 4; a null
                 // RawCard makes this a no-op.
@@ -291,7 +291,7 @@ namespace TelnoRo
                     }
                 }
             }
-            else if (readerState == 1 && HandlerState == UsbState.CARD_CLEAR_REQUEST)
+            else if (readerState == SytaroUsbEncoder.RDR_STATE_CARD_READ && HandlerState == UsbState.CARD_CLEAR_REQUEST)
             {
                 if (!_usbFileStream.clearAllFilesOnCard())
                 {
@@ -300,19 +300,19 @@ namespace TelnoRo
                     return;
                 }
             }
-            else if (readerState == 3)
+            else if (readerState == SytaroUsbEncoder.RDR_STATE_WRITE_SUCCESS)
             {
                 OnNfc_CardWriteEvent(true);
             }
-            else if (readerState == 4 && HandlerState == UsbState.CARD_WRITE_REQUEST)
+            else if (readerState == SytaroUsbEncoder.RDR_STATE_WRITE_FAILED && HandlerState == UsbState.CARD_WRITE_REQUEST)
             {
                 OnNfc_CardWriteEvent(false);
             }
-            else if (readerState == 0 && HandlerState == UsbState.CARD_WRITE_REQUEST)
+            else if (readerState == SytaroUsbEncoder.RDR_STATE_IDLE && HandlerState == UsbState.CARD_WRITE_REQUEST)
             {
                 HandlerState = UsbState.IDLE;
             }
-            else if (readerState == 0)
+            else if (readerState == SytaroUsbEncoder.RDR_STATE_IDLE)
             {
                 // Reset state
                 HandlerState = UsbState.IDLE;
