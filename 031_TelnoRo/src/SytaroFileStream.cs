@@ -39,8 +39,7 @@ namespace TelnoRo
             cryptoFile = ReadSingleCardFile(CardFile.CRYPTOID);
         }
 
-        //3) Format data for sending
-        //4) Send data to the SC
+        // Formats each given file for sending and sends it to the smart card.
         internal bool WriteUpdatesToCard(RawCard rawCard)
         {
             // Counts failed steps so every requested file is still attempted after an earlier one
@@ -80,8 +79,7 @@ namespace TelnoRo
             return true;
         }
 
-        //2) Send Clear to the appropriate file
-        //2.5) Get Response
+        // Sends Clear to the user, privilege and audit files and reads each response.
         internal bool clearAllFilesOnCard()
         {
             var failedSteps = 0;
