@@ -47,10 +47,7 @@ namespace Sytaro.Client.Proxies
             IEnumerable<SimpleDoor> allDoors = Channel.GetAllSimpleDoors();
             // The caller receives only the server-side filtered result. The filter group is
             // evaluated by the service, not on the client.
-            IEnumerable<SimpleDoor> match = Channel.GetSimpleDoorsUsingFilters(filterGroup);
-
-
-            return match;
+            return Channel.GetSimpleDoorsUsingFilters(filterGroup);
         }
 
         public IEnumerable<Door> GetAllDoors()

@@ -32,8 +32,7 @@ namespace Sytaro.Client.Proxies
 
         public IEnumerable<LockMessageTrackerItem> GetLockMessageTrackerItems()
         {
-            var result = Channel.GetLockMessageTrackerItems();
-            return result;
+            return Channel.GetLockMessageTrackerItems();
         }
 
 		/// <summary>

@@ -44,9 +44,7 @@ namespace Sytaro.Client.Proxies
 		/// </summary>
 		public async Task<Client.Entities.Operator> GetOperatorAsync(int operatorUserId)
 		{
-			Client.Entities.Operator result = await Channel.GetOperatorAsync(operatorUserId);
-
-			return result;
+			return await Channel.GetOperatorAsync(operatorUserId);
 		}
 
 		public Task<string> GetOperatorUserNameAsync(Guid operatorUserGuid)
@@ -56,9 +54,7 @@ namespace Sytaro.Client.Proxies
 		
 		public async Task<IEnumerable<Client.Entities.Operator>> GetAllOperatorsAsync()
 		{
-			IEnumerable<Client.Entities.Operator> operators = await Channel.GetAllOperatorsAsync();
-
-			return operators;
+			return await Channel.GetAllOperatorsAsync();
 		}
 
 		public List<Client.Entities.Operator> GetOperators()

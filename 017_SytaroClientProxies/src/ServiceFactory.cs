@@ -23,10 +23,8 @@ namespace Sytaro.Client.Proxies
 				 * You can optionally provide a name if you have multiple registrations of the same object. 
 				 * If not provided the name will be null. Using the Current object is the same as using the Locator.Current object
 				 */
-				var client = Locator.Current.GetService<T>();
-
 				// Splat returns null when nothing is registered for T.
-				return client;
+				return Locator.Current.GetService<T>();
 			}
 		}
 
@@ -35,9 +33,7 @@ namespace Sytaro.Client.Proxies
 			lock(_locker)
 			{
 				// MEF throws unless exactly one export matches T.
-				var client = ObjectBase.Container.GetExportedValue<T>();
-
-				return client;
+				return ObjectBase.Container.GetExportedValue<T>();
 			}
 		}
 	}

@@ -35,8 +35,7 @@ namespace Sytaro.Client.Proxies
         public IEnumerable<ViCamera> GetViCamerasList()
         {
             // The camera list is returned as received, with no change.
-            var cameras = Channel.GetViCamerasList();
-            return cameras;
+            return Channel.GetViCamerasList();
         }
 
         /// <summary>
