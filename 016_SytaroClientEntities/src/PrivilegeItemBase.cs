@@ -55,8 +55,7 @@ namespace Sytaro.Client.Entities
         /// </summary>
         public PrivilegeItemBase Copy()
         {
-            PrivilegeItemBase c = (PrivilegeItemBase)MemberwiseClone();
-            return c;
+            return (PrivilegeItemBase)MemberwiseClone();
         }
 
         /// <summary>
