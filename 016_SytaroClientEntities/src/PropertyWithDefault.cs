@@ -14,16 +14,16 @@ namespace Sytaro.Client.Entities
         /// <summary>
         /// Work around to avoid https://github.com/microsoft/WCF/issues/459 issue
         /// </summary>
-        public PropertyWithDefault(T localTime, U defaultTime)
+        public PropertyWithDefault(T localValue, U defaultValue)
         {
-            LocalValue = localTime;
-            DefaultValue = defaultTime;
+            LocalValue = localValue;
+            DefaultValue = defaultValue;
             // Any local value equal to default(T), such as 0, false or null, counts as unset and
             // selects the default.
-            IsDefault = Equals(localTime, default(T));
+            IsDefault = Equals(localValue, default(T));
             // Reads IsDefault, so it must follow that assignment. ChangeType throws if T cannot
             // convert to U. Stored once, and later property changes do not recompute it.
-            ComputedValue = IsDefault ? defaultTime : (U)Convert.ChangeType(localTime, typeof(U));
+            ComputedValue = IsDefault ? defaultValue : (U)Convert.ChangeType(localValue, typeof(U));
         }
 
         public T LocalValue { get => _localValue; set => this.RaiseAndSetIfChanged(ref _localValue, value); }
