@@ -10,7 +10,7 @@ using Sytaro.LandeLin.ViewModels;
 namespace Sytaro.LandeLin.Views
 {
 	/// <summary>
-	/// Interaction logic for CredentialAdvancedEditView.xaml
+	/// Interaction logic for MobileCredentialAdvancedEditView.xaml
 	/// </summary>
 	public partial class MobileCredentialAdvancedEditView : UserControl, IViewFor<ICredentialAdvancedEditViewModel>
 	{

@@ -9,7 +9,7 @@ using Sytaro.LandeLin.ViewModels;
 namespace Sytaro.LandeLin.Views
 {
 	/// <summary>
-	/// Interaction logic for CredentialAdvancedFilterGroupView.xaml
+	/// Interaction logic for MobileCredentialAdvancedFilterGroupView.xaml
 	/// </summary>
 	public partial class MobileCredentialAdvancedFilterGroupView : UserControl, IViewFor<CredentialAdvancedFilterGroupViewModel>
 	{
