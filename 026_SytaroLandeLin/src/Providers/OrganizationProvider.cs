@@ -94,12 +94,12 @@ namespace Sytaro.LandeLin.Providers
             // Synthetic entry with a fixed guid. GetOperatorsDefaultOrganizationGuid treats a
             // selection of this guid like no selection. It is added before the real list, so a
             // real organization with the same guid would replace it.
-            var temp = new Organization()
+            var allOrganizations = new Organization()
             {
                 OrganizationGuid = Guid.Parse("11111111-1111-1111-1111-111111111111"),
                 Name = "ALL ORGANIZATIONS"
             };
-            _assignedOrganizationsSourceCache.AddOrUpdate(temp);
+            _assignedOrganizationsSourceCache.AddOrUpdate(allOrganizations);
 
             _assignedOrganizationsSourceCache.AddOrUpdate(assignedOrgs);
 
@@ -237,13 +237,13 @@ namespace Sytaro.LandeLin.Providers
             Guid masterGuid = GetMasterOrgGuid();
 
             //Test case determines if operator belongs to the master organization
-            var test = AssignedOrganizations.Items.Where(x => x.OrganizationGuid == masterGuid).Any();
+            var isInMasterOrganization = AssignedOrganizations.Items.Where(x => x.OrganizationGuid == masterGuid).Any();
             // Resolved from the locator on every call.
             var stateProvider = Locator.Current.GetService<IClientStateProvider>();
             // A concrete selection always wins. Empty or the "ALL ORGANIZATIONS" guid falls back
             // to the master. Example: selection 1111…1111 with the operator in master returns
             // masterGuid; selection X returns X.
-            if (test)
+            if (isInMasterOrganization)
             {
                 //set to master by default
                 returnVal = stateProvider.SelectedOrganizationGuid == Guid.Empty ||
@@ -255,13 +255,13 @@ namespace Sytaro.LandeLin.Providers
             {
                 //If not in the master organization but assigned to other organizations
                 // After a refresh the cache also holds the synthetic entry, which is no organization.
-                var assignedOrgs = AssignedOrganizations.Items.FirstOrDefault(x => x.OrganizationGuid != Guid.Parse("11111111-1111-1111-1111-111111111111"));
+                var assignedOrganization = AssignedOrganizations.Items.FirstOrDefault(x => x.OrganizationGuid != Guid.Parse("11111111-1111-1111-1111-111111111111"));
 
-                if (assignedOrgs != null)
+                if (assignedOrganization != null)
                 {
                     returnVal = stateProvider.SelectedOrganizationGuid == Guid.Empty ||
                                  stateProvider.SelectedOrganizationGuid == Guid.Parse("11111111-1111-1111-1111-111111111111")
-                                  ? assignedOrgs.OrganizationGuid
+                                  ? assignedOrganization.OrganizationGuid
                                   : stateProvider.SelectedOrganizationGuid;
                 }
             }

@@ -221,13 +221,13 @@ namespace Sytaro.LandeLin.Providers
                 {
                     //is new if id is 0 and old if it has an id
                     var isNew = user.UserId == 0;
-                    var tmp = client.UpdateUser(user);
-                    if (tmp != null)
+                    var savedUser = client.UpdateUser(user);
+                    if (savedUser != null)
                     {
-                        eventArgs = new GenericSaveEventArgs(tmp, isNew);
+                        eventArgs = new GenericSaveEventArgs(savedUser, isNew);
                         // The cache takes the copy returned by the server, not the argument, so it
                         // is keyed by the id the server assigned.
-                        _source.AddOrUpdate(tmp);
+                        _source.AddOrUpdate(savedUser);
                     }
                 });
 

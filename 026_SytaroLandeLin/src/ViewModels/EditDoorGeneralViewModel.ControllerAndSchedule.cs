@@ -28,7 +28,7 @@ namespace Sytaro.LandeLin.ViewModels
         /// Opens the controller-assignment dialog. A missing extended-properties object passes an
         /// empty Bluetooth address rather than null.
         /// </summary>
-        private async Task DoBluetoothAddress()
+        private async Task DoAssignControllerFromDoor()
         {
             var bluetoothAddress = DoorExtendedProperties?.BluetoothAddress ?? string.Empty;
             var assignDoorControllerViewModel = new AssignDoorControllerViewModel(HostScreen, Door.DoorId, Door.Name, bluetoothAddress, Door.DoorType, _doorProvider, _controllerProvider);

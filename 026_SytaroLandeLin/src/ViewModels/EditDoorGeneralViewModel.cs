@@ -936,7 +936,7 @@ namespace Sytaro.LandeLin.ViewModels
             _canAssignController = this.WhenAnyValue(x => x.Door.DoorType, x => x.Door.ControllerId, x => x.IsBridgeAvailable, x => x.DoorExtendedProperties, (a, b, c, d) => (a, b, c, d))
                 .CombineLatest(this.WhenAnyValue(x => x.HasManagementPermissions), CanAssignDoor)
                 .ToProperty(this, x => x.CanAssignController);
-            AssignControllerFromDoorCommand = ReactiveCommand.CreateFromTask(DoBluetoothAddress, this.WhenAnyValue(x => x.CanAssignController));
+            AssignControllerFromDoorCommand = ReactiveCommand.CreateFromTask(DoAssignControllerFromDoor, this.WhenAnyValue(x => x.CanAssignController));
             AssignControllerFromDoorCommand.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error assigning the door's controller", ex));
             ReassignControllerCommand = ReactiveCommand.CreateFromTask(OnAssignDoorController, this.WhenAnyValue(x => x.HasManagementPermissions));
             ReassignControllerCommand.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error reassigning the door's controller", ex));
