@@ -229,16 +229,16 @@ namespace Sytaro.LandeLin.ViewModels
             this.UpdateDeviceActionItemTypesCommand = ReactiveCommand.Create<SimpleKeyValuePair>(UpdateDeviceActionItemTypes);
 
             //add the device action types
-            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.MomentaryUnlock, Value = ((DeviceActionType)DeviceActionType.MomentaryUnlock).GetDescription() });
-            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.Lockdown, Value = ((DeviceActionType)DeviceActionType.Lockdown).GetDescription() });
-            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.CancelLockdown, Value = ((DeviceActionType)DeviceActionType.CancelLockdown).GetDescription() });
-            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.Toggle, Value = ((DeviceActionType)DeviceActionType.Toggle).GetDescription() });
-            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.RemoteUpdate, Value = ((DeviceActionType)DeviceActionType.RemoteUpdate).GetDescription() });
-            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.PullAndClearAudits, Value = ((DeviceActionType)DeviceActionType.PullAndClearAudits).GetDescription() });
-            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.PullAudits, Value = ((DeviceActionType)DeviceActionType.PullAudits).GetDescription() });
+            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.MomentaryUnlock, Value = DeviceActionType.MomentaryUnlock.GetDescription() });
+            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.Lockdown, Value = DeviceActionType.Lockdown.GetDescription() });
+            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.CancelLockdown, Value = DeviceActionType.CancelLockdown.GetDescription() });
+            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.Toggle, Value = DeviceActionType.Toggle.GetDescription() });
+            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.RemoteUpdate, Value = DeviceActionType.RemoteUpdate.GetDescription() });
+            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.PullAndClearAudits, Value = DeviceActionType.PullAndClearAudits.GetDescription() });
+            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.PullAudits, Value = DeviceActionType.PullAudits.GetDescription() });
 
             // TriggerAuxOutput is the only action type routed to the controller and aux port flow.
-            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.TriggerAuxOutput, Value = ((DeviceActionType)DeviceActionType.TriggerAuxOutput).GetDescription() });
+            this.DeviceActionTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionType.TriggerAuxOutput, Value = DeviceActionType.TriggerAuxOutput.GetDescription() });
 
             // This lists the ports of the controller's outputs whose type is AUX. Each successful
             // load replaces AvailableControllerAuxPorts with a new collection. If there are no AUX
@@ -346,7 +346,7 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     this.DeviceActionItemTypes.Clear();
                     this.DeviceActionItemTypes.Add(new SimpleKeyValuePair
-                        { Key = (int)DeviceActionItemType.Controller, Value = ((DeviceActionItemType)DeviceActionItemType.Controller).GetDescription() });
+                        { Key = (int)DeviceActionItemType.Controller, Value = DeviceActionItemType.Controller.GetDescription() });
                 })
                 .DisposeWith(Disposables);
 
@@ -502,10 +502,10 @@ namespace Sytaro.LandeLin.ViewModels
                 DeviceActionItemTypes.Clear();
             }
             ShowAuxSelectionMenu = false;
-            DeviceActionItemTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionItemType.Door, Value = ((DeviceActionItemType)DeviceActionItemType.Door).GetDescription() });
-            DeviceActionItemTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionItemType.DoorGroup, Value = ((DeviceActionItemType)DeviceActionItemType.DoorGroup).GetDescription() });
-            DeviceActionItemTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionItemType.Location, Value = ((DeviceActionItemType)DeviceActionItemType.Location).GetDescription() });
-            DeviceActionItemTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionItemType.Organization, Value = ((DeviceActionItemType)DeviceActionItemType.Organization).GetDescription() });
+            DeviceActionItemTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionItemType.Door, Value = DeviceActionItemType.Door.GetDescription() });
+            DeviceActionItemTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionItemType.DoorGroup, Value = DeviceActionItemType.DoorGroup.GetDescription() });
+            DeviceActionItemTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionItemType.Location, Value = DeviceActionItemType.Location.GetDescription() });
+            DeviceActionItemTypes.Add(new SimpleKeyValuePair { Key = (int)DeviceActionItemType.Organization, Value = DeviceActionItemType.Organization.GetDescription() });
         }
 
         /// <summary>

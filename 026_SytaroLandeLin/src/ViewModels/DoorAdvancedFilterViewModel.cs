@@ -387,7 +387,7 @@ namespace Sytaro.LandeLin.ViewModels
                         var valueConverter = new EnumDescriptionTypeConverter(typeof(UsingRule));
                         string description = (string)valueConverter.ConvertTo(value, typeof(string));
 
-                        this.AvailableUsingRules.Add(new Tuple<string, UsingRule>((string)description, (UsingRule)value));
+                        this.AvailableUsingRules.Add(new Tuple<string, UsingRule>(description, (UsingRule)value));
                     }
 
                 }

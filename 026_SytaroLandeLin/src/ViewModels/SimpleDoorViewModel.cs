@@ -440,7 +440,7 @@ namespace Sytaro.LandeLin.ViewModels
                    //handle the object input properly - it could be one of two types based on services index
                    if (alreadyAuthenticated.GetType() == typeof(bool))
                    {
-                       authenticated = (bool)alreadyAuthenticated;
+                       authenticated = alreadyAuthenticated;
                    }
 
                    if (!authenticated)

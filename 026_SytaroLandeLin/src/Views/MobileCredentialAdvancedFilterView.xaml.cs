@@ -22,7 +22,7 @@ public partial class MobileCredentialAdvancedFilterView : UserControl, IViewFor<
 
     object IViewFor.ViewModel
     {
-        get => (object) ViewModel;
+        get => ViewModel;
         set => ViewModel = (CredentialAdvancedFilterViewModel) value;
     }
 

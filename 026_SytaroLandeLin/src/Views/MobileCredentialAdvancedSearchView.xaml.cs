@@ -26,7 +26,7 @@ public partial class MobileCredentialAdvancedSearchView : UserControl, IViewFor<
 
     object IViewFor.ViewModel
     {
-        get => (object) ViewModel;
+        get => ViewModel;
         set => ViewModel = (ICredentialAdvancedSearchViewModel) value;
     }
     
