@@ -96,7 +96,7 @@ namespace Sytaro.LandeLin.Providers
             // real organization with the same guid would replace it.
             var allOrganizations = new Organization()
             {
-                OrganizationGuid = Guid.Parse("11111111-1111-1111-1111-111111111111"),
+                OrganizationGuid = Sytaro.Security.SytaroConstants.AllOrganizationFilterGuid,
                 Name = "ALL ORGANIZATIONS"
             };
             _assignedOrganizationsSourceCache.AddOrUpdate(allOrganizations);
@@ -247,7 +247,7 @@ namespace Sytaro.LandeLin.Providers
             {
                 //set to master by default
                 returnVal = stateProvider.SelectedOrganizationGuid == Guid.Empty ||
-                                 stateProvider.SelectedOrganizationGuid == Guid.Parse("11111111-1111-1111-1111-111111111111")
+                                 stateProvider.SelectedOrganizationGuid == Sytaro.Security.SytaroConstants.AllOrganizationFilterGuid
                                   ? masterGuid
                                   : stateProvider.SelectedOrganizationGuid;
             }
@@ -255,12 +255,12 @@ namespace Sytaro.LandeLin.Providers
             {
                 //If not in the master organization but assigned to other organizations
                 // After a refresh the cache also holds the synthetic entry, which is no organization.
-                var assignedOrganization = AssignedOrganizations.Items.FirstOrDefault(x => x.OrganizationGuid != Guid.Parse("11111111-1111-1111-1111-111111111111"));
+                var assignedOrganization = AssignedOrganizations.Items.FirstOrDefault(x => x.OrganizationGuid != Sytaro.Security.SytaroConstants.AllOrganizationFilterGuid);
 
                 if (assignedOrganization != null)
                 {
                     returnVal = stateProvider.SelectedOrganizationGuid == Guid.Empty ||
-                                 stateProvider.SelectedOrganizationGuid == Guid.Parse("11111111-1111-1111-1111-111111111111")
+                                 stateProvider.SelectedOrganizationGuid == Sytaro.Security.SytaroConstants.AllOrganizationFilterGuid
                                   ? assignedOrganization.OrganizationGuid
                                   : stateProvider.SelectedOrganizationGuid;
                 }

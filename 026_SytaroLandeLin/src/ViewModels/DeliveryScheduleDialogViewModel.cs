@@ -54,7 +54,7 @@ namespace Sytaro.LandeLin.ViewModels
                 // An interval type of 0 counts Interval in days, and any other value counts it in
                 // weeks. For example, Interval 3 in weeks gives StartDate plus 21 days. The result
                 // is counted from StartDate, not from today.
-                DeliverySchedule.NextDelivery = (int)DeliverySchedule.DeliveryScheduleInterval ==0 ? DeliverySchedule.StartDate.AddDays(DeliverySchedule.Interval) : DeliverySchedule.StartDate.AddDays(DeliverySchedule.Interval*7);
+                DeliverySchedule.NextDelivery = DeliverySchedule.DeliveryScheduleInterval == Sytaro.Core.Enums.DeliveryScheduleInterval.DAY ? DeliverySchedule.StartDate.AddDays(DeliverySchedule.Interval) : DeliverySchedule.StartDate.AddDays(DeliverySchedule.Interval*7);
                 Close(DeliverySchedule);
             });
             AffirmativeCommand.Subscribe();
