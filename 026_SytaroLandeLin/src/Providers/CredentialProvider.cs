@@ -469,8 +469,7 @@ namespace Sytaro.LandeLin.Providers
                     cardBytes = client.BuildCard(credentialId);
                 });
 
-                var card = Models.Card.Card.Parser.ParseFrom(cardBytes);
-                return card;
+                return Models.Card.Card.Parser.ParseFrom(cardBytes);
             });
         }
 

@@ -59,8 +59,7 @@ namespace Sytaro.LandeLin.Providers
         {
             var r = await Task.Run(() =>
             {
-                var result = GetDoorStateNotifications();
-                return result;
+                return GetDoorStateNotifications();
             });
 
             if (r == null)
@@ -92,8 +91,7 @@ namespace Sytaro.LandeLin.Providers
         {
             var r = await Task.Run(() =>
               {
-                  var result = GetDoorReaderStateNotifications();
-                  return result;
+                  return GetDoorReaderStateNotifications();
               });
 
             if (r == null)
@@ -183,8 +181,7 @@ namespace Sytaro.LandeLin.Providers
         {
             return Task.Run(() =>
             {
-                var result = GetLatestLockMessageTrackerItemsForDoor(doorId, lockMessageType);
-                return result;
+                return GetLatestLockMessageTrackerItemsForDoor(doorId, lockMessageType);
             });
         }
 

@@ -80,8 +80,7 @@ namespace Sytaro.LandeLin.ViewModels
             LoadOnlineDoors = ReactiveCommand.CreateFromTask(
                 async (_) =>
                 {
-                    var doors = await _doorProvider.GetDoorsByDoorTypeAsKeyValuePairAsync(DoorType.Online);
-                    return doors;
+                    return await _doorProvider.GetDoorsByDoorTypeAsKeyValuePairAsync(DoorType.Online);
                 });
 
             // A null or empty result leaves the current list as it is. Otherwise the list is

@@ -104,8 +104,7 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 // The root group is sent as-is, including all nested sub-groups, and the result is
                 // the ids of matching entries.
-                var filteredLogs = await _auditLogProvider.GetAuditLogsByIdUsingFiltersAsync(ParentFilterGroupVM.FilterGroup);
-                return filteredLogs;
+                return await _auditLogProvider.GetAuditLogsByIdUsingFiltersAsync(ParentFilterGroupVM.FilterGroup);
             });
 
             // Subscribing here handles command failures; otherwise ReactiveUI sends them to its
@@ -132,12 +131,10 @@ namespace Sytaro.LandeLin.ViewModels
                 if(savedName != null)
                 {
                     ParentFilterGroupVM.FilterGroup.SavedFilterName = savedName;
-                    var savedFilters = await _auditLogProvider.SaveAdvancedFilterAsync(ParentFilterGroupVM.FilterGroup);
-                    return savedFilters;
+                    return await _auditLogProvider.SaveAdvancedFilterAsync(ParentFilterGroupVM.FilterGroup);
                 }
 
-                var returnList = await _auditLogProvider.GetSavedAdvancedSearchFiltersAsync();
-                return returnList;
+                return await _auditLogProvider.GetSavedAdvancedSearchFiltersAsync();
             });
 
             SaveAdvancedSearchCriteria.Subscribe(result =>

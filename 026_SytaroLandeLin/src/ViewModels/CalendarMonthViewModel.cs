@@ -132,8 +132,7 @@ namespace Sytaro.LandeLin.ViewModels
             // Fetches the whole year for the calendar. LoadMonth narrows the result to this month.
             RefreshMonthEvents = ReactiveCommand.CreateFromTask<IEnumerable<CalendarEvent>>(async (cancellationToken) =>
             {
-                IEnumerable<CalendarEvent> calendarEvents = await _calendarProvider.GetCalendarEventsAsync(calendarId, year);
-                return calendarEvents;
+                return await _calendarProvider.GetCalendarEventsAsync(calendarId, year);
             });
 
             // Events must be refilled before LoadMonth runs, because LoadMonth reads Events to

@@ -265,9 +265,7 @@ namespace Sytaro.LandeLin.ViewModels
 
                     await _clientConfigurationProvider.SaveClientConfiguration(UpdateConfiguration(),true,false);
 
-                    var forceRestart = hasChanges;
-
-                    return forceRestart;
+                    return hasChanges;
                 });
             }, isValid);
 

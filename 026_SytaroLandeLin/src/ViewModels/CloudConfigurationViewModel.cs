@@ -431,9 +431,7 @@ namespace Sytaro.LandeLin.ViewModels
             GetSettingsCommand = ReactiveCommand.CreateFromTask<MobileCredentialSettings>(async _ =>
             {
                 //call pipeline
-                var result = await _mcProvider.GetMobileCredentialSettingsAsync();
-
-                return result;
+                return await _mcProvider.GetMobileCredentialSettingsAsync();
             });
 
             GetSettingsCommand.Subscribe(x => {

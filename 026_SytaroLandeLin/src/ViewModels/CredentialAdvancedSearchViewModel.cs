@@ -69,8 +69,7 @@ namespace Sytaro.LandeLin.ViewModels
 		{
 			// If no handler is registered, Handle throws. The exception then surfaces through the
 			// calling command's ThrownExceptions.
-			var confirmed = await _savePrompt.Handle(currentName);
-			return confirmed;
+			return await _savePrompt.Handle(currentName);
 		}
 
 		public CredentialAdvancedSearchViewModel(IScreen screen, ICredentialProvider credentialProvider = null)
@@ -132,14 +131,12 @@ namespace Sytaro.LandeLin.ViewModels
 					// The name is set on the live group before the save call, so it stays on the
 					// group even if the save throws.
 					ParentFilterGroupVM.FilterGroup.SavedFilterName = useName;
-					var result = await _credentialProvider.SaveAdvancedCredentialFilterAsync(ParentFilterGroupVM.FilterGroup);
-					return result;
+					return await _credentialProvider.SaveAdvancedCredentialFilterAsync(ParentFilterGroupVM.FilterGroup);
 				}
 
 				// A cancelled prompt saves nothing, but the command still emits the stored list,
 				// so subscribers get a list of saved searches either way.
-				var list = await _credentialProvider.GetSavedAdvancedCredentialFiltersAsync();
-				return list;
+				return await _credentialProvider.GetSavedAdvancedCredentialFiltersAsync();
 			});
 
 			SaveAdvancedSearchCriteria.Subscribe(result =>

@@ -367,8 +367,7 @@ namespace Sytaro.LandeLin.ViewModels
                                                                         // A missing or unreadable file throws here. It goes
                                                                         // to ThrownExceptions and is logged, and the result
                                                                         // handler below does not run.
-                                                                        var license = await _licenseProvider.ProcessLicenseAsync(File.ReadAllBytes(LicenseFilePath));
-                                                                        return license;
+                                                                        return await _licenseProvider.ProcessLicenseAsync(File.ReadAllBytes(LicenseFilePath));
                                                                     }).DisposeWith(_disposables);
 
             // The async lambda means Subscribe does not wait for the prompt; the messages are

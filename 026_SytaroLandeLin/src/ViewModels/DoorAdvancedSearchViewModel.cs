@@ -116,9 +116,7 @@ namespace Sytaro.LandeLin.ViewModels
             SubmitSearch = ReactiveCommand.CreateFromTask<IEnumerable<SimpleDoor>>(async x =>
             {
                 // Get result from service.
-                var filteredTestDoors = await _doorProvider.GetDoorsUsingFiltersAsync(ParentFilterGroupVM.FilterGroup);
-
-                return filteredTestDoors;
+                return await _doorProvider.GetDoorsUsingFiltersAsync(ParentFilterGroupVM.FilterGroup);
             });
 
             // Without a ThrownExceptions subscriber, ReactiveUI sends command errors to its
@@ -152,17 +150,13 @@ namespace Sytaro.LandeLin.ViewModels
                     ParentFilterGroupVM.FilterGroup.SavedFilterName = saveName;
 
                     // Save iteam selected in service, then return complete list of saved advanced filters
-                    var advancedFilterList = await _doorProvider.SaveAdvancedDoorFilterAsync(ParentFilterGroupVM.FilterGroup);
-
-                    return advancedFilterList;
+                    return await _doorProvider.SaveAdvancedDoorFilterAsync(ParentFilterGroupVM.FilterGroup);
 
                 }
                 else
                 {
                     // If user has not saved, return all saved advanced search criteria
-                    var advancedFilterList = await _doorProvider.GetSavedAdvancedDoorFiltersAsync();
-
-                    return advancedFilterList;
+                    return await _doorProvider.GetSavedAdvancedDoorFiltersAsync();
 
                 }
 

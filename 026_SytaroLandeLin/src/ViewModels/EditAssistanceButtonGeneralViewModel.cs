@@ -211,8 +211,7 @@ public class EditAssistanceButtonGeneralViewModel : TabReactiveObject, IRoutable
 
         SaveCommand = ReactiveCommand.CreateFromTask<GenericSaveEventArgs>(async _ =>
         {
-            var result = await _buttonProvider.SaveButtonConfigurationAsync(ButtonConfiguration);
-            return result;
+            return await _buttonProvider.SaveButtonConfigurationAsync(ButtonConfiguration);
         }, canSave);
 
         // Confirmation is shown only when both the result and SavedObject are non-null. The saved

@@ -161,8 +161,7 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     this.Log().Debug($"New AuditPullScheduleFilter added");
 
-                    var savedSchedule = _systemScheduleProvider.UpdateSystemSchedule(newSchedule);
-                    return savedSchedule;
+                    return _systemScheduleProvider.UpdateSystemSchedule(newSchedule);
                 }
 
                 // Reached only on cancel, so this always yields null.
@@ -210,9 +209,7 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     this.Log().Debug($"New AuditPullScheduleFilter added");
 
-                    var savedSchedule = _systemScheduleProvider.UpdateSystemSchedule(updatedSchedule);
-
-                    return savedSchedule;
+                    return _systemScheduleProvider.UpdateSystemSchedule(updatedSchedule);
                 }
 
                 this.Log().Debug($"Edit AuditPullScheduleFilter canceled");

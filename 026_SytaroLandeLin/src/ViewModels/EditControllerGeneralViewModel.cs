@@ -252,8 +252,7 @@ namespace Sytaro.LandeLin.ViewModels
                 // Load Controller Connection Info
                 if (!Controller.IsNew)
                 {
-                    var conInfo = await _controllerProvider.GetControllerConnectionInfoAsync(Controller.ControllerId);
-                    return conInfo;
+                    return await _controllerProvider.GetControllerConnectionInfoAsync(Controller.ControllerId);
                 }
                 // New controllers return null, and the subscriber below then keeps the previous
                 // info.
@@ -314,8 +313,7 @@ namespace Sytaro.LandeLin.ViewModels
 
             LoadOnlineDoors = ReactiveCommand.CreateFromTask(async (_) =>
             {
-                var doors = await _doorProvider.GetDoorsByDoorTypeAsKeyValuePairAsync(DoorType.Online);
-                return doors;
+                return await _doorProvider.GetDoorsByDoorTypeAsKeyValuePairAsync(DoorType.Online);
             });
 
 
@@ -351,8 +349,7 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 // Guid.Empty is sent when the controller has no guid.
                 Guid controllerGuid = Controller.ControllerGuid != null ? Controller.ControllerGuid.Value : Guid.Empty;
-                var isUpdated = await _controllerProvider.UpdateFirmwareAsync(controllerGuid, ControllerFirmwareId);
-                return isUpdated;
+                return await _controllerProvider.UpdateFirmwareAsync(controllerGuid, ControllerFirmwareId);
             }, canUpdateControllerFirmwareSelected);
 
 

@@ -362,65 +362,56 @@ namespace Sytaro.LandeLin.ViewModels
                 // Casting ControllerGuid throws InvalidOperationException when it is null. Whether
                 // this command can run depends only on the permission, not on ControllerConnected
                 // or on the output being set to AUX.
-                var result = await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 1, ActionAuxOutputTiming.UseConfig);
-                return result;
+                return await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 1, ActionAuxOutputTiming.UseConfig);
             }, isValid);
 
             AuxOutput1ForceOnCommand = ReactiveCommand.CreateFromTask(async _ =>
             {
                 this.Log().Info($"Force AuxOutput1 ON for {Controller.Name}");
                 // KeepOn forces the output on; the TurnOff command below is its counterpart.
-                var result = await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 1, ActionAuxOutputTiming.KeepOn);
-                return result;
+                return await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 1, ActionAuxOutputTiming.KeepOn);
             }, isValid);
 
             AuxOutput1ForceOffCommand = ReactiveCommand.CreateFromTask(async _ =>
             {
                 this.Log().Info($"Force AuxOutput1 OFF for {Controller.Name}");
-                var result = await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 1, ActionAuxOutputTiming.TurnOff);
-                return result;
+                return await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 1, ActionAuxOutputTiming.TurnOff);
             }, isValid);
 
             TestAuxOutput2Command = ReactiveCommand.CreateFromTask(async _ =>
             {
                 this.Log().Info($"TestAuxOutput2 on {Controller.Name}");
-                var result = await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 2, ActionAuxOutputTiming.UseConfig);
-                return result;
+                return await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 2, ActionAuxOutputTiming.UseConfig);
             }, isValid);
 
             AuxOutput2ForceOnCommand = ReactiveCommand.CreateFromTask(async _ =>
             {
                 this.Log().Info($"Force AuxOutput2 ON for {Controller.Name}");
-                var result = await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 2, ActionAuxOutputTiming.KeepOn);
-                return result;
+                return await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 2, ActionAuxOutputTiming.KeepOn);
             }, isValid);
 
             AuxOutput2ForceOffCommand = ReactiveCommand.CreateFromTask(async _ =>
             {
                 this.Log().Info($"Force AuxOutput2 OFF for {Controller.Name}");
-                var result = await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 2, ActionAuxOutputTiming.TurnOff);
-                return result;
+                return await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 2, ActionAuxOutputTiming.TurnOff);
             }, isValid);
 
             TestAuxOutput3Command = ReactiveCommand.CreateFromTask(async _ =>
             {
                 this.Log().Info($"TestAuxOutput3 on {Controller.Name}");
-                var result = await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 3, ActionAuxOutputTiming.UseConfig);
-                return result;
+                return await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 3, ActionAuxOutputTiming.UseConfig);
             }, isValid);
 
             AuxOutput3ForceOnCommand = ReactiveCommand.CreateFromTask(async _ =>
             {
                 this.Log().Info($"Force AuxOutput3 ON for {Controller.Name}");
-                var result = await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 3, ActionAuxOutputTiming.KeepOn);
-                return result;
+                return await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 3, ActionAuxOutputTiming.KeepOn);
             }, isValid);
 
             AuxOutput3ForceOffCommand = ReactiveCommand.CreateFromTask(async _ =>
             {
                 this.Log().Info($"Force AuxOutput3 OFF for {Controller.Name}");
-                var result = await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 3, ActionAuxOutputTiming.TurnOff);
-                return result;
+                return await _controllerProvider.TriggerAuxOutputCommand((Guid)Controller.ControllerGuid, 3, ActionAuxOutputTiming.TurnOff);
             }, isValid);
 
             foreach (var auxCommand in new[] { TestAuxOutput1Command, AuxOutput1ForceOnCommand, AuxOutput1ForceOffCommand, TestAuxOutput2Command, AuxOutput2ForceOnCommand, AuxOutput2ForceOffCommand, TestAuxOutput3Command, AuxOutput3ForceOnCommand, AuxOutput3ForceOffCommand })

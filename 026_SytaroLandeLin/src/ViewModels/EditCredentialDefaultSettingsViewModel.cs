@@ -173,8 +173,7 @@ namespace Sytaro.LandeLin.ViewModels
 
                 // The options are already built synchronously above; this only supplies the Task
                 // that CreateFromTask requires.
-                var tcs = Task.Run(() => Unit.Default);
-                return tcs;
+                return Task.Run(() => Unit.Default);
             });
 
 

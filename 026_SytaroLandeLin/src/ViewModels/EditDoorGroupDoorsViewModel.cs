@@ -305,8 +305,7 @@ namespace Sytaro.LandeLin.ViewModels
 		{
 			// OnDispose does not run here. It runs only when WhenNavigatedTo disposes the returned
 			// disposable on navigating away, so the commands live only while the page is shown.
-			var disposer = Disposable.Create(() => OnDispose());
-			return disposer;
+			return Disposable.Create(() => OnDispose());
 		}
 
 		/// <summary>

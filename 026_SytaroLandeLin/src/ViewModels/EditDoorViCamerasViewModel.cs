@@ -241,8 +241,7 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 Media media =
                     await _videoIntegrationProvider.GetCameraThumbnailAsync(selectedCamera.ViCameraId, -1, width: 800);
-                BitmapSource image = ImageHelper.LoadImage(media, "\\Resources\\Blank.jpg");
-                return image;
+                return ImageHelper.LoadImage(media, "\\Resources\\Blank.jpg");
             });
             ExpandImage.ThrownExceptions.Subscribe(ex =>
             {

@@ -165,8 +165,7 @@ namespace Sytaro.LandeLin.ViewModels
             ExpandImage = ReactiveCommand.CreateFromTask(async (ViCamera selectedCamera) => 
             {
                 var media = await _videoIntegrationProvider.GetCameraThumbnailAsync(selectedCamera.ViCameraId, TimestampConversion(log), 800, 0);
-                var image = ImageHelper.LoadImage(media, "\\Resources\\Blank.jpg");
-                return image;
+                return ImageHelper.LoadImage(media, "\\Resources\\Blank.jpg");
             });
 
             ExpandImage.Subscribe((result) =>
@@ -186,8 +185,7 @@ namespace Sytaro.LandeLin.ViewModels
             var _microSince1970 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             // DateTime subtraction ignores Kind, so EventDateTime is read as UTC whatever its
             // Kind.
-            var timestamp = (log.EventDateTime - _microSince1970).TotalMilliseconds * 1000;
-            return timestamp;
+            return (log.EventDateTime - _microSince1970).TotalMilliseconds * 1000;
         }
 
         // property used by the screen for navigation

@@ -85,8 +85,7 @@ namespace Sytaro.LandeLin.ViewModels
             var canSaveValues = this.WhenAnyValue(vm => vm.OperatorMPD.Name, vm => vm.OperatorMPD.OperatorUserGuid, vm => vm.HasManagementPermissions, (name, guid, p) => p && !String.IsNullOrEmpty(name) && guid != default(Guid));
             SaveCommand = ReactiveCommand.CreateFromTask(async () =>
             {
-                GenericSaveEventArgs result = await _operatorMPDProvider.SaveOperatorMPDAsync(OperatorMPD);
-                return result;
+                return await _operatorMPDProvider.SaveOperatorMPDAsync(OperatorMPD);
 
             }, canSaveValues);
 
@@ -169,8 +168,7 @@ namespace Sytaro.LandeLin.ViewModels
             // is not handled here.
             DownloaMpdConfigCommand = ReactiveCommand.CreateFromTask(async () =>
             {
-                GenericSaveEventArgs result = await _operatorMPDProvider.SaveOperatorMPDAsync(OperatorMPD);
-                return result;
+                return await _operatorMPDProvider.SaveOperatorMPDAsync(OperatorMPD);
 
             }, canSaveValues);
 
@@ -226,8 +224,7 @@ namespace Sytaro.LandeLin.ViewModels
             LoadOperators = ReactiveCommand.CreateFromTask(async _ =>
             {
                 var factory = _serviceFactory.CreateClient<IOperatorService>();
-                var operators = await factory.GetAllOperatorsAsSimpleGuidKeyValuePairAsync();
-                return operators;
+                return await factory.GetAllOperatorsAsSimpleGuidKeyValuePairAsync();
             });
             LoadOperators.Subscribe(result =>
             {

@@ -319,9 +319,7 @@ namespace Sytaro.LandeLin.ViewModels
                     // image is shown.
                     if (User.UserId != 0)
                     {
-                        var portraitMedia = await _userProvider.GetUserPortraitAsync(User.UserId);
-
-                        return portraitMedia;
+                        return await _userProvider.GetUserPortraitAsync(User.UserId);
                     }
 
                     return null;

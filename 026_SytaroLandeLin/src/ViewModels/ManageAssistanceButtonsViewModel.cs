@@ -230,8 +230,7 @@ namespace Sytaro.LandeLin.ViewModels
                     ButtonStyle = AssistanceButtonStyle.Primary,
                     RequiresConfirmation = true
                 };
-                var vm = new EditAssistanceButtonViewModel(HostScreen, config, HasManagementPermissions);
-                return vm;
+                return new EditAssistanceButtonViewModel(HostScreen, config, HasManagementPermissions);
             }, hasPermission);
 
             NewButtonCommand
@@ -249,8 +248,7 @@ namespace Sytaro.LandeLin.ViewModels
                 // list. Any property not copied in CloneButtonConfiguration keeps its default in
                 // the copy.
                 var config = CloneButtonConfiguration(button);
-                var vm = new EditAssistanceButtonViewModel(HostScreen, config, HasManagementPermissions);
-                return vm;
+                return new EditAssistanceButtonViewModel(HostScreen, config, HasManagementPermissions);
             },  hasPermission);
 
             EditButtonCommand

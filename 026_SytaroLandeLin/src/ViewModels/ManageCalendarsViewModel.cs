@@ -285,8 +285,7 @@ namespace Sytaro.LandeLin.ViewModels
 
             LoadCalendars = ReactiveCommand.CreateFromTask(async _ =>
             {
-                var calendars = await _calendarProvider.GetCalendarsAsync();
-                return calendars;
+                return await _calendarProvider.GetCalendarsAsync();
             });
 
             LoadCalendars.Where(result => result != null)

@@ -383,8 +383,7 @@ namespace Sytaro.LandeLin.ViewModels
             #region Advanced Filter Commands
             LoadSavedAdvancedSearchCriteria = ReactiveCommand.CreateFromTask(async () =>
             {
-                var results = await _credentialProvider.GetSavedAdvancedCredentialFiltersAsync();
-                return results;
+                return await _credentialProvider.GetSavedAdvancedCredentialFiltersAsync();
             });
             // Each load replaces the whole list, so repeated loads do not duplicate entries.
             LoadSavedAdvancedSearchCriteria.Subscribe(results =>
@@ -406,8 +405,7 @@ namespace Sytaro.LandeLin.ViewModels
 
                 // Only credential ids are passed on to the provider, which holds the
                 // advanced-search result set.
-                var returned = results.Select(y => y.CredentialId);
-                return returned;
+                return results.Select(y => y.CredentialId);
             });
 
             SubmitAdvancedSearch.ObserveOn(RxApp.MainThreadScheduler).Subscribe(results =>

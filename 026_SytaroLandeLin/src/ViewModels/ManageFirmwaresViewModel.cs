@@ -299,9 +299,7 @@ namespace Sytaro.LandeLin.ViewModels
                         async (FirmwareFile simpleControllerFirmware) =>
                         {
                             // An empty string means the user declined.
-                            var deletedControllerFirmwareName = await deleteControllerFirmwareAsync(simpleControllerFirmware);
-
-                            return deletedControllerFirmwareName;
+                            return await deleteControllerFirmwareAsync(simpleControllerFirmware);
                         });
                 // Subscribe to report
                 DeleteControllerFirmwareCommand
@@ -333,9 +331,7 @@ namespace Sytaro.LandeLin.ViewModels
                     ReactiveCommand.CreateFromTask(
                         async (_) =>
                         {
-                            var deletedControllerFirmwareNames = await deleteSelectedControllerFirmwaresAsync(SelectedFirmwareFiless);
-
-                            return deletedControllerFirmwareNames;
+                            return await deleteSelectedControllerFirmwaresAsync(SelectedFirmwareFiless);
                         }, whenSelectedFirmwareFiles);
                 // Subscribe to report
                 DeleteSelectedControllerFirmwaresCommand

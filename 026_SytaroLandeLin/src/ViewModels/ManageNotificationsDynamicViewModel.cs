@@ -144,8 +144,7 @@ namespace Sytaro.LandeLin.ViewModels
             });
 
             RemoveNotificationCommand = ReactiveCommand.CreateFromTask<NotificationTrigger, string>(async notification => {
-                var result = await RemoveNotificationAsync(notification);
-                return result;
+                return await RemoveNotificationAsync(notification);
             });
 
             // Refresh runs after every removal attempt, whether the operator confirmed or

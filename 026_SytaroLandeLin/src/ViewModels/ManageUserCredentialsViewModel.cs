@@ -190,8 +190,7 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 // Reset to false only by the result subscriber below.
                 IsLoadingList = true;
-                var credentials = await _credentialProvider.GetCredentialListAsync(user.UserId);
-                return credentials;
+                return await _credentialProvider.GetCredentialListAsync(user.UserId);
             });
 
             // A null result leaves the current list untouched.

@@ -110,8 +110,7 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 // Reads ParentFilterGroupVM when the command runs, so a search after a load uses
                 // the loaded criteria.
-                var filteredEvents = await _notificationEventProvider.GetNotificationEventsUsingFiltersAsync(ParentFilterGroupVM.FilterGroup);
-                return filteredEvents;
+                return await _notificationEventProvider.GetNotificationEventsUsingFiltersAsync(ParentFilterGroupVM.FilterGroup);
             });
 
             // Without a ThrownExceptions subscriber, ReactiveUI sends command errors to its
@@ -149,9 +148,7 @@ namespace Sytaro.LandeLin.ViewModels
                     // set even if the save throws.
                     ParentFilterGroupVM.FilterGroup.SavedFilterName = searchPromptResult;
 
-                    var result = await _notificationEventProvider.SaveAdvancedFilterAsync(ParentFilterGroupVM.FilterGroup);
-
-                    return result;
+                    return await _notificationEventProvider.SaveAdvancedFilterAsync(ParentFilterGroupVM.FilterGroup);
                 }
                 else
                 {

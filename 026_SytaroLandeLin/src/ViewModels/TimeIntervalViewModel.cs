@@ -230,9 +230,7 @@ namespace Sytaro.LandeLin.ViewModels
                 // and BuildEndTimeOptionsCommand is not invoked for this selection.
                 _selectedStartTimeOption = StartTimeOptions.FirstOrDefault(o => o.TimeInMinutes == -2);
 
-                Task<Unit> task = Task.Run(() => { return Unit.Default; });
-
-                return task;
+                return Task.Run(() => { return Unit.Default; });
             });
 
             // Every start change rebuilds the end list. Null selections are ignored inside

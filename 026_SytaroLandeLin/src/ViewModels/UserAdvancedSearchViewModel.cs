@@ -169,8 +169,7 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 // The group is read from the property on every run, so a search after a load uses
                 // the loaded group, not the one that existed when the command was created.
-                IEnumerable<int> filteredTestUsers  = await _userProvider.GetUsersByIdUsingFiltersAsync(ParentFilterGroupVM.FilterGroup);
-                return filteredTestUsers;
+                return await _userProvider.GetUsersByIdUsingFiltersAsync(ParentFilterGroupVM.FilterGroup);
             });
 
             // Subscribing to ThrownExceptions keeps a failed search from reaching ReactiveUI's
@@ -204,8 +203,7 @@ namespace Sytaro.LandeLin.ViewModels
                     // The name is set on the group before the provider call so it is stored with
                     // the group; it stays set even if the save throws.
                     ParentFilterGroupVM.FilterGroup.SavedFilterName = name;
-                    var results =  await _userProvider.SaveAdvancedUserFilterAsync(ParentFilterGroupVM.FilterGroup);
-                    return results;
+                    return await _userProvider.SaveAdvancedUserFilterAsync(ParentFilterGroupVM.FilterGroup);
                 }
                 else
                 {

@@ -128,9 +128,7 @@ namespace Sytaro.LandeLin.ViewModels
 
              LoadDoorAccessAuditItems = ReactiveCommand.CreateFromTask(async _ =>
              {
-                 var doorAccessAuditItems = await _credentialProvider.GetAllDoorAccessForUserAsync(user.UserId);
-
-                 return doorAccessAuditItems;
+                 return await _credentialProvider.GetAllDoorAccessForUserAsync(user.UserId);
              });
 
              LoadDoorAccessAuditItems
