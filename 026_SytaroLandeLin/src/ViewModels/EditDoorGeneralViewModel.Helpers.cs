@@ -171,9 +171,9 @@ namespace Sytaro.LandeLin.ViewModels
             return res;
         }
 
-        private void HasUpdatesChange(bool x)
+        private void HasUpdatesChange(bool updateRequired)
         {
-            Splat.LogHost.Log(this).Debug($"EnableHasUpdates:{x}");
+            Splat.LogHost.Log(this).Debug($"EnableHasUpdates:{updateRequired}");
         }
 
         private void HardwareVariantOptionUpdate(HardwareVariant[] options)
@@ -229,7 +229,7 @@ namespace Sytaro.LandeLin.ViewModels
         private bool CheckDoorHeldSetting(Sytaro.Core.Enums.LockType type, DPS_Options dps, bool enableDPS, DoorAlarmOptions alarm) =>
             DoorHeldSettingCheck(type, dps, enableDPS, alarm);
 
-        private void SaveDataForDoor(bool x)
+        private void RefreshDoorsAfterSave(bool saved)
         {
             _doorProvider.RefreshAsync();
         }

@@ -962,7 +962,7 @@ namespace Sytaro.LandeLin.ViewModels
             // A door needs a name and a location to be saved.
             var canSave = this.WhenAnyValue(x => x.HasValidName, x => x.HasValidLocation, x => x.HasManagementPermissions, (n, l, p) => n && l && p);
             SaveCommand = ReactiveCommand.CreateFromTask(SaveDoor, canSave);
-            SaveCommand.Select(result => result?.SavedObject != null).Subscribe(SaveDataForDoor);
+            SaveCommand.Select(result => result?.SavedObject != null).Subscribe(RefreshDoorsAfterSave);
             SaveCommand.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error saving door", ex));
 
             HeaderCommands = new List<CommandWrapper>

@@ -134,7 +134,7 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 DeliverySchedule = new DeliverySchedule(1, DeliveryScheduleInterval.WEEK, new DateTime(1970, 1, 1, 0, 0,0), DateTime.Today );
                
-                DeliverySchedule.DeliveryScheduleName = SetDeliveryScheduleName(DeliverySchedule);
+                DeliverySchedule.DeliveryScheduleName = FormatDeliveryScheduleName(DeliverySchedule);
             }
             else
             {
@@ -147,7 +147,7 @@ namespace Sytaro.LandeLin.ViewModels
                 }
                 else
                 {
-                    DeliverySchedule.DeliveryScheduleName = SetDeliveryScheduleName(DeliverySchedule);
+                    DeliverySchedule.DeliveryScheduleName = FormatDeliveryScheduleName(DeliverySchedule);
                 }
 
                 // Only the time of day is used by the picker, so a fixed date is paired with it
@@ -230,7 +230,7 @@ namespace Sytaro.LandeLin.ViewModels
                             // saved NotificationTrigger.
                             if (args.SavedObject is NotificationTrigger notification)
                             {
-                                UpdateLinkedCredential(notification);
+                                SelectNotificationUserAndDoorGroup(notification);
                             }
                             Title = ((NotificationTrigger)args.SavedObject).TriggerName;
                             // The cached notification list is invalidated so other views pick up
@@ -362,12 +362,12 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     // The name is refreshed before the dialog opens so the dialog shows text that
                     // matches the current values.
-                    deliverySchedule.DeliveryScheduleName = SetDeliveryScheduleName(deliverySchedule);
+                    deliverySchedule.DeliveryScheduleName = FormatDeliveryScheduleName(deliverySchedule);
                 }
                 var schedule = await _dialogManager.ShowDialogAsync(new DeliveryScheduleDialogViewModel(HostScreen, deliverySchedule));
                 if (schedule != null)
                 {
-                    schedule.DeliveryScheduleName = SetDeliveryScheduleName(schedule);
+                    schedule.DeliveryScheduleName = FormatDeliveryScheduleName(schedule);
                     DeliverySchedule = schedule;
                 }
                 return DeliverySchedule;
@@ -379,13 +379,13 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     // The name is refreshed only for a notification that already has a saved
                     // delivery schedule.
-                    DeliverySchedule.DeliveryScheduleName = SetDeliveryScheduleName(DeliverySchedule);
+                    DeliverySchedule.DeliveryScheduleName = FormatDeliveryScheduleName(DeliverySchedule);
                 }
 
                 var schedule = await _dialogManager.ShowDialogAsync(new DeliveryScheduleDialogViewModel(HostScreen, DeliverySchedule));
                 if (schedule != null)
                 {
-                    schedule.DeliveryScheduleName = SetDeliveryScheduleName(schedule);
+                    schedule.DeliveryScheduleName = FormatDeliveryScheduleName(schedule);
                     DeliverySchedule = schedule;
                 }
 
@@ -443,7 +443,7 @@ namespace Sytaro.LandeLin.ViewModels
                 var schedule = await _dialogManager.ShowDialogAsync(new DeliveryScheduleDialogViewModel(HostScreen, DeliverySchedule));
                 if (schedule != null)
                 {
-                    schedule.DeliveryScheduleName = SetDeliveryScheduleName(schedule);
+                    schedule.DeliveryScheduleName = FormatDeliveryScheduleName(schedule);
                     DeliverySchedule = schedule;
                 }
             }); 
@@ -785,7 +785,7 @@ namespace Sytaro.LandeLin.ViewModels
                     // Only the hour and minute of the picker value carry over. Its date and
                     // seconds are dropped.
                     DeliverySchedule.DeliveryTime = new TimeSpan(t.Hour, t.Minute, 0);
-                    DeliverySchedule.DeliveryScheduleName = SetDeliveryScheduleName(DeliverySchedule);
+                    DeliverySchedule.DeliveryScheduleName = FormatDeliveryScheduleName(DeliverySchedule);
                 }).DisposeWith(Disposables);
                 
 

@@ -132,7 +132,7 @@ namespace Sytaro.LandeLin.ViewModels
 		/// <summary>
 		/// The schedule as shown: "Every 2 Week(s) at 14:30".
 		/// </summary>
-		private string SetDeliveryScheduleName(DeliverySchedule deliverySchedule)
+		private string FormatDeliveryScheduleName(DeliverySchedule deliverySchedule)
 		{
 			var interval = deliverySchedule.DeliveryScheduleInterval.GetAttributeOfType<System.ComponentModel.DescriptionAttribute>()?.Description ?? deliverySchedule.DeliveryScheduleInterval.ToString();
 			var every = Resources.ResourceManager.GetString("Every", TranslationSource.Instance.CurrentCulture);
@@ -152,7 +152,7 @@ namespace Sytaro.LandeLin.ViewModels
 		/// The saved notification replaces the edited one: its user and door group are selected
 		/// again.
 		/// </summary>
-		private void UpdateLinkedCredential(NotificationTrigger notification)
+		private void SelectNotificationUserAndDoorGroup(NotificationTrigger notification)
 		{
 			SelectedUser = Users?.FirstOrDefault(x => x.Key == notification.UserId);
 			SelectedDoorGroup = DoorGroups?.FirstOrDefault(x => x.Key == notification.DoorGroupId);
