@@ -200,7 +200,7 @@ namespace Sytaro.LandeLin.ViewModels
 
         private void buildForDisposal(Action<IDisposable> d)
         {
-            List<IDisposable> todo = new List<IDisposable>();
+            List<IDisposable> subscriptions = new List<IDisposable>();
 
 
             // Read once here, and nothing in this class updates it later.
@@ -365,9 +365,9 @@ namespace Sytaro.LandeLin.ViewModels
                 });
             }, canWipeCredential);
 
-            // Wipe results go to nav, which is where a successful wipe updates the editor and
+            // Wipe results go to OnCredentialWiped, which is where a successful wipe updates the editor and
             // forgets the card.
-            WipeAndDeactivateCredential.Subscribe(nav);
+            WipeAndDeactivateCredential.Subscribe(OnCredentialWiped);
 
             WipeAndDeactivateCredential.ThrownExceptions
                 .Subscribe(ex => this.Log().ErrorException("Error on wiping credential", ex));
@@ -440,7 +440,7 @@ namespace Sytaro.LandeLin.ViewModels
                 .Subscribe(ex => this.Log().ErrorException("Error while loading user portrait", ex));
 
             // Load the user portrait if the user changes
-            todo.Add(this.WhenAnyValue(x => x.User)
+            subscriptions.Add(this.WhenAnyValue(x => x.User)
                 .Select(a => Unit.Default)
                 .InvokeCommand(this, x => x.LoadUserPortraitCommand));
 
@@ -474,7 +474,7 @@ namespace Sytaro.LandeLin.ViewModels
                 .ToProperty(this, x => x.StampedIdDisplayString);
 
 
-            foreach (var td in todo) { d(td); }
+            foreach (var subscription in subscriptions) { d(subscription); }
         }
 
         private Task<BitmapSource> LoadProfileImageAsync(Media media)
@@ -495,13 +495,13 @@ namespace Sytaro.LandeLin.ViewModels
         /// <summary>
         /// If the card was wiped successfully, clear the crypto ids of the edited credential and forget the presented credential.
         /// </summary>
-        private void nav(WriteToCardInfo wtci)
+        private void OnCredentialWiped(WriteToCardInfo wipeResult)
         {
-            if (wtci != null && wtci.WriteToCardState == WriteToCardState.SUCCESS)
+            if (wipeResult != null && wipeResult.WriteToCardState == WriteToCardState.SUCCESS)
             {
                 // The displayed credential's id is used first, then the id returned by the wipe. A
                 // result of 0 means neither is known, and then no edited credential is touched.
-                var cid = Credential?.CredentialId ?? wtci.UpdatedCredential?.CredentialId ?? 0;
+                var cid = Credential?.CredentialId ?? wipeResult.UpdatedCredential?.CredentialId ?? 0;
                 var thisCred = ManageUserCredentialsViewModel?.EditCredentialVM?.Credential;
                 // Only the credential currently open in the credential editor, and only when its
                 // id matches, loses its crypto ids. This keeps the editor from showing ids that
@@ -510,9 +510,9 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     thisCred.CryptoCredentialId = null;
                     thisCred.CryptoExternallyPrintedNumber = null;
-                    if (wtci.UpdatedCredential != null)
+                    if (wipeResult.UpdatedCredential != null)
                     {
-                        thisCred.RevalidationDate = wtci.UpdatedCredential.RevalidationDate;
+                        thisCred.RevalidationDate = wipeResult.UpdatedCredential.RevalidationDate;
                     }
                 }
 
