@@ -301,7 +301,7 @@ internal sealed class IdentityManager : IEnableLogger
             try
             {
                 this.Log().Debug($"[RefreshIdentityAsync] Calling UserInfo endpoint...");
-                response = (UserInfoResponse)ThrowOnTransportError(await _httpClient.GetUserInfoAsync(new UserInfoRequest { Address = _configuration.UserInfoEndpoint, Token = currentToken }).ConfigureAwait(true));
+                response = ThrowOnTransportError(await _httpClient.GetUserInfoAsync(new UserInfoRequest { Address = _configuration.UserInfoEndpoint, Token = currentToken }).ConfigureAwait(true));
                 this.Log().Debug($"[RefreshIdentityAsync] UserInfo response received. IsError: {response.IsError}");
             }
             catch (HttpRequestException ex)

@@ -237,7 +237,7 @@ namespace Sytaro.LandeLin.ViewModels
 
             foreach (UsingRule rule in Enum.GetValues(typeof(UsingRule)))
             {
-                var searchTypeOptionsAttribute = (PropertySearchTypeAttribute)rule.GetAttributeOfType<PropertySearchTypeAttribute>();
+                var searchTypeOptionsAttribute = rule.GetAttributeOfType<PropertySearchTypeAttribute>();
 
                 // If an attribute for the UsingRule wasn't found, break out entirely (stop processing, go home).
                 if (searchTypeOptionsAttribute == null)
@@ -276,7 +276,7 @@ namespace Sytaro.LandeLin.ViewModels
         /// <returns>A boolean value representing whether or not the property's PropertySearchTypeAttribute contains the expected PropertySearchType.</returns>
         private bool IsPropertyType(PropertySearchType expectedType, AuditLogSearchableProperties property)
         {
-            var searchTypeAttribute = (PropertySearchTypeAttribute)property.GetAttributeOfType<PropertySearchTypeAttribute>();
+            var searchTypeAttribute = property.GetAttributeOfType<PropertySearchTypeAttribute>();
             // Every searchable property must carry PropertySearchTypeAttribute, or this throws
             // NullReferenceException. A property whose attribute lists several search types
             // matches more than one handler. Those handlers then run in registration order, and

@@ -267,7 +267,7 @@ namespace Sytaro.LandeLin.ViewModels
             this._tabItems = new CustomObservableCollection<TabReactiveObject>();
 
             // Add the tab screens.
-            this._tabItems.Add((EditLogDetailsViewModel)new EditLogDetailsViewModel(screen, log, _auditLogProvider, sourceName : "Logs"));
+            this._tabItems.Add(new EditLogDetailsViewModel(screen, log, _auditLogProvider, sourceName : "Logs"));
 
             // Set the selected tab index.
             this.SelectedItem = this._tabItems[selectedTabIndex];

@@ -807,7 +807,7 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     //NOTE This is needed otherwise we don't see the title since DataTitle used in the left nav (tabitem)
                     if (data != null)
-                        ((TabReactiveObject)this).Title = Notification.DataTitle ?? Properties.Resources.NewNotification;
+                        Title = Notification.DataTitle ?? Properties.Resources.NewNotification;
                 }).DisposeWith(Disposables);
         }
     }

@@ -198,7 +198,7 @@ namespace Sytaro.LandeLin.ViewModels
                     return Enumerable.Empty<string>();
                 var ids = controllers.Select(x => x.ControllerId).ToList();
                 await Task.Run(() => _controllerProvider.DeleteControllers(ids));
-                return (IEnumerable<string>)names;
+                return names;
             }, canDeleteSelected);
             DeleteSelectedControllersCommand.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error removing controllers", ex));
 

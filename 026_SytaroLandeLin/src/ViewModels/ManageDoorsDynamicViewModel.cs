@@ -149,7 +149,7 @@ namespace Sytaro.LandeLin.ViewModels
                     return Enumerable.Empty<string>();
                 await Task.Run(() => _doorProvider.RemoveDoors(doors.Select(x => x.DoorId).ToList()));
                 _selectionController.Clear();
-                return (IEnumerable<string>)names;
+                return names;
             }, canRemoveSelected);
             RemoveSelectedDoorsCommand.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error removing doors", ex));
 

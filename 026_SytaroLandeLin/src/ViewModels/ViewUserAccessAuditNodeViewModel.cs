@@ -287,7 +287,7 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     // Uses the user given to the constructor, not credential.User from the loaded
                     // graph.
-                    IEditUserViewModel editUserViewModel = new EditUserViewModel(screen, user, (IUserProvider)null, 1, false);
+                    IEditUserViewModel editUserViewModel = new EditUserViewModel(screen, user, null, 1, false);
                     screen.Router.Navigate.Execute(editUserViewModel);
                 }
                 else if (selectedVertex.Type == NodeTypeEnum.Credential)
@@ -295,7 +295,7 @@ namespace Sytaro.LandeLin.ViewModels
                     // The credential editor is opened inside the user editor. This assumes the
                     // user editor's SelectedItem is an IManageUserCredentialsViewModel when it is
                     // created with these arguments.
-                    IEditUserViewModel editUserViewModel = new EditUserViewModel(screen, user, (IUserProvider)null, 1, false);
+                    IEditUserViewModel editUserViewModel = new EditUserViewModel(screen, user, null, 1, false);
                     var manageUserCredentialsViewModel = ((IManageUserCredentialsViewModel)editUserViewModel.SelectedItem);
 
                     // Loaded again by id and mapped to a DTO, because the edit command expects the

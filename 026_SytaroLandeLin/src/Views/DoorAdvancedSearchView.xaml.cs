@@ -22,7 +22,7 @@ namespace Sytaro.LandeLin.Views
 				d(this.OneWayBind(ViewModel, vm => vm.ParentFilterGroupVM, v => v.parentFilterGroupViewHost.ViewModel));
 
 				//	Handle the save interaction
-				d((IDisposable)ViewModel.SavePrompt.RegisterHandler(
+				d(ViewModel.SavePrompt.RegisterHandler(
 					async (IInteractionContext<string, string> interaction) =>
 					{
                         // Dialogs attach to the main window, which must be a MetroWindow for

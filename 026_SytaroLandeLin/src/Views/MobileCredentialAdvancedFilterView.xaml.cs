@@ -12,7 +12,7 @@ public partial class MobileCredentialAdvancedFilterView : UserControl, IViewFor<
 {
     public static readonly DependencyProperty ViewModelProperty =
         DependencyProperty.Register(nameof (ViewModel), typeof (CredentialAdvancedFilterViewModel), 
-            typeof (MobileCredentialAdvancedFilterView), new PropertyMetadata((PropertyChangedCallback) null));
+            typeof (MobileCredentialAdvancedFilterView), new PropertyMetadata(null));
 
     public CredentialAdvancedFilterViewModel ViewModel
     {

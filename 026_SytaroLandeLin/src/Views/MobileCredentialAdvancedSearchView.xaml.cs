@@ -16,7 +16,7 @@ public partial class MobileCredentialAdvancedSearchView : UserControl, IViewFor<
 {
     public static readonly DependencyProperty ViewModelProperty = DependencyProperty.Register(
         nameof (ViewModel), typeof (ICredentialAdvancedSearchViewModel), typeof (MobileCredentialAdvancedSearchView),
-        new PropertyMetadata((PropertyChangedCallback) null));
+        new PropertyMetadata(null));
 
     public ICredentialAdvancedSearchViewModel ViewModel
     {
