@@ -142,7 +142,7 @@ namespace Sytaro.Repositories
             // This is a soft delete: the row remains, and the flag keeps it visible to controller
             // processing for three months.
             entity.DeleteFlag = true;
-            entity.CredentialStatus = CredentialStatus.Deactivated; // DCP0607 This is to set the credential status in the local embedded server, cloud server has its own similar lines
+            entity.CredentialStatus = CredentialStatus.Deactivated; // This is to set the credential status in the local embedded server, cloud server has its own similar lines
 
             // The save happens before the event is raised, so listeners never hear of a removal
             // that was not stored.
@@ -645,7 +645,7 @@ namespace Sytaro.Repositories
         #region Access Profile based determination for door to which a credential will have access
 
         /// <summary>
-        /// This gets credentials for users who have a direct privilege assigned for a given door. DCP1111
+        /// This gets credentials for users who have a direct privilege assigned for a given door.
         /// </summary>
         /// <param name="doorId"></param>
         /// <returns></returns>
@@ -658,7 +658,7 @@ namespace Sytaro.Repositories
         }
 
         /// <summary>
-        /// This gets credentials for users who have a direct privilege assigned for a given door. DCP1111
+        /// This gets credentials for users who have a direct privilege assigned for a given door.
         /// </summary>
         /// <param name="doorId"></param>
         /// <returns></returns>
@@ -689,7 +689,7 @@ namespace Sytaro.Repositories
         }
 
         /// <summary>
-        /// This gets credentials for users who have a direct privilege assigned for any of the door groups in the given list. DCP1111
+        /// This gets credentials for users who have a direct privilege assigned for any of the door groups in the given list.
         /// </summary>
         /// <param name="doorGroupIds"></param>
         /// <returns></returns>
@@ -702,7 +702,7 @@ namespace Sytaro.Repositories
         }
 
         /// <summary>
-        /// This gets credentials for users who have access to any of the door groups in the given list. DCP1111
+        /// This gets credentials for users who have access to any of the door groups in the given list.
         /// </summary>
         /// <param name="doorGroupIds"></param>
         /// <returns></returns>
@@ -735,7 +735,7 @@ namespace Sytaro.Repositories
         }
 
         /// <summary>
-        /// This gets credentials for users who have access to a given door through access profiles. DCP1111
+        /// This gets credentials for users who have access to a given door through access profiles.
         /// </summary>
         /// <param name="doorId"></param>
         /// <returns></returns>
@@ -748,7 +748,7 @@ namespace Sytaro.Repositories
         }
 
         /// <summary>
-        /// This gets credentials for users who have access to a given door through access profiles. DCP1111
+        /// This gets credentials for users who have access to a given door through access profiles.
         /// </summary>
         /// <param name="doorId"></param>
         /// <returns></returns>
@@ -772,7 +772,7 @@ namespace Sytaro.Repositories
         }
 
         /// <summary>
-        /// This gets credentials for users who have access to any of the door groups in the given list through access profiles. DCP1111
+        /// This gets credentials for users who have access to any of the door groups in the given list through access profiles.
         /// </summary>
         /// <param name="doorGroupIds"></param>
         /// <returns></returns>
@@ -785,7 +785,7 @@ namespace Sytaro.Repositories
         }
 
         /// <summary>
-        /// This gets credentials for users who have access to any of the door groups in the given list through access profiles. DCP1111
+        /// This gets credentials for users who have access to any of the door groups in the given list through access profiles.
         /// </summary>
         /// <param name="doorGroupIds"></param>
         /// <returns></returns>
@@ -807,7 +807,7 @@ namespace Sytaro.Repositories
         }
 
         /// <summary>
-        /// This gets credentials for users who have time schedule assigned. DCP1111
+        /// This gets credentials for users who have time schedule assigned.
         /// </summary>
         /// <param name="timeScheduleId"></param>
         /// <returns></returns>
@@ -848,7 +848,7 @@ namespace Sytaro.Repositories
         }
 
         /// <summary>
-        /// This gets credentials for users who have an selected access profile in any of their access profiles assigned. DCP1111
+        /// This gets credentials for users who have an selected access profile in any of their access profiles assigned.
         /// </summary>
         /// <param name="accessProfileId"></param>
         /// <returns></returns>
