@@ -70,9 +70,7 @@ namespace Sytaro.Repositories
             var entities = entityContext.AccessProfileDoorGroupPrivileges.Where(
                 e => e.AccessProfileDoorGroupPrivilegeId == entity.EntityId);
 
-            var result = entities.FirstOrDefault<AccessProfileDoorGroupPrivilege>();
-
-            return result;
+            return entities.FirstOrDefault<AccessProfileDoorGroupPrivilege>();
         }
 
         #endregion protected Methods

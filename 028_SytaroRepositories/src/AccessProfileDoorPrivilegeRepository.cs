@@ -26,10 +26,8 @@ namespace Sytaro.Repositories
 
         protected override IEnumerable<AccessProfileDoorPrivilege> GetEntities(CommonModelContext entityContext)
         {
-            var query = from e in entityContext.AccessProfileDoorPrivileges
-                        select e;
-
-            return query;
+            return from e in entityContext.AccessProfileDoorPrivileges
+                   select e;
         }
         protected override async Task<IEnumerable<AccessProfileDoorPrivilege>> GetEntitiesAsync(
             CommonModelContext entityContext)
@@ -45,12 +43,10 @@ namespace Sytaro.Repositories
         /// </summary>
         protected override AccessProfileDoorPrivilege GetEntity(CommonModelContext entityContext, int id)
         {
-            var accessProfileDoorPrivilege = entityContext.AccessProfileDoorPrivileges
+            return entityContext.AccessProfileDoorPrivileges
                 .Include(x => x.Door)
                 .Include(x => x.TimeSchedule)
                 .Where(e => e.AccessProfileDoorPrivilegeId == id).FirstOrDefault();
-
-            return accessProfileDoorPrivilege;
         }
 
         /// <summary>
@@ -59,11 +55,8 @@ namespace Sytaro.Repositories
         /// </summary>
         protected override AccessProfileDoorPrivilege UpdateEntity(CommonModelContext entityContext, AccessProfileDoorPrivilege entity)
         {
-            var existingEntity = entityContext.AccessProfileDoorPrivileges.Where(e => e.AccessProfileDoorPrivilegeId == entity.AccessProfileDoorPrivilegeId)
-                                                                                .FirstOrDefault();
-
-
-            return existingEntity;
+            return entityContext.AccessProfileDoorPrivileges.Where(e => e.AccessProfileDoorPrivilegeId == entity.AccessProfileDoorPrivilegeId)
+                                                                  .FirstOrDefault();
         }
 
 

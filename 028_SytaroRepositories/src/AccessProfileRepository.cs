@@ -85,8 +85,7 @@ namespace Sytaro.Repositories
             // Returns the stored row without applying the new values; the caller maps and saves
             // them.
             var query = entityContext.AccessProfiles.Where(e => e.AccessProfileId == entity.AccessProfileId);
-            var current = query.FirstOrDefault();
-            return current;
+            return query.FirstOrDefault();
         }
 
 
@@ -127,9 +126,7 @@ namespace Sytaro.Repositories
                     .Include(x => x.DoorsPrivileges.Select(t => t.TimeSchedule)) // get related records
                     .Where(e => e.AccessProfileId == accessProfileId);
 
-                AccessProfile accessProfile = query.FirstOrDefault();
-
-                return accessProfile;
+                return query.FirstOrDefault();
 
             }
         }

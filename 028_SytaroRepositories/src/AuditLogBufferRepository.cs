@@ -62,11 +62,9 @@ namespace Sytaro.Repositories
         protected override AuditLogBuffer GetEntity(
             CommonModelContext entityContext, Guid id)
         {
-            AuditLogBuffer entity = entityContext.AuditLogBuffers
+            return entityContext.AuditLogBuffers
                 .Where(e => e.AuditLogBufferGuid == id)
                 .FirstOrDefault<AuditLogBuffer>();
-
-            return entity;
         }
         #endregion protected Methods
     }

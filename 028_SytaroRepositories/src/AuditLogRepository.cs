@@ -340,22 +340,19 @@ namespace Sytaro.Repositories
 
             // Ordering ascending by AuditLogId keeps batches contiguous with the cursor, so rows
             // added while batches are being read appear in later batches.
-            var retVal = incidents.OrderBy(x => x.AuditLogId).Take(maxCount).ToList();
-            return retVal;
+            return incidents.OrderBy(x => x.AuditLogId).Take(maxCount).ToList();
         }
 
         public IEnumerable<AuditLog> GetAuditLogsForDoor(CommonModelContext entityContext, int doorId, int maxReturnedRecords, int startIndex = 0)
         {
             // This overload applies no date filter and logs no timing, unlike the overload that
             // takes minEventDateTime.
-            var incidents = entityContext.AuditLogs.AsNoTracking()
+            return entityContext.AuditLogs.AsNoTracking()
                 .Where(x => x.SourceEntityId == doorId && x.EventSourceType == EventSourceType.Door)
                 .OrderByDescending(x => x.EventDateTime)
                 .Skip(startIndex)
                 .Take(maxReturnedRecords)
                 .ToList();
-
-            return incidents;
         }
 
         public IEnumerable<AuditLog> GetAuditLogsForDoor(CommonModelContext entityContext, int doorId, int maxReturnedRecords, DateTime? minEventDateTime, int startIndex = 0)
@@ -486,9 +483,7 @@ namespace Sytaro.Repositories
         {
             // FirstOrDefault returns null when no row has this hash. Without an OrderBy, the row
             // picked among duplicates is not fixed.
-            var incident = (from item in entityContext.AuditLogs.AsNoTracking() where item.EventHash == hashCode select item).FirstOrDefault();
-
-            return incident;
+            return (from item in entityContext.AuditLogs.AsNoTracking() where item.EventHash == hashCode select item).FirstOrDefault();
         }
     }
 }

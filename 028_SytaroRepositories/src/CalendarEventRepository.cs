@@ -41,8 +41,7 @@ namespace Sytaro.Repositories
         protected override CalendarEvent UpdateEntity(CommonModelContext entityContext, CalendarEvent entity)
         {
             var query = entityContext.CalendarEvents.Where(e => e.CalendarEventId == entity.CalendarEventId);
-            var current = query.FirstOrDefault();
-            return current;
+            return query.FirstOrDefault();
         }
 
 

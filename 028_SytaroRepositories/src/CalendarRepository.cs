@@ -84,13 +84,12 @@ namespace Sytaro.Repositories
             IQueryable<Calendar> source = entityContext.Set<Calendar>();
             // Pairs are ordered by name and materialised before returning, so the caller can use
             // them after the context closes.
-            List<SimpleKeyValuePair> result = (from x in source.Where(x => x.DeleteFlag == false).OrderBy(t => t.Name)
-                                               select new SimpleKeyValuePair
-                                               {
-                                                   Key = x.CalendarId,
-                                                   Value = x.Name
-                                               }).ToList();
-            return result;
+            return (from x in source.Where(x => x.DeleteFlag == false).OrderBy(t => t.Name)
+                    select new SimpleKeyValuePair
+                    {
+                        Key = x.CalendarId,
+                        Value = x.Name
+                    }).ToList();
         }
 
         protected override Calendar UpdateEntity(CommonModelContext entityContext, Calendar entity)
@@ -119,10 +118,8 @@ namespace Sytaro.Repositories
                 IQueryable<Calendar> source = entityContext.Set<Calendar>();
                 // Several calendars can share an external id, and removed ones are not excluded;
                 // the most recently modified one wins. Returns null when none match.
-                Calendar result = (from x in source.Include((Calendar x) => x.CalendarEvents).Where(x => x.ExternalId == externalId).OrderByDescending(x => x.ModifiedDateTime)
-                                   select x).FirstOrDefault();
-
-                return result;
+                return (from x in source.Include((Calendar x) => x.CalendarEvents).Where(x => x.ExternalId == externalId).OrderByDescending(x => x.ModifiedDateTime)
+                        select x).FirstOrDefault();
             }
         }
 
@@ -131,10 +128,8 @@ namespace Sytaro.Repositories
             IQueryable<Calendar> source = entityContext.Set<Calendar>();
             // No DeleteFlag check here, so a removed calendar can still be loaded by id; null when
             // the id is unknown.
-            Calendar result = (from x in source.Include((Calendar x) => x.CalendarEvents).Where(x => x.CalendarId == calendarId)
-                               select x).FirstOrDefault();
-
-            return result;
+            return (from x in source.Include((Calendar x) => x.CalendarEvents).Where(x => x.CalendarId == calendarId)
+                    select x).FirstOrDefault();
         }
 
         public IEnumerable<Calendar> GetCalendarsWithEvents()
@@ -150,11 +145,9 @@ namespace Sytaro.Repositories
             IQueryable<Calendar> source = entityContext.Set<Calendar>();
             // Only active calendars, sorted by name, each with its full event collection loaded in
             // the same query.
-            List<Calendar> result = (from x in source.Include((Calendar x) => x.CalendarEvents).Where(x => x.DeleteFlag == false)
-                                     orderby x.Name
-                                     select x).ToList();
-
-            return result;
+            return (from x in source.Include((Calendar x) => x.CalendarEvents).Where(x => x.DeleteFlag == false)
+                    orderby x.Name
+                    select x).ToList();
         }
 
         /// <summary>

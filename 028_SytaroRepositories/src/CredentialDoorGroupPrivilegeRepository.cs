@@ -30,10 +30,8 @@ namespace Sytaro.Repositories
         /// </summary>
         protected override IEnumerable<CredentialDoorGroupPrivilege> GetEntities(CommonModelContext entityContext)
         {
-            var query = from e in entityContext.CredentialDoorGroupPrivileges
-                        select e;
-
-            return query;
+            return from e in entityContext.CredentialDoorGroupPrivileges
+                   select e;
         }
         /// <summary>
         /// Materialises with ToListAsync so the list stays usable after the context is disposed.
@@ -56,11 +54,8 @@ namespace Sytaro.Repositories
         /// </summary>
         protected override CredentialDoorGroupPrivilege UpdateEntity(CommonModelContext entityContext, CredentialDoorGroupPrivilege entity)
         {
-            var existingEntity = entityContext.CredentialDoorGroupPrivileges.Where(e => e.CredentialDoorGroupPrivilegeId == entity.CredentialDoorGroupPrivilegeId)
-                                                                            .FirstOrDefault();
-
-
-            return existingEntity;
+            return entityContext.CredentialDoorGroupPrivileges.Where(e => e.CredentialDoorGroupPrivilegeId == entity.CredentialDoorGroupPrivilegeId)
+                                                              .FirstOrDefault();
         }
 
 

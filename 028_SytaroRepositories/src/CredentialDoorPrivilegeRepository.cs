@@ -29,10 +29,8 @@ namespace Sytaro.Repositories
         /// </summary>
         protected override IEnumerable<CredentialDoorPrivilege> GetEntities(CommonModelContext entityContext)
         {
-            var query = from e in entityContext.CredentialDoorPrivileges
-                        select e;
-
-            return query;
+            return from e in entityContext.CredentialDoorPrivileges
+                   select e;
         }
         /// <summary>
         /// ToListAsync loads all rows into memory so they outlive the context.
@@ -56,11 +54,8 @@ namespace Sytaro.Repositories
         /// </summary>
         protected override CredentialDoorPrivilege UpdateEntity(CommonModelContext entityContext, CredentialDoorPrivilege entity)
         {
-            var existingEntity = entityContext.CredentialDoorPrivileges.Where(e => e.CredentialDoorPrivilegeId == entity.CredentialDoorPrivilegeId)
-                                                                       .FirstOrDefault();
-
-
-            return existingEntity;
+            return entityContext.CredentialDoorPrivileges.Where(e => e.CredentialDoorPrivilegeId == entity.CredentialDoorPrivilegeId)
+                                                         .FirstOrDefault();
         }
 
 

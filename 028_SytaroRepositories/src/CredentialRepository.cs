@@ -90,10 +90,9 @@ namespace Sytaro.Repositories
             // The window is measured against ModifiedDateTime, which Remove changes by setting
             // DeleteFlag, so the three months count from the soft delete as long as nothing else
             // edits the row afterwards.
-            var credentials = entityContext.Credentials
+            return entityContext.Credentials
                 .Where(e => e.DeleteFlag == false || (e.DeleteFlag == true && e.ModifiedDateTime >= deletedFallOffDate))
                 .ToList();
-            return credentials;
         }
 
         public void RemoveAllUserCredentials(int userId)
@@ -198,10 +197,9 @@ namespace Sytaro.Repositories
             // string.Compare is translated into SQL, so whether the name match ignores case
             // depends on the column collation. Several credentials with the same name are all
             // returned.
-            var credential = entityContext.Credentials
+            return entityContext.Credentials
                 .Where(c => c.UserId == userId && c.DeleteFlag == false && c.User.DeleteFlag == false &&
                             string.Compare(c.Name, name) == 0).ToList();
-            return credential;
 
         }
 
@@ -217,10 +215,9 @@ namespace Sytaro.Repositories
         {
             // The byte array is compared in SQL by value, and deleted credentials can match,
             // unlike the printed number lookup below.
-            var credential = entityContext.Credentials
+            return entityContext.Credentials
                 .Where(c => c.CryptoCredentialId == cryptoCredentialId)
                 .FirstOrDefault();
-            return credential;
         }
 
         public Credential GetCredentialByExternalId(string externalId)
@@ -229,11 +226,10 @@ namespace Sytaro.Repositories
             {
                 // Several credentials can share an external id, and deleted ones are included, so
                 // the most recently modified one is returned.
-                var credential = entityContext.Credentials
+                return entityContext.Credentials
                     .Where(c => c.ExternalId == externalId)
                     .OrderByDescending(x => x.ModifiedDateTime)
                     .FirstOrDefault();
-                return credential;
             }
         }
 
@@ -248,10 +244,9 @@ namespace Sytaro.Repositories
         public Credential GetCredentialByCryptoExternallyPrintedNumber(CommonModelContext entityContext, byte[] cryptoExternallyPrintedNumber)
         {
             // Only credentials that are not deleted match.
-            var credential = entityContext.Credentials
+            return entityContext.Credentials
                 .Where(c => c.CryptoExternallyPrintedNumber == cryptoExternallyPrintedNumber && c.DeleteFlag == false)
                 .FirstOrDefault();
-            return credential;
         }
 
         public Credential GetCredentialGraph(int credentialId)
@@ -260,7 +255,7 @@ namespace Sytaro.Repositories
             {
                 // The graph is fully loaded before the context closes. Navigation properties not
                 // named here cannot be loaded later.
-                var credential = entityContext.Credentials
+                return entityContext.Credentials
                     .Include(c => c.User)
                     .Include(c => c.AssignedAccessProfiles)
                     .Include(c => c.AssignedCredentialDoorPrivileges)
@@ -269,7 +264,6 @@ namespace Sytaro.Repositories
                     .Include(c => c.AssignedAccessProfiles.Select(ap => ap.DoorsPrivileges))
                     .Where(c => c.CredentialId == credentialId)
                     .FirstOrDefault();
-                return credential;
             }
         }
 
@@ -277,11 +271,10 @@ namespace Sytaro.Repositories
         {
             // The query is returned unexecuted and runs against the caller's context, so it must
             // be enumerated before that context is disposed.
-            var credential = entityContext.Credentials
-                                          .Include(c => c.User)
-                                          .Include(c => c.User.Organization)
-                                          .Where(c => c.DeleteFlag == false && c.User.DeleteFlag == false);
-            return credential;
+            return entityContext.Credentials
+                                .Include(c => c.User)
+                                .Include(c => c.User.Organization)
+                                .Where(c => c.DeleteFlag == false && c.User.DeleteFlag == false);
         }
 
         public IEnumerable<Credential> GetPendingCredentials()
@@ -381,12 +374,11 @@ namespace Sytaro.Repositories
         /// </summary>
         public IEnumerable<CredentialDoorPrivilege> GetAssignedCredentialDoorPrivileges(CommonModelContext entityContext, int credentialId, bool includeChildren)
         {
-            var credential = entityContext.CredentialDoorPrivileges
+            return entityContext.CredentialDoorPrivileges
                 .Include(x => x.Door)
                 .Include(x => x.TimeSchedule)
                 .Where(p => p.CredentialId == credentialId)
                 .ToList();
-            return credential;
         }
 
         public IEnumerable<CredentialDoorPrivilege> GetAssignedCredentialDoorPrivilegesByDoor(int doorId)
@@ -399,12 +391,11 @@ namespace Sytaro.Repositories
 
         public IEnumerable<CredentialDoorPrivilege> GetAssignedCredentialDoorPrivilegesByDoor(CommonModelContext entityContext, int doorId)
         {
-            var credential = entityContext.CredentialDoorPrivileges
+            return entityContext.CredentialDoorPrivileges
                 .Include(x => x.Door)
                 .Include(x => x.TimeSchedule)
                 .Where(p => p.DoorId == doorId)
                 .ToList();
-            return credential;
         }
 
         public IEnumerable<CredentialDoorGroupPrivilege> GetAssignedCredentialDoorGroupPrivilegesByDoorGroup(int doorGroupId)
@@ -417,12 +408,11 @@ namespace Sytaro.Repositories
 
         public IEnumerable<CredentialDoorGroupPrivilege> GetAssignedCredentialDoorGroupPrivilegesByDoorGroup(CommonModelContext entityContext, int doorGroupId)
         {
-            var credential = entityContext.CredentialDoorGroupPrivileges
+            return entityContext.CredentialDoorGroupPrivileges
                 .Include(x => x.DoorGroup)
                 .Include(x => x.TimeSchedule)
                 .Where(p => p.DoorGroupId == doorGroupId)
                 .ToList();
-            return credential;
         }
 
         public IEnumerable<AccessProfileDoorPrivilege> GetDoorPrivilegesForAllAssignedAccessProfilesByDoor(int doorId)
@@ -435,13 +425,12 @@ namespace Sytaro.Repositories
 
         public IEnumerable<AccessProfileDoorPrivilege> GetDoorPrivilegesForAllAssignedAccessProfilesByDoor(CommonModelContext entityContext, int doorId)
         {
-            var credential = entityContext.AccessProfileDoorPrivileges
+            return entityContext.AccessProfileDoorPrivileges
                 .Include(x => x.Door)
                 .Include(x => x.TimeSchedule)
                 .Include(x => x.AccessProfile)
                 .Where(x => x.DoorId == doorId)
                 .ToList();
-            return credential;
         }
 
         public IEnumerable<AccessProfileDoorGroupPrivilege> GetDoorGroupPrivilegesForAllAssignedAccessProfilesByDoorGroup(int doorGroupId)
@@ -454,13 +443,12 @@ namespace Sytaro.Repositories
 
         public IEnumerable<AccessProfileDoorGroupPrivilege> GetDoorGroupPrivilegesForAllAssignedAccessProfilesByDoorGroup(CommonModelContext entityContext, int doorGroupId)
         {
-            var credential = entityContext.AccessProfileDoorGroupPrivileges
+            return entityContext.AccessProfileDoorGroupPrivileges
                 .Include(x => x.DoorGroup)
                 .Include(x => x.TimeSchedule)
                 .Include(x => x.AccessProfile)
                 .Where(x => x.DoorGroupId == doorGroupId)
                 .ToList();
-            return credential;
         }
 
         public IEnumerable<AccessProfileDoorGroupPrivilege> GetDoorGroupPrivilegesForAllAssignedAccessProfilesByDoor(int doorId)
@@ -484,13 +472,12 @@ namespace Sytaro.Repositories
             // as an IN list. A door in no group gives an empty list, so no privileges match.
             var dgIds = door.AssignedDoorGroups.Select(x => x.DoorGroupId);
 
-            var credential = entityContext.AccessProfileDoorGroupPrivileges
+            return entityContext.AccessProfileDoorGroupPrivileges
                 .Include(x => x.DoorGroup)
                 .Include(x => x.TimeSchedule)
                 .Include(x => x.AccessProfile)
                 .Where(x => dgIds.Contains(x.DoorGroupId))
                 .ToList();
-            return credential;
         }
 
         public IEnumerable<CredentialDoorGroupPrivilege> GetAssignedCredentialDoorGroupPrivileges(int credentialId, bool includeChildren)
@@ -507,13 +494,12 @@ namespace Sytaro.Repositories
         /// </summary>
         public IEnumerable<CredentialDoorGroupPrivilege> GetAssignedCredentialDoorGroupPrivileges(CommonModelContext entityContext, int credentialId, bool includeChildren)
         {
-            var credential = entityContext.CredentialDoorGroupPrivileges
+            return entityContext.CredentialDoorGroupPrivileges
                 .Include(x => x.DoorGroup)
                 .Include(x => x.DoorGroup.AssignedDoors)
                 .Include(x => x.TimeSchedule)
                 .Where(p => p.CredentialId == credentialId)
                 .ToList();
-            return credential;
         }
 
         public bool CheckForEmergencyResponderAccessProfile(int credentialId)
@@ -562,9 +548,8 @@ namespace Sytaro.Repositories
                 // Distinct compares by reference, which removes a privilege reached twice through
                 // the same loaded profile. All entities come from one context, so the same row is
                 // the same object.
-                var privileges = credential.AssignedAccessProfiles.
+                return credential.AssignedAccessProfiles.
                     SelectMany(x => x.DoorsPrivileges).Distinct();
-                return privileges;
             }
             // An unknown credential gives an empty list.
             return new List<AccessProfileDoorPrivilege>();
@@ -633,13 +618,12 @@ namespace Sytaro.Repositories
         /// </summary>
         public IQueryable<Credential> GetIQueryable(CommonModelContext entityContext)
         {
-            var credential = entityContext.Credentials
+            return entityContext.Credentials
                 .Include(x => x.AssignedAccessProfiles)
                 .Include(x => x.AssignedAccessProfiles.Select(y => y.DoorsPrivileges)) // includes door privileges
                 .Include(x => x.AssignedAccessProfiles.Select(y => y.DoorGroupPrivileges)) // includes door group privileges
                 .Include(x => x.AssignedCredentialDoorGroupPrivileges)
                 .Include(x => x.AssignedCredentialDoorPrivileges);
-            return credential;
         }
 
         #region Access Profile based determination for door to which a credential will have access

@@ -196,9 +196,8 @@ namespace Sytaro.Repositories
             var entities = entityContext.Set<DoorGroup>();
             // Pairs are ordered by name and built into a list before the caller's context can be
             // disposed.
-            var result = (from d in entities.Where(Filter).OrderBy(d => d.DoorGroupName)
+            return (from d in entities.Where(Filter).OrderBy(d => d.DoorGroupName)
                     select new SimpleKeyValuePair() {Key = d.DoorGroupId, Value = d.DoorGroupName}).ToList();
-            return result;
         }
 
         #endregion

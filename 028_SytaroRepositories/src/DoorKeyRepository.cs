@@ -23,8 +23,7 @@ namespace Sytaro.Repositories
             // gets version 0; after version 3 the next gets 4.
             int version = lastKey != null ? lastKey.Version : -1;
             entity.Version = version + 1;
-            DoorKey result = entityContext.DoorKeys.Add(entity);
-            return result;
+            return entityContext.DoorKeys.Add(entity);
         }
 
         public DoorKey GetLastKey(CommonModelContext entityContext, int doorId,DoorKeyType type)
@@ -55,8 +54,7 @@ namespace Sytaro.Repositories
 
         protected IEnumerable<DoorKey> GetEntities(CommonModelContext entityContext, int doorId, DoorKeyType type)
         {
-            IEnumerable<DoorKey> list = GetIQueryableByDoorIdAndType(entityContext, doorId,type).ToList();
-            return list;
+            return GetIQueryableByDoorIdAndType(entityContext, doorId,type).ToList();
         }
 
         public IEnumerable<DoorKey> GetEntities(int doorId, DoorKeyType type)
@@ -101,8 +99,7 @@ namespace Sytaro.Repositories
 
         protected override IEnumerable<DoorKey> GetEntities(CommonModelContext entityContext)
         {
-            IEnumerable<DoorKey> list = entityContext.DoorKeys.ToList();
-            return list;
+            return entityContext.DoorKeys.ToList();
         }
 
         protected override Task<IEnumerable<DoorKey>> GetEntitiesAsync(CommonModelContext entityContext)
@@ -112,8 +109,7 @@ namespace Sytaro.Repositories
 
         protected override DoorKey GetEntity(CommonModelContext entityContext, int id)
         {
-            DoorKey oneEntityResult = entityContext.DoorKeys.Where(dk => dk.DoorKeyId == id).FirstOrDefault();
-            return oneEntityResult;
+            return entityContext.DoorKeys.Where(dk => dk.DoorKeyId == id).FirstOrDefault();
         }
     }
 }

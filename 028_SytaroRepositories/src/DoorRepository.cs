@@ -205,15 +205,13 @@ namespace Sytaro.Repositories
             // Results are sorted by Name before projection, so every key-value overload returns
             // doors in name order. The projection runs in SQL, so Filter must be translatable by
             // Entity Framework.
-            var card = q.Where(Filter).OrderBy(d => d.Name).Select(d => new SimpleKeyValueWithOrganization()
+            return q.Where(Filter).OrderBy(d => d.Name).Select(d => new SimpleKeyValueWithOrganization()
             {
                 Key = d.DoorId,
                 Value = d.Name,
                 AssignedOrganizationGuid = d.OrganizationGuid,
                 ShareWithChildrenOrgs = d.ShareWithChildrenOrgs
             }).ToList();
-
-            return card;
         }
 
         public IEnumerable<SimpleKeyValueWithOrganization> GetDoorsByDoorGroupAsKeyValue(int doorGroupId)
@@ -277,8 +275,7 @@ namespace Sytaro.Repositories
         /// </summary>
         public IQueryable<Door> GetIQueryable(CommonModelContext entityContext)
         {
-            IQueryable<Door> q = entityContext.Set<Door>();
-            return q;
+            return entityContext.Set<Door>();
         }
 
         public IEnumerable<Door> GetWithLocation(Guid[] organizationGuidFilter = null)
@@ -349,11 +346,9 @@ namespace Sytaro.Repositories
             {
                 // Several doors may share an ExternalId, including deleted ones. The most recently
                 // modified one wins, and null is returned when none match.
-                var door = c.Doors.
+                return c.Doors.
                     Where(d => d.ExternalId == externalId)
                     .Include(d => d.DoorExtendedProperties).OrderByDescending(d => d.ModifiedDateTime).FirstOrDefault();
-
-                return door;
             }
         }
 

@@ -171,8 +171,7 @@ namespace Sytaro.Repositories
                     && d.Door.DeleteFlag == false
                     && (d.Door.DoorExtendedProperties == null || d.Door.DoorExtendedProperties.LockBundleVersion <= d.LockUpdateInfoVersion));
 
-            var lst = result.ToList();
-            return lst;
+            return result.ToList();
         }
 
         public DoorUpdateInfoCache GetFullDoorUpdateInfoCache(int doorId)

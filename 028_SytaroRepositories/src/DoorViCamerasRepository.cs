@@ -26,21 +26,18 @@ namespace Sytaro.Repositories
             {
                 // Returns the first camera assignment for the door, or null when none exists;
                 // assumes at most one row per door.
-                DoorViCameras oneEntityResult = modelContext.DoorViCameras.Where(e => e.DoorId == doorId).FirstOrDefault();
-                return oneEntityResult;
+                return modelContext.DoorViCameras.Where(e => e.DoorId == doorId).FirstOrDefault();
             }
         }
 
         protected override DoorViCameras AddEntity(CommonModelContext entityContext, DoorViCameras entity)
         {
-            DoorViCameras result = entityContext.DoorViCameras.Add(entity);
-            return result;
+            return entityContext.DoorViCameras.Add(entity);
         }
 
         protected override IEnumerable<DoorViCameras> GetEntities(CommonModelContext entityContext)
         {
-            IEnumerable<DoorViCameras> list = entityContext.DoorViCameras.ToList();
-            return list;
+            return entityContext.DoorViCameras.ToList();
         }
 
         protected override Task<IEnumerable<DoorViCameras>> GetEntitiesAsync(CommonModelContext entityContext)
@@ -52,8 +49,7 @@ namespace Sytaro.Repositories
         {
             // The id argument is matched against DoorId, not a row key, so lookups by id address
             // the door.
-            DoorViCameras oneEntityResult = entityContext.DoorViCameras.Where(dvc => dvc.DoorId == id).FirstOrDefault();
-            return oneEntityResult;
+            return entityContext.DoorViCameras.Where(dvc => dvc.DoorId == id).FirstOrDefault();
         }
 
         protected override DoorViCameras UpdateEntity(CommonModelContext entityContext, DoorViCameras entity)
@@ -61,8 +57,7 @@ namespace Sytaro.Repositories
             // Returns the tracked row for the same door without copying values from the passed
             // entity.
             IQueryable<DoorViCameras> query = entityContext.DoorViCameras.Where(e => e.DoorId == entity.DoorId);
-            DoorViCameras oneEntityResult = query.FirstOrDefault();
-            return oneEntityResult;
+            return query.FirstOrDefault();
         }
     }
 }

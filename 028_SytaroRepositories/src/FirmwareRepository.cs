@@ -25,10 +25,8 @@ namespace Sytaro.Repositories
 
         protected override IEnumerable<FirmwareFile> GetEntities(CommonModelContext entityContext)
         {
-            var query = from e in entityContext.FirmwareFiles
-                        select e;
-
-            return query;
+            return from e in entityContext.FirmwareFiles
+                   select e;
         }
         protected override async Task<IEnumerable<FirmwareFile>> GetEntitiesAsync(
             CommonModelContext entityContext)
@@ -49,11 +47,8 @@ namespace Sytaro.Repositories
         /// </summary>
         protected override FirmwareFile UpdateEntity(CommonModelContext entityContext, FirmwareFile entity)
         {
-            var existingEntity = entityContext.FirmwareFiles
-                                            .Where(e => e.ControllerFirmwareId == entity.ControllerFirmwareId).FirstOrDefault();
-      
-
-            return existingEntity;
+            return entityContext.FirmwareFiles
+                              .Where(e => e.ControllerFirmwareId == entity.ControllerFirmwareId).FirstOrDefault();
         }
         /// <summary>
         /// Matches RawVersion by exact equality and takes the first hit, so duplicate raw versions
@@ -61,11 +56,8 @@ namespace Sytaro.Repositories
         /// </summary>
         protected FirmwareFile GetEntityByRawVersion(CommonModelContext entityContext, string rawVersion)
         {
-            var existingEntity = entityContext.FirmwareFiles
-                                           .Where(e => e.RawVersion == rawVersion).FirstOrDefault();
-
-
-            return existingEntity;
+            return entityContext.FirmwareFiles
+                             .Where(e => e.RawVersion == rawVersion).FirstOrDefault();
         }
 
         /// <summary>

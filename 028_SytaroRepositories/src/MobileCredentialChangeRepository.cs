@@ -49,8 +49,7 @@ namespace Sytaro.Repositories
 			{
 				// ToList runs inside the using block because a deferred query would fail once the
 				// context is disposed.
-				var entityList = ec.MobileCredentialChanges.ToList();
-				return entityList;
+				return ec.MobileCredentialChanges.ToList();
 			}
 		}
 		public IEnumerable<MobileCredentialChange> GetChanges(MobileCredentialChangeType changeType, int userId = 0)

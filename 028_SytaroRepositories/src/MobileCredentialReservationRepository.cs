@@ -80,9 +80,7 @@ namespace Sytaro.Repositories
 
         private IQueryable<MobileCredentialReservation> GetAvailableReservations(CommonModelContext entityContext)
         {
-            var entityQuery = from e in entityContext.MobileCredentialReservations where !e.CredentialId.HasValue select e;
-
-            return entityQuery;
+            return from e in entityContext.MobileCredentialReservations where !e.CredentialId.HasValue select e;
         }
 
         // GetMobileCredentialReservationByCryptoId

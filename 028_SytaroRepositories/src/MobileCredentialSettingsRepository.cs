@@ -35,17 +35,14 @@ namespace Sytaro.Repositories
         {
 
             var query = from e in entityContext.MobileCredentialSettings select e;
-            var result = query.FirstOrDefault();
-            return result;
+            return query.FirstOrDefault();
 
         }
 
         protected override IEnumerable<MobileCredentialSettings> GetEntities(CommonModelContext entityContext)
         {
-            var query = from e in entityContext.MobileCredentialSettings
-                        select e;
-
-            return query;
+            return from e in entityContext.MobileCredentialSettings
+                   select e;
         }
 
         protected override async Task<IEnumerable<MobileCredentialSettings>> GetEntitiesAsync(
@@ -72,9 +69,7 @@ namespace Sytaro.Repositories
                 var query = from e in entityContext.MobileCredentialSettings
                             select e;
 
-                var result = query.FirstOrDefault();
-
-                return result;
+                return query.FirstOrDefault();
             }
         }
     }

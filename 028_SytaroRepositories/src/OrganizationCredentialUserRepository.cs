@@ -33,8 +33,7 @@ namespace Sytaro.Repositories
             // base Update then copies the incoming values onto the row found here, so a null
             // result leaves nothing to map onto.
             var query = entityContext.OrganizationCredentialUsers.Where(e => e.EntityId == entity.OrganizationCredentialUserId);
-			var entry = query.FirstOrDefault();
-            return entry;
+			return query.FirstOrDefault();
         }
 
         protected override OrganizationCredentialUser GetEntity(CommonModelContext entityContext, int id)

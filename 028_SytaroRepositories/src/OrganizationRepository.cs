@@ -90,9 +90,7 @@ namespace Sytaro.Repositories
 		{
 			var query = entityContext.Set<Organization>();
 
-			var list = query.Where(Filter).OrderBy(d => d.IsMaster).ThenBy(d => d.Name).Select(d => new SimpleGuidKeyValuePair() { Key = d.OrganizationGuid, Value = d.Name }).ToList();
-
-			return list;
+			return query.Where(Filter).OrderBy(d => d.IsMaster).ThenBy(d => d.Name).Select(d => new SimpleGuidKeyValuePair() { Key = d.OrganizationGuid, Value = d.Name }).ToList();
 		}
 
 		public Organization GetMasterOrganization()

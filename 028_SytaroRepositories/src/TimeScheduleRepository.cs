@@ -151,9 +151,7 @@ namespace Sytaro.Repositories {
         /// <inheritdoc />
         public IEnumerable<TimeInterval> GetAllTimeIntervals() {
             using (var context = new CommonModelContext()) {
-                var allTImeIntervals = context.TimeIntervals.ToList();
-
-                return allTImeIntervals;
+                return context.TimeIntervals.ToList();
             }
         }
 

@@ -120,7 +120,7 @@ namespace Sytaro.Repositories
             var users = entityContext.Set<User>().Where(x => x.DeleteFlag == false).OrderBy(t => t.FirstName).OrderBy(t => t.LastName);
             // The projection is materialized with the first ToList so that GetName, which EF
             // cannot translate, runs in memory on the anonymous rows.
-            var simpleUsers = users.Select(t =>
+            return users.Select(t =>
                 new
                 {
                     t.UserId,
@@ -134,8 +134,6 @@ namespace Sytaro.Repositories
                             Value = GetName(t)
                         }
                     ).ToList();
-
-            return simpleUsers;
         }
 
         /// <summary>
@@ -160,8 +158,7 @@ namespace Sytaro.Repositories
         {
             using (var context = new CommonModelContext())
             {
-                var user = GetUserByExternalId(context, externalId);
-                return user;
+                return GetUserByExternalId(context, externalId);
             }
         }
 
@@ -176,8 +173,7 @@ namespace Sytaro.Repositories
         {
             using (var context = new CommonModelContext())
             {
-                var user = GetUserByEmail(context, email);
-                return user;
+                return GetUserByEmail(context, email);
             }
         }
 
@@ -211,11 +207,9 @@ namespace Sytaro.Repositories
 
             // ToDictionary throws if two rows share a UserId. Ids that are missing or soft-deleted
             // are simply absent from the result, and duplicate input ids collapse.
-            var users = entityContext.Users
+            return entityContext.Users
                 .Where(u => userIdList.Contains(u.UserId) && !u.DeleteFlag)
                 .ToDictionary(u => u.UserId, u => u);
-
-            return users;
         }
 
 

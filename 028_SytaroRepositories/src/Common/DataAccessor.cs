@@ -114,8 +114,7 @@ namespace Sytaro.Repositories.Common
 
         public IQueryable<T> CreateQuery()
         {
-            IQueryable<T> query = DataContext.Set<T>().AsQueryable();
-            return query;
+            return DataContext.Set<T>().AsQueryable();
         }
 
         /// <summary>

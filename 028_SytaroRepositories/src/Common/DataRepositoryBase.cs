@@ -94,16 +94,14 @@ namespace Sytaro.Core.Data
         /// </summary>
         public IQueryable<T> GetAsQueryable(DbContext entityContext)
         {
-            IQueryable<T> entities = entityContext.Set<T>();
-            return entities;
+            return entityContext.Set<T>();
         }
 
         public async Task<IEnumerable<T>> GetAsync()
         {
             using (U entityContext = new U())
             {
-                IEnumerable<T> entities = await GetEntitiesAsync(entityContext);
-                return entities;
+                return await GetEntitiesAsync(entityContext);
             }
         }
 

@@ -70,8 +70,7 @@ namespace Sytaro.Core.Data
         public T SilentUpdate(T entity)
         {
             var oldEntity = Get(entity.EntityId);
-            var result = base.Update(entity);
-            return result;
+            return base.Update(entity);
         }
 
         public IDataEventManager GetDataEventManager()

@@ -127,8 +127,7 @@ namespace Sytaro.Repositories.Repositories
         {
             // Rows are ordered by trigger id before Skip and Take, so each page is stable. For
             // example, startIndex 20 and maxReturnedRecords 10 ask for rows 21 to 30 of that order.
-            var entry = entityContext.ControllerAuxInputTriggers.OrderBy(x => x.ControllerAuxInputTriggerId).Skip(startIndex).Take(maxReturnedRecords).ToList();
-            return entry;
+            return entityContext.ControllerAuxInputTriggers.OrderBy(x => x.ControllerAuxInputTriggerId).Skip(startIndex).Take(maxReturnedRecords).ToList();
         }
 
         /// <summary>
@@ -160,8 +159,7 @@ namespace Sytaro.Repositories.Repositories
         {
             // Filters by notification before paging, so startIndex counts only the triggers of
             // that notification. The paging is ordered by trigger id here as well.
-            var entry = entityContext.ControllerAuxInputTriggers.Where(x => x.NotificationId == notificationId).OrderBy(x => x.ControllerAuxInputTriggerId).Skip(startIndex).Take(maxReturnedRecords).ToList();
-            return entry;
+            return entityContext.ControllerAuxInputTriggers.Where(x => x.NotificationId == notificationId).OrderBy(x => x.ControllerAuxInputTriggerId).Skip(startIndex).Take(maxReturnedRecords).ToList();
         }
 
         /// <summary>

@@ -78,9 +78,8 @@ namespace Sytaro.Repositories.Repositories
     /// </summary>
     public IEnumerable<DeviceAction> GetMaxCount( CommonModelContext entityContext, int maxReturnedRecords, int startIndex = 0 )
     {
-      var maxCount =
+      return 
         entityContext.DeviceActions.OrderBy(x=>x.DeviceActionId).Skip( startIndex ).Take( maxReturnedRecords ).ToList();
-      return maxCount;
     }
 
     public IEnumerable<DeviceAction> GetMaxCount( int maxCount, int startIndex = 0 )
@@ -97,9 +96,8 @@ namespace Sytaro.Repositories.Repositories
     /// </summary>
     public IEnumerable<DeviceAction> GetByNotificationId( CommonModelContext entityContext, int maxReturnedRecords, int notificationId, int startIndex = 0 )
     {
-      var maxCount =
+      return 
         entityContext.DeviceActions.Where(x=>x.NotificationId == notificationId).OrderBy(x=>x.DeviceActionId).Skip( startIndex ).Take( maxReturnedRecords ).ToList();
-      return maxCount;
     }
 
     public IEnumerable<DeviceAction> GetByNotificationId( int maxCount, int notificationId, int startIndex = 0)

@@ -46,9 +46,7 @@ namespace Sytaro.Repositories.Repositories
         protected override DoorExtendedProperties UpdateEntity(CommonModelContext entityContext, DoorExtendedProperties entity)
         {
             var query = entityContext.DoorExtendedProperties.Where(e => e.DoorId == entity.DoorId);
-            var result = query.FirstOrDefault();
-
-            return result;
+            return query.FirstOrDefault();
         }
 
         /// <summary>
@@ -61,9 +59,7 @@ namespace Sytaro.Repositories.Repositories
 
         public DoorExtendedProperties GetDoorExtendedPropertiesForDoor(CommonModelContext entityContext, int doorId)
         {
-            DoorExtendedProperties door = entityContext.DoorExtendedProperties.Where(x => x.DoorId == doorId).FirstOrDefault();
-
-            return door;
+            return entityContext.DoorExtendedProperties.Where(x => x.DoorId == doorId).FirstOrDefault();
         }
 
         public DoorExtendedProperties GetDoorExtendedPropertiesForDoor(int doorId)

@@ -83,9 +83,7 @@ namespace Sytaro.Repositories.Repositories
         protected override Media UpdateEntity(CommonModelContext entityContext, Media entity)
         {
             var query = entityContext.Medias.Where(e => e.MediaId == entity.MediaId);
-            var result = query.FirstOrDefault();
-
-            return result;
+            return query.FirstOrDefault();
         }
 
 

@@ -48,9 +48,7 @@ namespace Sytaro.Repositories.Repositories
         {
             var query = entityContext.NotificationDoorGroups.Where(e => e.NotificationDoorGroupId == entity.NotificationDoorGroupId);
 
-            var result = query.FirstOrDefault();
-
-            return result;
+            return query.FirstOrDefault();
         }
 
 
@@ -66,8 +64,7 @@ namespace Sytaro.Repositories.Repositories
                 // Notification and DoorGroup are loaded eagerly because the context is disposed on
                 // return, so lazy loading would fail afterwards. Links whose door group is deleted
                 // are left out.
-                List<NotificationDoorGroup> notificationDoorGroups = entityContext.NotificationDoorGroups.Include(r => r.Notification).Include(r => r.DoorGroup).Where(r => r.NotificationId == notificationId && r.DoorGroup.DeleteFlag == false).ToList();
-                return notificationDoorGroups;
+                return entityContext.NotificationDoorGroups.Include(r => r.Notification).Include(r => r.DoorGroup).Where(r => r.NotificationId == notificationId && r.DoorGroup.DeleteFlag == false).ToList();
             }
         }
 

@@ -67,10 +67,8 @@ namespace Sytaro.Repositories.Repositories
       {
         // ToList runs the query while the context is still open; deferring it would fail after
         // disposal.
-        var notificationDoors =
+        return 
           entityContext.NotificationDoors.Include( r => r.Notification ).Include( r => r.Door ).Where( r => r.NotificationId == notificationId && r.Door.DeleteFlag == false ).ToList();
-
-        return notificationDoors;
       }
     }
 

@@ -71,9 +71,8 @@ namespace Sytaro.Repositories.Repositories
     {
       using (var entityContext = new CommonModelContext())
       {
-        var result =
+        return 
           entityContext.NotificationEvents.Where( e => e.DeleteFlag == false && e.SendState == SendState.PENDING ).ToList();
-        return result;
       }
     }
 
@@ -83,9 +82,8 @@ namespace Sytaro.Repositories.Repositories
     /// </summary>
     public IEnumerable<NotificationEvent> GetByNotificationId(CommonModelContext entityContext, DateTime startTime, DateTime endTime, int notificationId)
     {
-      var result = entityContext.NotificationEvents
+      return entityContext.NotificationEvents
         .Where( e => e.NotificationId == notificationId && e.GenerationDateTime >= startTime && e.GenerationDateTime <= endTime ).ToList();
-      return result;      
     }
 
     public IEnumerable<NotificationEvent> GetByNotificationId(DateTime startTime, DateTime endTime, int notificationId)
@@ -118,9 +116,8 @@ namespace Sytaro.Repositories.Repositories
     /// </summary>
     public IEnumerable<NotificationEvent> GetMaxCount( CommonModelContext entityContext, int maxReturnedRecords, int startIndex = 0 )
     {
-      var maxCount =
+      return 
         entityContext.NotificationEvents.OrderByDescending(x=>x.GenerationDateTime).Skip( startIndex ).Take( maxReturnedRecords ).ToList();
-      return maxCount;
     }
 
     public IEnumerable<NotificationEvent> GetMaxCount( int maxCount, int startIndex = 0 )
@@ -137,9 +134,8 @@ namespace Sytaro.Repositories.Repositories
     /// </summary>
     public IEnumerable<NotificationEvent> GetByNotificationId( CommonModelContext entityContext, int maxReturnedRecords, int notificationId, int startIndex = 0 )
     {
-      var maxCount =
+      return 
         entityContext.NotificationEvents.Where(x=>x.NotificationId == notificationId).OrderByDescending(x=>x.GenerationDateTime).Skip( startIndex ).Take( maxReturnedRecords ).ToList();
-      return maxCount;
     }
 
     public IEnumerable<NotificationEvent> GetByNotificationId( int maxCount, int notificationId, int startIndex = 0)
@@ -157,9 +153,8 @@ namespace Sytaro.Repositories.Repositories
     {
       using (var entityContext = new CommonModelContext())
       {
-        var maxCount =
+        return 
         entityContext.NotificationEvents.OrderByDescending(x=>x.GenerationDateTime).ToList();
-      return maxCount;
       }
     }
 
@@ -170,9 +165,8 @@ namespace Sytaro.Repositories.Repositories
     {
       using (var entityContext = new CommonModelContext())
       {
-        var maxCount =
+        return 
         entityContext.NotificationEvents.Where(x=>x.NotificationId == notificationId).OrderByDescending(x=>x.GenerationDateTime).ToList();
-      return maxCount;
       }
     }
 

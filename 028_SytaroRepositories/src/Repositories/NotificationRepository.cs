@@ -119,11 +119,10 @@ namespace Sytaro.Repositories.Repositories
         {
             using (CommonModelContext ctx = new CommonModelContext())
             {
-                var query = ctx.Notifications
+                return ctx.Notifications
                     .Include(n => n.DeliverySchedule)
                     .Where(n => n.DeleteFlag == false
                     && n.TriggerType == TriggerType.SCHEDULED).ToList();
-                return query;
             }
         }
 

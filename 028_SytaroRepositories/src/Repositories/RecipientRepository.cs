@@ -79,15 +79,13 @@ namespace Sytaro.Repositories.Repositories
         {
             using (CommonModelContext ctx = new CommonModelContext())
             {
-                var recipients = ctx.Recipients
+                return ctx.Recipients
                         .Include(r => r.User)
                         .Include(r => r.DeliverySchedule)
                         .Where(r => r.NotificationId == notificationId
                         && r.DeleteFlag == false
                         && r.User.DeleteFlag == false)
                         .ToList();
-
-                return recipients;
             }
         }
 
