@@ -17,8 +17,7 @@ namespace Sytaro.Core.Data
         {
             // Resolves the repository from the container; the creation policy of that export
             // decides whether it is shared.
-            T repository = ObjectBase.Container.GetExportedValue<T>();
-            return repository;
+            return ObjectBase.Container.GetExportedValue<T>();
         }
     }
 }

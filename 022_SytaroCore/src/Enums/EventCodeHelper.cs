@@ -103,8 +103,7 @@ namespace Sytaro.Core.Enums
         public static IEnumerable<EventCode> EventCodesForEventCodeType(EventCodeType type)
         {
             // Deferred query, so it runs again each time the result is enumerated.
-            IEnumerable<EventCode> s = AllEventCodes.Where(x => x.EventCodeType == type);
-            return s;
+            return AllEventCodes.Where(x => x.EventCodeType == type);
         }
 
         /// <summary>
@@ -112,20 +111,17 @@ namespace Sytaro.Core.Enums
         /// </summary>
         public static EventCode EventCodeLookup(EventSourceType sourceType, EventCodeType type, int eventCodeNumber)
         {
-            EventCode eventCode = AllEventCodes.SingleOrDefault(x => x.EventSourceType == sourceType && x.EventCodeType == type && x.EventCodeNumber == eventCodeNumber);  
-            return eventCode;
+            return AllEventCodes.SingleOrDefault(x => x.EventSourceType == sourceType && x.EventCodeType == type && x.EventCodeNumber == eventCodeNumber);  
         }
 
         public static EventCode EventCodeLookup(string eventCodeName)
         {
-            EventCode eventCode = AllEventCodes.SingleOrDefault(x => x.EventCodeName == eventCodeName);
-            return eventCode;
+            return AllEventCodes.SingleOrDefault(x => x.EventCodeName == eventCodeName);
         }
 
         public static EventCode EventCodeLookup(int eventCodeId)
         {
-            EventCode eventCode = AllEventCodes.SingleOrDefault(x => x.EventCodeId == eventCodeId);
-            return eventCode;
+            return AllEventCodes.SingleOrDefault(x => x.EventCodeId == eventCodeId);
         }
     }
 
