@@ -86,8 +86,7 @@ namespace Sytaro.Core.ServiceModel
                 true, //Prerequisite,
                 CreationPolicy.Any
             );
-            var export = _container.GetExports(definition).FirstOrDefault();
-            return export;
+            return _container.GetExports(definition).FirstOrDefault();
         }
 
         #endregion Service Callback
