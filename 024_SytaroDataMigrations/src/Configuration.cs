@@ -778,8 +778,7 @@ namespace Sytaro.Data.Migrations
             try
             {
                 NameValueCollection configBlock = ConfigurationManager.GetSection("Sytaro") as NameValueCollection;
-                bool isDemo = configBlock?["isdemo"] == "true";
-                return isDemo;
+                return configBlock?["isdemo"] == "true";
             }
             catch (Exception e)
             {

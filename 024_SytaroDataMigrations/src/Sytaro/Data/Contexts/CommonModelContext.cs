@@ -464,8 +464,7 @@ namespace Sytaro.Data.Contexts
 
             // Stamping has to happen before the base save so that the new times are written in the
             // same round trip.
-            var result = base.SaveChanges();
-            return result;
+            return base.SaveChanges();
         }
 
         /// <summary>
