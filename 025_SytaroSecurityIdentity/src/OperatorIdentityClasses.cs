@@ -68,9 +68,7 @@ namespace Sytaro.Security.Identity
         {
             // Uses the context registered in the OWIN context. This store does not dispose it,
             // because DisposeContext is only set by the parameterless constructor.
-            var manager = new OperatorRoleManager(new OperatorRoleStore(context.Get<SytaroIdentityDbContext>()));
-
-            return manager;
+            return new OperatorRoleManager(new OperatorRoleStore(context.Get<SytaroIdentityDbContext>()));
         }
     }
 

@@ -572,9 +572,7 @@ namespace Sytaro.Security.Identity {
         public async Task<ClaimsIdentity> GenerateUserIdentityAsync(OperatorRoleStore operatorRoleStore, UserManager<OperatorUser, int> manager,
             string authenticationType) {
             // Create the user identity with standard roles
-            ClaimsIdentity userIdentity = await manager.CreateIdentityAsync(this, authenticationType);
-            
-            return userIdentity;
+            return await manager.CreateIdentityAsync(this, authenticationType);
         }
     }
 

@@ -134,8 +134,7 @@ namespace Sytaro.Security.Identity.Repositories
         }
         protected override OperatorOrganization GetEntity(SytaroIdentityDbContext entityContext, int id)
         {
-            var entity = entityContext.OperatorOrganizations.Where(x => x.OperatorOrganizationId == id).FirstOrDefault();
-            return entity;
+            return entityContext.OperatorOrganizations.Where(x => x.OperatorOrganizationId == id).FirstOrDefault();
         }
     }
 }

@@ -86,8 +86,7 @@ namespace Sytaro.Security.Identity.Repositories
 
         protected override OrganizationOperatorUser GetEntity(SytaroIdentityDbContext entityContext, int id)
         {
-            var entity = entityContext.OrganizationOperatorUsers.Where(e => e.OrganizationOperatorUserId == id).FirstOrDefault();
-            return entity;
+            return entityContext.OrganizationOperatorUsers.Where(e => e.OrganizationOperatorUserId == id).FirstOrDefault();
         }
     }
 }
