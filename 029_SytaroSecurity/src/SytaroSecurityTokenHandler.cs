@@ -115,9 +115,7 @@ namespace Sytaro.Security
             }
 
             var claims = response.Claims.Select(x => new Claim(x.Type, x.Value));
-            var identity = new ClaimsIdentity(claims, "AccessToken", "sub", "role");
-
-            return identity;
+            return new ClaimsIdentity(claims, "AccessToken", "sub", "role");
         }
             
     public static GenericXmlSecurityToken WrapAccessToken(string accessToken)
@@ -135,14 +133,12 @@ namespace Sytaro.Security
             var handler = new Saml2SecurityTokenHandler();
             var wrappingToken = handler.CreateToken(d);
             
-            var xmlToken = new GenericXmlSecurityToken(
+            return new GenericXmlSecurityToken(
                 XElement.Parse(wrappingToken.ToTokenXmlString()).ToXmlElement(),
                 null,
                 DateTime.Now,
                 DateTime.Now.AddHours(1),
                 null,null,null);
-
-            return xmlToken;
         }        
         public static string UnwrapAccessToken(SecurityToken token)
         {
@@ -157,9 +153,7 @@ namespace Sytaro.Security
             var accessTokenAttribute = attributeStatement.Attributes.SingleOrDefault(
                 sa => sa.Name.Equals("accessToken", StringComparison.OrdinalIgnoreCase));
 
-            var accessToken = accessTokenAttribute.Values.Single();
-            
-            return accessToken;
+            return accessTokenAttribute.Values.Single();
         }
 
     }
