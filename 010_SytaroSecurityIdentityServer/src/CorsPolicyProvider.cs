@@ -22,8 +22,7 @@ namespace Sytaro.Security.IdentityServer
         /// <returns>True if the origin is allowed; otherwise, false.</returns>
         public async Task<bool> IsOriginAllowedAsync(string origin)
         {
-            var allowed = true;
-            return allowed;
+            return true;
         }
     }
 }

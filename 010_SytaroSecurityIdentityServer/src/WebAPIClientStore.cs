@@ -53,8 +53,7 @@ namespace Sytaro.Security.IdentityServer
             catch (Exception ex)
             {
                 System.Diagnostics.Trace.TraceError("Failed to load clients from '{0}': {1}", _jsonFilePath, ex);
-                var empty = new List<Client>();
-                return empty;
+                return new List<Client>();
             }
         }
 
