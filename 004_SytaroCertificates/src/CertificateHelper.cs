@@ -144,8 +144,7 @@ namespace Sytaro.Certificates
         public static SecureRandom GetSecureRandom()
         {
             var randomGenerator = new CryptoApiRandomGenerator();
-            var random = new SecureRandom(randomGenerator);
-            return random;
+            return new SecureRandom(randomGenerator);
         }
         /// <summary>
         /// Strength is the RSA modulus size in bits, for example 2048.

@@ -103,8 +103,7 @@ namespace Sytaro.Certificates
 
             // The certificate is matched by host subject and by having the Sytaro root as issuer,
             // so certificates from other issuers are ignored.
-            var certificate = CertificateStoreHelper.LoadCertificateBySubjectName(host, false, SytaroRootCertificateName, false);
-            return certificate;
+            return CertificateStoreHelper.LoadCertificateBySubjectName(host, false, SytaroRootCertificateName, false);
         }
         public static bool CheckServerCertificateHash(string hash)
         {
@@ -146,8 +145,7 @@ namespace Sytaro.Certificates
 
         public static X509Certificate2Collection? GetServerCertificates()
         {
-            var certificates = CertificateStoreHelper.FindCertificatesByIssuer(SytaroRootCertificateName, false, true);
-            return certificates;
+            return CertificateStoreHelper.FindCertificatesByIssuer(SytaroRootCertificateName, false, true);
         }
 
         /// <summary>
