@@ -93,8 +93,7 @@ namespace Sytaro.ServiceHost
 
                 var address = builder.Uri;
 
-                var host1 = CreateSecureServiceHost(contractType, instance, address);
-                return host1;
+                return CreateSecureServiceHost(contractType, instance, address);
             }
             catch (Exception e)
             {
