@@ -706,14 +706,14 @@ namespace Sytaro.Repositories
             // The query runs on the server and returns one credential for each door group
             // privilege, so a credential with privileges on two of the listed groups appears
             // twice. Deleted credentials are not filtered out.
-            var modifiedDoors = dgs.SelectMany(x => x.AssignedCredentialDoorGroupPrivileges.Select(y => y.Credential))
+            var credentials = dgs.SelectMany(x => x.AssignedCredentialDoorGroupPrivileges.Select(y => y.Credential))
                         .Include(x => x.AssignedCredentialDoorGroupPrivileges.Select(y => y.Credential.User));
 
             // A LINQ query object is never null, so this branch always runs and an empty match
             // gives an empty list.
-            if (modifiedDoors != null)
+            if (credentials != null)
             {
-                return modifiedDoors.ToList();
+                return credentials.ToList();
             }
             return new List<Credential>();
         }

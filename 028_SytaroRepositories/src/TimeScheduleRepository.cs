@@ -92,10 +92,10 @@ namespace Sytaro.Repositories {
 
         /// <inheritdoc />
         public IEnumerable<SimpleKeyValuePair> GetAsKeyValuePair(CommonModelContext entityContext) {
-            var entitiesC = entityContext.Set<TimeSchedule>();
+            var timeSchedules = entityContext.Set<TimeSchedule>();
             // The projection is translated to SQL, so only id and name are read; results are
             // sorted by name and soft-deleted schedules are skipped.
-            var entities = entitiesC.Where(x => x.DeleteFlag == false).OrderBy(t => t.Name).Select(t => new SimpleKeyValuePair {
+            var entities = timeSchedules.Where(x => x.DeleteFlag == false).OrderBy(t => t.Name).Select(t => new SimpleKeyValuePair {
                     Key = t.TimeScheduleId,
                     Value = t.Name
                 });

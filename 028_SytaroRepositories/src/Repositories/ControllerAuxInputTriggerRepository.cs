@@ -76,8 +76,8 @@ namespace Sytaro.Repositories.Repositories
         {
             // Looks up the stored trigger by the incoming entity's id; no fields of the incoming
             // entity are copied.
-            var entityContextContext = entityContext.ControllerAuxInputTriggers.Where(e => e.ControllerAuxInputTriggerId == entity.ControllerAuxInputTriggerId);
-            return entityContextContext.FirstOrDefault();
+            var query = entityContext.ControllerAuxInputTriggers.Where(e => e.ControllerAuxInputTriggerId == entity.ControllerAuxInputTriggerId);
+            return query.FirstOrDefault();
         }
 
 

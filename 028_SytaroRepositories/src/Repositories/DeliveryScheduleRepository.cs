@@ -80,10 +80,10 @@ namespace Sytaro.Repositories.Repositories
         /// </summary>
         protected override DeliverySchedule UpdateEntity(CommonModelContext entityContext, DeliverySchedule entity)
         {
-            var entityContextContext = entityContext.DeliverySchedules
+            var query = entityContext.DeliverySchedules
                 .Where(e => e.DeliveryScheduleId == entity.DeliveryScheduleId);
 
-            return entityContextContext.FirstOrDefault();
+            return query.FirstOrDefault();
         }
 
         public IEnumerable<DeliverySchedule> GetDeliverySchedules()
