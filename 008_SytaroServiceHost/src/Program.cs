@@ -619,9 +619,9 @@ namespace Sytaro.ServiceHost
                             {
                                 if (certFind.Count > 1)
                                 {
-                                    var certFindefined = certFind.Find(X509FindType.FindByIssuerName, "Sytaro Root Certificate Authority", true);
+                                    var rootIssuedCerts = certFind.Find(X509FindType.FindByIssuerName, "Sytaro Root Certificate Authority", true);
                                     Log.Information("Adding new certificate binding for Identity Server with found certificate");
-                                    NetworkConfiguration.AddCertificateBinding(identityUri, APPLICATION_ID, certFindefined[0].Thumbprint);
+                                    NetworkConfiguration.AddCertificateBinding(identityUri, APPLICATION_ID, rootIssuedCerts[0].Thumbprint);
                                 }
                                 else
                                 {
