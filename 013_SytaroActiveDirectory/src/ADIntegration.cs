@@ -95,37 +95,37 @@ namespace Sytaro.ActiveDirectory
         public List<DomainUser> GetADUsers()
         {
             List<DomainUser> users = new List<DomainUser>();
-            DirectoryEntry Distinct = null;
-            DirectorySearcher ADSrec = null;
+            DirectoryEntry directoryEntry = null;
+            DirectorySearcher searcher = null;
             SearchResultCollection sResults = null;
             try
             {
                 // Username and Password are set before the searcher uses the entry, so the search
                 // binds with these credentials. When they are null, the current Windows security
                 // context is used.
-                Distinct = new DirectoryEntry(DomainPath);
-                Distinct.Username = LoginName;
+                directoryEntry = new DirectoryEntry(DomainPath);
+                directoryEntry.Username = LoginName;
                 // DirectoryEntry takes a plain string password, so the SecureString is converted
                 // here for the bind.
-                Distinct.Password = DPAPIEncryption.ToInsecureString(LoginPassword); 
-                ADSrec = new DirectorySearcher(Distinct);
-                ADSrec.Filter = userQuery; //Here you can specify a specific domain name / directory path for specifically targeting users within an OU for example. Or you can keep very generic and just use objectClass = user etc...
+                directoryEntry.Password = DPAPIEncryption.ToInsecureString(LoginPassword); 
+                searcher = new DirectorySearcher(directoryEntry);
+                searcher.Filter = userQuery; //Here you can specify a specific domain name / directory path for specifically targeting users within an OU for example. Or you can keep very generic and just use objectClass = user etc...
                 //Learn more here: https://msdn.microsoft.com/en-us/library/aa746475(v=vs.85).aspx
-                ADSrec.PropertiesToLoad.Add("samaccountname");
-                ADSrec.PropertiesToLoad.Add("memberOf");
-                ADSrec.PropertiesToLoad.Add("displayname");
-                ADSrec.PropertiesToLoad.Add("givenname");
-                ADSrec.PropertiesToLoad.Add("sn");
-                ADSrec.PropertiesToLoad.Add("initials");
-                ADSrec.PropertiesToLoad.Add("mail");
-                ADSrec.PropertiesToLoad.Add("userPrincipalName"); //using to populate email if email not set
-                ADSrec.PropertiesToLoad.Add("useraccountcontrol");
-                ADSrec.PropertiesToLoad.Add("objectGUID");
-                ADSrec.PropertiesToLoad.Add("whenChanged");
+                searcher.PropertiesToLoad.Add("samaccountname");
+                searcher.PropertiesToLoad.Add("memberOf");
+                searcher.PropertiesToLoad.Add("displayname");
+                searcher.PropertiesToLoad.Add("givenname");
+                searcher.PropertiesToLoad.Add("sn");
+                searcher.PropertiesToLoad.Add("initials");
+                searcher.PropertiesToLoad.Add("mail");
+                searcher.PropertiesToLoad.Add("userPrincipalName"); //using to populate email if email not set
+                searcher.PropertiesToLoad.Add("useraccountcontrol");
+                searcher.PropertiesToLoad.Add("objectGUID");
+                searcher.PropertiesToLoad.Add("whenChanged");
 
                 // FindAll returns every match under the entry at DomainPath that passes the
                 // filter. Only the attributes listed above are populated on each row.
-                sResults = ADSrec.FindAll();
+                sResults = searcher.FindAll();
                 SearchResult sRow;
 
                 if (sResults != null)
@@ -227,8 +227,8 @@ namespace Sytaro.ActiveDirectory
             finally
             {
                 if (sResults != null) sResults.Dispose();
-                if (ADSrec != null) ADSrec.Dispose();
-                if (Distinct != null) Distinct.Dispose();
+                if (searcher != null) searcher.Dispose();
+                if (directoryEntry != null) directoryEntry.Dispose();
             }
 
             return users;
@@ -241,29 +241,29 @@ namespace Sytaro.ActiveDirectory
         public List<DomainUser> GetADOps()
         {
             List<DomainUser> users = new List<DomainUser>();
-            DirectoryEntry Distinct = null;
-            DirectorySearcher ADSrec = null;
+            DirectoryEntry directoryEntry = null;
+            DirectorySearcher searcher = null;
             SearchResultCollection sResults = null;
             try
             {
-                Distinct = new DirectoryEntry(DomainPath);
-                Distinct.Username = LoginName;
-                Distinct.Password = DPAPIEncryption.ToInsecureString(LoginPassword);
-                ADSrec = new DirectorySearcher(Distinct);
-                ADSrec.Filter = opQuery; //Here you can specify a specific domain name / directory path for specifically targeting users within an OU for example. Or you can keep very generic and just use objectClass = user etc...
+                directoryEntry = new DirectoryEntry(DomainPath);
+                directoryEntry.Username = LoginName;
+                directoryEntry.Password = DPAPIEncryption.ToInsecureString(LoginPassword);
+                searcher = new DirectorySearcher(directoryEntry);
+                searcher.Filter = opQuery; //Here you can specify a specific domain name / directory path for specifically targeting users within an OU for example. Or you can keep very generic and just use objectClass = user etc...
                 //Learn more here: https://msdn.microsoft.com/en-us/library/aa746475(v=vs.85).aspx
-                ADSrec.PropertiesToLoad.Add("samaccountname");
-                ADSrec.PropertiesToLoad.Add("memberOf");
-                ADSrec.PropertiesToLoad.Add("displayname");
-                ADSrec.PropertiesToLoad.Add("givenname");
-                ADSrec.PropertiesToLoad.Add("sn");
-                ADSrec.PropertiesToLoad.Add("initials");
-                ADSrec.PropertiesToLoad.Add("mail");
-                ADSrec.PropertiesToLoad.Add("userPrincipalName"); //using to populate email if email not set
-                ADSrec.PropertiesToLoad.Add("useraccountcontrol");
-                ADSrec.PropertiesToLoad.Add("objectGUID");
+                searcher.PropertiesToLoad.Add("samaccountname");
+                searcher.PropertiesToLoad.Add("memberOf");
+                searcher.PropertiesToLoad.Add("displayname");
+                searcher.PropertiesToLoad.Add("givenname");
+                searcher.PropertiesToLoad.Add("sn");
+                searcher.PropertiesToLoad.Add("initials");
+                searcher.PropertiesToLoad.Add("mail");
+                searcher.PropertiesToLoad.Add("userPrincipalName"); //using to populate email if email not set
+                searcher.PropertiesToLoad.Add("useraccountcontrol");
+                searcher.PropertiesToLoad.Add("objectGUID");
 
-                sResults = ADSrec.FindAll();
+                sResults = searcher.FindAll();
                 SearchResult sRow;
 
                 if(sResults != null)
@@ -333,8 +333,8 @@ namespace Sytaro.ActiveDirectory
             finally
             {
                 if (sResults != null) sResults.Dispose();
-                if (ADSrec != null) ADSrec.Dispose();
-                if (Distinct != null) Distinct.Dispose();
+                if (searcher != null) searcher.Dispose();
+                if (directoryEntry != null) directoryEntry.Dispose();
             }
 
             return users;
@@ -371,21 +371,21 @@ namespace Sytaro.ActiveDirectory
         public List<DomainGroup> GetADGroups()
         {
             List<DomainGroup> groups = new List<DomainGroup>();
-            DirectoryEntry Distinct = null;
-            DirectorySearcher ADSrec = null;
+            DirectoryEntry directoryEntry = null;
+            DirectorySearcher searcher = null;
             SearchResultCollection sResults = null;
             try
             {
-                Distinct = new DirectoryEntry(DomainPath);
-                Distinct.Username = LoginName;
-                Distinct.Password = DPAPIEncryption.ToInsecureString(LoginPassword);
-                ADSrec = new DirectorySearcher(Distinct);
-                ADSrec.Filter = "(objectCategory=group)"; //Here you can specify a specific domain name / directory path for specifically targeting users within an OU for example. Or you can keep very generic and just use objectClass = user etc...
-                ADSrec.PropertiesToLoad.Add("cn");
+                directoryEntry = new DirectoryEntry(DomainPath);
+                directoryEntry.Username = LoginName;
+                directoryEntry.Password = DPAPIEncryption.ToInsecureString(LoginPassword);
+                searcher = new DirectorySearcher(directoryEntry);
+                searcher.Filter = "(objectCategory=group)"; //Here you can specify a specific domain name / directory path for specifically targeting users within an OU for example. Or you can keep very generic and just use objectClass = user etc...
+                searcher.PropertiesToLoad.Add("cn");
                 
-                ADSrec.PropertiesToLoad.Add("distinguishedName");
+                searcher.PropertiesToLoad.Add("distinguishedName");
 
-                sResults = ADSrec.FindAll();
+                sResults = searcher.FindAll();
                 SearchResult sRow;
 
                 if (sResults != null)
@@ -414,8 +414,8 @@ namespace Sytaro.ActiveDirectory
             finally
             {
                 if (sResults != null) sResults.Dispose();
-                if (ADSrec != null) ADSrec.Dispose();
-                if (Distinct != null) Distinct.Dispose();
+                if (searcher != null) searcher.Dispose();
+                if (directoryEntry != null) directoryEntry.Dispose();
             }
 
             return groups;
