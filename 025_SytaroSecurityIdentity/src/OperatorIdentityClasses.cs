@@ -195,12 +195,12 @@ namespace Sytaro.Security.Identity
             IOperatorOrganizationRepository repo = _removableRepositoryFactory.GetRepository<IOperatorOrganizationRepository>();
             OperatorOrganization operatorOrganization = repo.GetByOrganizationGuid(context, organizationGuid);
 
-            OrganizationOperatorUser ooou = new OrganizationOperatorUser();
-            ooou.OperatorOrganizationId = operatorOrganization.OperatorOrganizationId;
-            ooou.OperatorUserId = operatorUserId;
+            OrganizationOperatorUser organizationOperatorUser = new OrganizationOperatorUser();
+            organizationOperatorUser.OperatorOrganizationId = operatorOrganization.OperatorOrganizationId;
+            organizationOperatorUser.OperatorUserId = operatorUserId;
 
-            IOrganizationOperatorUserRepository ooouRepo = _removableRepositoryFactory.GetRepository<IOrganizationOperatorUserRepository>();
-            ooouRepo.AddUpdate(context, ooou);
+            IOrganizationOperatorUserRepository organizationOperatorUserRepository = _removableRepositoryFactory.GetRepository<IOrganizationOperatorUserRepository>();
+            organizationOperatorUserRepository.AddUpdate(context, organizationOperatorUser);
 
             // Saves every pending change on the shared context, not only this membership.
             base.Context.SaveChanges();
@@ -213,10 +213,10 @@ namespace Sytaro.Security.Identity
             IOperatorOrganizationRepository repo = _removableRepositoryFactory.GetRepository<IOperatorOrganizationRepository>();
             OperatorOrganization operatorOrganization = repo.GetByOrganizationGuid(context, organizationGuid);
 
-            IOrganizationOperatorUserRepository ooouRepo = _removableRepositoryFactory.GetRepository<IOrganizationOperatorUserRepository>();
+            IOrganizationOperatorUserRepository organizationOperatorUserRepository = _removableRepositoryFactory.GetRepository<IOrganizationOperatorUserRepository>();
             // Same lookup as above: a GUID with no organization throws before the removal is
             // saved.
-            ooouRepo.RemoveFromOrganization(context, operatorOrganization.OperatorOrganizationId, operatorUserId);
+            organizationOperatorUserRepository.RemoveFromOrganization(context, operatorOrganization.OperatorOrganizationId, operatorUserId);
 
             base.Context.SaveChanges();
         }
