@@ -1391,11 +1391,11 @@ namespace Sytaro.ServiceHost
                 base.OnCustomCommand(command);
                 // Custom service control codes: 200 runs a database backup and 201 runs a
                 // directory sync, both on the service control thread.
-                if (command == 200)
+                if (command == (int)CustomServiceCommands.BackupDatabase)
                 {
                     Program.RunDatabaseBackup();
                 }
-                if(command == 201)
+                if(command == (int)CustomServiceCommands.SyncActiveDirectory)
                 {                    
                     Program.SyncActiveDirectory();
                 }
