@@ -46,9 +46,9 @@ namespace Sytaro.Core.Data
                     MessageProperties properties = OperationContext.Current.IncomingMessageProperties;
                     // The as cast gives null if the property has another type; the dereference
                     // then throws and the catch returns an empty string.
-                    RemoteEndpointMessageProperty endpointLoadBalancer = properties[RemoteEndpointMessageProperty.Name]
+                    RemoteEndpointMessageProperty remoteEndpoint = properties[RemoteEndpointMessageProperty.Name]
                         as RemoteEndpointMessageProperty;
-                    return endpointLoadBalancer.Address;
+                    return remoteEndpoint.Address;
                 }
             }
             catch( Exception )
