@@ -564,10 +564,10 @@ namespace Sytaro.Data.Migrations
             // This runs even when nothing was moved. Every default schedule in any organisation is
             // forced back to shared, so turning sharing off on a default does not survive the next
             // seed.
-            var items2 = context.TimeSchedules.Where(x => x.IsDefault && x.ShareWithChildrenOrgs == false).ToList();
-            if (items2.Any())
+            var unsharedDefaults = context.TimeSchedules.Where(x => x.IsDefault && x.ShareWithChildrenOrgs == false).ToList();
+            if (unsharedDefaults.Any())
             {
-                items2.ForEach(x => x.ShareWithChildrenOrgs = true);
+                unsharedDefaults.ForEach(x => x.ShareWithChildrenOrgs = true);
                 config.Log(new LogEntry(LoggingEventType.Information, $"CommonModelContext:Seed/Migrate - Forcing default Time Schedules to be shared"));
                 context.SaveChanges();
             }
@@ -594,10 +594,10 @@ namespace Sytaro.Data.Migrations
 
             // Same rule for calendars: a default calendar is always made shared again on the next
             // seed.
-            var items2 = context.Calendars.Where(x => x.IsDefault && x.ShareWithChildrenOrgs == false).ToList();
-            if (items2.Any())
+            var unsharedDefaults = context.Calendars.Where(x => x.IsDefault && x.ShareWithChildrenOrgs == false).ToList();
+            if (unsharedDefaults.Any())
             {
-                items2.ForEach(x => x.ShareWithChildrenOrgs = true);
+                unsharedDefaults.ForEach(x => x.ShareWithChildrenOrgs = true);
                 config.Log(new LogEntry(LoggingEventType.Information, $"CommonModelContext:Seed/Migrate - Forcing default Calendar to be shared"));
                 context.SaveChanges();
             }
