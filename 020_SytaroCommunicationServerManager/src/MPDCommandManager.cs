@@ -594,7 +594,7 @@ namespace Sytaro.Communication.Server.Managers
                     foreach (Models.AcsMpd.AuditInfo auditInfo in pushAuditInfoCommand.AuditInfos)
                     {
                         int bundleCount = auditInfo.AuditLogBundles.Count();
-                        int doorId = (int)Convert.ToInt32(auditInfo.LockId);
+                        int doorId = Convert.ToInt32(auditInfo.LockId);
 
                         // Bundle Number is Critically Important. More than likely the bundles will be received in order on the front end
                         // but we absolutely need to be sure that the bundles are processed in order. It"s impossible to know if the last bundle is still being

@@ -292,7 +292,7 @@ namespace Sytaro.Communication.Server.Managers {
         ulong utcMillis = DateHelper.GetMillisFromEpochUlong(utcTime);
         var lockStatus = new LockStatus {
           LockId = returnedLockInfo.DoorNumber.Number,
-          BatteryPowerRemaining = (uint)returnedLockInfo.BatteryLevel,
+          BatteryPowerRemaining = returnedLockInfo.BatteryLevel,
           FirmwareVersion = returnedLockInfo.FirmwareVersion,
           LastSynchronizedDateTime = utcMillis,
           LockBundleVersion = returnedLockInfo.LockBundleVersion,

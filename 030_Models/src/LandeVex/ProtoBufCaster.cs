@@ -1103,75 +1103,75 @@ namespace LandeVex
                 case ValidAccess.Access:
                     // The 0xFFFFFF mask keeps the detail within the 3 bytes copied below, because
                     // the 4th byte of the converted value is discarded.
-                    eventTypeB4toB0Int = (UInt32) (SytaroEvent.EVENT_VALID_ACCESS & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALID_ACCESS & 0XFFFFFF;
                     break;
                 case ValidAccess.Entry:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALID_ENTRY & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALID_ENTRY & 0XFFFFFF;
                     break;
-                case ValidAccess.Exit:                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALID_EXIT & 0XFFFFFF);
+                case ValidAccess.Exit:                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALID_EXIT & 0XFFFFFF;
                     break;
                 case ValidAccess.AccessUnderDuress:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALID_ACCESS_UNDER_DURESS & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALID_ACCESS_UNDER_DURESS & 0XFFFFFF;
                     break;
                 case ValidAccess.EntryUnderDuress:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALID_ENTRY_UNDER_DURESS & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALID_ENTRY_UNDER_DURESS & 0XFFFFFF;
                     break;
                 case ValidAccess.ExitUnderDuress:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALID_EXIT_UNDER_DURESS & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALID_EXIT_UNDER_DURESS & 0XFFFFFF;
                     break;
                 case ValidAccess.AccessUnderLockdown:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALID_ACCESS_UNDER_LOCKDOWN & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALID_ACCESS_UNDER_LOCKDOWN & 0XFFFFFF;
                     break;
                 case ValidAccess.EntryUnderLockdown:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALID_ENTRY_UNDER_LOCKDOWN & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALID_ENTRY_UNDER_LOCKDOWN & 0XFFFFFF;
                     break;
                 case ValidAccess.ExitUnderLockdown:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALID_EXIT_UNDER_LOCKDOWN & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALID_EXIT_UNDER_LOCKDOWN & 0XFFFFFF;
                     break;
                 case ValidAccess.AccessUnderDuressDuringLockdown:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALID_ACCESS_UNDER_DURESS_DURING_LOCKDOWN & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALID_ACCESS_UNDER_DURESS_DURING_LOCKDOWN & 0XFFFFFF;
                     break;
                 case ValidAccess.EntryUnderDuressDuringLockdown:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALID_ENTRY_UNDER_DURESS_DURING_LOCKDOWN & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALID_ENTRY_UNDER_DURESS_DURING_LOCKDOWN & 0XFFFFFF;
                     break;
                 case ValidAccess.ExitUnderDuressDuringLockdown:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALID_EXIT_UNDER_DURESS_DURING_LOCKDOWN & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALID_EXIT_UNDER_DURESS_DURING_LOCKDOWN & 0XFFFFFF;
                     break;
                 case ValidAccess.ToggleUnlocked:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_TOGGLE_UNLOCK & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_TOGGLE_UNLOCK & 0XFFFFFF;
                     break;
                 case ValidAccess.ToggleLocked:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_TOGGLE_LOCKED & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_TOGGLE_LOCKED & 0XFFFFFF;
                     break;
                 case ValidAccess.MechanicalKeyAccess:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_MECHANICAL_KEY_ACCESS & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_MECHANICAL_KEY_ACCESS & 0XFFFFFF;
                     break;
                 case ValidAccess.LockdownInitiated:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCKDOWN_INITIATED & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCKDOWN_INITIATED & 0XFFFFFF;
                     break;
                 case ValidAccess.LockdownCanceled:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCKDOWN_CANCELED & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCKDOWN_CANCELED & 0XFFFFFF;
                     break;
                 case ValidAccess.UnknownValidAccessB17:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALIDACCESS_RFU_B17 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALIDACCESS_RFU_B17 & 0XFFFFFF;
                     break;
                 case ValidAccess.UnknownValidAccessB18:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALIDACCESS_RFU_B18 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALIDACCESS_RFU_B18 & 0XFFFFFF;
                     break;
                 case ValidAccess.UnknownValidAccessB19:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALIDACCESS_RFU_B19 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALIDACCESS_RFU_B19 & 0XFFFFFF;
                     break;
                 case ValidAccess.UnknownValidAccessB20:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALIDACCESS_RFU_B20 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALIDACCESS_RFU_B20 & 0XFFFFFF;
                     break;
                 case ValidAccess.UnknownValidAccessB21:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALIDACCESS_RFU_B21 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALIDACCESS_RFU_B21 & 0XFFFFFF;
                     break;
                 case ValidAccess.UnknownValidAccessB22:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALIDACCESS_RFU_B22 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALIDACCESS_RFU_B22 & 0XFFFFFF;
                     break;
                 case ValidAccess.UnknownValidAccessB23:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_VALIDACCESS_RFU_B23 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_VALIDACCESS_RFU_B23 & 0XFFFFFF;
                     break;
             }
 
@@ -1195,76 +1195,76 @@ namespace LandeVex
             switch (invalidAccessType)
             {
                 case InvalidAccess.CardFormatNotSupported:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CARD_FORMAT_NOT_SUPPORTED & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CARD_FORMAT_NOT_SUPPORTED & 0XFFFFFF;
                     break;
                 case InvalidAccess.InvalidSystemId:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALID_SYSTEM_ID & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALID_SYSTEM_ID & 0XFFFFFF;
                     break;
                 case InvalidAccess.CredentialNotOnLockPermissionsTable:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CREDENTIAL_NOT_ON_LOCK_PERMISSIONS_TABLE & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CREDENTIAL_NOT_ON_LOCK_PERMISSIONS_TABLE & 0XFFFFFF;
                     break;
                 case InvalidAccess.AntipassbackViolation:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_ANTIPASSBACK_VIOLATION & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_ANTIPASSBACK_VIOLATION & 0XFFFFFF;
                     break;
                 case InvalidAccess.CredentialNotYetActivated:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CREDENTIAL_NOT_YET_ACTIVATED & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CREDENTIAL_NOT_YET_ACTIVATED & 0XFFFFFF;
                     break;
                 case InvalidAccess.CredentialHasExpired:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CREDENTIAL_HAS_EXPIRED & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CREDENTIAL_HAS_EXPIRED & 0XFFFFFF;
                     break;
                 case InvalidAccess.RevalidationPeriodHasExpired:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_REVALIDATION_PERIOD_HAS_EXPIRED & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_REVALIDATION_PERIOD_HAS_EXPIRED & 0XFFFFFF;
                     break;
                 case InvalidAccess.NoAccessGrantedToThisDoor:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_NO_ACCESS_GRANTED_TO_THIS_DOOR & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_NO_ACCESS_GRANTED_TO_THIS_DOOR & 0XFFFFFF;
                     break;
                 case InvalidAccess.AccessNotPermittedAtTimeOfPresentation:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_ACCESS_NOT_PERMITTED_AT_TIME_OF_PRESENTATION & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_ACCESS_NOT_PERMITTED_AT_TIME_OF_PRESENTATION & 0XFFFFFF;
                     break;
                 case InvalidAccess.RepeatedInvalidAttempts:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_REPEATED_INVALID_ATTEMPTS & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_REPEATED_INVALID_ATTEMPTS & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB10:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B10 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B10 & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB11:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B11 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B11 & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB12:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B12 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B12 & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB13:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B13 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B13 & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB14:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B14 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B14 & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB15:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B15 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B15 & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB16:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B16 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B16 & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB17:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B17 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B17 & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB18:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B18 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B18 & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB19:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B19 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B19 & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB20:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B20 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B20 & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB21:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B21 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B21 & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB22:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B22 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B22 & 0XFFFFFF;
                     break;
                 case InvalidAccess.UnknownInvalidAccessB23:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_INVALIDACCESS_RFU_B23 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_INVALIDACCESS_RFU_B23 & 0XFFFFFF;
                     break;
             }
 
@@ -1286,78 +1286,78 @@ namespace LandeVex
             switch (contactPointType)
             {
                 case ContactPoint.RexActive:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_REX_ACTIVE & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_REX_ACTIVE & 0XFFFFFF;
                     break;
                 case ContactPoint.RexSecure:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_REX_SECURE & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_REX_SECURE & 0XFFFFFF;
                     break;
                 case ContactPoint.RexFaultShort:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_REX_FAULT_SHORT & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_REX_FAULT_SHORT & 0XFFFFFF;
                     break;
                 case ContactPoint.RexFaultOpen:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_REX_FAULT_OPEN & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_REX_FAULT_OPEN & 0XFFFFFF;
                     break;
                 case ContactPoint.DodActive:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOD_ACTIVE & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOD_ACTIVE & 0XFFFFFF;
                     break;
                 case ContactPoint.DodSecure:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOD_SECURE & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOD_SECURE & 0XFFFFFF;
                     break;
                 case ContactPoint.DodFaultShort:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOD_FAULT_SHORT & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOD_FAULT_SHORT & 0XFFFFFF;
                     break;
                 case ContactPoint.DodFaultOpen:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOD_FAULT_OPEN & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOD_FAULT_OPEN & 0XFFFFFF;
                     break;
                 case ContactPoint.TamperSecure:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_TAMPER_SECURE & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_TAMPER_SECURE & 0XFFFFFF;
                     break;
                 case ContactPoint.TamperActive:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_TAMPER_ACTIVE & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_TAMPER_ACTIVE & 0XFFFFFF;
                     break;
                 // EgressDetected is written using the bit-10 constant, which ParseEventUnion maps
                 // back to EgressDetected.
                 case ContactPoint.EgressDetected:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B10 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B10 & 0XFFFFFF;
                     break;
                 case ContactPoint.UnknownContactPointB11:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B11 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B11 & 0XFFFFFF;
                     break;
                 case ContactPoint.UnknownContactPointB12:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B12 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B12 & 0XFFFFFF;
                     break;
                 case ContactPoint.UnknownContactPointB13:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B13 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B13 & 0XFFFFFF;
                     break;
                 case ContactPoint.UnknownContactPointB14:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B14 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B14 & 0XFFFFFF;
                     break;
                 case ContactPoint.UnknownContactPointB15:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B15 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B15 & 0XFFFFFF;
                     break;
                 case ContactPoint.UnknownContactPointB16:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B16 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B16 & 0XFFFFFF;
                     break;
                 case ContactPoint.UnknownContactPointB17:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B17 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B17 & 0XFFFFFF;
                     break;
                 case ContactPoint.UnknownContactPointB18:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B18 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B18 & 0XFFFFFF;
                     break;
                 case ContactPoint.UnknownContactPointB19:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B19 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B19 & 0XFFFFFF;
                     break;
                 case ContactPoint.UnknownContactPointB20:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B20 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B20 & 0XFFFFFF;
                     break;
                 case ContactPoint.UnknownContactPointB21:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B21 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B21 & 0XFFFFFF;
                     break;
                 case ContactPoint.UnknownContactPointB22:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B22 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B22 & 0XFFFFFF;
                     break;
                 case ContactPoint.UnknownContactPointB23:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CONTACT_RFU_B23 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CONTACT_RFU_B23 & 0XFFFFFF;
                     break;
             }
 
@@ -1379,79 +1379,79 @@ namespace LandeVex
             switch (lockEventType)
             {
                 case LockEvent.PowerOnReset:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_POWER_ON_RESET & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_POWER_ON_RESET & 0XFFFFFF;
                     break;
                 case LockEvent.FactoryDefaultReset:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_FACTORY_DEFAULT_RESET & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_FACTORY_DEFAULT_RESET & 0XFFFFFF;
                     break;
                 case LockEvent.LockParametersProgrammableViaBle:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_PARAMETERS_PROGRAMMABLE_VIA_BLE & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_PARAMETERS_PROGRAMMABLE_VIA_BLE & 0XFFFFFF;
                     break;
                 case LockEvent.LockDatabaseProgrammableViaBle:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_DATABASE_PROGRAMMABLE_VIA_BLE & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_DATABASE_PROGRAMMABLE_VIA_BLE & 0XFFFFFF;
                     break;
                 case LockEvent.LockProgramCodeFlashed:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_PROGRAM_CODE_FLASHED & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_PROGRAM_CODE_FLASHED & 0XFFFFFF;
                     break;
                 case LockEvent.LowBatteryWarning:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOW_BATTERY_WARNING & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOW_BATTERY_WARNING & 0XFFFFFF;
                     break;
                 case LockEvent.CriticalBatteryWarning:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_CRITICAL_BATTERY_WARNING & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_CRITICAL_BATTERY_WARNING & 0XFFFFFF;
                     break;
                 case LockEvent.BatteryFailureFailAsIs:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_BATTERY_FAILURE_FAIL_AS_IS & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_BATTERY_FAILURE_FAIL_AS_IS & 0XFFFFFF;
                     break;
                 case LockEvent.BatteryFailureFailSecure:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_BATTERY_FAILURE_FAIL_SECURE & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_BATTERY_FAILURE_FAIL_SECURE & 0XFFFFFF;
                     break;
                 case LockEvent.BatteryFailureFailSafe:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_BATTERY_FAILURE_FAIL_SAFE & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_BATTERY_FAILURE_FAIL_SAFE & 0XFFFFFF;
                     break;
                 case LockEvent.BatteriesReplaced:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_BATTERIES_REPLACED & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_BATTERIES_REPLACED & 0XFFFFFF;
                     break;
                 // EventReaderCommTimeout is written using EVENT_READER_COMM_TIMEOUT.
                 // ParseEventUnion has no branch for that constant, so it reads back as whichever
                 // lock event its bit matches first, or it logs the unknown-event message.
                 case LockEvent.EventReaderCommTimeout:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_READER_COMM_TIMEOUT & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_READER_COMM_TIMEOUT & 0XFFFFFF;
                     break;
                 case LockEvent.DeadboltLockedDoor:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_DEADBOLT_LOCKED_DOOR & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_DEADBOLT_LOCKED_DOOR & 0XFFFFFF;
                     break;
                 case LockEvent.DeadboltUnlockedDoor:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_DEADBOLT_UNLOCKED_DOOR & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_DEADBOLT_UNLOCKED_DOOR & 0XFFFFFF;
                     break;
                 case LockEvent.UnknownLockEventB14:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_RFU_B14 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_RFU_B14 & 0XFFFFFF;
                     break;
                 case LockEvent.UnknownLockEventB15:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_RFU_B15 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_RFU_B15 & 0XFFFFFF;
                     break;
                 case LockEvent.UnknownLockEventB16:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_RFU_B16 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_RFU_B16 & 0XFFFFFF;
                     break;
                 case LockEvent.UnknownLockEventB17:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_RFU_B17 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_RFU_B17 & 0XFFFFFF;
                     break;
                 case LockEvent.UnknownLockEventB18:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_RFU_B18 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_RFU_B18 & 0XFFFFFF;
                     break;
                 case LockEvent.UnknownLockEventB19:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_RFU_B19 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_RFU_B19 & 0XFFFFFF;
                     break;
                 case LockEvent.UnknownLockEventB20:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_RFU_B20 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_RFU_B20 & 0XFFFFFF;
                     break;
                 case LockEvent.UnknownLockEventB21:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_RFU_B21 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_RFU_B21 & 0XFFFFFF;
                     break;
                 case LockEvent.UnknownLockEventB22:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_RFU_B22 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_RFU_B22 & 0XFFFFFF;
                     break;
                 case LockEvent.UnknownLockEventB23:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_LOCK_RFU_B23 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_LOCK_RFU_B23 & 0XFFFFFF;
                     break;
             }
 
@@ -1473,76 +1473,76 @@ namespace LandeVex
             switch (commType)
             {
                 case Communications.CommunicationLostToSytaroHost:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_LOST_TO_SYTARO_HOST & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_LOST_TO_SYTARO_HOST & 0XFFFFFF;
                     break;
                 case Communications.CommunicationRestoredToSytaroHost:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RESTORED_TO_SYTARO_HOST & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RESTORED_TO_SYTARO_HOST & 0XFFFFFF;
                     break;
                 case Communications.CommunicationLostToReader:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_LOST_TO_READER & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_LOST_TO_READER & 0XFFFFFF;
                     break;
                 case Communications.CommunicationRestoredToReader:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RESTORED_TO_READER & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RESTORED_TO_READER & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB4:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B4 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B4 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB5:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B5 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B5 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB6:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B6 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B6 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB7:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B7 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B7 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB8:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B8 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B8 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB9:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B9 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B9 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB10:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B10 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B10 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB11:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B11 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B11 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB12:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B12 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B12 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB13:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B13 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B13 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB14:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B14 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B14 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB15:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B15 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B15 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB16:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B16 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B16 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB17:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B17 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B17 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB18:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B18 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B18 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB19:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B19 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B19 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB20:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B20 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B20 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB21:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B21 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B21 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB22:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B22 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B22 & 0XFFFFFF;
                     break;
                 case Communications.UnknownCommunicationB23:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_COMMUNICATION_RFU_B23 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_COMMUNICATION_RFU_B23 & 0XFFFFFF;
                     break;
             }
 
@@ -1564,76 +1564,76 @@ namespace LandeVex
             switch (doorAlert)
             {
                 case DoorAlert.DoorHeldOpen:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_HELD_OPEN & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_HELD_OPEN & 0XFFFFFF;
                     break;
                 case DoorAlert.DoorHeldOpenCancel:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_HELD_OPEN_CANCEL & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_HELD_OPEN_CANCEL & 0XFFFFFF;
                     break;
                 case DoorAlert.DoorForcedOpen:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_FORCED_OPEN & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_FORCED_OPEN & 0XFFFFFF;
                     break;
                 case DoorAlert.DoorForcedOpenCancel:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_FORCED_OPEN_CANCEL & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_FORCED_OPEN_CANCEL & 0XFFFFFF;
                     break;
                 case DoorAlert.EnclosureTamperOpen:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_ENCLOSURE_TAMPER_OPEN & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_ENCLOSURE_TAMPER_OPEN & 0XFFFFFF;
                     break;
                 case DoorAlert.EnclosureTamperClosed:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_ENCLOSURE_TAMPER_CLOSED & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_ENCLOSURE_TAMPER_CLOSED & 0XFFFFFF;
                     break;
                 case DoorAlert.RexDuringLockdown:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_REX_DURING_LOCKDOWN & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_REX_DURING_LOCKDOWN & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB7:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B7 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B7 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB8:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B8 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B8 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB9:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B9 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B9 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB10:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B10 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B10 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB11:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B11 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B11 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB12:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B12 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B12 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB13:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B13 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B13 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB14:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B14 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B14 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB15:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B15 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B15 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB16:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B16 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B16 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB17:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B17 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B17 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB18:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B18 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B18 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB19:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B19 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B19 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB20:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B20 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B20 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB21:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B21 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B21 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB22:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B22 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B22 & 0XFFFFFF;
                     break;
                 case DoorAlert.UnknownDoorAlertB23:
-                    eventTypeB4toB0Int = (UInt32)(SytaroEvent.EVENT_DOOR_ALERT_RFU_B23 & 0XFFFFFF);
+                    eventTypeB4toB0Int = SytaroEvent.EVENT_DOOR_ALERT_RFU_B23 & 0XFFFFFF;
                     break;
             }
 
