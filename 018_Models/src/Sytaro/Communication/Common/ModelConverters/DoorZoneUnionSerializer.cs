@@ -12,7 +12,7 @@ namespace Sytaro.Communication.Common.ModelConverters
         public const int LENGTH = 4;
         public override byte[] Serialize(DoorZoneUnion doorZoneUnion)
         {
-            byte[] bytes = new byte[4];
+            byte[] bytes = new byte[LENGTH];
 
             //shift left one to make room for the one bit declaring Door/Zone
             uint n = doorZoneUnion.Number << 1;

@@ -63,8 +63,8 @@ namespace Sytaro.Communication.Common.ModelConverters
             index += SYSTEM_ID_LENGTH;
 
             // Door Number
-            mpdLockInfo.DoorNumber = new DoorZoneUnionSerializer().Deserialize(bytes.Skip(index).Take(4).ToArray());
-            index += 4;
+            mpdLockInfo.DoorNumber = new DoorZoneUnionSerializer().Deserialize(bytes.Skip(index).Take(DoorZoneUnionSerializer.LENGTH).ToArray());
+            index += DoorZoneUnionSerializer.LENGTH;
 
             // Installation Date
             mpdLockInfo.InstallationDate = new global::Models.Shared.DateTime()
@@ -93,14 +93,14 @@ namespace Sytaro.Communication.Common.ModelConverters
             // Current Door Time
             mpdLockInfo.CurrentDateTime = new global::Models.Shared.DateTime()
             {
-                UnixDateTime = LandeVex.SytaroDateConverter.DateTimeToUnix(bytes.Skip(index).Take(8).ToArray())
+                UnixDateTime = LandeVex.SytaroDateConverter.DateTimeToUnix(bytes.Skip(index).Take(DATE_TIME_LENGTH).ToArray())
             };
             index += DATE_TIME_LENGTH;
 
             // Current UTC Time
             mpdLockInfo.CurrentDateTimeUTC = new global::Models.Shared.DateTime()
             {
-                UnixDateTime = LandeVex.SytaroDateConverter.DateTimeToUnix(bytes.Skip(index).Take(8).ToArray())
+                UnixDateTime = LandeVex.SytaroDateConverter.DateTimeToUnix(bytes.Skip(index).Take(DATE_TIME_LENGTH).ToArray())
             };
             index += DATE_TIME_LENGTH;
             
