@@ -435,8 +435,7 @@ namespace Sytaro.Communication.Server.Managers
                 // null.
                 if (sendSuccess)
                 {
-                    var logFiles = getLogFilesResponse.LogFile.ToList();
-                    return logFiles;
+                    return getLogFilesResponse.LogFile.ToList();
                 }
             }
 

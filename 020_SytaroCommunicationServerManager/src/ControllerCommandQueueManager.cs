@@ -68,8 +68,7 @@ namespace Sytaro.Communication.Server.Managers
         public bool HasQueuedUnlockMessageForDoor(int doorId)
         {
             var queuedMessagesForDoor = GetQueuedMessagesForDoor(doorId).Where(x=>x.IsMessageUnionOfType<UnlockQM>());
-            bool returnValue=   queuedMessagesForDoor.Any();
-            return returnValue;
+            return queuedMessagesForDoor.Any();
         }
 
         public Task<bool> QueueUnlockDoorAsync(ISourceContext sourceContext, int doorId, int priority = 2, DateTime? queueExpiration = null, Guid? messageId = null)
@@ -314,8 +313,7 @@ namespace Sytaro.Communication.Server.Managers
         private IList<ControllerQueueMessage> GetQueuedMessagesForDoor(int doorId, bool includeIsStarted = true)
         {
 
-            var queuedMessagesForDoor = _queue.GetQueue().Where(j => j.Message.IsMessageForDoor(doorId) && (includeIsStarted || !j.IsStarted)).Select(x=>x.Message).ToList();
-            return queuedMessagesForDoor;
+            return _queue.GetQueue().Where(j => j.Message.IsMessageForDoor(doorId) && (includeIsStarted || !j.IsStarted)).Select(x=>x.Message).ToList();
 
         }
 

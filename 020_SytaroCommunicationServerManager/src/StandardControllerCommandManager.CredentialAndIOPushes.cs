@@ -500,8 +500,7 @@ namespace Sytaro.Communication.Server.Managers
         private byte[] GetDefaultOutputsConfig()
         {
             byte defaultState = (byte)DoorOutputState.Room;
-            byte[] ioConfigOutputStates = Enumerable.Repeat(defaultState, 30).ToArray();
-            return ioConfigOutputStates;
+            return Enumerable.Repeat(defaultState, 30).ToArray();
         }
 
         /// <summary>

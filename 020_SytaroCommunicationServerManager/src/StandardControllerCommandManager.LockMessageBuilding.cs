@@ -141,8 +141,7 @@ namespace Sytaro.Communication.Server.Managers
             var stimuliBundleEncrypted = Cryptography.Encrypt(stimuliBundleSerialized, acsKeyBytes);
             messageUnion.Bundle = Google.Protobuf.ByteString.CopyFrom(stimuliBundleEncrypted);
             var messageUnionSerializer = new Communication.Common.ModelConverters.MessageUnionSerializer();
-            var result = messageUnionSerializer.Serialize(messageUnion);
-            return result;
+            return messageUnionSerializer.Serialize(messageUnion);
         }
 
         /// <summary>
@@ -163,8 +162,7 @@ namespace Sytaro.Communication.Server.Managers
             messageUnion.Bundle = Google.Protobuf.ByteString.CopyFrom(mpdRequestSerializer.Serialize(mpdRequest));
             var messageUnionSerializer = new Communication.Common.ModelConverters.MessageUnionSerializer();
 
-            var result = messageUnionSerializer.Serialize(messageUnion);
-            return result;
+            return messageUnionSerializer.Serialize(messageUnion);
         }
 
         private byte[] buildLockRequestAuditsMessageUnionBytes()
@@ -181,8 +179,7 @@ namespace Sytaro.Communication.Server.Managers
             messageUnion.Bundle = Google.Protobuf.ByteString.CopyFrom(mpdRequestSerializer.Serialize(mpdRequest));
             var messageUnionSerializer = new Communication.Common.ModelConverters.MessageUnionSerializer();
 
-            var result = messageUnionSerializer.Serialize(messageUnion);
-            return result;
+            return messageUnionSerializer.Serialize(messageUnion);
         }
 
         /// <summary>
@@ -203,8 +200,7 @@ namespace Sytaro.Communication.Server.Managers
             messageUnion.Bundle = Google.Protobuf.ByteString.CopyFrom(mpdRequestSerializer.Serialize(mpdRequest));
             var messageUnionSerializer = new Communication.Common.ModelConverters.MessageUnionSerializer();
 
-            var result = messageUnionSerializer.Serialize(messageUnion);
-            return result;
+            return messageUnionSerializer.Serialize(messageUnion);
         }
 
         /// <summary>
@@ -482,7 +478,6 @@ namespace Sytaro.Communication.Server.Managers
                                               lockMessageBundles,
                                               AcsController.LockMessage.Types.LockMessageType.LmLockConfig,
                                               true);
-            var aa = lockMessage;
             return lockMessage;
         }
         #endregion

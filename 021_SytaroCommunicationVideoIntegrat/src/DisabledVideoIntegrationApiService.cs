@@ -19,8 +19,7 @@ namespace Sytaro.Communication.VideoIntegration
 
         public IEnumerable<Models.ViCamera> GetCameras()
         {
-            IEnumerable<Models.ViCamera> cameras = new List<Models.ViCamera>();
-            return cameras;
+            return new List<Models.ViCamera>();
         }
 
         public bool PostGenericEvent(

@@ -103,13 +103,11 @@ namespace LandeVex {
 
         public static byte[] GetDerivedKey(string cardKeyString, byte[] cryptoCredentialId) {
             var cardKey = GetKeyBytes(cardKeyString);
-            var derivedKey = GetDerivedKey(cardKey, cryptoCredentialId);
-            return derivedKey;
+            return GetDerivedKey(cardKey, cryptoCredentialId);
         }
 
         public static byte[] GetDerivedKey(byte[] cardKey, byte[] cryptoCredentialId) {
-            var derivedKey = AESCMAC_WL(cardKey, cryptoCredentialId);
-            return derivedKey;
+            return AESCMAC_WL(cardKey, cryptoCredentialId);
         }
 
         public static byte[] GetKeyBytes(string keyString) {

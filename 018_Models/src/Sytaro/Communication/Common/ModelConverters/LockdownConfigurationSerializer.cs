@@ -14,8 +14,7 @@ namespace Sytaro.Communication.Common.ModelConverters
 
         public override byte[] Serialize(LockdownConfiguration message)
         {
-            byte[] bytes = new byte[] { this.SerializeToByte(message) };
-            return bytes;
+            return new byte[] { this.SerializeToByte(message) };
         }
 
         public override LockdownConfiguration Deserialize(byte[] bytes)
