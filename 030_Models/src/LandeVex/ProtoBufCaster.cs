@@ -145,15 +145,15 @@ namespace LandeVex
 
             card.User = new User();
             card.User.FormatVersion = userFile.ElementAt(0);
-            card.User.SystemId = ByteString.CopyFrom(userFile.GetRange(1, 16).ToArray());
-            card.User.EncodedId = ByteString.CopyFrom(userFile.GetRange(17, 8).ToArray());
+            card.User.SystemId = ByteString.CopyFrom(userFile.GetRange(1, SYSTEM_ID_LENGTH).ToArray());
+            card.User.EncodedId = ByteString.CopyFrom(userFile.GetRange(17, ENCODED_ID_LENGTH).ToArray());
             card.User.OidBitCount = userFile.ElementAt(25);
-            card.User.Oid = ByteString.CopyFrom(userFile.GetRange(26, 16).ToArray());
+            card.User.Oid = ByteString.CopyFrom(userFile.GetRange(26, OID_LENGTH).ToArray());
             card.User.ActivationDate = new Models.Shared.DateTime();
-            card.User.ActivationDate.UnixDateTime = SytaroDateConverter.DateTimeToUnix(userFile.GetRange(42, 8).ToArray());
+            card.User.ActivationDate.UnixDateTime = SytaroDateConverter.DateTimeToUnix(userFile.GetRange(42, SytaroDateConverter.LENGTH).ToArray());
             card.User.ExpirationDate = new Models.Shared.DateTime();
-            card.User.ExpirationDate.UnixDateTime = SytaroDateConverter.DateTimeToUnix(userFile.GetRange(50, 8).ToArray());
-            card.User.Pin = ByteString.CopyFrom(userFile.GetRange(58, 4).ToArray());
+            card.User.ExpirationDate.UnixDateTime = SytaroDateConverter.DateTimeToUnix(userFile.GetRange(50, SytaroDateConverter.LENGTH).ToArray());
+            card.User.Pin = ByteString.CopyFrom(userFile.GetRange(58, PIN_LENGTH).ToArray());
         }
 
         /// <summary>
