@@ -462,7 +462,7 @@ namespace Sytaro.Communication.Server.Managers
 
                     if (doorId != null && assignedDoorId != 0 )
                     {
-                        DoorStateChangeCommand command2 = new DoorStateChangeCommand();
+                        DoorStateChangeCommand doorStateChange = new DoorStateChangeCommand();
 
                         // When the advertising data could not be deserialized, no door state event
                         // is raised. The cache was already updated above.
@@ -478,23 +478,23 @@ namespace Sytaro.Communication.Server.Managers
                             // once.
                             if (adv.MomentaryUnlock)
                             {
-                                command2.State = DoorStateChangeCommand.Types.LockState.DscMomentaryUnlock;
+                                doorStateChange.State = DoorStateChangeCommand.Types.LockState.DscMomentaryUnlock;
                             }
                             else if (adv.Lockdown)
                             {
-                                command2.State = DoorStateChangeCommand.Types.LockState.DscLockDown;
+                                doorStateChange.State = DoorStateChangeCommand.Types.LockState.DscLockDown;
                             }
                             else if (adv.DoorUnlocked)
                             {
-                                command2.State = DoorStateChangeCommand.Types.LockState.DscUnlock;
+                                doorStateChange.State = DoorStateChangeCommand.Types.LockState.DscUnlock;
                             }
                             else
                             {
-                                command2.State = DoorStateChangeCommand.Types.LockState.DscLocked;
+                                doorStateChange.State = DoorStateChangeCommand.Types.LockState.DscLocked;
                             }
 
-                            command2.Dps = adv.DoorOpen;
-                            command2.Rex = adv.ActiveREX;
+                            doorStateChange.Dps = adv.DoorOpen;
+                            doorStateChange.Rex = adv.ActiveREX;
 
                             DoorBatteryState battStatus = DoorBatteryState.Normal;
                             if (adv.LowBattery)
@@ -509,7 +509,7 @@ namespace Sytaro.Communication.Server.Managers
                                 battStatus = DoorBatteryState.Critical;
                             }
 
-                            DoorStateNotificationEventArgs eventArgs = getDoorStateEventArgs(controllerGuid, assignedDoorId, command2, battStatus);
+                            DoorStateNotificationEventArgs eventArgs = getDoorStateEventArgs(controllerGuid, assignedDoorId, doorStateChange, battStatus);
                             OnDoorStateEvent(eventArgs);
                         }
 

@@ -81,8 +81,8 @@ namespace Sytaro.Communication.Common.ModelConverters
         private BlockedCard DeserializeBlockedCard(byte[] bytes)
         {
             // An all-zero slot is treated as empty and dropped, so such cards never round-trip.
-            bool ffsEmpty = bytes.All(b => b == 0x00);
-            if (ffsEmpty)
+            bool isEmptySlot = bytes.All(b => b == 0x00);
+            if (isEmptySlot)
             {
                 return null;
             }
