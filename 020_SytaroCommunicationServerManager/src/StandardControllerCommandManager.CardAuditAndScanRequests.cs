@@ -344,8 +344,8 @@ namespace Sytaro.Communication.Server.Managers
                 this.Log(new LogEntry( LoggingEventType.Debug, $"Saving audit log from controller - EventCode: {auditLog.EventCode.GetValueOrDefault(Core.Enums.EventCodes.UNKNOWN_EVENT).EventCodeName}"));
                 
                 // Detect stale credentials from offline lock
-                // Check both the event code AND the door type to ensure we only react to actual 6 events from cryptolock controllers
-                if (auditLog.EventCode.Value.EventCodeNumber == 6 && auditLog.EventCode.Value.EventCodeType == Core.Enums.EventCodeType.INVALID_ACCESS)
+                // Check both the event code AND the door type to ensure we only react to actual REVALIDATION_PERIOD_HAS_EXPIRED events from cryptolock controllers
+                if (auditLog.EventCode.Value.EventCodeNumber == Core.Enums.EventCodes.REVALIDATION_PERIOD_HAS_EXPIRED.EventCodeNumber && auditLog.EventCode.Value.EventCodeType == Core.Enums.EventCodeType.INVALID_ACCESS)
                 {
                     // Get the door to verify it's a cryptolock door
                     Door doorEntity = GetDoor(auditLog.SourceEntityId.Value);
