@@ -32,7 +32,7 @@ namespace Sytaro.Communication.Common.Server
         protected abstract GetLockUpdateInfoResponse GetLockUpdateInfoCommand(string comCode, GetLockUpdateInfoCommand gluic);
         protected abstract GetHasChangesResponse GetHasChangesCommand(string comCode, GetHasChangesCommand ghcc);
         protected abstract GetOperatorSettingsResponse GetOperatorSettingsCommand(string comCode, GetOperatorSettingsCommand gosc);
-        protected abstract GetAllLockIdsResponse GetAllLockIdsCommand(string comCode, GetAllLockIdsCommand gosc);
+        protected abstract GetAllLockIdsResponse GetAllLockIdsCommand(string comCode, GetAllLockIdsCommand galic);
         protected abstract PushAuditInfoResponse PushAuditInfoCommand(string comCode, PushAuditInfoCommand paic);
         /// <summary>
         /// HandleCommand never calls this async form; only PushAuditInfoCommand is reached from
@@ -42,7 +42,7 @@ namespace Sytaro.Communication.Common.Server
         protected abstract GetHasSupportForLockFactoryResetResponse GetHasSupportForLockFactoryResetCommand(string comCode, GetHasSupportForLockFactoryResetCommand command);
         protected abstract PushLockFactoryResetResponse PushLockFactoryResetCommand(string comCode, PushLockFactoryResetCommand resetCommand);
         protected abstract PushLockStatusResponse PushLockStatusCommand(string comCode, PushLockStatusCommand plsc);
-        protected abstract GetHasSupportForCredentialsResponse GetHasSupportForCredentialsCommand(string comCode, GetHasSupportForCredentialsCommand gpcc);
+        protected abstract GetHasSupportForCredentialsResponse GetHasSupportForCredentialsCommand(string comCode, GetHasSupportForCredentialsCommand ghsfcc);
         protected abstract GetPendingCredentialsResponse GetPendingCredentialsCommand(string comCode, GetPendingCredentialsCommand gpcc);
         protected abstract GetCredentialUserInfoResponse GetCredentialUserInfoCommand(string comCode, GetCredentialUserInfoCommand gcic);
         protected abstract GetCardUpdatesResponse GetCardUpdatesCommand(string comCode, GetCardUpdatesCommand gcuc);
@@ -50,7 +50,7 @@ namespace Sytaro.Communication.Common.Server
         protected abstract GetCardUpdatesForPendingCredentialResponse GetCardUpdatesForPendingCredentialCommand(string comCode, GetCardUpdatesForPendingCredentialCommand gcufpcc);
         protected abstract GetUserImageResponse GetUserImageCommand(string comCode, GetUserImageCommand guic);
         protected abstract GetSupportAndClaimsResponse GetSupportAndClaimsCommand(string comCode, GetSupportAndClaimsCommand gsacc);
-        protected abstract GetAllLiteUsersResponse GetAllLiteUsersCommand(string comCode, GetAllLiteUsersCommand gaukvpc);
+        protected abstract GetAllLiteUsersResponse GetAllLiteUsersCommand(string comCode, GetAllLiteUsersCommand galuc);
         protected abstract GetMpdUserResponse GetMpdUserCommand(string comCode, GetMpdUserCommand gmuc);
         protected abstract GetMpdUserImageResponse GetMpdUserImageCommand(string comCode, GetMpdUserImageCommand gmuic);
         protected abstract SaveMpdUserResponse SaveMpdUserCommand(string comCode, SaveMpdUserCommand smuc);
@@ -64,8 +64,8 @@ namespace Sytaro.Communication.Common.Server
         protected abstract RemoveAssignedAccessProfileItemResponse RemoveAssignedAccessProfileItemCommand(string comCode, RemoveAssignedAccessProfileItemCommand raapic);
         protected abstract GetAllLiteGenericItemsResponse GetAllLiteGenericItemsCommand(string comCode, GetAllLiteGenericItemsCommand galgic);
         protected abstract RemoteDoorResponse RemoteDoorCommand(string comCode, RemoteDoorCommand rdc);
-        protected abstract GetRemoteDoorCommandStatusResponse GetRemoteDoorCommandStatusCommand(string comCode, GetRemoteDoorCommandStatusCommand rdc);
-        protected abstract GetDoorStateResponse GetDoorStateCommand(string comCode, GetDoorStateCommand rdc);
+        protected abstract GetRemoteDoorCommandStatusResponse GetRemoteDoorCommandStatusCommand(string comCode, GetRemoteDoorCommandStatusCommand rdcsc);
+        protected abstract GetDoorStateResponse GetDoorStateCommand(string comCode, GetDoorStateCommand gdsc);
         protected abstract GetDoorIsConnectableResponse GetDoorIsConnectableCommand(string comCode, GetDoorIsConnectableCommand gdicc);
         protected abstract GetAllLitePendingControllersResponse GetAllLitePendingControllersCommand(string comCode, GetAllLitePendingControllersCommand galpcc);
         protected abstract GetAllLiteControllersResponse GetAllLiteControllersCommand(string comCode, GetAllLiteControllersCommand galcc);
@@ -73,7 +73,7 @@ namespace Sytaro.Communication.Common.Server
         protected abstract AllowControllerRespResponse AllowControllerRespCommand(string comCode, AllowControllerRespCommand acrc);
         protected abstract BindControllerResponse BindControllerCommand(string comCode, BindControllerCommand bcc);
         protected abstract ReassignControllerResponse ReassignControllerCommand(string comCode, ReassignControllerCommand rcc);
-        protected abstract GetControllerAcsAuthInfoResponse GetControllerAcsAuthInfoCommand(string comCode, GetControllerAcsAuthInfoCommand rcc);
+        protected abstract GetControllerAcsAuthInfoResponse GetControllerAcsAuthInfoCommand(string comCode, GetControllerAcsAuthInfoCommand gcaaic);
 
         /// <summary>
         /// Builds a reply with SystemError status and no encrypted payload.

@@ -524,7 +524,7 @@ namespace Sytaro.Communication.Server.Managers
             return gosr;
         }
 
-        protected override Models.AcsMpd.GetAllLockIdsResponse GetAllLockIdsCommand(string comCode, Models.AcsMpd.GetAllLockIdsCommand gosc)
+        protected override Models.AcsMpd.GetAllLockIdsResponse GetAllLockIdsCommand(string comCode, Models.AcsMpd.GetAllLockIdsCommand galic)
         {
             this.Log(new LogEntry(LoggingEventType.Debug, string.Format("GetAllLockIds called - ComCode {0}", comCode)));
 
@@ -802,7 +802,7 @@ namespace Sytaro.Communication.Server.Managers
             return response;
         }
 
-        protected override Models.AcsMpd.GetHasSupportForCredentialsResponse GetHasSupportForCredentialsCommand(string comCode, Models.AcsMpd.GetHasSupportForCredentialsCommand gpcc)
+        protected override Models.AcsMpd.GetHasSupportForCredentialsResponse GetHasSupportForCredentialsCommand(string comCode, Models.AcsMpd.GetHasSupportForCredentialsCommand ghsfcc)
         {
             var ret = new Models.AcsMpd.GetHasSupportForCredentialsResponse();
             ret.IsSupported = true;
@@ -1511,12 +1511,12 @@ namespace Sytaro.Communication.Server.Managers
             };
         }
 
-        protected override Models.AcsMpd.GetAllLiteUsersResponse GetAllLiteUsersCommand(string comCode, Models.AcsMpd.GetAllLiteUsersCommand gaukvpc)
+        protected override Models.AcsMpd.GetAllLiteUsersResponse GetAllLiteUsersCommand(string comCode, Models.AcsMpd.GetAllLiteUsersCommand galuc)
         {
             OperatorAccess operatorAccess = AssertClaims(comCode, SytaroClaimTypes.MpdClaims.ManageUsers);
 
             Models.AcsMpd.GetAllLiteUsersResponse resp = new Models.AcsMpd.GetAllLiteUsersResponse();
-            resp.Command = gaukvpc;
+            resp.Command = galuc;
 
             List<Guid> orgGuids = operatorAccess.Organizations.Select(x => x.OrganizationGuid).ToList();
 
@@ -1526,7 +1526,7 @@ namespace Sytaro.Communication.Server.Managers
                 this.Log(new LogEntry(LoggingEventType.Debug, "Getting Filtered Users Total"));
 
                 int total = _userManager.GetAllUsersSearchTransform(user => 1,
-                    orgGuids, gaukvpc.NameFilter, false, 0, -1).Count;
+                    orgGuids, galuc.NameFilter, false, 0, -1).Count;
                 resp.FilteredTotal = total;
 
                 this.Log(new LogEntry(LoggingEventType.Debug, $"Filtered Users Total: {total} in {(DateTime.Now- start).TotalMilliseconds} ms"));
@@ -1537,7 +1537,7 @@ namespace Sytaro.Communication.Server.Managers
                 DateTime start = DateTime.Now;
                 this.Log(new LogEntry(LoggingEventType.Debug, "Getting Filtered Users"));
                 var users = _userManager.GetAllUsersSearchTransform(user => new { user.UserId, Name = $"{user.LastName}, {user.FirstName} {user.MiddleName}", user.Email },
-                    orgGuids, gaukvpc.NameFilter, false, gaukvpc.Skip, gaukvpc.Take);
+                    orgGuids, galuc.NameFilter, false, galuc.Skip, galuc.Take);
 
                 foreach (var user in users)
                 {
@@ -2321,11 +2321,11 @@ namespace Sytaro.Communication.Server.Managers
             };
         }
 
-        protected override Models.AcsMpd.GetDoorStateResponse GetDoorStateCommand(string comCode, Models.AcsMpd.GetDoorStateCommand rdc)
+        protected override Models.AcsMpd.GetDoorStateResponse GetDoorStateCommand(string comCode, Models.AcsMpd.GetDoorStateCommand gdsc)
         {
             AssertClaims(comCode, SytaroClaimTypes.CommandActionClaims.ClientMobileEnable);
 
-            DoorStateNotification doorState = _doorStateService.GetDoorStateNotifications().Where(x => x.DoorId == rdc.DoorId).FirstOrDefault();
+            DoorStateNotification doorState = _doorStateService.GetDoorStateNotifications().Where(x => x.DoorId == gdsc.DoorId).FirstOrDefault();
 
             Models.AcsMpd.MpdLockState mpdLockState = Models.AcsMpd.MpdLockState.LsUnknown;
             Models.AcsMpd.MpdLockState mpdMues = Models.AcsMpd.MpdLockState.LsUnknown;
@@ -2339,7 +2339,7 @@ namespace Sytaro.Communication.Server.Managers
             {
                 DoorStateNotification = new Models.AcsMpd.MpdDoorStateNotification
                 {
-                    DoorId = rdc.DoorId,
+                    DoorId = gdsc.DoorId,
                     LockState = mpdLockState,
                     Mues = mpdMues
                 }
