@@ -535,8 +535,7 @@ namespace Sytaro.Communication.Common.Server
 
         private ulong getTime()
         {
-            var now = System.DateTime.UtcNow;
-            return DateHelper.GetMillisFromEpochUlong(now);
+            return DateHelper.GetMillisFromEpochUlong(System.DateTime.UtcNow);
         }
 
 

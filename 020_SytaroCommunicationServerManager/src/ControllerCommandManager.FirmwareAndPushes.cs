@@ -716,9 +716,7 @@ namespace Sytaro.Communication.Server.Managers
             {
                 // Only the first online door of the controller is used. Any other online doors on
                 // the same controller are not sent.
-                var duic = _doorUpdateInfoCacheRepository.GetAsQueryable(accessLayer).Where(d => d.Door.DoorType == Sytaro.Core.Enums.DoorType.Online && d.Door.ControllerId == controller.ControllerId).FirstOrDefault();
-
-                return duic;
+                return _doorUpdateInfoCacheRepository.GetAsQueryable(accessLayer).Where(d => d.Door.DoorType == Sytaro.Core.Enums.DoorType.Online && d.Door.ControllerId == controller.ControllerId).FirstOrDefault();
             }
         }
         internal List<DoorUpdateInfoCache> GetOfflineDoorUpdateInfoCachesForController(Controller controller)
@@ -727,9 +725,7 @@ namespace Sytaro.Communication.Server.Managers
             {
                 // The results are materialized with ToList before the context is disposed, so the
                 // caller gets loaded entities rather than a query bound to a closed context.
-                var duics = _doorUpdateInfoCacheRepository.GetAsQueryable(accessLayer).Where(d => d.Door.DoorType == Sytaro.Core.Enums.DoorType.Offline && d.Door.ControllerId == controller.ControllerId).ToList();
-
-                return duics;
+                return _doorUpdateInfoCacheRepository.GetAsQueryable(accessLayer).Where(d => d.Door.DoorType == Sytaro.Core.Enums.DoorType.Offline && d.Door.ControllerId == controller.ControllerId).ToList();
             }
         }
         private async Task<bool> PushOnlineDoorInfoToControllerAsync(Guid controllerGuid)
@@ -939,9 +935,7 @@ namespace Sytaro.Communication.Server.Managers
 
         private ConnectorConfig GetConnectorConfig()
         {
-            ConnectorConfig cc = GetDefaultConnectorConfig();
-
-            return cc;
+            return GetDefaultConnectorConfig();
         }
 
         private ConnectorConfig GetDefaultConnectorConfig()

@@ -669,9 +669,7 @@ namespace Sytaro.Communication.Server.Managers
 
             // Success is returned for every request type, including unrecognised ones, because the
             // actual push happens later from the pools.
-            var response = new RequestPushResponse() { Response = RequestPushResponse.Types.Response.Success };
-
-            return response;
+            return new RequestPushResponse() { Response = RequestPushResponse.Types.Response.Success };
         }
         #endregion
     }

@@ -236,9 +236,7 @@ namespace Sytaro.Communication.Server.Managers
             var messageUnionEnc = Cryptography.Encrypt(serializedCustomCardMesg, acsKeyBytes);
             messageUnion.Bundle = Google.Protobuf.ByteString.CopyFrom(messageUnionEnc);
             var messageUnionSerializer = new Communication.Common.ModelConverters.MessageUnionSerializer();
-            var result = messageUnionSerializer.Serialize(messageUnion);
-           
-            return result;
+            return messageUnionSerializer.Serialize(messageUnion);
         }
 
         /// <summary>

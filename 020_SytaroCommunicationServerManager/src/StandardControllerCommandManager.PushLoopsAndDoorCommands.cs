@@ -278,9 +278,7 @@ namespace Sytaro.Communication.Server.Managers
             await this.PrepareCache();
 
 
-            CredentialInfo[] infos = GetCredentialInfosForController(controllerGuid);
-            
-            return await DoPushCredentialInfoToControllerAsync(controllerGuid, infos);
+            return await DoPushCredentialInfoToControllerAsync(controllerGuid, GetCredentialInfosForController(controllerGuid));
         }
 
 
@@ -462,9 +460,7 @@ namespace Sytaro.Communication.Server.Managers
 
         private Models.AcsController.ConnectorConfig GetConnectorConfig()
         {
-            Models.AcsController.ConnectorConfig config = GetDefaultConnectorConfig();
-
-            return config;
+            return GetDefaultConnectorConfig();
         }
 
         private Models.AcsController.ConnectorConfig GetDefaultConnectorConfig()

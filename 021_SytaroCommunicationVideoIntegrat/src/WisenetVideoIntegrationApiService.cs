@@ -112,9 +112,7 @@ namespace Sytaro.Communication.VideoIntegration
                     );
                 var result = _client.GetAsync(url).Result;
 
-                var postSuccess = (result.StatusCode == HttpStatusCode.OK);
-
-                return postSuccess;
+                return result.StatusCode == HttpStatusCode.OK;
             }
             catch (Exception e)
             {

@@ -630,9 +630,7 @@ namespace Sytaro.Communication.Server.Managers.Test
             // normal grounding
             byte value = (byte)1;
             // All 30 outputs get the value 1.
-            byte[] outputsConfig = Enumerable.Repeat(value, 30).ToArray();
-
-            return outputsConfig;
+            return Enumerable.Repeat(value, 30).ToArray();
         }
     }
 }

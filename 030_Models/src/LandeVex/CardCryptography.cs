@@ -23,9 +23,7 @@ namespace LandeVex {
         }
 
         public static byte[] Encrypt(byte[] plainBytes, byte[] key) {
-            var legacyIV = FIXED_IV;
-
-            return Encrypt(plainBytes, legacyIV, key);
+            return Encrypt(plainBytes, FIXED_IV, key);
         }
 
         public static byte[] Encrypt(byte[] plainBytes, byte[] IV, byte[] key) {
@@ -33,9 +31,7 @@ namespace LandeVex {
             var rijndaelManaged = GetRijndaelManaged(key);
             rijndaelManaged.IV = IV;
 
-            var cipherBytes = rijndaelManaged.CreateEncryptor().TransformFinalBlock(plainBytes, 0, plainBytes.Length);
-
-            return cipherBytes;
+            return rijndaelManaged.CreateEncryptor().TransformFinalBlock(plainBytes, 0, plainBytes.Length);
         }
 
         public static byte[] EncryptAndGetIV(byte[] plainBytes, byte[] IV, byte[] key) {
@@ -54,9 +50,7 @@ namespace LandeVex {
             var ivBytes = new byte[rijndaelManaged.BlockSize / 8];
             rijndaelManaged.IV = FIXED_IV;
 
-            byte[] cipherBytes = rijndaelManaged.CreateDecryptor().TransformFinalBlock(encryptedData, 0, encryptedData.Length);
-
-            return cipherBytes;
+            return rijndaelManaged.CreateDecryptor().TransformFinalBlock(encryptedData, 0, encryptedData.Length);
         }
 
         static byte[] Rol(byte[] b) {

@@ -17,9 +17,7 @@ namespace Sytaro.Communication.Common.ModelConverters
         /// </summary>
         public override byte[] Serialize(AntiPassbackConfiguration antiPassbackConfig)
         {
-            byte[] bytes = new byte[] { this.SerializeToByte(antiPassbackConfig) };
-
-            return bytes;
+            return new byte[] { this.SerializeToByte(antiPassbackConfig) };
         }
 
         /// <summary>
