@@ -12,6 +12,7 @@ using Sytaro.Business.Managers.Util;
 using Sytaro.Communication.Common.Helpers;
 using Sytaro.Communication.Common.Server;
 using Sytaro.Communication.Common.Server.Cache;
+using Sytaro.Communication.Common.Shared;
 using Sytaro.Communication.Logging;
 using Sytaro.Core.Contracts;
 using Sytaro.Core.Utils;
@@ -617,10 +618,10 @@ namespace Sytaro.Communication.Server.Managers.Test
         {
             // supervised in, default offset (default 10k) resistors
             byte[] inputsConfig = Enumerable.Repeat((byte)0, 30).ToArray();
-            inputsConfig[0] = (byte)1;
-            inputsConfig[1] = (byte)2;
+            inputsConfig[(int)DoorConnectorRuleInput.ExitDevice] = (byte)DoorConnectorState.NormallyClosedWithResistor;
+            inputsConfig[(int)DoorConnectorRuleInput.DoorStatusMonitor] = (byte)DoorConnectorState.NormallyOpenWithResistor;
             // This write leaves the third entry at 0, the same as the array already holds.
-            inputsConfig[2] = (byte)0;
+            inputsConfig[(int)DoorConnectorRuleInput.ForcedArming] = (byte)DoorConnectorState.NormallyOpenWithoutResistor;
 
             return inputsConfig;
         }
@@ -628,7 +629,7 @@ namespace Sytaro.Communication.Server.Managers.Test
         private byte[] GetDefaultOutputsConfig()
         {
             // normal grounding
-            byte value = (byte)1;
+            byte value = (byte)DoorOutputState.Room;
             // All 30 outputs get the value 1.
             return Enumerable.Repeat(value, 30).ToArray();
         }
