@@ -88,8 +88,8 @@ namespace Sytaro.Communication.Server.Managers
             var firmware = firmwareManager.GetControllerFirmware(firmwareId);
             var firmwareBinary = firmwareManager.GetFirmwareBinary(firmwareId);
 
-            var m = firmwareBinary.Content;
-            int dataLength = m.Count();
+            var firmwareBytes = firmwareBinary.Content;
+            int dataLength = firmwareBytes.Count();
 
             // Each chunk carries at most 1024 bytes, so numPackages is the byte count divided by
             // 1024, rounded up. Example: 2500 bytes gives 3 packages, two full ones and one of 452
@@ -135,7 +135,7 @@ namespace Sytaro.Communication.Server.Managers
                 var pos = (chunkIndex * chunkLength);
                 int l = Math.Min(chunkLength, dataLength - pos);
                 firmwareChunk = new byte[l];
-                Buffer.BlockCopy(m, pos, firmwareChunk, 0, l);
+                Buffer.BlockCopy(firmwareBytes, pos, firmwareChunk, 0, l);
 
                 // Check for limits
                 isLastMessage = ((chunkIndex + 1) == numPackages);

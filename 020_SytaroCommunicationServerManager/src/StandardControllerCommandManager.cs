@@ -317,19 +317,19 @@ namespace Sytaro.Communication.Server.Managers
 				if (adc.Data == null)
 					return;
 
-				var b = false;
+				var enableAutoAuditPull = false;
 					
 					// A missing or unparsable EnableAutoAuditPull setting turns the automatic pull
 					// off.
-					if (!bool.TryParse(ConfigurationManager.AppSettings["EnableAutoAuditPull"], out b))
+					if (!bool.TryParse(ConfigurationManager.AppSettings["EnableAutoAuditPull"], out enableAutoAuditPull))
 					{
-						b = false;
+						enableAutoAuditPull = false;
 					}
 				
 
 				if (adc.Data.Value.Configured == true && 
 					adc.Data.Value.HasAnyAudit == true &&
-					b)
+					enableAutoAuditPull)
 					{
 					// A pull is queued only when none is already waiting for this door, so
 					// repeated scan updates do not stack pull requests.
@@ -359,7 +359,7 @@ namespace Sytaro.Communication.Server.Managers
 					
 				}
 				else
-				if(b)
+				if(enableAutoAuditPull)
 				{
 					this.Log("Log pull not needed for: " + adc.Address);
 					wait = minWait;
