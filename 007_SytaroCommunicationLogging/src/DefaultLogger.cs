@@ -20,7 +20,7 @@ namespace Sytaro.Communication.Logging
                     lock (sync)
                     {
                         // Saves the current colour so it can be put back after writing.
-                        var tcol = System.Console.ForegroundColor;
+                        var savedColor = System.Console.ForegroundColor;
                         switch (entry.Severity)
                         {
                             case LoggingEventType.Verbose: System.Console.ForegroundColor = ConsoleColor.Blue; break;
@@ -37,7 +37,7 @@ namespace Sytaro.Communication.Logging
                             + (entry.Exception != null ? "\r\n" + entry.Exception.Message + "\r\n" + entry.Exception.StackTrace
                                 : "");
                         System.Console.WriteLine(txt);
-                        System.Console.ForegroundColor = tcol;
+                        System.Console.ForegroundColor = savedColor;
                     }
                 }
             }

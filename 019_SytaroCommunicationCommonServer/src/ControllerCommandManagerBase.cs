@@ -161,7 +161,7 @@ namespace Sytaro.Communication.Common.Server
         {
             var max_wait = this.ControllerPingMaxWaitMultiplier * this.PingMillis;
             var dt = DateTime.UtcNow - TimeSpan.FromMilliseconds(max_wait);
-            System.Collections.Generic.List<Guid> gs = new System.Collections.Generic.List<Guid>();
+            System.Collections.Generic.List<Guid> disconnectedControllerGuids = new System.Collections.Generic.List<Guid>();
             lock (this.lockObj)
             {
                 var checkins = this.controllerCheckins.ToList();
@@ -173,11 +173,11 @@ namespace Sytaro.Communication.Common.Server
                         this.controllerCheckins.Remove(x.Key);
                         this.controllerAddresses.Remove(x.Key);
                         this.controllerKeys.Remove(x.Key);
-                        gs.Add(x.Key);
+                        disconnectedControllerGuids.Add(x.Key);
                     }
                 }
             }
-            foreach (var guid in gs)
+            foreach (var guid in disconnectedControllerGuids)
             {
                 this.OnControllerDisconnectedEvent(this.getControllerEventArgs(guid));
             }
@@ -332,8 +332,8 @@ namespace Sytaro.Communication.Common.Server
                         {
                             var state_cmd = command.DoorStateChangeCommand;
                             var duc = new DoorZoneUnionSerializer();
-                            var m = duc.Deserialize(state_cmd.DoorNumber.ToByteArray());
-                            var resp_mod = this.getDoorStateEventArgs(uuid, (int)m.Number, state_cmd);
+                            var doorZoneUnion = duc.Deserialize(state_cmd.DoorNumber.ToByteArray());
+                            var resp_mod = this.getDoorStateEventArgs(uuid, (int)doorZoneUnion.Number, state_cmd);
                             OnDoorStateEvent(resp_mod);
                             var resp_dsc = new global::Models.AcsController.DoorStateChangeResponse();
                             r.DoorStateChangeResponse = resp_dsc;

@@ -61,9 +61,9 @@ namespace Sytaro.Communication.Common.Server.Cache
 
         public void RemoveAllConnectedToController(int controllerId)
         {
-            var cp = GetControllerKeyPrefix(controllerId);
-            var tbr = _sourceCache.Keys.Where(x => x.StartsWith(cp));
-            foreach (var key in tbr)
+            var controllerKeyPrefix = GetControllerKeyPrefix(controllerId);
+            var keysToRemove = _sourceCache.Keys.Where(x => x.StartsWith(controllerKeyPrefix));
+            foreach (var key in keysToRemove)
             {
                 _sourceCache.Remove(key);
             }
