@@ -81,9 +81,7 @@ namespace Sytaro.Communication.VideoIntegration
 
             var loginRespMessage = await resp.Content.ReadAsStringAsync();
 
-            var lrm = JsonConvert.DeserializeObject<LoginResponseModel>(loginRespMessage, this._jsonSerializerSettings);
-
-            this._loginResponseModel = lrm;
+            this._loginResponseModel = JsonConvert.DeserializeObject<LoginResponseModel>(loginRespMessage, this._jsonSerializerSettings);
             this._authenticated = true;
 
             return true;
