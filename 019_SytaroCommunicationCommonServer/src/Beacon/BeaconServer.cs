@@ -67,7 +67,7 @@ namespace Sytaro.Communication.Common.Server.Beacon
 
             m_actor = NetMQActor.Create(RunActor);
 
-            // BB-685 Generate key based off the servers certificate. The ACS will be able to verify the 'signature' based on the service certificate.
+            // Generate key based off the servers certificate. The ACS will be able to verify the 'signature' based on the service certificate.
             var cert = Certificates.CertificateManager.GetServerCertificate(CONTROLLER_CERTIFICATE_NAME);
             var privateKey = (System.Security.Cryptography.RSACryptoServiceProvider)cert.PrivateKey;
             var prms = privateKey.ExportParameters(false);
