@@ -297,8 +297,8 @@ namespace Sytaro.Communication.Server.Managers
                     // cannot be found gives a null id, and door-state events are then skipped.
                     var controllerId = GetControllerByControllerGuid(controllerGuid)?.ControllerId;
 
-                    var deserizlier = new AdvertismentDataSerializer();
-                    var advertisementData = deserizlier.Deserialize(scanInfo.AdvertisingData.ToArray());
+                    var deserializer = new AdvertismentDataSerializer();
+                    var advertisementData = deserializer.Deserialize(scanInfo.AdvertisingData.ToArray());
 
                     var advContext = new AdvertisementDataContext {
                         Data = advertisementData,

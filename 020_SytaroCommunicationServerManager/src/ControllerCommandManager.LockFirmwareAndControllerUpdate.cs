@@ -196,8 +196,8 @@ namespace Sytaro.Communication.Server.Managers
                 // Only the first chunkSize bytes of the buffer are passed as the chunk. isFirst is true
                 // only on the first pass and isLast only on the final one, so the lock gets
                 // exactly one wipe flag and one process flag.
-                MessageUnion mgu3 = createFirmwareMessageUnion(bytes, chunkSize, versionString, isFirst, isLast);
-                byte[] serializedMessageUnionBytes = mus.Serialize(mgu3);
+                MessageUnion firmwareMessageUnion = createFirmwareMessageUnion(bytes, chunkSize, versionString, isFirst, isLast);
+                byte[] serializedMessageUnionBytes = mus.Serialize(firmwareMessageUnion);
                 serializedLockFirmwareContent.Add(serializedMessageUnionBytes);
                 chunkIndex++;
                 // After the first chunk, no later chunk may carry the wipe flag.
