@@ -119,8 +119,7 @@ namespace Sytaro.Communication.Server.Managers
                                     }
                                     else
                                     {
-                                        LogEntry entry = new LogEntry( LoggingEventType.Trace, $"Incoming: Card Last Modified {card.LastModified} | Cached Credential Last Modified {cachedCredentialInfo.LastModified}");
-                                        this.Log(entry);
+                                        this.Log(new LogEntry( LoggingEventType.Trace, $"Incoming: Card Last Modified {card.LastModified} | Cached Credential Last Modified {cachedCredentialInfo.LastModified}"));
 
 
                                         // A written card whose LastModified is older than the
@@ -129,18 +128,15 @@ namespace Sytaro.Communication.Server.Managers
                                         // old write from ever being acknowledged as current.
                                         if (card.CardWritten && card.LastModified < cachedCredentialInfo.LastModified)
                                         {
-                                            LogEntry entry2 = new LogEntry( LoggingEventType.Warning, $"Controller wrote an old credential. The controller needs to be notified of changes. CryptoIdCredentialId: {BitConverter.ToString(card.CryptoIdCredentialId.ToByteArray())} Controller: {controllerGuid}");
-                                            this.Log(entry2);
-                                            LogEntry entry3 = new LogEntry( LoggingEventType.Warning, $"  -  Card Last Modified {card.LastModified}| Cached Credential Last Modified {cachedCredentialInfo.LastModified}");
-                                            this.Log(entry3);
+                                            this.Log(new LogEntry( LoggingEventType.Warning, $"Controller wrote an old credential. The controller needs to be notified of changes. CryptoIdCredentialId: {BitConverter.ToString(card.CryptoIdCredentialId.ToByteArray())} Controller: {controllerGuid}"));
+                                            this.Log(new LogEntry( LoggingEventType.Warning, $"  -  Card Last Modified {card.LastModified}| Cached Credential Last Modified {cachedCredentialInfo.LastModified}"));
 
                                             // HasChanges is set back to true without notifying
                                             // controllers. The push pool below is what brings this
                                             // controller up to date.
                                             _cardService.SetCredentialCardHasChanges(cryptoCredentialId, true, false, null);//DO NOT Notify controller otherwise we will restart from the beginning because the controller is in a weird state
 
-                                            LogEntry entry5 = new LogEntry( LoggingEventType.Debug, $"Controller {controllerGuid}  has stale cache - triggering full credential push");
-                                            this.Log(entry5);
+                                            this.Log(new LogEntry( LoggingEventType.Debug, $"Controller {controllerGuid}  has stale cache - triggering full credential push"));
 
                                             //Triggers the controller to get current info and overwrite the card intentions which are in the offline cache. The sync function will do a proper and intentional sync verifying the last mod date.
                                             AddControllerGuidToCredentialInfoPushPool(controllerGuid);
@@ -205,8 +201,7 @@ namespace Sytaro.Communication.Server.Managers
                                         }
                                         else
                                         {
-                                            LogEntry entry7 = new LogEntry( LoggingEventType.Warning, $"Unexpected state: Controller wrote an unexpected credential to the card. The controller needs to be notified of changes. CryptoIdCredentialId: {BitConverter.ToString(card.CryptoIdCredentialId.ToByteArray())}, Controllers Card LastModified: {card.LastModified}, Cache Card LastModified: {cachedCredentialInfo.LastModified}, CardWritten:{card.CardWritten}, Controller: {controllerGuid}");
-                                            this.Log(entry7);
+                                            this.Log(new LogEntry( LoggingEventType.Warning, $"Unexpected state: Controller wrote an unexpected credential to the card. The controller needs to be notified of changes. CryptoIdCredentialId: {BitConverter.ToString(card.CryptoIdCredentialId.ToByteArray())}, Controllers Card LastModified: {card.LastModified}, Cache Card LastModified: {cachedCredentialInfo.LastModified}, CardWritten:{card.CardWritten}, Controller: {controllerGuid}"));
                                             _cardService.SetCredentialCardHasChanges(cryptoCredentialId, true, false);//DO NOT Notify controller otherwise we will restart from the beginning because the controller is in a weird state                                               
                                         }
 
@@ -224,8 +219,7 @@ namespace Sytaro.Communication.Server.Managers
                                     }
                                     else
                                     {
-                                        LogEntry entry = new LogEntry( LoggingEventType.Information, $"   No audit file returned for CryptoIdCredentialId:  {BitConverter.ToString(card.CryptoIdCredentialId.ToByteArray())} from ControllerGuid: {controllerGuid} ");
-                                        this.Log(entry);
+                                        this.Log(new LogEntry( LoggingEventType.Information, $"   No audit file returned for CryptoIdCredentialId:  {BitConverter.ToString(card.CryptoIdCredentialId.ToByteArray())} from ControllerGuid: {controllerGuid} "));
                                     }
                                 }
                                 //No credential information found in cache

@@ -106,8 +106,7 @@ namespace Sytaro.Communication.Server.Managers
 				// so a bad setting never stops startup.
 				if (value < minPingMillis)
 				{
-					var logEntry = new LogEntry(LoggingEventType.Warning, String.Format("SytaroConfigurationLoader.ControllerPingMillis is too small ({0}). Setting to {1}ms.", value, minPingMillis), null);
-					this.Log(logEntry);
+					this.Log(new LogEntry(LoggingEventType.Warning, String.Format("SytaroConfigurationLoader.ControllerPingMillis is too small ({0}). Setting to {1}ms.", value, minPingMillis), null));
 					_pingMillis = minPingMillis;
 				}
 				else
@@ -132,8 +131,7 @@ namespace Sytaro.Communication.Server.Managers
 				// Values below 2 are raised to 2 with a warning; the default before import is 3.
 				if (value < minPingMaxWaitMultiplier)
 				{
-					var logEntry = new LogEntry(LoggingEventType.Warning, String.Format("SytaroConfigurationLoader.ControllerPingMillis is too small ({0}). Setting to {1}.", value, minPingMaxWaitMultiplier), null);
-					this.Log(logEntry);
+					this.Log(new LogEntry(LoggingEventType.Warning, String.Format("SytaroConfigurationLoader.ControllerPingMillis is too small ({0}). Setting to {1}.", value, minPingMaxWaitMultiplier), null));
 					_controllerPingMaxWaitMultiplier = minPingMaxWaitMultiplier;
 				}
 				else
@@ -507,8 +505,7 @@ namespace Sytaro.Communication.Server.Managers
 
 				if (shouldLog)
 				{
-					var logEntry = new LogEntry(LoggingEventType.Warning, String.Format("Controller not found with guid {0}", controllerGuid), null);
-					this.Log(logEntry);
+					this.Log(new LogEntry(LoggingEventType.Warning, String.Format("Controller not found with guid {0}", controllerGuid), null));
 				}
 
 				return null;
