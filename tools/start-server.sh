@@ -3,7 +3,7 @@
 #   bash tools/start-server.sh
 # Installs Mono when it is missing (and xdg-utils, through which the I key hands the identity server's
 # address to a browser), brings up PostgreSQL (tools/postgres.sh), builds the program and runs it with
-# its settings 008_SytaroServiceHost/app.config (bin/Debug/Sytaro.ServiceHost.Console.exe.config).
+# its settings Sytaro.ServiceHost.Console/app.config (bin/Debug/Sytaro.ServiceHost.Console.exe.config).
 # Keys: B database backup, A Active Directory sync, S timed Active Directory sync, T thread count,
 # I identity server in the browser, P pause 10 s, X stop and quit. Further arguments go to the program.
 set -euo pipefail
@@ -20,10 +20,10 @@ fi
 
 bash tools/postgres.sh
 
-dotnet build 008_SytaroServiceHost/Sytaro.ServiceHost.Console.csproj -nologo -v quiet
+dotnet build Sytaro.ServiceHost.Console/Sytaro.ServiceHost.Console.csproj -nologo -v quiet
 
 # Paths built with backslashes (settings files) need Mono's path mapping.
 export MONO_IOMAP=all
-cd 008_SytaroServiceHost/bin/Debug
+cd Sytaro.ServiceHost.Console/bin/Debug
 # Console mode: Mono reports no interactive session, so the program is told with --console.
 exec mono Sytaro.ServiceHost.Console.exe --console "$@"

@@ -11,12 +11,12 @@
 set -euo pipefail
 
 ROOT="$(cd "$(dirname "$0")/../.." && pwd)"
-PART="$ROOT/024_SytaroDataMigrations"
+PART="$ROOT/Sytaro.Data.Migrations"
 WORK="$(mktemp -d)"
 trap 'rm -rf "$WORK"' EXIT
 
 if [ $# -gt 0 ]; then
-    git -C "$ROOT" show HEAD:024_SytaroDataMigrations/src/ModelSnapshot.resx > "$PART/src/ModelSnapshot.resx"
+    git -C "$ROOT" show HEAD:Sytaro.Data.Migrations/src/ModelSnapshot.resx > "$PART/src/ModelSnapshot.resx"
 fi
 dotnet build "$PART/Sytaro.Data.Migrations.csproj" -nologo -v q
 cp "$PART"/bin/Debug/*.dll "$WORK"/

@@ -1,8 +1,9 @@
 #!/usr/bin/env bash
 # Regenerates the protobuf message classes (Generated/ folders) with protoc.
 #
-# Sources: the FileDescriptorProtos embedded in the *Reflection.cs files of 018, 030 and 001,
-# and the hand-written .proto files in 018_Models/proto, 001_*/proto and 006_*/proto (protos
+# Sources: the FileDescriptorProtos embedded in the *Reflection.cs files of Models and com.pelderix.switchtech.protobuf.compiled,
+# and the hand-written .proto files in Models/proto, com.pelderix.switchtech.protobuf.compiled/proto and
+# Sytaro.Firmware.Common.Models/proto (protos
 # that no file embeds). Each proto is run on its own (names clash across files in the shared
 # proto package). The descriptors name their maker where the code has its own names (the
 # switchtech csharp_namespace, a few field and enum value names), so patch_descriptor.py sets
@@ -10,7 +11,7 @@
 # included, are left out of the output (split_generated.py).
 #
 # Needs protoc (Debian: protobuf-compiler, with libprotobuf-dev for descriptor.proto) and python3.
-# usage: tools/protogen/protogen.sh   (from anywhere; writes into the part folders)
+# usage: tools/protogen/protogen.sh   (from anywhere; writes into the project folders)
 set -euo pipefail
 
 here="$(cd "$(dirname "$0")" && pwd)"
@@ -19,10 +20,9 @@ work="$(mktemp -d)"
 trap 'rm -rf "$work"' EXIT
 inc="${PROTOBUF_INCLUDE:-/usr/include}"
 
-m018="$root/018_Models"
-m030="$root/030_Models"
-m001="$root/001_compelderixswitchtechprotobufcom"
-m006="$root/006_SytaroFirmwareCommonModels"
+models="$root/Models"
+switchtech="$root/com.pelderix.switchtech.protobuf.compiled"
+firmware="$root/Sytaro.Firmware.Common.Models"
 
 # 1. descriptors: embedded ones, given the names the code uses, then the hand-written protos
 extract() {  # Reflection.cs, name, name the code uses for the descriptor's maker
@@ -33,22 +33,22 @@ extract() {  # Reflection.cs, name, name the code uses for the descriptor's make
     | protoc -I"$inc" --encode=google.protobuf.FileDescriptorProto google/protobuf/descriptor.proto \
       2> >(grep -v 'deprecated field' >&2) > "$work/$2.pb"
 }
-extract "$m018/src/Models/AcsController/AcsControllerReflection.cs" AcsController sytaro
-extract "$m018/src/Models/AcsMpd/AcsMpdReflection.cs" AcsMpd sytaro
-extract "$m018/src/Models/OfflineLock/OfflineLockReflection.cs" OfflineLock sytaro
-extract "$m030/src/Models/Card/CardReflection.cs" Card sytaro
-extract "$m030/src/Models/Shared/AuditEventReflection.cs" AuditEvent sytaro
-extract "$m001/src/SwitchtechReflection.cs" switchtech pelderix
-extract "$m001/src/SwitchtechDataReflection.cs" switchtech_data pelderix
-extract "$m001/src/SwitchtechApiReflection.cs" switchtech_api pelderix
+extract "$models/src/Models/AcsController/AcsControllerReflection.cs" AcsController sytaro
+extract "$models/src/Models/AcsMpd/AcsMpdReflection.cs" AcsMpd sytaro
+extract "$models/src/Models/OfflineLock/OfflineLockReflection.cs" OfflineLock sytaro
+extract "$models/src/Models/Card/CardReflection.cs" Card sytaro
+extract "$models/src/Models/Shared/AuditEventReflection.cs" AuditEvent sytaro
+extract "$switchtech/src/SwitchtechReflection.cs" switchtech pelderix
+extract "$switchtech/src/SwitchtechDataReflection.cs" switchtech_data pelderix
+extract "$switchtech/src/SwitchtechApiReflection.cs" switchtech_api pelderix
 python3 "$here/make_set.py" "$work/switchtech_base.set.pb" "$work/switchtech.pb"
-protoc -I"$m001/proto" --descriptor_set_in="$work/switchtech_base.set.pb" \
+protoc -I"$switchtech/proto" --descriptor_set_in="$work/switchtech_base.set.pb" \
   -o "$work/switchtech_hand.set.pb" switchtech_data_passive.proto switchtech_event.proto
-protoc -I"$m006/proto" -o "$work/firmware.set.pb" Firmware.proto
+protoc -I"$firmware/proto" -o "$work/firmware.set.pb" Firmware.proto
 
-protoc -I"$m018/proto" -o "$work/CommandStatus.set.pb" CommandStatus.proto
-protoc -I"$m018/proto" -o "$work/Key.set.pb" Key.proto
-protoc -I"$m018/proto" -o "$work/DateTime.set.pb" DateTime.proto
+protoc -I"$models/proto" -o "$work/CommandStatus.set.pb" CommandStatus.proto
+protoc -I"$models/proto" -o "$work/Key.set.pb" Key.proto
+protoc -I"$models/proto" -o "$work/DateTime.set.pb" DateTime.proto
 
 # 2. one protoc run per proto file, with a descriptor set of that file and its imports only
 #    (names clash across files), then one C# file per type not yet in the tree
@@ -60,21 +60,21 @@ gen() {  # "descriptor files", proto, out dir, tree dirs...
   python3 "$here/split_generated.py" "$work"/cs/*.cs "$out" "$@"
 }
 w="$work"
-rm -rf "$m018"/src/Models/*/Generated "$m030"/src/Models/*/Generated "$m001/src/Generated" "$m006/src/Generated"
-shared="$m018/src/Models/Shared/Generated"
-gen "$w/CommandStatus.set.pb" CommandStatus.proto "$shared" "$m018/src" "$m030/src"
-gen "$w/Key.set.pb" Key.proto "$shared" "$m018/src" "$m030/src"
-gen "$w/DateTime.set.pb" DateTime.proto "$shared" "$m018/src" "$m030/src"
+rm -rf "$models"/src/Models/*/Generated "$models"/src/Models/*/Generated "$switchtech/src/Generated" "$firmware/src/Generated"
+shared="$models/src/Models/Shared/Generated"
+gen "$w/CommandStatus.set.pb" CommandStatus.proto "$shared" "$models/src" "$models/src"
+gen "$w/Key.set.pb" Key.proto "$shared" "$models/src" "$models/src"
+gen "$w/DateTime.set.pb" DateTime.proto "$shared" "$models/src" "$models/src"
 gen "$w/CommandStatus.set.pb $w/Key.set.pb $w/AcsController.pb" AcsController.proto \
-  "$m018/src/Models/AcsController/Generated" "$m018/src"
+  "$models/src/Models/AcsController/Generated" "$models/src"
 gen "$w/DateTime.set.pb $w/AuditEvent.pb $w/OfflineLock.pb $w/CommandStatus.set.pb $w/Key.set.pb $w/AcsMpd.pb" AcsMpd.proto \
-  "$m018/src/Models/AcsMpd/Generated" "$m018/src"
+  "$models/src/Models/AcsMpd/Generated" "$models/src"
 gen "$w/DateTime.set.pb $w/AuditEvent.pb $w/OfflineLock.pb" OfflineLock.proto \
-  "$m018/src/Models/OfflineLock/Generated" "$m018/src"
-gen "$w/DateTime.set.pb $w/AuditEvent.pb $w/Card.pb" Card.proto "$m030/src/Models/Card/Generated" "$m030/src"
-gen "$w/DateTime.set.pb $w/AuditEvent.pb" AuditEvent.proto "$m030/src/Models/Shared/Generated" "$m030/src" "$m018/src"
+  "$models/src/Models/OfflineLock/Generated" "$models/src"
+gen "$w/DateTime.set.pb $w/AuditEvent.pb $w/Card.pb" Card.proto "$models/src/Models/Card/Generated" "$models/src"
+gen "$w/DateTime.set.pb $w/AuditEvent.pb" AuditEvent.proto "$models/src/Models/Shared/Generated" "$models/src" "$models/src"
 sw="$w/switchtech.pb $w/switchtech_data.pb $w/switchtech_hand.set.pb $w/switchtech_api.pb"
 for f in switchtech switchtech_data switchtech_api switchtech_data_passive switchtech_event; do
-  gen "$sw" "$f.proto" "$m001/src/Generated" "$m001/src"
+  gen "$sw" "$f.proto" "$switchtech/src/Generated" "$switchtech/src"
 done
-gen "$w/firmware.set.pb" Firmware.proto "$m006/src/Generated" "$m006/src"
+gen "$w/firmware.set.pb" Firmware.proto "$firmware/src/Generated" "$firmware/src"
