@@ -154,6 +154,7 @@ namespace Sytaro.Business.Services.WCF
             return _doorManager.ClientDoorReset(doorId, resetForNewHardware);
         }
 
+        [ClaimPermission(SecurityAction.Demand, Resource = "doors", Operation = "update")]
         public Door RemoteDoorReset(int doorId)
         {
             return _doorManager.RemoteDoorReset(doorId);

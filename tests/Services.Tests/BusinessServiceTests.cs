@@ -143,6 +143,16 @@ namespace Services.Tests
         }
 
         [Fact]
+        public void DoorService_RefusesADoorReaderARemoteReset()
+        {
+            var door = ServicesFixture.AsServer(() => new DoorManager().UpdateDoor(NewDoor("Loading bay", DoorType.Offline)));
+            var client = _fixture.Client<IDoorService>();
+
+            ServicesFixture.Caller = _fixture.Operator(SytaroClaimTypes.ModuleClaims.DoorModuleRead);
+            ServiceAssert.Refused(() => client.RemoteDoorReset(door.DoorId), "doors/update");
+        }
+
+        [Fact]
         public void OperatorService_ListsTheOperators_AndRefusesADoorManager()
         {
             var client = _fixture.Client<IOperatorService>();
