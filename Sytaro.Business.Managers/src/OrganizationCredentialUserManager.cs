@@ -60,6 +60,9 @@ namespace Sytaro.Business.Managers
             ExecuteFaultHandledOperation(() =>
             {
                 IOrganizationCredentialUserRepository organizationCredentialUserRepository = _removableRepositoryFactory.GetRepository<IOrganizationCredentialUserRepository>();
+                OrganizationCredentialUser storedOrganizationCredentialUser = organizationCredentialUserRepository.Get(organizationCredentialUserId);
+                if (storedOrganizationCredentialUser != null)
+                    ClaimPermission.CheckAccess("users", "delete", new Guid[] { storedOrganizationCredentialUser.OrganizationGuid });
                 organizationCredentialUserRepository.Remove(organizationCredentialUserId);
             }); 
         }
@@ -68,6 +71,9 @@ namespace Sytaro.Business.Managers
             ExecuteFaultHandledOperation(() =>
             {
                 IOrganizationCredentialUserRepository organizationCredentialUserRepository = _removableRepositoryFactory.GetRepository<IOrganizationCredentialUserRepository>();
+                OrganizationCredentialUser storedOrganizationCredentialUser = organizationCredentialUserRepository.Get(organizationCredentialUserId);
+                if (storedOrganizationCredentialUser != null)
+                    ClaimPermission.CheckAccess("users", "delete", new Guid[] { storedOrganizationCredentialUser.OrganizationGuid });
                 organizationCredentialUserRepository.Delete(organizationCredentialUserId);
             }); 
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Security;
+using System.ServiceModel;
 using LandeVex;
 using Sytaro.Business.Contracts.ServiceContracts;
 using Sytaro.Business.Entities;
@@ -123,6 +124,26 @@ namespace Managers.Tests
             {
                 ManagersFixture.UseLocalPrincipal();
             }
+        }
+
+        [Fact]
+        public void AnOperatorWhoMayOnlyReadUsers_CannotRemoveAUsersOrganisationLink()
+        {
+            var user = new UserManager().UpdateUser(_fixture.NewUser("victor"));
+            var links = new OrganizationCredentialUserManager();
+            var link = links.UpdateOrganizationCredentialUser(new OrganizationCredentialUser { UserId = user.UserId });
+
+            try
+            {
+                _fixture.UseOperatorPrincipal(new[] { "users" }, "read");
+                Assert.Contains("Access denied to users/delete", Assert.ThrowsAny<FaultException>(() => links.RemoveOrganizationCredentialUser(link.OrganizationCredentialUserId)).Message);
+                Assert.Contains("Access denied to users/delete", Assert.ThrowsAny<FaultException>(() => links.RemoveOrganizationCredentialUser(link.OrganizationCredentialUserId, true)).Message);
+            }
+            finally
+            {
+                ManagersFixture.UseLocalPrincipal();
+            }
+            Assert.False(links.GetOrganizationCredentialUser(user.UserId, _fixture.MasterOrganization.OrganizationId).DeleteFlag);
         }
     }
 }
