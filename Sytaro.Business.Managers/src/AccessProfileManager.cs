@@ -145,6 +145,13 @@ namespace Sytaro.Business.Managers
             var accessProfile = accessProfileRepository.GetAccessProfileWithPrivileges(accessProfileId);
             if (accessProfile == null)
                 return null;
+            // A profile of an organisation the operator may not read is not returned, as
+            // GetAccessProfilesWithPrivileges leaves it out of the list; the server's own work (the
+            // local principal) and the Web API's client (scope scope_api_full) read every one.
+            if (!(System.Security.Claims.ClaimsPrincipal.Current is SytaroClaimsAuthorizationManager.LocalClaimsPrincipal)
+                && !claims.Any(x => x.Value == "scope_api_full")
+                && !accessProfile.ShareWithChildrenOrgs && !orgGuids.Contains(accessProfile.OrganizationGuid))
+                return null;
 
             var orgs = _organizationManager.GetOrgNameCache();
             var org = orgs.Where(x => x.Key == accessProfile.OrganizationGuid).FirstOrDefault();

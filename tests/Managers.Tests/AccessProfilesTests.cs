@@ -71,5 +71,25 @@ namespace Managers.Tests
             Assert.Empty(credentials.GetAllPrivilegeDoorIds(credential.CredentialId));
             Assert.DoesNotContain(credentials.GetAllInferredCredentialsForDoor(vault.DoorId), x => x.CredentialId == credential.CredentialId);
         }
+
+        [Fact]
+        public void AProfile_IsReadByAnOperatorOfItsOrganisation_ButNotByOneOfAnother()
+        {
+            var profiles = new AccessProfileManager();
+            var profile = profiles.SaveAccessProfile(new AccessProfile { Name = "Head office only" });
+
+            try
+            {
+                _fixture.UseOperatorPrincipal(new[] { "accessprofiles" }, "read");
+                Assert.Equal("Head office only", profiles.GetAccessProfileWithPrivileges(profile.AccessProfileId).Name);
+
+                _fixture.UseOperatorPrincipal(Guid.NewGuid(), new[] { "accessprofiles" }, "read");
+                Assert.Null(profiles.GetAccessProfileWithPrivileges(profile.AccessProfileId));
+            }
+            finally
+            {
+                ManagersFixture.UseLocalPrincipal();
+            }
+        }
     }
 }

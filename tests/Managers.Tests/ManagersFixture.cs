@@ -79,6 +79,12 @@ namespace Managers.Tests
         /// </summary>
         public void UseOperatorPrincipal(string[] resources, params string[] actions)
         {
+            UseOperatorPrincipal(MasterOrganization.OrganizationGuid, resources, actions);
+        }
+
+        /// <summary>As UseOperatorPrincipal, in the organisation given.</summary>
+        public void UseOperatorPrincipal(Guid organizationGuid, string[] resources, params string[] actions)
+        {
             var claims = new List<Claim> { new Claim(ClaimTypes.Name, "17") };
             foreach (var resource in resources)
             {
@@ -88,10 +94,10 @@ namespace Managers.Tests
                     // the managers read the operator's organisations from.
                     claims.Add(ClaimHelper.AddProperty_OrganizationGuids(
                         new Claim(SytaroClaimTypes.ResourceActionClaimType(resource, action), "active"),
-                        MasterOrganization.OrganizationGuid));
+                        organizationGuid));
                     claims.Add(ClaimHelper.AddProperty_OrganizationGuids(
                         new Claim(SytaroClaimTypes.ModuleActionClaimType(resource, action), "active"),
-                        MasterOrganization.OrganizationGuid));
+                        organizationGuid));
                 }
             }
             Thread.CurrentPrincipal = new ClaimsPrincipal(new ClaimsIdentity(claims, "Bearer"));
