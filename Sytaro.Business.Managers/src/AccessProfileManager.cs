@@ -244,6 +244,9 @@ namespace Sytaro.Business.Managers
                     ClaimPermission.CheckAccess("accessprofiles", $"update",
                                 accessProfile.OrganizationGuid);
                     AccessProfile existing = accessProfileRepository.GetAccessProfileWithPrivileges(accessProfile.AccessProfileId);
+                    if (existing != null)
+                        ClaimPermission.CheckAccess("accessprofiles", $"update",
+                                    existing.OrganizationGuid);
 
                     using (var ctx = new CommonModelContext())
                     {
