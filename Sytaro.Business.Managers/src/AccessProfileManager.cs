@@ -278,6 +278,7 @@ namespace Sytaro.Business.Managers
             {
                 this.Log(new LogEntry(LoggingEventType.Critical,
                     string.Format("Saving privilege item : {0} | Type: {1}", privilege.ItemName, privilege.PrivilegeType)));
+                ClaimPermission.CheckAccess("accessprofiles", "update");
                 var doorPrivRepo =
                     _dataRepositoryFactory.GetRepository<IAccessProfileDoorPrivilegeRepository>();
                 var doorGroupPrivRepo =

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Security;
 using Sytaro.Business.Entities;
 using Sytaro.Business.Managers;
 using Sytaro.Core.Enums;
@@ -90,6 +91,25 @@ namespace Managers.Tests
             {
                 ManagersFixture.UseLocalPrincipal();
             }
+        }
+
+        [Fact]
+        public void AReaderOfAccessProfiles_CannotGiveAProfileADoor()
+        {
+            var door = new DoorManager().UpdateDoor(_fixture.NewDoor("Server room"));
+            var profiles = new AccessProfileManager();
+            var profile = profiles.SaveAccessProfile(new AccessProfile { Name = "Visitors" });
+
+            try
+            {
+                _fixture.UseOperatorPrincipal(new[] { "accessprofiles" }, "read");
+                Assert.Throws<SecurityException>(() => profiles.SavePrivilege(new PrivilegeItem { ItemType = PrivilegeItemType.Door, ItemId = door.DoorId, ParentId = profile.AccessProfileId, TimeScheduleId = _fixture.AlwaysScheduleId }));
+            }
+            finally
+            {
+                ManagersFixture.UseLocalPrincipal();
+            }
+            Assert.Empty(profiles.GetAccessProfileWithPrivileges(profile.AccessProfileId).DoorsPrivileges);
         }
     }
 }
