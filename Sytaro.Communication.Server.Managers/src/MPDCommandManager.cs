@@ -408,6 +408,14 @@ namespace Sytaro.Communication.Server.Managers
             return ret;
         }
 
+        private void AssertOrganization(OperatorAccess operatorAccess, User user)
+        {
+            if (user != null && !operatorAccess.Organizations.Any(x => x.OrganizationGuid == user.OrganizationGuid))
+            {
+                throw new UnauthorizedAccessException("Operator is not assigned the user's organization: " + user.OrganizationGuid);
+            }
+        }
+
         protected override Models.AcsMpd.GetOperatorSettingsResponse GetOperatorSettingsCommand(string comCode, Models.AcsMpd.GetOperatorSettingsCommand gosc)
         {
             this.Log(new LogEntry(LoggingEventType.Debug, string.Format("GetOperatorSettings called - ComCode {0}", comCode)));
@@ -1570,6 +1578,7 @@ namespace Sytaro.Communication.Server.Managers
             Models.AcsMpd.GetMpdUserResponse ret = new Models.AcsMpd.GetMpdUserResponse();
 
             User user = _userManager.GetUser(gmuc.UserId);
+            AssertOrganization(operatorAccess, user);
             IList<Models.AcsMpd.LiteCredential> mobileCredentials = _credentialService.GetUserCredentials(gmuc.UserId).Select(x => GetLiteCredentialFromCredentialDTO(x)).ToList();
             ret.User = GetMpdUserFromUser(user, mobileCredentials);
 
@@ -1584,6 +1593,7 @@ namespace Sytaro.Communication.Server.Managers
 
             ret.UserImage = ByteString.CopyFrom(new byte[] { });
 
+            AssertOrganization(operatorAccess, _userManager.GetUser(gmuic.UserId));
             Media icon = _userManager.GetUserPortraitResized(gmuic.UserId, gmuic.Width);
             if (icon != null)
             {
@@ -1608,6 +1618,7 @@ namespace Sytaro.Communication.Server.Managers
             else
             {
                 user = _userManager.GetUser(smuc.User.UserId);
+                AssertOrganization(operatorAccess, user);
             }
 
             Guid orgGuid;
@@ -1643,6 +1654,7 @@ namespace Sytaro.Communication.Server.Managers
 
             Models.AcsMpd.RemoveMpdUserResponse ret = new Models.AcsMpd.RemoveMpdUserResponse();
 
+            AssertOrganization(operatorAccess, _userManager.GetUser(dmuc.UserId));
             _userManager.RemoveUser(dmuc.UserId);
             ret.Success = true;
             return ret;

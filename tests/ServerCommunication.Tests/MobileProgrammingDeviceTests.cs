@@ -4,6 +4,8 @@ using MobileProgrammingDevice;
 using Models.AcsMpd;
 using Sytaro.Business.Entities;
 using Sytaro.Business.Managers;
+using Sytaro.Core.Common;
+using Sytaro.Security;
 using Sytaro.Security.Identity;
 using Xunit;
 using CommandStatus = Models.Shared.CommandStatus;
@@ -23,15 +25,15 @@ namespace ServerCommunication.Tests
         }
 
         /// <summary>
-        /// A device set up in the client for the Administrator operator: what its QR code holds.
+        /// A device set up in the client for the Administrator operator (or the one given): what its QR code holds.
         /// </summary>
-        private static AcsMpdQrInfo NewDeviceQrCode(string name)
+        private static AcsMpdQrInfo NewDeviceQrCode(string name, Guid? operatorUserGuid = null)
         {
             Guid administrator;
             using (var identity = new SytaroIdentityDbContext())
                 administrator = identity.Users.Single(x => x.UserName == "Administrator").OperatorUserGuid;
             var mpds = new OperatorMPDManager();
-            var mpd = mpds.UpdateOperatorMPD(new OperatorMPD { Name = name, Enabled = true, OperatorUserGuid = administrator });
+            var mpd = mpds.UpdateOperatorMPD(new OperatorMPD { Name = name, Enabled = true, OperatorUserGuid = operatorUserGuid ?? administrator });
             var connection = mpds.GetOperatorMPDConnectionInfo(mpd.OperatorMPDId);
             var qrCode = new AcsMpdQrInfo
             {
@@ -58,6 +60,31 @@ namespace ServerCommunication.Tests
             Assert.InRange(acsTime, DateTime.UtcNow.AddSeconds(-10), DateTime.UtcNow.AddSeconds(10));
             var users = device.GetAllLiteUsers(0, 50);
             Assert.Contains(users.LiteUsers, x => x.Name.StartsWith("Last, First grace"));
+        }
+
+        [Fact]
+        public void AUserOutsideTheOperatorsOrganisations_IsNeitherReadNorChangedNorRemovedFromADevice()
+        {
+            var user = new UserManager().UpdateUser(_fixture.NewUser("heidi"));
+            var operators = ObjectBase.Container.GetExportedValue<OperatorManager>();
+            var branchOperator = operators.RegisterOperator(new Operator { UserName = "branch.clerk", Email = "branch.clerk@example.test", FirstName = "Branch", LastName = "Clerk" }, "Corr3ct-Horse-Battery!");
+            new OrganizationManager().RemoveFromOrganization(branchOperator.OperatorUserId, _fixture.MasterOrganization.OrganizationGuid);
+            var role = operators.UpdateOperatorRole(new Sytaro.Business.Entities.OperatorRole { Name = "DeviceUserClerks", Description = "Manage users from a device" });
+            operators.SaveRoleClaims(new[] { SytaroClaimTypes.MpdClaims.ManageUsers }, role.OperatorRoleId);
+            Assert.True(operators.AddRole(branchOperator.OperatorUserId, "DeviceUserClerks").Succeeded);
+            var device = new ProgrammingDevice(NewDeviceQrCode("Clerk's phone", branchOperator.OperatorUserGuid), Guid.NewGuid());
+            device.GetAcsTime();
+
+            Assert.Equal(CommandStatus.SystemError, Assert.Throws<MpdCommandException>(() => device.Send(new Command { GetMpdUserCommand = new GetMpdUserCommand { UserId = user.UserId } })).Status);
+            var changed = new MPDUser { UserId = user.UserId, FirstName = "Changed", LastName = "Last", UserName = "heidi", OrganizationGuid = user.OrganizationGuid.ToString() };
+            Assert.Equal(CommandStatus.SystemError, Assert.Throws<MpdCommandException>(() => device.Send(new Command { SaveMpdUserCommand = new SaveMpdUserCommand { User = changed } })).Status);
+            Assert.Equal(CommandStatus.SystemError, Assert.Throws<MpdCommandException>(() => device.Send(new Command { RemoveMpdUserCommand = new RemoveMpdUserCommand { UserId = user.UserId } })).Status);
+            Assert.Equal("First heidi", new UserManager().GetUser(user.UserId).FirstName);
+
+            // The Administrator's device, whose operator holds the user's organisation, reads it.
+            var administratorsDevice = new ProgrammingDevice(NewDeviceQrCode("Admin phone"), Guid.NewGuid());
+            administratorsDevice.GetAcsTime();
+            Assert.Equal("First heidi", administratorsDevice.Send(new Command { GetMpdUserCommand = new GetMpdUserCommand { UserId = user.UserId } }).GetMpdUserResponse.User.FirstName);
         }
 
         [Fact]
