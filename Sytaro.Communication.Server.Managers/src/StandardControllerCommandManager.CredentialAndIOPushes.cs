@@ -89,13 +89,14 @@ namespace Sytaro.Communication.Server.Managers
             var controllersWithoutUpsertSupport = new List<Guid>();
 
             // Controllers that cannot be found are left out of both lists, so they get neither
-            // upserts nor a full push for this change set.
+            // upserts nor a full push for this change set. An upsert cannot delete, so a change set
+            // with a removal sends every controller a full push.
             foreach (var controllerGuid in connectedControllers)
             {
                 var controller = GetControllerByControllerGuid(controllerGuid);
                 if (controller != null)
                 {
-                    if (controller.SupportsUpserts())
+                    if (controller.SupportsUpserts() && !changes.Any(c => c.Reason == ChangeReason.Remove))
                     {
                         controllersWithUpsertSupport.Add(controllerGuid);
                     }
@@ -143,8 +144,8 @@ namespace Sytaro.Communication.Server.Managers
             {
                 switch (change.Reason)
                 {
-                    // Removed records are sent as upserts carrying their current values. No
-                    // separate delete command is built here.
+                    // A change set with a removal goes to a full push instead (see
+                    // PushCredentialInfoOptimizedAsync); no delete command exists.
                     case ChangeReason.Add:
                     case ChangeReason.Update:
                     case ChangeReason.Remove:
