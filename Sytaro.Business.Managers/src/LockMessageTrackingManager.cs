@@ -37,8 +37,8 @@ namespace Sytaro.Business.Managers
                     this.Log(new LogEntry(Communication.Logging.LoggingEventType.Debug, $"{expiredItems.Count()} number of message trackers expired from cache"));
                 });
 
-            // Items mirrors the cache through this binding; the reads below see cache changes only
-            // after the binding has applied them.
+            // Items mirrors the cache through this binding, changed on whichever thread changes the
+            // cache (the expiry runs on the task pool); the reads below take the cache's own snapshot.
             var watcher = _observableMessageTrackingUpdates           
             .Bind(out _items, 25)
             .Subscribe();
@@ -46,20 +46,20 @@ namespace Sytaro.Business.Managers
 
         public IEnumerable<LockMessageTrackerItem> GetLockMessageTrackerItems()
         {            
-            return Items.ToList();
+            return _sourceCache.Items.ToList();
         }
 
         public IEnumerable<LockMessageTrackerItem> GetLockMessageTrackerItems(int doorId)
         {            
             // Newest first by LastUpdatedDateTime; an unknown door gives an empty list.
-            return Items.OrderByDescending(x => x.LastUpdatedDateTime).Where(x => x.DoorId == doorId).ToList();
+            return _sourceCache.Items.OrderByDescending(x => x.LastUpdatedDateTime).Where(x => x.DoorId == doorId).ToList();
         }
 
         public LockMessageTrackerItem GetLatestLockMessageTrackerItem(int doorId, LockMessageType lockMessageType)
         {
             // LockMessageType.LM_GENERIC acts as a wildcard that matches any message type for the
             // door. Returns null when nothing matches.
-            var item = Items.OrderByDescending(x => x.LastUpdatedDateTime).Where(x => x.DoorId == doorId && (lockMessageType == LockMessageType.LM_GENERIC || x.LockMessageType == lockMessageType)).FirstOrDefault();
+            var item = _sourceCache.Items.OrderByDescending(x => x.LastUpdatedDateTime).Where(x => x.DoorId == doorId && (lockMessageType == LockMessageType.LM_GENERIC || x.LockMessageType == lockMessageType)).FirstOrDefault();
 
             if(item != null)
                 this.Log(new LogEntry(Communication.Logging.LoggingEventType.Debug, $"Returning LockMessageTrackerItem DoorId: {item.DoorId} MessageUuid: {item.LockMessageUUID} LastUpdatedDateTime: {item.LastUpdatedDateTime} ExpireDateTime: {item.ExpireDateTime}"));
@@ -71,7 +71,7 @@ namespace Sytaro.Business.Managers
         {
             // Keys are unique, so at most one item can match and the ordering does not change the
             // result; returns null when absent.
-            return Items.OrderByDescending(x => x.LastUpdatedDateTime).Where(x => x.LockMessageUUID == messageUuid).FirstOrDefault();
+            return _sourceCache.Items.OrderByDescending(x => x.LastUpdatedDateTime).Where(x => x.LockMessageUUID == messageUuid).FirstOrDefault();
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace Sytaro.Business.Managers
         public IEnumerable<LockMessageTrackerItem> GetLatestLockMessageTrackerItems()
         {
             var result = new List<LockMessageTrackerItem>();
-            var items = Items.OrderByDescending(x => x.LastUpdatedDateTime);
+            var items = _sourceCache.Items.OrderByDescending(x => x.LastUpdatedDateTime);
             if (items != null)
                 foreach (var item in items)
                 {
@@ -97,7 +97,7 @@ namespace Sytaro.Business.Managers
 
         public bool CancelLockMessage(Guid lockMessageUUID)
         {
-            var item = Items.Where(x => x.LockMessageUUID == lockMessageUUID).FirstOrDefault();
+            var item = _sourceCache.Items.Where(x => x.LockMessageUUID == lockMessageUUID).FirstOrDefault();
 
             if (item == null)
                 return false;
@@ -110,7 +110,7 @@ namespace Sytaro.Business.Managers
 
         public bool UpdateMessageStatus(Guid lockMessageUUID, LockMessageStatus newLockMessageStatus)
         {
-            var item = Items.Where(x => x.LockMessageUUID == lockMessageUUID).FirstOrDefault();
+            var item = _sourceCache.Items.Where(x => x.LockMessageUUID == lockMessageUUID).FirstOrDefault();
 
             if (item == null)
                 return false;
@@ -126,7 +126,7 @@ namespace Sytaro.Business.Managers
 
         public bool UpdateMessageCommResponse(Guid lockMessageUUID, LockMessageCommResponse newLockMessageCommResponse)
         {
-            var item = Items.Where(x => x.LockMessageUUID == lockMessageUUID).FirstOrDefault();
+            var item = _sourceCache.Items.Where(x => x.LockMessageUUID == lockMessageUUID).FirstOrDefault();
 
             if (item == null)
                 return false;

@@ -113,5 +113,30 @@ namespace Managers.Tests
             Assert.Equal(newLocation.LocationId, doorManager.GetDoor(door.DoorId).LocationId);
             Assert.DoesNotContain(locations.GetLocations(), x => x.LocationId == oldLocation.LocationId);
         }
+
+        [Fact]
+        public void TheDoorsLockMessageTrackers_AreReadWhileAnotherThreadChangesThem()
+        {
+            var trackers = new LockMessageTrackingManager();
+            for (int i = 0; i < 200; i++)
+                trackers.AddOrUpdateItem(new LockMessageTrackerItem(7, Guid.NewGuid(), LockMessageType.LM_LOCK_CONFIG));
+
+            // The expiry sweep changes the trackers on the task pool as this other thread does.
+            var until = DateTime.UtcNow.AddSeconds(3);
+            var changer = System.Threading.Tasks.Task.Run(() =>
+            {
+                while (DateTime.UtcNow < until)
+                {
+                    var uuid = Guid.NewGuid();
+                    trackers.AddOrUpdateItem(new LockMessageTrackerItem(7, uuid, LockMessageType.LM_REQUEST_AUDITS));
+                    trackers.RemoveItem(uuid);
+                }
+            });
+            while (!changer.IsCompleted)
+                Assert.Single(trackers.GetLatestLockMessageTrackerItems());
+            changer.Wait();
+
+            Assert.Equal(200, trackers.GetLockMessageTrackerItems(7).Count());
+        }
     }
 }
