@@ -1717,7 +1717,7 @@ namespace Sytaro.Communication.Server.Managers
 
             Models.AcsMpd.RemoveMpdCredentialResponse ret = new Models.AcsMpd.RemoveMpdCredentialResponse();
 
-            _userManager.RemoveUser(dmcc.CredentialId);
+            _credentialService.RemoveCredential(dmcc.CredentialId);
             ret.Success = true;
             return ret;
         }

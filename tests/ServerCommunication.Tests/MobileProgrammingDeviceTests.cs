@@ -88,6 +88,24 @@ namespace ServerCommunication.Tests
         }
 
         [Fact]
+        public void ACredentialRemovedFromADevice_LeavesItsUserAndTheUserWithTheSameId()
+        {
+            var users = new UserManager();
+            var owner = users.UpdateUser(_fixture.NewUser("ivan"));
+            var credentials = new CredentialManager();
+            var credential = credentials.UpdateCredential(new Credential { Name = "Ivan's card", UserId = owner.UserId, CredentialStatus = Sytaro.Core.Enums.CredentialStatus.Active });
+            while (users.GetUser(credential.CredentialId) == null)
+                users.UpdateUser(_fixture.NewUser("filler" + Guid.NewGuid().ToString("N")));
+            var device = new ProgrammingDevice(NewDeviceQrCode("Card desk phone"), Guid.NewGuid());
+            device.GetAcsTime();
+
+            Assert.True(device.Send(new Command { RemoveMpdCredentialCommand = new RemoveMpdCredentialCommand { CredentialId = credential.CredentialId } }).RemoveMpdCredentialResponse.Success);
+
+            Assert.DoesNotContain(credentials.GetUserCredentials(owner.UserId), x => x.CredentialId == credential.CredentialId);
+            Assert.False(users.GetUser(credential.CredentialId)?.DeleteFlag ?? true);
+        }
+
+        [Fact]
         public void ARemoteUnlockFromADevice_UnlocksTheControllersDoor()
         {
             var (controller, door) = _fixture.ConnectedController("Staff door");
