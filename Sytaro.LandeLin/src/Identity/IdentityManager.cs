@@ -3,9 +3,11 @@ using System.IdentityModel;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Security;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Security.Claims;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using Akavache;
 using IdentityModel;
@@ -247,8 +249,9 @@ internal sealed class IdentityManager : IEnableLogger
             
             if (settings.IgnoreCertificateErrors)
             {
-                ServicePointManager.ServerCertificateValidationCallback +=
-                    (sender, certificate, chain, sslPolicyErrors) => true;
+                // Added once; certificate errors are ignored only for the identity server's host.
+                ServicePointManager.ServerCertificateValidationCallback -= IgnoreIdentityServerCertificateErrors;
+                ServicePointManager.ServerCertificateValidationCallback += IgnoreIdentityServerCertificateErrors;
 
                 return await tokenClient.RequestPasswordTokenAsync(userName, password,
                     string.Join(" ", scopes));
@@ -257,6 +260,9 @@ internal sealed class IdentityManager : IEnableLogger
             throw new InvalidCertificateException();
         }
     }
+
+    private bool IgnoreIdentityServerCertificateErrors(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) =>
+        sslPolicyErrors == SslPolicyErrors.None || (sender as HttpWebRequest)?.RequestUri.Host == new Uri(_configuration.TokenEndpoint).Host;
 
     private async Task<TokenResponse> RefreshTokenAsync(string refreshToken)
     {
