@@ -5,7 +5,9 @@ using System.Threading.Tasks;
 using ReactiveUI;
 using Splat;
 using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.Client.Entities;
 using Sytaro.Core.Enums;
+using Sytaro.Core.Enums.AdvancedFilter;
 using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.Support.NavigationEnums;
 using Sytaro.LandeLin.ViewModels;
@@ -17,7 +19,8 @@ namespace Sections.Tests
 {
     /// <summary>
     /// The credentials section: its list shows the server's credentials; a user's credentials tab
-    /// saves a new credential from its editor and removes one when confirmed.
+    /// saves a new credential from its editor and removes one when confirmed; a saved search is
+    /// removed.
     /// </summary>
     [Collection("Sections")]
     public class CredentialsSectionTests
@@ -69,6 +72,18 @@ namespace Sections.Tests
             answer = true;
             await tab.RemoveCredentialCommand.Execute(row);
             Assert.DoesNotContain(ServerCredentials(user.UserId), x => x.CredentialId == created.CredentialId);
+        }
+
+        [Fact]
+        public async Task SavedSearch_IsGoneFromTheSavedListOnceItsRemovalIsAwaited()
+        {
+            var credentials = Locator.Current.GetService<ICredentialProvider>();
+            var search = new AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string> { SavedFilterName = "Credentials to remove" };
+            await credentials.SaveAdvancedCredentialFilterAsync(search);
+
+            await credentials.RemoveSavedAdvancedUserFilter(search);
+
+            Assert.DoesNotContain(await credentials.GetSavedAdvancedCredentialFiltersAsync(), x => x.SavedFilterName == search.SavedFilterName);
         }
 
         private static Sytaro.Business.Entities.CredentialDTO[] ServerCredentials(int userId)

@@ -576,7 +576,7 @@ namespace Sytaro.LandeLin.Providers
         /// Removes the first stored filter with a matching SavedFilterName. When none matches, the
         /// unchanged list is written back.
         /// </summary>
-        public async void RemoveSavedAdvancedUserFilter(AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string> filterGroup)
+        public async Task RemoveSavedAdvancedUserFilter(AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string> filterGroup)
         {
             BlobCache.UserAccount.GetAllKeys();
             var filterGroupList = new List<AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string>>();

@@ -92,7 +92,7 @@ namespace Sytaro.LandeLin.Providers
         /// <summary>
         /// Takes a credential filter group even though the member name says User.
         /// </summary>
-        void RemoveSavedAdvancedUserFilter(AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string> itemAsFilterGroup);
+        Task RemoveSavedAdvancedUserFilter(AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string> itemAsFilterGroup);
         CredentialDTO MapCredentialToDTO(Credential credential);
         Task<bool> SetAdminForSwitchTechCredentialAsync(int credentialId);
         Task<bool> RemoveAdminForSwitchTechCredentialAsync(int credentialId);
