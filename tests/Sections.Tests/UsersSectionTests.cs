@@ -3,9 +3,13 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using ReactiveUI;
+using Splat;
 using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.Client.Entities;
 using Sytaro.Core.Enums;
+using Sytaro.Core.Enums.AdvancedFilter;
 using Sytaro.Data.Contexts;
+using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.ViewModels;
 using Xunit;
 using ServerCredential = Sytaro.Business.Entities.Credential;
@@ -14,9 +18,9 @@ using ServerUser = Sytaro.Business.Entities.User;
 namespace Sections.Tests
 {
     /// <summary>
-    /// The users section: its list shows the server's users, removing one asks first, and a user
-    /// with a card in use is kept. (The user editor's General tab holds a WPF image, which does not
-    /// load here.)
+    /// The users section: its list shows the server's users, removing one asks first, a user with a
+    /// card in use is kept, and a saved search is removed. (The user editor's General tab holds a WPF
+    /// image, which does not load here.)
     /// </summary>
     [Collection("Sections")]
     public class UsersSectionTests
@@ -78,6 +82,18 @@ namespace Sections.Tests
 
             Assert.Equal("First Carded", denied);
             Assert.Contains(ServerUsers(), x => x.UserId == user.UserId);
+        }
+
+        [Fact]
+        public async Task SavedSearch_IsGoneFromTheSavedListOnceItsRemovalIsAwaited()
+        {
+            var users = Locator.Current.GetService<IUserProvider>();
+            var search = new AdvancedFilterGroup<UserSearchableProperties, UsingRule, string> { SavedFilterName = "Users to remove" };
+            await users.SaveAdvancedUserFilterAsync(search);
+
+            await users.RemoveSavedAdvancedUserFilter(search);
+
+            Assert.DoesNotContain(await users.GetSavedAdvancedUserFiltersAsync(), x => x.SavedFilterName == search.SavedFilterName);
         }
 
         private ServerUser AddUser(string lastName)

@@ -40,7 +40,7 @@ namespace Sytaro.LandeLin.Providers
         Task<IEnumerable<User>> GetUsersUsingFiltersAsync(AdvancedFilterGroup<UserSearchableProperties, UsingRule, string> filterGroup);
         IEnumerable<User> GetUsersUsingFilters(AdvancedFilterGroup<UserSearchableProperties, UsingRule, string> filterGroup);
         Task<IEnumerable<AdvancedFilterGroup<UserSearchableProperties, UsingRule, string>>> SaveAdvancedUserFilterAsync(AdvancedFilterGroup<UserSearchableProperties, UsingRule, string> filterGroup);
-        void RemoveSavedAdvancedUserFilter(AdvancedFilterGroup<UserSearchableProperties, UsingRule, string> filterGroup);
+        Task RemoveSavedAdvancedUserFilter(AdvancedFilterGroup<UserSearchableProperties, UsingRule, string> filterGroup);
         /// <summary>
         /// Returns an observable rather than a Task, so callers subscribe to get the saved groups.
         /// </summary>

@@ -143,7 +143,7 @@ namespace Sytaro.LandeLin.Providers
         /// <summary>
         /// Remove users advanced filter
         /// </summary>
-        public async void RemoveSavedAdvancedUserFilter(AdvancedFilterGroup<UserSearchableProperties, UsingRule, string> filterGroup)
+        public async Task RemoveSavedAdvancedUserFilter(AdvancedFilterGroup<UserSearchableProperties, UsingRule, string> filterGroup)
         {
             var keys = BlobCache.UserAccount.GetAllKeys();
 
