@@ -291,10 +291,11 @@ namespace Sytaro.LandeLin.Providers
                     bool isNew = door.DoorId == 0;
 
                     var savedDoor = client.UpdateDoor(door);
-                    var doorExtendedPropterties = client.GetDoorExtendedProperties(savedDoor.DoorId);
 
                     if (savedDoor != null)
                     {
+                        var doorExtendedPropterties = client.GetDoorExtendedProperties(savedDoor.DoorId);
+
                         // For a new door DoorId is 0, so no entry matches this removal. The saved
                         // copy is then added under its server-assigned id.
                         _source.Remove(door.DoorId);
