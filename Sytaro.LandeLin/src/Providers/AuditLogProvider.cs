@@ -451,10 +451,10 @@ namespace Sytaro.LandeLin.Providers
         }
 
         /// <summary>
-        /// This is async void, so the caller gets no task and cannot await the write or observe its
-        /// errors.
+        /// The returned task completes once the reduced list is written back, and carries the
+        /// errors of the cache calls.
         /// </summary>
-        public async void RemoveSavedAdvancedFilter(AdvancedFilterGroup<AuditLogSearchableProperties, UsingRule, string> filterGroup)
+        public async Task RemoveSavedAdvancedFilter(AdvancedFilterGroup<AuditLogSearchableProperties, UsingRule, string> filterGroup)
         {
             var keys = BlobCache.UserAccount.GetAllKeys();
             var savedGroups = new List<AdvancedFilterGroup<AuditLogSearchableProperties, UsingRule, string>>();

@@ -684,7 +684,7 @@ namespace Sytaro.LandeLin.Providers
         /// Removes by SavedFilterName, not by reference. An unknown name still rewrites the stored
         /// list unchanged.
         /// </summary>
-        public async void RemoveSavedAdvancedUserFilter(AdvancedFilterGroup filterGroup)
+        public async Task RemoveSavedAdvancedUserFilter(AdvancedFilterGroup filterGroup)
         {
             var keys = BlobCache.UserAccount.GetAllKeys();
             var filters = new List<AdvancedFilterGroup>();

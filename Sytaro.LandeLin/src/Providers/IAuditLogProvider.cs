@@ -131,7 +131,7 @@ namespace Sytaro.LandeLin.Providers
         /// Yields a sequence of filter groups, not just the one passed in.
         /// </summary>
         Task<IEnumerable<AdvancedFilterGroup<AuditLogSearchableProperties, UsingRule, string>>> SaveAdvancedFilterAsync(AdvancedFilterGroup<AuditLogSearchableProperties, UsingRule, string> filterGroup);
-        void RemoveSavedAdvancedFilter(AdvancedFilterGroup<AuditLogSearchableProperties, UsingRule, string> filterGroup);
+        Task RemoveSavedAdvancedFilter(AdvancedFilterGroup<AuditLogSearchableProperties, UsingRule, string> filterGroup);
 
         /// <summary>
         /// Despite the Async suffix this returns an IObservable of a list, not a Task, so it is

@@ -101,7 +101,7 @@ namespace Sytaro.LandeLin.Providers
         Task<IEnumerable<SimpleDoor>> GetDoorsUsingFiltersAsync(AdvancedFilterGroup<DoorSearchableProperties, UsingRule, string> filterGroup);
         IEnumerable<SimpleDoor> GetDoorsUsingFilters(AdvancedFilterGroup<DoorSearchableProperties, UsingRule, string> filterGroup);
         Task<IEnumerable<AdvancedFilterGroup<DoorSearchableProperties, UsingRule, string>>> SaveAdvancedDoorFilterAsync(AdvancedFilterGroup<DoorSearchableProperties, UsingRule, string> filterGroup);
-        void RemoveSavedAdvancedUserFilter(AdvancedFilterGroup<DoorSearchableProperties, UsingRule, string> filterGroup);
+        Task RemoveSavedAdvancedUserFilter(AdvancedFilterGroup<DoorSearchableProperties, UsingRule, string> filterGroup);
         /// <summary>
         /// Returns an IObservable of a list, not a Task, despite the Async suffix.
         /// </summary>

@@ -27,7 +27,7 @@ namespace Sytaro.LandeLin.Providers
         bool HasMoreNotificationEvents { get; set; }
 
         Task<IEnumerable<AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string>>> SaveAdvancedFilterAsync(AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string> filterGroup);
-        void RemoveSavedAdvancedFilter(AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string> filterGroup);
+        Task RemoveSavedAdvancedFilter(AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string> filterGroup);
         /// <summary>
         /// Despite the Async suffix, this returns an IObservable of lists rather than a Task, so
         /// callers must subscribe to get results.

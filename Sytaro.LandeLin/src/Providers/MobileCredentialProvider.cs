@@ -286,7 +286,7 @@ namespace Sytaro.LandeLin.Providers
         /// Removes the saved advanced user filter.
         /// </summary>
         /// <param name="filterGroup">The filter group.</param>
-        public async void RemoveSavedAdvancedUserFilter(AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string> filterGroup)
+        public async Task RemoveSavedAdvancedUserFilter(AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string> filterGroup)
         {
             var keys = BlobCache.UserAccount.GetAllKeys();
             var filters = new List<AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string>>();

@@ -122,7 +122,7 @@ namespace Sytaro.LandeLin.Providers
             return savedGroups;
         }
 
-        public async void RemoveSavedAdvancedFilter(AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string> filterGroup)
+        public async Task RemoveSavedAdvancedFilter(AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string> filterGroup)
         {
             var savedGroups = new List<AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string>>(
                 await BlobCache.UserAccount.GetOrCreateObject(SavedSearchesKey, NewSavedFilterList));
