@@ -9,7 +9,8 @@ using ServerFirmwareFile = Sytaro.Business.Entities.FirmwareFile;
 namespace Sections.Tests
 {
     /// <summary>
-    /// The firmware section: its list shows the server's firmware files, and deleting one asks first.
+    /// The firmware section: its list shows the server's firmware files, deleting one asks first, and the
+    /// firmware editor saves from its toolbar entry.
     /// </summary>
     [Collection("Sections")]
     public class FirmwareSectionTests
@@ -41,6 +42,18 @@ namespace Sections.Tests
             Assert.Equal("9.8.7", await list.DeleteControllerFirmwareCommand.Execute(row));
             Assert.DoesNotContain(ServerFirmware(), x => x.ControllerFirmwareId == firmware.ControllerFirmwareId);
             await Eventually.True(() => list.FirmwareFiles.All(x => x.ControllerFirmwareId != firmware.ControllerFirmwareId), "the deleted firmware leaves the list");
+        }
+
+        [Fact]
+        public async Task Editor_SavesTheFirmwareFromItsToolbarEntry()
+        {
+            var general = new EditFirmwareGeneralViewModel(_fixture.Shell, new Sytaro.Client.Entities.FirmwareFile { RawVersion = "9.8.6", VersionMajor = 9, VersionMinor = 8, VersionBuild = 6 });
+
+            Assert.Same(general.SaveCommand, general.HeaderCommands.Single().Command);
+            var saved = await general.SaveCommand.Execute();
+
+            Assert.True(saved.IsNew);
+            Assert.Contains(ServerFirmware(), x => x.ControllerFirmwareId == general.ControllerFirmware.ControllerFirmwareId && x.RawVersion == "9.8.6");
         }
 
         private static ServerFirmwareFile[] ServerFirmware()
