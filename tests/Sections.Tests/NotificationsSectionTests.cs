@@ -97,6 +97,19 @@ namespace Sections.Tests
         }
 
         [Fact]
+        public async Task EventsTab_TakesTheClientsProviderWhenNonePassed()
+        {
+            var notificationEvent = SectionsFixture.AsServer(() => SectionsFixture.Server<IRemovableDataRepositoryFactory>()
+                .GetRepository<INotificationEventRepository>()
+                .Add(new Sytaro.Business.Entities.NotificationEvent { NotificationMessage = "Door forced", TriggerData = "Back door", GenerationDateTime = DateTime.UtcNow, AcsDateTime = DateTime.UtcNow, LastModified = DateTime.UtcNow }));
+            var events = new NotificationEventsViewModel(_fixture.Shell);
+
+            await events.RefreshCommand.Execute();
+
+            await Eventually.True(() => events.NotificationEvents.Any(x => x.NotificationEventId == notificationEvent.NotificationEventId), "the server's event is listed");
+        }
+
+        [Fact]
         public async Task RecipientDialog_TakesNoGroupAsAUser()
         {
             var dialog = new RecipientDialogViewModel(_fixture.Shell, new Sytaro.Client.Entities.Recipient());

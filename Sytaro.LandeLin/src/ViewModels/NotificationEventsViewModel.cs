@@ -69,9 +69,8 @@ namespace Sytaro.LandeLin.ViewModels
             INotificationEventProvider notificationEventProvider = null)
         {
             _title = Resources.ResourceManager.GetString("NotificationsNotificationEvents", TranslationSource.Instance.CurrentCulture);
-            // Unlike the search modal, there is no fallback to the service locator. The provider
-            // must be passed in, because it is dereferenced right below.
-            _notificationEventProvider = notificationEventProvider;
+            // As in the search modal, a provider not passed in is taken from the service locator.
+            _notificationEventProvider = notificationEventProvider ?? Locator.Current.GetService<INotificationEventProvider>();
             _cleanUp = new CompositeDisposable();
             HostScreen = screen;
 
