@@ -99,6 +99,18 @@ namespace Sections.Tests
         /// <summary>
         /// The door's general tab as the list's edit command opens it.
         /// </summary>
+        [Fact]
+        public async Task AccessAuditNode_ShowsAFailedGraphLoadInTheStatusLine()
+        {
+            _fixture.Bootstrapper.Shell.StatusUpdate = null;
+            // The audited credential has been removed since the audit was listed.
+            var node = new ViewDoorAccessAuditNodeViewModel(_fixture.Shell, new Door { Name = "Front door" }, new CredentialAccessAuditDTO { CredentialId = int.MaxValue, CredentialName = "Removed card" });
+
+            var error = await Assert.ThrowsAnyAsync<Exception>(async () => await node.GetCredentialGraph.Execute());
+
+            await Eventually.True(() => _fixture.Bootstrapper.Shell.StatusUpdate == error.Message, "the failure is shown in the status line");
+        }
+
         private async Task<EditDoorGeneralViewModel> Editor(SimpleDoor simpleDoor)
         {
             var general = Editor(await Locator.Current.GetService<IDoorProvider>().GetDoorAsync(simpleDoor));

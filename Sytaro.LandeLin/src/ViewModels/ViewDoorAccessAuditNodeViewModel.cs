@@ -231,9 +231,9 @@ namespace Sytaro.LandeLin.ViewModels
             });
             GetCredentialGraph.ThrownExceptions.Subscribe(ex =>
                 {
-                    // The failure is logged before it is rethrown.
+                    // The failure is logged and shown in the shell's status line.
                     this.Log().ErrorException("Error loading acces audit users assigned to a door", ex);
-                    throw ex;
+                    _shellViewModel.StatusUpdate = ex.Message;
                 }
             );
             // Opens the editor matching the clicked node. ItemId is read as a door, door group,
