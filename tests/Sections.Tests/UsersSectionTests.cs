@@ -96,6 +96,18 @@ namespace Sections.Tests
             Assert.DoesNotContain(await users.GetSavedAdvancedUserFiltersAsync(), x => x.SavedFilterName == search.SavedFilterName);
         }
 
+        [Fact]
+        public async Task AccessAuditNode_ShowsAFailedGraphLoadInTheStatusLine()
+        {
+            _fixture.Bootstrapper.Shell.StatusUpdate = null;
+            // The audited credential has been removed since the audit was listed.
+            var node = new ViewUserAccessAuditNodeViewModel(_fixture.Shell, new Sytaro.Client.Entities.User { FirstName = "Ann", LastName = "Smith" }, new Sytaro.Client.Entities.DoorAccessAuditDTO { DoorName = "Front door", CredentialId = int.MaxValue });
+
+            var error = await Assert.ThrowsAnyAsync<Exception>(async () => await node.GetCredentialGraph.Execute());
+
+            await Eventually.True(() => _fixture.Bootstrapper.Shell.StatusUpdate == error.Message, "the failure is shown in the status line");
+        }
+
         private ServerUser AddUser(string lastName)
         {
             return SectionsFixture.AsServer(() => SectionsFixture.Server<IUserService>().UpdateUser(new ServerUser

@@ -249,11 +249,11 @@ namespace Sytaro.LandeLin.ViewModels
                CredentialGraph = graph;
             });
 
-            // Failures are logged, then thrown again from the subscriber.
+            // Failures are logged, then shown in the shell's status line.
             GetCredentialGraph.ThrownExceptions.Subscribe(ex =>
             {
                 this.Log().ErrorException("Error loading acces audit users assigned to a user", ex);
-                throw ex;
+                _shellViewModel.StatusUpdate = ex.Message;
             });            
 
             NodeEditCommand = ReactiveCommand.Create<DataVertex, System.Reactive.Unit>(selectedVertex =>
