@@ -39,6 +39,10 @@ namespace Sytaro.LandeLin.Views.Settings
             // selectors and move buttons are set from the entry.
             DataContextChanged += (s, e) =>
             {
+                // The move buttons also follow later changes of the entry's flags, which the list
+                // sets again for every row when an entry is added or removed.
+                if (e.OldValue is DigitalIdMetaFieldReference oldReference) oldReference.PropertyChanged -= Reference_PropertyChanged;
+                if (e.NewValue is DigitalIdMetaFieldReference newReference) newReference.PropertyChanged += Reference_PropertyChanged;
                 UpdateEntityFieldDefinition();
                 UpdateCustomFieldDefinition();
                 UpdateEntityFieldOptions();
@@ -185,6 +189,12 @@ namespace Sytaro.LandeLin.Views.Settings
             moveUpButton.Visibility = vm.ShowMoveUpButton ? Visibility.Visible : Visibility.Hidden;
             moveDownButton.Visibility = vm.ShowMoveDownButton ? Visibility.Visible : Visibility.Hidden;
 
+        }
+
+        private void Reference_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(DigitalIdMetaFieldReference.ShowMoveUpButton) || e.PropertyName == nameof(DigitalIdMetaFieldReference.ShowMoveDownButton))
+                UpdateButtonVisiblity();
         }
         /// <summary>
         /// Only the option lists are refreshed; FieldDefinitionId and the stored definitions keep
