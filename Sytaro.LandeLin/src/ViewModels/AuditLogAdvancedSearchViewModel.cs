@@ -162,9 +162,9 @@ namespace Sytaro.LandeLin.ViewModels
 
             LoadSelectedSavedAdvancedSearch.Subscribe();
 
-            RemoveSavedAdvancedSearchCriteria = ReactiveCommand.Create((AdvancedFilterGroup<AuditLogSearchableProperties, UsingRule, string> itemAsFilterGroup) =>
+            RemoveSavedAdvancedSearchCriteria = ReactiveCommand.CreateFromTask(async (AdvancedFilterGroup<AuditLogSearchableProperties, UsingRule, string> itemAsFilterGroup) =>
                 {
-                    _auditLogProvider.RemoveSavedAdvancedFilter(itemAsFilterGroup);
+                    await _auditLogProvider.RemoveSavedAdvancedFilter(itemAsFilterGroup);
                     return Unit.Default;
                 }
             );

@@ -158,9 +158,9 @@ namespace Sytaro.LandeLin.ViewModels
 
 			LoadSelectedSavedAdvancedSearch.Subscribe();
 
-			RemoveSavedAdvancedSearchCriteria = ReactiveCommand.Create<FilterGroup>(itemAsFilterGroup =>
+			RemoveSavedAdvancedSearchCriteria = ReactiveCommand.CreateFromTask<FilterGroup>(async itemAsFilterGroup =>
 			{
-				_credentialProvider.RemoveSavedAdvancedUserFilter(itemAsFilterGroup);
+				await _credentialProvider.RemoveSavedAdvancedUserFilter(itemAsFilterGroup);
 			});
 
 			RemoveSavedAdvancedSearchCriteria.Subscribe();

@@ -186,9 +186,9 @@ namespace Sytaro.LandeLin.ViewModels
                 return Unit.Default;
             });
 
-            RemoveSavedAdvancedSearchCriteria = ReactiveCommand.Create<AdvancedFilterGroup<DoorSearchableProperties, UsingRule, string>, Unit>(itemAsFilterGroup =>
+            RemoveSavedAdvancedSearchCriteria = ReactiveCommand.CreateFromTask<AdvancedFilterGroup<DoorSearchableProperties, UsingRule, string>, Unit>(async itemAsFilterGroup =>
             {
-                _doorProvider.RemoveSavedAdvancedUserFilter(itemAsFilterGroup);
+                await _doorProvider.RemoveSavedAdvancedUserFilter(itemAsFilterGroup);
 
                 return Unit.Default;
             });

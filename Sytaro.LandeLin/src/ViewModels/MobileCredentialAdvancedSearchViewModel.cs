@@ -127,9 +127,9 @@ namespace Sytaro.LandeLin.ViewModels
 
             #endregion
             #region RemoveSavedAdvancedSearchCriteria Command
-            RemoveSavedAdvancedSearchCriteria = ReactiveCommand.Create<AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string>, Unit>(filter =>
+            RemoveSavedAdvancedSearchCriteria = ReactiveCommand.CreateFromTask<AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string>, Unit>(async filter =>
             {
-                _credentialProvider.RemoveSavedAdvancedUserFilter(filter);
+                await _credentialProvider.RemoveSavedAdvancedUserFilter(filter);
                 return Unit.Default;
             });
             RemoveSavedAdvancedSearchCriteria.Subscribe();

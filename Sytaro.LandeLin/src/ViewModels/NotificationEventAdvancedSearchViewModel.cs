@@ -189,9 +189,9 @@ namespace Sytaro.LandeLin.ViewModels
 
             #region Remove Saved Advanced Search Command
 
-            RemoveSavedAdvancedSearchCriteria = ReactiveCommand.Create((AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string> itemAsFilterGroup) =>
+            RemoveSavedAdvancedSearchCriteria = ReactiveCommand.CreateFromTask(async (AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string> itemAsFilterGroup) =>
             {
-                _notificationEventProvider.RemoveSavedAdvancedFilter(itemAsFilterGroup);
+                await _notificationEventProvider.RemoveSavedAdvancedFilter(itemAsFilterGroup);
 
                 return Unit.Default;
             });

@@ -235,9 +235,9 @@ namespace Sytaro.LandeLin.ViewModels
 
             LoadSelectedSavedAdvancedSearch.Subscribe();
 
-            RemoveSavedAdvancedSearchCriteria = ReactiveCommand.Create((AdvancedFilterGroup<UserSearchableProperties, UsingRule, string> item) =>
+            RemoveSavedAdvancedSearchCriteria = ReactiveCommand.CreateFromTask(async (AdvancedFilterGroup<UserSearchableProperties, UsingRule, string> item) =>
             {
-                _userProvider.RemoveSavedAdvancedUserFilter(item);
+                await _userProvider.RemoveSavedAdvancedUserFilter(item);
                 return Unit.Default;
             });
 
