@@ -1,4 +1,8 @@
+using IdentityServer3.Core.Models;
 using IdentityServer3.Core.Services;
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Sytaro.Security.IdentityServer
@@ -8,21 +12,25 @@ namespace Sytaro.Security.IdentityServer
     /// </summary>
     public class CorsPolicyProvider : ICorsPolicyService
     {
+        private readonly IEnumerable<Client> _clients;
+
         /// <summary>
-        /// Initializes a new instance of the CorsPolicyProvider class.
+        /// Initializes a new instance of the CorsPolicyProvider class over the clients whose
+        /// AllowedCorsOrigins name the allowed origins.
         /// </summary>
-        public CorsPolicyProvider()
+        public CorsPolicyProvider(IEnumerable<Client> clients)
         {
+            _clients = clients;
         }
 
         /// <summary>
         /// Determines whether the specified origin is allowed.
         /// </summary>
         /// <param name="origin">The website origin to check.</param>
-        /// <returns>True if the origin is allowed; otherwise, false.</returns>
+        /// <returns>True if a client names the origin in its AllowedCorsOrigins; otherwise, false.</returns>
         public async Task<bool> IsOriginAllowedAsync(string origin)
         {
-            return true;
+            return _clients.Any(client => client.AllowedCorsOrigins.Contains(origin, StringComparer.OrdinalIgnoreCase));
         }
     }
 }

@@ -1,4 +1,7 @@
+using System.Configuration;
+using System.Linq;
 using System.Net;
+using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -29,6 +32,24 @@ namespace WebApi.Tests
         {
             using (var response = _fixture.Anonymous.GetAsync("api/door/getdoors").Result)
                 Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+        }
+
+        [Fact]
+        public void TheIdentityServerAllowsOnlyTheOriginsItsClientsName()
+        {
+            string AllowedOrigin(string origin)
+            {
+                using (var client = new HttpClient())
+                using (var request = new HttpRequestMessage(HttpMethod.Get, ConfigurationManager.AppSettings["IdentityAuthorityUrl"].TrimEnd('/') + "/.well-known/openid-configuration"))
+                {
+                    request.Headers.Add("Origin", origin);
+                    using (var response = client.SendAsync(request).Result)
+                        return response.Headers.TryGetValues("Access-Control-Allow-Origin", out var values) ? values.Single() : null;
+                }
+            }
+
+            Assert.Equal(WebApiFixture.ApiClientOrigin, AllowedOrigin(WebApiFixture.ApiClientOrigin));
+            Assert.Null(AllowedOrigin("https://elsewhere.example"));
         }
 
         [Fact]

@@ -43,6 +43,8 @@ namespace WebApi.Tests
     {
         public const string ApiClientId = "erp";
         public const string ApiClientSecret = "webapi-tests-erp-secret";
+        /// <summary>The origin of the Web API client's pages, named in its AllowedCorsOrigins.</summary>
+        public const string ApiClientOrigin = "https://erp.sytaro.test";
 
         private readonly IdentityServerApp _identityServer = new IdentityServerApp();
         private readonly IDisposable _webApi;
@@ -182,7 +184,8 @@ namespace WebApi.Tests
                     ClientId = ApiClientId,
                     ClientSecrets = new[] { new { Value = ApiClientSecret } },
                     Flow = "ClientCredentials",
-                    AllowedScopes = new[] { "scope_api_full" }
+                    AllowedScopes = new[] { "scope_api_full" },
+                    AllowedCorsOrigins = new[] { ApiClientOrigin }
                 }
             };
             File.WriteAllText(Path.Combine(FileStorageHelper.QuaviViaServerConfigPath, "WebAPIClients.json"), JsonConvert.SerializeObject(clients));

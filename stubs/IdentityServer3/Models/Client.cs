@@ -22,6 +22,9 @@ namespace IdentityServer3.Core.Models
 
         public List<string> AllowedScopes { get; set; } = new List<string>();
 
+        /// <summary>Origins (scheme, host and port) whose pages may call the endpoints from a browser.</summary>
+        public List<string> AllowedCorsOrigins { get; set; } = new List<string>();
+
         /// <summary>Claims every access token of this client carries.</summary>
         public List<Claim> Claims { get; set; } = new List<Claim>();
 
