@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Xunit;
 
@@ -30,6 +31,18 @@ namespace WebApi.Tests
             _fixture.Delete($"api/door/removedoor/{doorId}");
 
             Assert.DoesNotContain(_fixture.Get("api/door/getdoors"), x => (int)x["DoorId"] == doorId);
+        }
+
+        [Fact]
+        public void AnUpdateWithoutAMinimumValidationDateKeepsTheStoredOne()
+        {
+            var doorId = (int)_fixture.Post("api/door/createdoor", new { ExternalId = "door-3011", Name = "Store room", MinimumValidationDate = "2024-05-01T12:00:00Z" })["DoorId"];
+
+            _fixture.Put($"api/door/updatedoor/{doorId}", new { DoorId = doorId, ExternalId = "door-3011", Name = "Store room east" });
+
+            var read = _fixture.Get("api/door/getdoorbyexternalid/door-3011");
+            Assert.Equal("Store room east", (string)read["Name"]);
+            Assert.Equal(new DateTime(2024, 5, 1), ((DateTime)read["MinimumValidationDate"]).Date);
         }
 
         [Fact]

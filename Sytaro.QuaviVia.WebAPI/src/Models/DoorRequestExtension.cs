@@ -82,8 +82,7 @@ namespace Sytaro.QuaviVia.WebAPI.Models
         /// <summary>
         /// Builds an updated Door in which each request field overrides the original only when
         /// supplied. Null or empty strings, null settings, zero ids and MinValue dates keep the
-        /// original value. DoorId always comes from originalDoor, and MinimumValidationDate is
-        /// always taken from the request. originalDoor must be non-null,
+        /// original value. DoorId always comes from originalDoor. originalDoor must be non-null,
         /// and its wrapped settings must be non-null, because their LocalValue is read whenever the
         /// request omits that field.
         /// </summary>
@@ -140,7 +139,7 @@ namespace Sytaro.QuaviVia.WebAPI.Models
                     ControllerId = doorRequest.ControllerId == null || doorRequest.ControllerId <= 0 ? originalDoor.ControllerId : doorRequest.ControllerId,
                     CreatedDateTime = originalDoor.CreatedDateTime,
                     ModifiedDateTime = DateTime.UtcNow,
-                    MinimumValidationDate = doorRequest.MinimumValidationDate
+                    MinimumValidationDate = doorRequest.MinimumValidationDate == DateTime.MinValue ? originalDoor.MinimumValidationDate : doorRequest.MinimumValidationDate
                 };
                 // DoorType is recomputed from the merged LockType, so an update that keeps the
                 // original lock type still resets DoorType from it.
