@@ -1,7 +1,11 @@
 using System;
 using System.Linq;
+using System.Threading;
 using Sytaro.Business.Entities;
+using Sytaro.Core.Data;
 using Sytaro.Core.Enums;
+using Sytaro.Core.Events;
+using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
 using Xunit;
 
@@ -53,6 +57,29 @@ namespace Sytaro.Data.Tests
 
             doorPrivileges.Delete(privilege.CredentialDoorPrivilegeId);
             Assert.Empty(credentials.GetAssignedCredentialDoorPrivileges(credential.CredentialId, true));
+        }
+
+        [Fact]
+        public void DoorPrivilegeAddedThroughTheBaseClassRaisesItsAddedEvent()
+        {
+            var doorPrivileges = (DataRepositoryBase<CredentialDoorPrivilege, CommonModelContext>)_database.DataRepositories.GetRepository<ICredentialDoorPrivilegeRepository>();
+            var user = _database.RemovableRepositories.GetRepository<IUserRepository>().Add(_database.NewUser("cora"));
+            var door = _database.RemovableRepositories.GetRepository<IDoorRepository>().Add(_database.NewDoor("Lab annex"));
+            var credential = _database.RemovableRepositories.GetRepository<ICredentialRepository>().Add(NewCredential(user.UserId, "Cora's card"));
+            var added = new ManualResetEventSlim();
+            DataEventHandler onAdded = (sender, args) => { if ((args.UpdatedEntity as CredentialDoorPrivilege)?.CredentialId == credential.CredentialId) added.Set(); };
+            var events = DataEventManagerController.GetDataEventManager<CredentialDoorPrivilege>();
+            events.EntityAddedEvent += onAdded;
+            try
+            {
+                doorPrivileges.Add(new CredentialDoorPrivilege { CredentialId = credential.CredentialId, DoorId = door.DoorId, TimeScheduleId = _database.AlwaysScheduleId });
+
+                Assert.True(added.Wait(TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                events.EntityAddedEvent -= onAdded;
+            }
         }
 
         [Fact]

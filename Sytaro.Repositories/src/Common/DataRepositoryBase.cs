@@ -31,7 +31,7 @@ namespace Sytaro.Core.Data
 
         #region IDataRepository Members
 
-        public T Add(T entity)
+        public virtual T Add(T entity)
         {
             using(U entityContext = new U())
             {
@@ -41,7 +41,7 @@ namespace Sytaro.Core.Data
             }
         }
 
-        public void Delete(T entity)
+        public virtual void Delete(T entity)
         {
             using (U entityContext = new U())
             {
@@ -53,7 +53,7 @@ namespace Sytaro.Core.Data
             }
         }
 
-        public void Delete(int id)
+        public virtual void Delete(int id)
         {
             using (U entityContext = new U())
             {
@@ -65,7 +65,7 @@ namespace Sytaro.Core.Data
             }
         }
 
-        public T Update(T entity)
+        public virtual T Update(T entity)
         {
             using (U entityContext = new U())
             {

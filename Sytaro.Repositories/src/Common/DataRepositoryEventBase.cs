@@ -17,7 +17,7 @@ namespace Sytaro.Core.Data
         /// Notifications are raised only after the base call returns, so a failed save raises none;
         /// a null manager skips notifying.
         /// </summary>
-        public T Add(T entity)
+        public override T Add(T entity)
         {
             var addResult = base.Add(entity);
 
@@ -30,7 +30,7 @@ namespace Sytaro.Core.Data
             return addResult;
         }
 
-        public void Delete(T entity)
+        public override void Delete(T entity)
         {
             base.Delete(entity);
             var dataEventManager = GetDataEventManager();
@@ -38,7 +38,7 @@ namespace Sytaro.Core.Data
 
         }
 
-        public void Delete(int id)
+        public override void Delete(int id)
         {
             // Loaded before deleting, because the notification needs the record and it cannot be
             // read afterwards.
@@ -51,7 +51,7 @@ namespace Sytaro.Core.Data
 
         }
 
-        public T Update(T entity)
+        public override T Update(T entity)
         {
             // The stored state is read in its own context before the update, so the notification
             // carries old and new values.
