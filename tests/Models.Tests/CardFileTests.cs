@@ -87,6 +87,18 @@ namespace Models.Tests
         }
 
         [Fact]
+        public void EncryptAndGetIV_GivesTheAesCbcCipherText()
+        {
+            // AES-128 CBC, the first block of NIST SP 800-38A F.2.1.
+            var key = new byte[] { 0x2b, 0x7e, 0x15, 0x16, 0x28, 0xae, 0xd2, 0xa6, 0xab, 0xf7, 0x15, 0x88, 0x09, 0xcf, 0x4f, 0x3c };
+            var iv = new byte[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 };
+            var plain = new byte[] { 0x6b, 0xc1, 0xbe, 0xe2, 0x2e, 0x40, 0x9f, 0x96, 0xe9, 0x3d, 0x7e, 0x11, 0x73, 0x93, 0x17, 0x2a };
+
+            Assert.Equal(new byte[] { 0x76, 0x49, 0xab, 0xac, 0x81, 0x19, 0xb2, 0x46, 0xce, 0xe9, 0x8e, 0x9b, 0x12, 0xe9, 0x19, 0x7d },
+                CardCryptography.EncryptAndGetIV(plain, iv, key));
+        }
+
+        [Fact]
         public void UserFile_ReadWithAnotherCredentialsKey_FailsItsCrc()
         {
             var userFile = ProtoBufCaster.CreateUserFile(NewUser(), CardCryptography.GetDerivedKey("site card key", CryptoCredentialId));

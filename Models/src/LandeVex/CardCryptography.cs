@@ -41,7 +41,7 @@ namespace LandeVex {
             rijndaelManaged.IV = IV;
             var cipherBytes = rijndaelManaged.CreateEncryptor().TransformFinalBlock(plainBytes, 0, plainBytes.Length);
 
-            return rijndaelManaged.IV;
+            return cipherBytes;
         }
 
         public static byte[] Decrypt(byte[] encryptedData, byte[] key) {
