@@ -1,6 +1,10 @@
 using System;
 using System.Linq;
+using System.Threading;
 using Sytaro.Business.Entities;
+using Sytaro.Core.Data;
+using Sytaro.Core.Events;
+using Sytaro.Data.Contexts;
 using Sytaro.Repositories.Interfaces;
 using Xunit;
 
@@ -34,6 +38,27 @@ namespace Sytaro.Data.Tests
             Assert.DoesNotContain(doors.Get(), d => d.DoorId == door.DoorId);
             Assert.DoesNotContain(doors.GetAsync().Result, d => d.DoorId == door.DoorId);
             Assert.True(doors.Get(door.DoorId).DeleteFlag);
+        }
+
+        [Fact]
+        public void DoorRemovedThroughTheBaseClassRaisesItsRemovedEvent()
+        {
+            var doors = (RemovableDataRepositoryBase<Door, CommonModelContext>)_database.RemovableRepositories.GetRepository<IDoorRepository>();
+            var door = doors.Add(_database.NewDoor("Side door"));
+            var removed = new ManualResetEventSlim();
+            DataEventHandler onRemoved = (sender, args) => { if (args.EntityId == door.DoorId) removed.Set(); };
+            var events = DataEventManagerController.GetRemovableDataEventManager<Door>();
+            events.EntityRemovedEvent += onRemoved;
+            try
+            {
+                doors.Remove(door.DoorId);
+
+                Assert.True(removed.Wait(TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                events.EntityRemovedEvent -= onRemoved;
+            }
         }
 
         [Fact]

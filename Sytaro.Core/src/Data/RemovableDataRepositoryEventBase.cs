@@ -15,7 +15,7 @@ namespace Sytaro.Core.Data
         where T : class, IIdentifiableEntity, IRemovableEntity, IObjectWithState, new()
         where U : DbContext, new()
     {
-        public new T Add(T entity)
+        public override T Add(T entity)
         {
             // The base call saves first, so the notification only follows a committed add.
             var result = base.Add(entity);
@@ -35,7 +35,7 @@ namespace Sytaro.Core.Data
         /// Loads the stored row in a separate context before saving, so the notification can carry
         /// both the old and the new values.
         /// </summary>
-        public T Update(T entity)
+        public override T Update(T entity)
         { 
             var originalEntity = Get(entity.EntityId);
             return Update(entity, originalEntity);
@@ -77,7 +77,7 @@ namespace Sytaro.Core.Data
             return result;
         }
 
-        public new void Delete(T entity)
+        public override void Delete(T entity)
         {
             base.Delete(entity);
 
@@ -95,7 +95,7 @@ namespace Sytaro.Core.Data
         /// The entity is read before the delete, because afterwards it can no longer be loaded for
         /// the notification.
         /// </summary>
-        public new void Delete(int id)
+        public override void Delete(int id)
         {
             T deletedEntity = Get(id);
 
@@ -115,7 +115,7 @@ namespace Sytaro.Core.Data
            
         }
 
-        public new virtual void Remove(T entity)
+        public override void Remove(T entity)
         {
             base.Remove(entity);
 
@@ -133,7 +133,7 @@ namespace Sytaro.Core.Data
         /// Each id is loaded, flagged and saved in its own context, so a failure partway leaves the
         /// earlier ids already removed and notified.
         /// </summary>
-        public new virtual void RemoveMany(IEnumerable<int> ids)
+        public override void RemoveMany(IEnumerable<int> ids)
         {
             foreach (var id in ids)
             {
@@ -148,7 +148,7 @@ namespace Sytaro.Core.Data
             }
         }
 
-        public new virtual void Remove(int id)
+        public override void Remove(int id)
         {
             // Read before the soft delete, so the notification carries the entity as it was loaded
             // before the flag was saved.
