@@ -1,7 +1,9 @@
 using System.Linq;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
+using Splat;
 using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.ViewModels;
 using Xunit;
 using ServerFirmwareFile = Sytaro.Business.Entities.FirmwareFile;
@@ -54,6 +56,7 @@ namespace Sections.Tests
 
             Assert.True(saved.IsNew);
             Assert.Contains(ServerFirmware(), x => x.ControllerFirmwareId == general.ControllerFirmware.ControllerFirmwareId && x.RawVersion == "9.8.6");
+            Assert.Contains(Locator.Current.GetService<IFirmwareProvider>().AllObjects.Items, x => x.ControllerFirmwareId == general.ControllerFirmware.ControllerFirmwareId);
         }
 
         private static ServerFirmwareFile[] ServerFirmware()

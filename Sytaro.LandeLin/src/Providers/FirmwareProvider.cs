@@ -11,6 +11,7 @@ using System.Reactive;
 using System.Threading.Tasks;
 using Sytaro.Client.Proxies;
 using DynamicData;
+using Sytaro.Core.UI;
 
 namespace Sytaro.LandeLin.Providers
 {
@@ -109,6 +110,32 @@ namespace Sytaro.LandeLin.Providers
                 // Ids that are not in the cache are ignored by RemoveKeys.
                 _sourceFirmwareCache.RemoveKeys(controllerIds);
             }
+        }
+
+        /// <summary>
+        /// The server adds a file whose id is 0 and updates any other; the file it returns goes into
+        /// the cache. Callers always get event args, carrying null when no file came back.
+        /// </summary>
+        public Task<GenericSaveEventArgs> SaveControllerFirmwareAsync(FirmwareFile controllerFirmware)
+        {
+            return Task.Run(() =>
+            {
+                var isNew = controllerFirmware.ControllerFirmwareId == 0;
+                FirmwareFile saved = null;
+                this.WithClient(this._serviceFactory.CreateClient<IFirmwareService>(),
+                    (client) =>
+                    {
+                        saved = client.UpdateControllerFirmware(controllerFirmware);
+                    });
+                if (saved == null)
+                    return new GenericSaveEventArgs(null, false);
+
+                lock (_locker)
+                {
+                    _sourceFirmwareCache.AddOrUpdate(saved);
+                }
+                return new GenericSaveEventArgs(saved, isNew);
+            });
         }
 
         public Task<IEnumerable<FirmwareFile>> GetAllFirmwareListAsync()

@@ -1,6 +1,7 @@
 using DynamicData;
 using Sytaro.Client.Entities;
 using Sytaro.Core.Firmware;
+using Sytaro.Core.UI;
 using System.Collections.Generic;
 using System.Reactive;
 using System.Threading.Tasks;
@@ -20,6 +21,8 @@ namespace Sytaro.LandeLin.Providers
         FirmwareFile GetControllerFirmware(FirmwareFile controllerFirmware);
 
         Task<FirmwareFile> GetControllerFirmwareAsync(FirmwareFile controllerFirmware);
+
+        Task<GenericSaveEventArgs> SaveControllerFirmwareAsync(FirmwareFile controllerFirmware);
 
         Task<IEnumerable<FirmwareFile>> GetAllFirmwareListAsync();
 

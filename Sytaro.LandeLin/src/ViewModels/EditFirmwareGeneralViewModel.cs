@@ -25,8 +25,6 @@ using NodaTime.Extensions;
 using Sytaro.Core.Enums;
 using Splat;
 using System.Reactive.Concurrency;
-using System.Threading.Tasks;
-using Sytaro.Client.Contracts;
 
 namespace Sytaro.LandeLin.ViewModels
 
@@ -90,13 +88,8 @@ namespace Sytaro.LandeLin.ViewModels
             _saveConfirmation = new Interaction<string, bool>();
 
 
-            // Saves the file through the firmware service, which adds a file whose id is 0 and
-            // updates any other; the saved file replaces the edited one.
-            SaveCommand = ReactiveCommand.CreateFromTask(() => Task.Run(() =>
-            {
-                var isNew = ControllerFirmware.ControllerFirmwareId == 0;
-                return new GenericSaveEventArgs(_serviceFactory.CreateClient<IFirmwareService>().UpdateControllerFirmware(ControllerFirmware), isNew);
-            }));
+            // Saves the file through the provider; the saved file replaces the edited one.
+            SaveCommand = ReactiveCommand.CreateFromTask(() => _controllerFirmwareProvider.SaveControllerFirmwareAsync(ControllerFirmware));
             SaveCommand.Subscribe(result => { if (result.SavedObject is FirmwareFile saved) ControllerFirmware = saved; });
             SaveCommand.ThrownExceptions.Subscribe(ex => this.Log().ErrorException("Error saving firmware", ex));
 
