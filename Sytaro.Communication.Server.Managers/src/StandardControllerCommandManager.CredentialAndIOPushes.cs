@@ -91,12 +91,13 @@ namespace Sytaro.Communication.Server.Managers
             // Controllers that cannot be found are left out of both lists, so they get neither
             // upserts nor a full push for this change set. An upsert cannot delete, so a change set
             // with a removal sends every controller a full push.
+            var hasRemoval = changes.Any(c => c.Reason == ChangeReason.Remove);
             foreach (var controllerGuid in connectedControllers)
             {
                 var controller = GetControllerByControllerGuid(controllerGuid);
                 if (controller != null)
                 {
-                    if (controller.SupportsUpserts() && !changes.Any(c => c.Reason == ChangeReason.Remove))
+                    if (controller.SupportsUpserts() && !hasRemoval)
                     {
                         controllersWithUpsertSupport.Add(controllerGuid);
                     }
