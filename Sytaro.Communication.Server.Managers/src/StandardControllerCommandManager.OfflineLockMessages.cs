@@ -424,7 +424,7 @@ namespace Sytaro.Communication.Server.Managers {
           BundleNumber = 1,
           SourceIdentifier = $"CARD_AUDIT_{BitConverter.ToString(cryptoCredentialId).Replace("-", "")}",
           DoorId = 0, // Card audits don't have a specific door
-          AuditBundleHashCode = auditFileBytes.GetHashCode()
+          AuditBundleHashCode = ByteString.CopyFrom(auditFileBytes).GetHashCode()
         };
         
         auditLogBufferRepository.Add(auditLogBufferItem);

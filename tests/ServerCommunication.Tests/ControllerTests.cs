@@ -1,4 +1,6 @@
 using System;
+using System.Data.Entity.Core.Common.CommandTrees;
+using System.Data.Entity.Infrastructure.Interception;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
@@ -101,6 +103,76 @@ namespace ServerCommunication.Tests
 
                 var logs = new AuditLogManager().GetLatestAuditLogs(20, 0);
                 Assert.Contains(logs, x => x.SourceEntityId == door.DoorId && x.EventCode?.EventCodeType == EventCodeType.VALID_ACCESS);
+            }
+        }
+
+        [Fact]
+        public void TheSameCardAuditFileSentTwice_IsBufferedWithTheSameHash()
+        {
+            var (device, _) = _fixture.ConnectedController("Records room");
+            using (device)
+            {
+                var audits = new Audits();
+                audits.Audits_.Add(new Audit
+                {
+                    DateTime = new Models.Shared.DateTime { UnixDateTime = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds() },
+                    Id = ByteString.CopyFrom(new byte[] { 7, 7, 7, 7, 7, 7, 7, 7 }),
+                    Event = new EventUnion { Group = EventUnion.Types.EventType.ValidAccess, ValidAccess = ValidAccess.Entry }
+                });
+                var auditFile = ProtoBufCaster.CreateAuditFile(audits);
+                // A mobile id (top bit set): its card audit is buffered under the id without the mobile bit.
+                var cryptoId = new byte[] { 0x9A, 0x21, 0x32, 0x43, 0x54, 0x65, 0x76, 0x87 };
+                var recorder = new AuditBufferInsertRecorder("CARD_AUDIT_1A21324354657687");
+                DbInterception.Add(recorder);
+                try
+                {
+                    for (int i = 0; i < 2; i++)
+                    {
+                        var card = new Models.AcsController.CredentialInfoCardPresented
+                        {
+                            CryptoIdCredentialId = ByteString.CopyFrom(cryptoId),
+                            UserFileStruct = ByteString.CopyFrom(new byte[] { 1, 2, 3 }),
+                            AuditFileStruct = ByteString.CopyFrom(auditFile)
+                        };
+                        var command = new Models.AcsController.PushCardPresentedCommand();
+                        command.CredentialInfo.Add(card);
+                        device.Send(new Models.AcsController.AcsCommand { PushCardPresentedCommand = command });
+                    }
+                }
+                finally
+                {
+                    DbInterception.Remove(recorder);
+                }
+
+                Assert.Equal(2, recorder.Hashes.Count);
+                Assert.Equal(recorder.Hashes[0], recorder.Hashes[1]);
+            }
+        }
+
+        /// <summary>
+        /// Notes the AuditBundleHashCode of each audit buffer row inserted with the given source.
+        /// </summary>
+        private class AuditBufferInsertRecorder : IDbCommandTreeInterceptor
+        {
+            private readonly string _source;
+
+            public AuditBufferInsertRecorder(string source)
+            {
+                _source = source;
+            }
+
+            public System.Collections.Generic.List<object> Hashes { get; } = new System.Collections.Generic.List<object>();
+
+            public void TreeCreated(DbCommandTreeInterceptionContext interceptionContext)
+            {
+                if (!(interceptionContext.Result is DbInsertCommandTree insert))
+                    return;
+                var values = insert.SetClauses.Cast<DbSetClause>()
+                    .Where(x => x.Value is DbConstantExpression)
+                    .ToDictionary(x => ((DbPropertyExpression)x.Property).Property.Name, x => ((DbConstantExpression)x.Value).Value);
+                if (values.TryGetValue("ComCode", out var source) && _source.Equals(source) && values.TryGetValue("AuditBundleHashCode", out var hash))
+                    lock (Hashes)
+                        Hashes.Add(hash);
             }
         }
 
