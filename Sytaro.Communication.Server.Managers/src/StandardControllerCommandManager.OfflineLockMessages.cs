@@ -396,7 +396,7 @@ namespace Sytaro.Communication.Server.Managers {
         BundleNumber = bundleNumber,
         SourceIdentifier = $"CONTROLLER_{controllerGuid}",
         DoorId = itemInCache.DoorId,
-        AuditBundleHashCode = bleDecryptedMessageWithoutBundleCount.GetHashCode()
+        AuditBundleHashCode = ByteString.CopyFrom(bleDecryptedMessageWithoutBundleCount).GetHashCode()
       };
       auditLogBufferRepository.Add(auditLogBufferItem);
       this.Log(new LogEntry(LoggingEventType.Trace, $"Saved audit bundle {bundleNumber} of {bundleCountValue} to buffer for door: {itemInCache.DoorId}"));
