@@ -774,14 +774,18 @@ namespace Sytaro.Communication.Server.Managers
                     response.LockUpdateInfo = GetLockUpdateInfo(cache);
 
                     Models.AcsMpd.Lock lockInfo = _lockInfoCacheManager.Items.Where(x => x.LockId == (uint)idToReset).FirstOrDefault();
-                    if (oldLock != null && lockInfo.LastUpdatedMillis == oldLock.LastUpdatedMillis)
+                    if (lockInfo == null)
+                    {
+                        this.Log(new LogEntry(LoggingEventType.Error, $"Reset lock was not found in the lock info cache"));
+                    }
+                    else if (oldLock != null && lockInfo.LastUpdatedMillis == oldLock.LastUpdatedMillis)
                     {
                         this.Log(new LogEntry(LoggingEventType.Error, String.Format("Lock info hasn't updated yet. Adding delay.  Last update timestamp: {0}, Lock Id: {1}",
                                lockInfo.LastUpdatedMillis, lockInfo.LockId)));
                         Task.Delay(100).Wait();
                     }
                     this.Log(new LogEntry(LoggingEventType.Information, string.Format("Post-Reset lock.  Last update timestamp: {0}, Lock Id: {1}",
-                       lockInfo.LastUpdatedMillis, lockInfo.LockId)));
+                       lockInfo?.LastUpdatedMillis, lockInfo?.LockId)));
                     response.LockInfo = lockInfo;
                     response.LockFactoryResetStatus = Models.AcsMpd.PushLockFactoryResetResponse.Types.LockFactoryResetStatus.Success;
 
@@ -793,7 +797,7 @@ namespace Sytaro.Communication.Server.Managers
                     _lockResetTrackingManager.AddOrUpdate(lockResetTracker);
 
                     _doorUpdateInfoCacheManager.SetIncrementVersionNextCache();
-                    this.Log(new LogEntry(LoggingEventType.Warning, string.Format("Factory Reset: Successfully reset door {0} (door id: {1}) by ComCode {2}", lockInfo.Name, idToReset, comCode)));
+                    this.Log(new LogEntry(LoggingEventType.Warning, string.Format("Factory Reset: Successfully reset door {0} (door id: {1}) by ComCode {2}", lockInfo?.Name, idToReset, comCode)));
                 }
                 else
                 {

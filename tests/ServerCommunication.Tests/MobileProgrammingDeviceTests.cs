@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Google.Protobuf;
 using MobileProgrammingDevice;
 using Models.AcsMpd;
 using Sytaro.Business.Entities;
@@ -103,6 +104,24 @@ namespace ServerCommunication.Tests
 
             Assert.DoesNotContain(credentials.GetUserCredentials(owner.UserId), x => x.CredentialId == credential.CredentialId);
             Assert.False(users.GetUser(credential.CredentialId)?.DeleteFlag ?? true);
+        }
+
+        [Fact]
+        public void AFactoryResetOfALockWhoseDoorWasRemoved_ReportsTheResetItMade()
+        {
+            var doors = new DoorManager();
+            var door = _fixture.NewOnlineDoor("Old store room");
+            doors.UpdateDoorExtendedProperties(new DoorExtendedProperties { DoorId = door.DoorId, BluetoothAddresses = new[] { "C0:FF:EE:00:35:49" } });
+            doors.RemoveDoor(door.DoorId, false);
+            var device = new ProgrammingDevice(NewDeviceQrCode("Locksmith phone"), Guid.NewGuid());
+            device.GetAcsTime();
+
+            var reset = new PushLockFactoryResetCommand { BluetoothAddress = "C0:FF:EE:00:35:49", MessageUuid = ByteString.CopyFrom(Guid.NewGuid().ToByteArray()) };
+            var response = device.Send(new Command { PushLockFactoryResetCommand = reset }).PushLockFactoryResetResponse;
+
+            // The door's keys were reset: the device is told so, though the lock info cache holds no removed door.
+            Assert.Equal(PushLockFactoryResetResponse.Types.LockFactoryResetStatus.Success, response.LockFactoryResetStatus);
+            Assert.NotNull(response.LockUpdateInfo);
         }
 
         [Fact]
