@@ -207,7 +207,7 @@ namespace Sytaro.Communication.VideoIntegration
 
         public bool CanAuthenticate()
         {
-            if (this._wisenetDelegatingHandler.Authenticated)
+            if (this._wisenetDelegatingHandler?.Authenticated == true)
                 return true;
             try
             {

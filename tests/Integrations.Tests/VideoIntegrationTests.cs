@@ -80,5 +80,15 @@ namespace Integrations.Tests
             Assert.False(unreachable.CanPing());
             Assert.False(unreachable.PostGenericEvent(DateTime.UtcNow, "Main entrance", EventCodeType.VALID_ACCESS, "Access granted", true));
         }
+
+        [Fact]
+        public void AConfigurationWithoutUserNameCannotAuthenticate()
+        {
+            _config.VideoIntegrationUsername = "";
+            var incomplete = new WisenetVideoIntegrationApiService(_config);
+
+            Assert.True(incomplete.CanPing());
+            Assert.False(incomplete.CanAuthenticate());
+        }
     }
 }
