@@ -17,6 +17,14 @@ namespace Core.Tests
             public int Priority { get; set; }
         }
 
+        /// <summary>
+        /// A message whose hash (the queue's default key) is its Key.
+        /// </summary>
+        private class KeyedMessage : Message
+        {
+            public override int GetHashCode() => Key.GetHashCode();
+        }
+
         [Fact]
         public void HigherPriorityRunsFirstAndOneJobRunsPerKey()
         {
@@ -68,6 +76,44 @@ namespace Core.Tests
 
             Assert.True(expired.Wait(TimeSpan.FromSeconds(5)));
             gate.SetResult("busy");
+        }
+
+        [Fact]
+        public void AQueueWithoutKeySelector_AlsoRunsHigherPriorityFirst()
+        {
+            var gate = new TaskCompletionSource<string>();
+            var order = new List<string>();
+            var allDone = new CountdownEvent(3);
+            var queue = new SemaphoreQueue<KeyedMessage, string>(m => m.Name == "first" ? gate.Task : Task.FromResult(m.Name));
+            queue.Started += (s, a) => { lock (order) order.Add(a.Message.Name); };
+            queue.Completed += (s, a) => allDone.Signal();
+
+            queue.AddMessage(new KeyedMessage { Name = "first" });
+            queue.AddMessages(new KeyedMessage { Name = "low", Priority = SemaphoreQueueMessagePriority.Low },
+                              new KeyedMessage { Name = "high", Priority = SemaphoreQueueMessagePriority.High });
+
+            gate.SetResult("first");
+            Assert.True(allDone.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(new[] { "first", "high", "low" }, order);
+        }
+
+        [Fact]
+        public void AQueueWithOnlyATaskLimit_AlsoExpiresAWaitingMessage()
+        {
+            var gate = new TaskCompletionSource<string>();
+            var expired = new ManualResetEventSlim();
+            var ran = new List<string>();
+            var queue = new SemaphoreQueue<Message, string>(1, m => gate.Task);
+            queue.Started += (s, a) => { lock (ran) ran.Add(a.Message.Name); };
+            queue.Expired += (s, a) => { if (a.Message.Name == "stale") expired.Set(); };
+
+            queue.AddMessage(new Message { Name = "busy" });
+            queue.AddMessage(new Message { Name = "stale", Expiration = DateTime.Now.AddMilliseconds(200) });
+
+            Assert.True(expired.Wait(TimeSpan.FromSeconds(5)));
+            gate.SetResult("busy");
+            lock (ran)
+                Assert.DoesNotContain("stale", ran);
         }
 
         [Fact]

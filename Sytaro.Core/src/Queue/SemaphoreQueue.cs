@@ -109,7 +109,11 @@ namespace Sytaro.Core.Queue
         private readonly int _maxTaskCount = -1;
         private int _runningTasksCount = 0;
 
-        private bool _messageIsIMessage;
+        /// <summary>
+        /// Priority and expiry only apply when T implements ISemaphoreQueueMessage, whichever
+        /// constructor built the queue.
+        /// </summary>
+        private bool _messageIsIMessage = typeof(ISemaphoreQueueMessage).IsAssignableFrom(typeof(T));
 
         private List<SemaphoreQueueJob<T, U>> _queue = new List<SemaphoreQueueJob<T, U>>();
         private readonly object _queueLock = new object();
@@ -137,9 +141,6 @@ namespace Sytaro.Core.Queue
         public SemaphoreQueue(int maxTaskCount, System.Linq.Expressions.Expression<Func<T, string>> semaphoreKeySelector, Func<T, Task<U>> taskBuilder)
             : this(taskBuilder)
         {
-            // Priority and expiry only apply when T implements ISemaphoreQueueMessage; the other
-            // constructors leave this false.
-            _messageIsIMessage = typeof(ISemaphoreQueueMessage).IsAssignableFrom(typeof(T));
             _semaphoreKeySelector = semaphoreKeySelector.Compile();
             _maxTaskCount = maxTaskCount;
         }
