@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
+using System.Reflection;
 using System.Security.Claims;
+using System.Threading;
 using System.Threading.Tasks;
 using ReactiveUI;
 using Splat;
@@ -67,6 +70,34 @@ namespace ClientStart.Tests
         }
 
         /// <summary>
+        /// The access token read on the UI thread (a single-threaded synchronization context, as WPF's dispatcher)
+        /// after it has expired is refreshed there: the refresh and the user info that follows it go on without the
+        /// UI thread, which waits for them while it holds the token.
+        /// </summary>
+        [Fact]
+        public async Task ExpiredToken_ReadOnTheUiThread_IsRefreshed()
+        {
+            await new IdentityServerLoginService(Locator.CurrentMutable, _fixture.Bootstrapper.Shell)
+                .AuthenticateUserAsync(ClientFixture.OperatorName, ClientFixture.OperatorPassword);
+            var identityManagerType = typeof(IdentityServerLoginService).Assembly.GetType("Sytaro.LandeLin.Identity.IdentityManager");
+            var identityManager = identityManagerType.GetProperty("Instance").GetValue(null);
+            var tokenContainer = identityManagerType.GetField("_tokenContainer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(identityManager);
+            tokenContainer.GetType().GetField("_accessTokenExpiration", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tokenContainer, DateTime.Now.AddMinutes(-1));
+
+            var uiThread = new SingleThreadContext();
+            string accessToken = null;
+            var read = uiThread.Start(() => accessToken = (string)identityManagerType.GetProperty("AccessToken").GetValue(identityManager));
+            var readInTime = read.Wait(TimeSpan.FromSeconds(30));
+            // Without an answer the UI thread is stuck holding the token: its queue is run here so that it finishes.
+            uiThread.RunQueueUntil(read);
+
+            Assert.True(readInTime, "The UI thread did not get the refreshed access token.");
+            Assert.NotNull(accessToken);
+            var principal = (ClaimsPrincipal)identityManagerType.GetProperty("CurrentPrincipal").GetValue(identityManager);
+            Assert.Equal(ClientFixture.OperatorName, principal.FindFirst("preferred_username").Value);
+        }
+
+        /// <summary>
         /// The login on the shell, as the splash leaves it, with the answers its view gives: the operator would accept
         /// an untrusted server certificate, and acknowledges error messages, which are kept.
         /// </summary>
@@ -82,6 +113,49 @@ namespace ClientStart.Tests
                 interaction.SetOutput(true);
             });
             return login;
+        }
+
+        /// <summary>
+        /// A UI thread: one thread whose synchronization context runs what is posted to it only while the thread is not
+        /// busy, as WPF's dispatcher does.
+        /// </summary>
+        private sealed class SingleThreadContext : SynchronizationContext
+        {
+            private readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
+
+            public override void Post(SendOrPostCallback d, object state) => _queue.Add(() => d(state));
+
+            public override void Send(SendOrPostCallback d, object state) => throw new NotSupportedException();
+
+            public ManualResetEventSlim Start(Action action)
+            {
+                var done = new ManualResetEventSlim();
+                var thread = new Thread(() =>
+                {
+                    SetSynchronizationContext(this);
+                    try
+                    {
+                        action();
+                    }
+                    finally
+                    {
+                        done.Set();
+                    }
+                }) { IsBackground = true };
+                thread.Start();
+                return done;
+            }
+
+            public void RunQueueUntil(ManualResetEventSlim done)
+            {
+                while (!done.IsSet)
+                {
+                    if (_queue.TryTake(out var next, 100))
+                    {
+                        next();
+                    }
+                }
+            }
         }
 
         private sealed class Dashboard : ReactiveObject, IDashboardViewModel

@@ -269,18 +269,18 @@ internal sealed class IdentityManager : IEnableLogger
         var tokenClient = NewTokenClient();
         try
         {
-            return ThrowOnTransportError(await tokenClient.RequestRefreshTokenAsync(refreshToken));
+            return ThrowOnTransportError(await tokenClient.RequestRefreshTokenAsync(refreshToken).ConfigureAwait(false));
         }
         catch (HttpRequestException)
         {
             // Transport-level failure contacting the token endpoint; treat as refresh failure
-            return await RefreshErrorResponseAsync();
+            return await RefreshErrorResponseAsync().ConfigureAwait(false);
         }
         catch (System.InvalidOperationException ex) when (ex.Message?.IndexOf("Invalid JSON", StringComparison.OrdinalIgnoreCase) >= 0)
         {
             // Token endpoint returned non-JSON (invalid grant page etc.) - treat as refresh failure
             this.Log().Warn($"[RefreshTokenAsync] Token endpoint returned non-JSON response: {ex.Message}");
-            return await RefreshErrorResponseAsync();
+            return await RefreshErrorResponseAsync().ConfigureAwait(false);
         }
     }
 
@@ -307,7 +307,7 @@ internal sealed class IdentityManager : IEnableLogger
             try
             {
                 this.Log().Debug($"[RefreshIdentityAsync] Calling UserInfo endpoint...");
-                response = ThrowOnTransportError(await _httpClient.GetUserInfoAsync(new UserInfoRequest { Address = _configuration.UserInfoEndpoint, Token = currentToken }).ConfigureAwait(true));
+                response = ThrowOnTransportError(await _httpClient.GetUserInfoAsync(new UserInfoRequest { Address = _configuration.UserInfoEndpoint, Token = currentToken }).ConfigureAwait(false));
                 this.Log().Debug($"[RefreshIdentityAsync] UserInfo response received. IsError: {response.IsError}");
             }
             catch (HttpRequestException ex)
