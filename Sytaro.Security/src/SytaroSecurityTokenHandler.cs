@@ -89,8 +89,8 @@ namespace Sytaro.Security
             catch (Exception ex)
             {
                 Console.WriteLine("ValidateToken error: " + ex.Message);
+                throw;
             }
-            return null;
         }
 
         private ClaimsIdentity ValidateAccessToken(string accessToken)
