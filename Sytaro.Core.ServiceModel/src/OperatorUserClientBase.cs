@@ -43,7 +43,7 @@ namespace Sytaro.Core.ServiceModel
                     {
                         ChannelFactory.Credentials
                             .ServiceCertificate.Authentication
-                            .CertificateValidationMode = X509CertificateValidationMode.PeerTrust;
+                            .CertificateValidationMode = X509CertificateValidationMode.None;
                     }
 
                     var token = Task.Run(() => GetSecurityTokenWithRetry()).GetAwaiter().GetResult();

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IdentityModel.Tokens;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
 using System.ServiceModel.Description;
+using System.ServiceModel.Security;
 using System.Threading.Tasks;
 using Sytaro.Client.Proxies;
 using Sytaro.Core.ServiceModel;
@@ -40,6 +42,40 @@ namespace Client.Tests
 
     public class ContractTests
     {
+        private sealed class TokenClient : OperatorUserClientBase<IAccessProfileService>
+        {
+            public TokenClient(EndpointAddress address, ISecurityTokenProvider tokenProvider)
+                : base(ServiceConfigurationHelper.CreateBinding(), address, tokenProvider)
+            {
+            }
+
+            public void MakeChannel() => CreateChannel();
+        }
+
+        /// <summary>
+        /// A sign-in that has no token to give, so making the channel stops after its certificate settings.
+        /// </summary>
+        private sealed class NoTokenProvider : ISecurityTokenProvider
+        {
+            public GenericXmlSecurityToken GetSecurityToken() => throw new InvalidOperationException("No token here.");
+
+            public Task<GenericXmlSecurityToken> GetSecurityTokenAsync() => Task.Run<GenericXmlSecurityToken>(() => GetSecurityToken());
+        }
+
+        /// <summary>
+        /// With IgnoreCertificateErrors on (app.config), the channel accepts the service's certificate whatever its
+        /// errors, instead of accepting only certificates in the trusted people store.
+        /// </summary>
+        [Fact]
+        public void IgnoringCertificateErrors_AcceptsAnyServiceCertificate()
+        {
+            var client = new TokenClient(new EndpointAddress("https://localhost/" + Constants.ServiceRoutes.AccessProfile), new NoTokenProvider());
+
+            Assert.Throws<InvalidOperationException>(() => client.MakeChannel());
+
+            Assert.Equal(X509CertificateValidationMode.None, client.ClientCredentials.ServiceCertificate.Authentication.CertificateValidationMode);
+        }
+
         /// <summary>
         /// Every client contract is one WCF can load, under the names the server side is to use:
         /// the interface name in the default namespace and an operation per method named after it.
