@@ -28,6 +28,7 @@ namespace Sytaro.Core.ServiceModel
 
             //스코프 안에서 헤더를 추가해준다.
             OperationContext.Current.OutgoingMessageHeaders.Add(header.GetUntypedHeader("String", "System"));
+            scope.Dispose();
         }
 
         #endregion Constructor

@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.ServiceModel.Security;
+using System.Threading;
 using System.Threading.Tasks;
 using Sytaro.Client.Proxies;
 using Sytaro.Core.ServiceModel;
@@ -40,8 +41,48 @@ namespace Client.Tests
         }
     }
 
+    /// <summary>
+    /// A duplex contract, for the duplex client base; app.config names its endpoint.
+    /// </summary>
+    [ServiceContract(CallbackContract = typeof(IDuplexProbeCallback))]
+    public interface IDuplexProbeService
+    {
+        [OperationContract]
+        string Ping();
+    }
+
+    public interface IDuplexProbeCallback
+    {
+        [OperationContract(IsOneWay = true)]
+        void Pong();
+    }
+
+    public class DuplexProbeHost : IDuplexProbeService
+    {
+        public string Ping() => "pong";
+    }
+
     public class ContractTests
     {
+        private const string DuplexProbeAddress = "net.tcp://localhost:47125/duplex-probe";
+
+        private sealed class DuplexProbeCallback : IDuplexProbeCallback
+        {
+            public void Pong()
+            {
+            }
+        }
+
+        private sealed class DuplexProbeClient : OperatorUserDuplexClientBase<IDuplexProbeService>
+        {
+            public DuplexProbeClient(InstanceContext instanceContext)
+                : base(instanceContext)
+            {
+            }
+
+            public string Ping() => Channel.Ping();
+        }
+
         private sealed class TokenClient : OperatorUserClientBase<IAccessProfileService>
         {
             public TokenClient(EndpointAddress address, ISecurityTokenProvider tokenProvider)
@@ -74,6 +115,44 @@ namespace Client.Tests
             Assert.Throws<InvalidOperationException>(() => client.MakeChannel());
 
             Assert.Equal(X509CertificateValidationMode.None, client.ClientCredentials.ServiceCertificate.Authentication.CertificateValidationMode);
+        }
+
+        /// <summary>
+        /// Constructing a duplex client leaves the thread's operation context as it was (none), and the client calls
+        /// its service.
+        /// </summary>
+        [Fact]
+        public void DuplexClient_LeavesTheThreadsOperationContextAsItWas()
+        {
+            var host = new ServiceHost(typeof(DuplexProbeHost), new Uri(DuplexProbeAddress));
+            host.AddServiceEndpoint(typeof(IDuplexProbeService), new NetTcpBinding(SecurityMode.None), "");
+            host.Open();
+            try
+            {
+                // On a thread of its own, so that a context left behind stays with it.
+                OperationContext contextAfterFirst = null, contextAfterSecond = null;
+                string answer = null;
+                var thread = new Thread(() =>
+                {
+                    var first = new DuplexProbeClient(new InstanceContext(new DuplexProbeCallback()));
+                    contextAfterFirst = OperationContext.Current;
+                    var second = new DuplexProbeClient(new InstanceContext(new DuplexProbeCallback()));
+                    contextAfterSecond = OperationContext.Current;
+                    answer = first.Ping();
+                    first.Abort();
+                    second.Abort();
+                });
+                thread.Start();
+                Assert.True(thread.Join(TimeSpan.FromSeconds(60)));
+
+                Assert.Null(contextAfterFirst);
+                Assert.Null(contextAfterSecond);
+                Assert.Equal("pong", answer);
+            }
+            finally
+            {
+                host.Close();
+            }
         }
 
         /// <summary>
