@@ -86,6 +86,19 @@ namespace Sections.Tests
             Assert.Equal("0 0 2 ? * MON,TUE,WED,THU,FRI,SAT *", generator.GeneratedCronExpression);
         }
 
+        [Fact]
+        public void CronGenerator_OpensAScheduleWithAWildcardTime()
+        {
+            // Every hour on the hour, and every quarter hour on Mondays, as written outside the generator.
+            var generator = new SystemScheduleCronGeneratorViewModel("0 0 * ? * * *", true);
+            Assert.True(generator.EveryDay);
+
+            generator.InputCronExpression = "0 */15 * ? * MON *";
+
+            Assert.True(generator.Mon);
+            Assert.False(generator.Tue);
+        }
+
         private static ServerSystemSchedule[] ServerSchedules()
         {
             return SectionsFixture.AsServer(() => SectionsFixture.Server<ISystemScheduleService>().GetAllSystemSchedules().ToArray());

@@ -307,10 +307,11 @@ namespace Sytaro.LandeLin.ViewModels
             }
             else
             {
-                // Fields 2 and 1 are hours and minutes. Seconds are dropped.
+                // Fields 2 and 1 are hours and minutes. Seconds are dropped. A field that is not a
+                // number (a wildcard or a step such as "*/15") counts as 0.
                 SpecificTime = new TimeSpan(
-                    int.Parse(cronParts[2]), // hours
-                    int.Parse(cronParts[1]), // minutes
+                    int.TryParse(cronParts[2], out var hours) ? hours : 0, // hours
+                    int.TryParse(cronParts[1], out var minutes) ? minutes : 0, // minutes
                     0);
                 // Only the time of this value is used. Its setter reassigns SpecificTime to the
                 // same value.
