@@ -1,8 +1,11 @@
 using System;
 using System.Linq;
 using System.Reactive.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading.Tasks;
 using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.ViewModels;
 using Xunit;
 
@@ -37,6 +40,45 @@ namespace Sections.Tests
             await tab.SaveCommand.Execute();
 
             Assert.Equal(!recordLockEvents, ServerConfiguration().RecordLockEvents);
+        }
+
+        [Fact]
+        public async Task AuditLogTab_ShowsAFailedSaveInTheStatusLine()
+        {
+            _fixture.Bootstrapper.Shell.StatusUpdate = null;
+            var tab = new EditAuditLogSettingsViewModel(_fixture.Shell, hasManagementPermissions: true);
+            tab.SaveConfirmation.RegisterHandler(interaction => interaction.SetOutput(true));
+
+            // Save pressed before the configuration has loaded: the server refuses it.
+            var result = await tab.SaveCommand.Execute();
+
+            Assert.Null(result.SavedObject);
+            await Eventually.True(() => _fixture.Bootstrapper.Shell.StatusUpdate == Sytaro.Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError"), "the failure is shown in the status line");
+        }
+
+        [Fact]
+        public async Task AuditLogTab_ShowsASaveThatThrowsInTheStatusLine()
+        {
+            _fixture.Bootstrapper.Shell.StatusUpdate = null;
+            // A provider whose calls fail, as when the server cannot be reached.
+            var provider = (ISettingsProvider)new FailingProvider(typeof(ISettingsProvider)).GetTransparentProxy();
+            var tab = new EditAuditLogSettingsViewModel(_fixture.Shell, provider, hasManagementPermissions: true);
+
+            await Assert.ThrowsAsync<TimeoutException>(async () => await tab.SaveCommand.Execute());
+
+            await Eventually.True(() => _fixture.Bootstrapper.Shell.StatusUpdate == Sytaro.Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError"), "the failure is shown in the status line");
+        }
+
+        private sealed class FailingProvider : RealProxy
+        {
+            public FailingProvider(Type type) : base(type)
+            {
+            }
+
+            public override IMessage Invoke(IMessage message)
+            {
+                return new ReturnMessage(new TimeoutException(), (IMethodCallMessage)message);
+            }
         }
 
         private static Sytaro.Business.Entities.SytaroConfiguration ServerConfiguration()

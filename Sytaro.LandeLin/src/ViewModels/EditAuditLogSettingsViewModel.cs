@@ -116,7 +116,8 @@ namespace Sytaro.LandeLin.ViewModels
             SaveCommand.Subscribe(async result =>
             {
                 // The confirmation appears only when the provider returns a saved object. A null
-                // SavedObject shows nothing and keeps the current configuration.
+                // SavedObject is a save that failed (the provider logs the error and returns no
+                // object): the status line says so and the current configuration stays.
                 if (result.SavedObject != null)
                 {
                     await _saveConfirmation.Handle(string.Format(Core.Properties.Resources.ResourceManager.GetString("Settings_AuditLogSaved", TranslationSource.Instance.CurrentCulture))); // Handles the confirmation
@@ -124,12 +125,18 @@ namespace Sytaro.LandeLin.ViewModels
                     // to Configuration reacts to the saved copy.
                     Configuration = result.SavedObject as SytaroConfiguration;
                 }
+                else
+                {
+                    Locator.Current.GetService<ShellViewModel>().StatusUpdate = Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError", TranslationSource.Instance.CurrentCulture);
+                }
             });
 
+            // A failed save is shown in the shell's status line, as the system settings tab does.
             SaveCommand.ThrownExceptions.Subscribe(
             ex =>
             {
                 System.Diagnostics.Trace.TraceError(ex.ToString());
+                Locator.Current.GetService<ShellViewModel>().StatusUpdate = Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError", TranslationSource.Instance.CurrentCulture);
             });
 
             // The header Save button shares SaveCommand's can-execute state, so it is disabled for
