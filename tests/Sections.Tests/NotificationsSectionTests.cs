@@ -82,6 +82,18 @@ namespace Sections.Tests
         }
 
         [Fact]
+        public async Task Editor_RebuildsTheDoorListAfterARemoval()
+        {
+            var general = await NewNotification(new ManageNotificationsDynamicViewModel(_fixture.Shell));
+            await general.LoadDoorGroupsAndDoorsCommand.IsExecuting.Where(x => !x).FirstAsync();
+            var shown = general.DoorGroupsAndDoors;
+
+            await general.RemoveDoorDoorGroupCommand.Execute(new Sytaro.Client.Entities.PrivilegeItemBase { ItemType = Sytaro.Core.Enums.PrivilegeItemType.Door, ItemId = 1 });
+
+            await Eventually.True(() => !ReferenceEquals(shown, general.DoorGroupsAndDoors), "the shown door list is rebuilt");
+        }
+
+        [Fact]
         public async Task EventsList_ShowsTheServersEvents()
         {
             var notificationEvent = SectionsFixture.AsServer(() => SectionsFixture.Server<IRemovableDataRepositoryFactory>()

@@ -513,7 +513,7 @@ namespace Sytaro.LandeLin.ViewModels
             });
             // The displayed list is rebuilt after every removal so it matches
             // SelectedDoorGroupDoors.
-            RemoveDoorDoorGroupCommand.Subscribe(x => LoadDoorGroupsAndDoorsCommand.Execute());
+            RemoveDoorDoorGroupCommand.Subscribe(x => LoadDoorGroupsAndDoorsCommand.Execute().Subscribe());
             RemoveDoorDoorGroupCommand.ThrownExceptions.Subscribe(ex =>
             {
                 _dialogManager.ShowErrorDialog(ex);
