@@ -122,6 +122,22 @@ namespace Sections.Tests
         }
 
         [Fact]
+        public async Task EventsTab_LetsGoOfTheSharedEventsWhenClosed()
+        {
+            var closed = new NotificationEventsViewModel(_fixture.Shell);
+            (closed as IDisposable)?.Dispose();
+            var notificationEvent = SectionsFixture.AsServer(() => SectionsFixture.Server<IRemovableDataRepositoryFactory>()
+                .GetRepository<INotificationEventRepository>()
+                .Add(new Sytaro.Business.Entities.NotificationEvent { NotificationMessage = "Door left open", TriggerData = "Side door", GenerationDateTime = DateTime.UtcNow, AcsDateTime = DateTime.UtcNow, LastModified = DateTime.UtcNow }));
+            var open = new NotificationEventsViewModel(_fixture.Shell);
+
+            await open.RefreshCommand.Execute();
+
+            await Eventually.True(() => open.NotificationEvents.Any(x => x.NotificationEventId == notificationEvent.NotificationEventId), "the open tab lists the event");
+            Assert.DoesNotContain(closed.NotificationEvents, x => x.NotificationEventId == notificationEvent.NotificationEventId);
+        }
+
+        [Fact]
         public async Task RecipientDialog_TakesNoGroupAsAUser()
         {
             var dialog = new RecipientDialogViewModel(_fixture.Shell, new Sytaro.Client.Entities.Recipient());

@@ -23,9 +23,9 @@ namespace Sytaro.LandeLin.ViewModels
 {
     /// <summary>
     /// Tab listing notification events newest first from the provider's shared cache, with a
-    /// command that reloads that cache from the server.
+    /// command that reloads that cache from the server. Disposing it lets go of that cache.
     /// </summary>
-    public class NotificationEventsViewModel : TabReactiveObject, INotificationEventsViewModel, IActivatableViewModel
+    public class NotificationEventsViewModel : TabReactiveObject, INotificationEventsViewModel, IActivatableViewModel, IDisposable
     {
         #region DEPENDENCIES
 
@@ -86,7 +86,8 @@ namespace Sytaro.LandeLin.ViewModels
                     .ObserveOn(RxApp.MainThreadScheduler)
                 .Bind(out _notificationEvents, 25)
                      .DisposeMany()
-                    .Subscribe();
+                    .Subscribe()
+                    .DisposeWith(_cleanUp);
 
             #region REFRESH
 
@@ -112,5 +113,10 @@ namespace Sytaro.LandeLin.ViewModels
         #endregion
 
         ViewModelActivator IActivatableViewModel.Activator => _viewModelActivator;
+
+        public void Dispose()
+        {
+            _cleanUp.Dispose();
+        }
     }
 }
