@@ -108,6 +108,33 @@ namespace Sections.Tests
             await Eventually.True(() => _fixture.Bootstrapper.Shell.StatusUpdate == error.Message, "the failure is shown in the status line");
         }
 
+        [Fact]
+        public async Task LogsTab_LetsGoOfTheSharedLogsWhenClosed()
+        {
+            var added = AddUser("Lind");
+            var user = new User { UserId = added.UserId, FirstName = added.FirstName, LastName = added.LastName };
+            var closed = new ViewUserLogsViewModel(_fixture.Shell, user);
+            await closed.LoadTopUserSpecificAudits.IsExecuting.Where(x => !x).FirstAsync();
+            (closed as IDisposable)?.Dispose();
+            // An access by the user's card, as a lock reports it.
+            var log = SectionsFixture.AsServer(() => SectionsFixture.Server<Sytaro.Core.Contracts.IDataRepositoryFactory>()
+                .GetRepository<Sytaro.Repositories.Interfaces.IAuditLogRepository>()
+                .Add(new Sytaro.Business.Entities.AuditLog
+                {
+                    EventDateTime = DateTime.UtcNow,
+                    EventSourceType = EventSourceType.LockAudit,
+                    EventCodeType = EventCodeType.VALID_ACCESS,
+                    SourceCredentialUserId = added.UserId,
+                    OrganizationId = _fixture.MasterOrganization.OrganizationId,
+                    OrganizationGuid = _fixture.MasterOrganization.OrganizationGuid
+                }));
+
+            var open = new ViewUserLogsViewModel(_fixture.Shell, user);
+
+            await Eventually.True(() => open.AuditLogs.Any(x => x.AuditLogId == log.AuditLogId), "the open tab lists the user's log");
+            Assert.DoesNotContain(closed.AuditLogs, x => x.AuditLogId == log.AuditLogId);
+        }
+
         private ServerUser AddUser(string lastName)
         {
             return SectionsFixture.AsServer(() => SectionsFixture.Server<IUserService>().UpdateUser(new ServerUser

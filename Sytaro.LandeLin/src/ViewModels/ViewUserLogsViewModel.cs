@@ -18,15 +18,17 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reactive;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 
 namespace Sytaro.LandeLin.ViewModels
 {
     /// <summary>
-    /// Provides an observable collection of events related to the user
+    /// Provides an observable collection of events related to the user. Disposing it lets go of
+    /// the provider's shared audit log cache.
     /// </summary>
-    public class ViewUserLogsViewModel : TabReactiveObject, IViewUserLogsViewModel
+    public class ViewUserLogsViewModel : TabReactiveObject, IViewUserLogsViewModel, IDisposable
     {
         #region Setup   
 
@@ -453,7 +455,8 @@ namespace Sytaro.LandeLin.ViewModels
                 .ObserveOn(RxApp.MainThreadScheduler)
                 .Bind(out _auditLogs, 25, true, null)
                 .DisposeMany()
-                .Subscribe();
+                .Subscribe()
+                .DisposeWith(Disposables);
 
             // This runs only after the pipeline above has bound _auditLogs.
             // BuildCredentialNameCacheAsync reads that collection when the command completes.
@@ -593,6 +596,11 @@ namespace Sytaro.LandeLin.ViewModels
         }
 
         #endregion
+
+        public void Dispose()
+        {
+            Disposables.Dispose();
+        }
 
         #region IActivatableViewModel
         ViewModelActivator _viewModelActivator = new ViewModelActivator();
