@@ -236,7 +236,8 @@ namespace Sytaro.LandeLin.ViewModels
             // Starts false and follows the provider's flag. It gates LoadMoreAuditLogs through
             // canLoadMoreLogsObservable.
             _hasMoreAuditLogs = this.WhenAnyValue(x => x._auditLogProvider.HasMoreAuditLogs)
-                .ToProperty(this, vm => vm.HasMoreAuditLogs, initialValue: false);
+                .ToProperty(this, vm => vm.HasMoreAuditLogs, initialValue: false)
+                .DisposeWith(Disposables);
 
 
             /// <summary>
