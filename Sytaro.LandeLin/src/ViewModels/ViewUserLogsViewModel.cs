@@ -363,7 +363,7 @@ namespace Sytaro.LandeLin.ViewModels
                 {
                     breadCrumb = string.Format(Sytaro.Core.Properties.Resources.UserLogs + " ({0})", user.FirstName);
                 }
-                HostScreen.Router.Navigate.Execute(new EditLogViewModel(screen, log, _auditLogProvider, 0, breadCrumb));
+                HostScreen.Router.Navigate.Execute(new EditLogViewModel(screen, log, _auditLogProvider, 0, breadCrumb)).Subscribe();
                 return Unit.Default;
             });
 
