@@ -170,8 +170,8 @@ namespace Sytaro.LandeLin.ViewModels
                 return isNew && !string.IsNullOrWhiteSpace(encodedRootCert);
             }
 
-            // A blank new configuration is always created first. Cancelling the dialog therefore
-            // still returns a configuration, with IsNew set and every field empty.
+            // A blank new configuration is created only when a file was chosen. Cancelling the
+            // dialog keeps the configuration being edited and returns it.
             LoadClientConfigurationFile = ReactiveCommand.CreateFromTask(async x =>
             {
                 string loadedFileName = string.Empty;
@@ -184,13 +184,13 @@ namespace Sytaro.LandeLin.ViewModels
                     loadedFileName = LoadConfigFileName;
                 }
 
-                ClientConfiguration = new ClientConfiguration()
-                {
-                    IsNew = true
-                };
-
                 if (!string.IsNullOrWhiteSpace(loadedFileName))
                 {
+                    ClientConfiguration = new ClientConfiguration()
+                    {
+                        IsNew = true
+                    };
+
                     // If the file is unreadable or invalid, this returns null. The next line then
                     // throws, and the exception is reported through ThrownExceptions as a load
                     // error.
