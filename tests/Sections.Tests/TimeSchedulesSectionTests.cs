@@ -3,7 +3,9 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
+using Splat;
 using Sytaro.Core.Contracts;
+using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.ViewModels;
 using Sytaro.Repositories.Interfaces;
 using Xunit;
@@ -83,6 +85,35 @@ namespace Sections.Tests
 
             Assert.Equal(487, interval.StartTimeMinutes);
             Assert.Equal(53, interval.Duration);
+        }
+
+        [Fact]
+        public async Task ScheduleDialog_LeavesTheIntervalCacheWhenItCloses()
+        {
+            var provider = Locator.Current.GetService<ITimeScheduleProvider>();
+            var organizations = Locator.Current.GetService<IOrganizationProvider>();
+            var schedule = await provider.UpdateTimeScheduleAsync(new Sytaro.Client.Entities.TimeSchedule { Name = "Closed dialog", OrganizationGuid = organizations.GetOperatorsDefaultOrganizationGuid() });
+            await provider.UpdateTimeIntervalAsync(new Sytaro.Client.Entities.TimeInterval { TimeScheduleId = schedule.TimeScheduleId, StartTimeMinutes = 480, Duration = 60 });
+            var dialog = new EditTimeScheduleDialogViewModel(_fixture.Shell, schedule, provider, organizations, true);
+            await Eventually.True(() => dialog.TimeIntervalVMs.Count == 1, "the dialog shows the schedule's interval");
+
+            await dialog.CancelCommand.Execute();
+            var shown = dialog.TimeIntervalVMs.ToList();
+            await provider.SoftAddNewTimeIntervalAsync(schedule.TimeScheduleId);
+            try
+            {
+                // A dialog opened now shows the added interval: the cache has passed it on.
+                var reopened = new EditTimeScheduleDialogViewModel(_fixture.Shell, schedule, provider, organizations, true);
+                await Eventually.True(() => reopened.TimeIntervalVMs.Count == 2 && reopened.TimeIntervalVMs.All(x => x.IntervalCount == 2), "a new dialog shows the added interval");
+
+                Assert.Equal(shown, dialog.TimeIntervalVMs);
+                Assert.Equal(1, dialog.IntervalCount);
+                Assert.All(shown, x => Assert.Equal(1, x.IntervalCount));
+            }
+            finally
+            {
+                await provider.ClearSoftAddedTimeIntervalsAsync();
+            }
         }
 
         private static Sytaro.Business.Entities.TimeSchedule[] ServerSchedules()

@@ -15,7 +15,9 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reactive;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 
 namespace Sytaro.LandeLin.ViewModels
@@ -466,15 +468,17 @@ namespace Sytaro.LandeLin.ViewModels
 
             var subCount = timeIntervalCache.Count().Subscribe(x => this.Log().Debug($"There are now {x} intervals"));
 
-            // Subscribe to the intervals belonging to this Time Schedule and put them into ViewModel (TimeIntervalVMs)
+            // Subscribe to the intervals belonging to this Time Schedule and put them into ViewModel (TimeIntervalVMs).
+            // An interval view model is disposed when it leaves the list or the dialog closes.
             timeIntervalCache.Transform(t => new TimeIntervalViewModel(t, true,
                 _timeScheduleProvider, this.WhenAnyValue(x => x.SelectedTimeIntervalMinutes))).ObserveOn(RxApp.MainThreadScheduler).Bind(
-                out _timeIntervalVMs, 25).Subscribe();
+                out _timeIntervalVMs, 25).DisposeMany().Subscribe().DisposeWith(Disposables);
 
             // Must stay after the count, logging and binding subscriptions. A subscriber attached
             // after Connect misses the changes already emitted, so IntervalCount and
-            // TimeIntervalVMs would start out short.
-            timeIntervalCache.Connect();
+            // TimeIntervalVMs would start out short. The connection to the provider's cache is
+            // released when the dialog closes.
+            timeIntervalCache.Connect().DisposeWith(Disposables);
 
             // Repeats the granularity check once, the first time any interval is present, using
             // the bound view models. This covers intervals that arrive after construction, such as
@@ -494,13 +498,19 @@ namespace Sytaro.LandeLin.ViewModels
                 .ObserveOn(RxApp.MainThreadScheduler)
                 .Bind(out _availableOrganizations, 25)
                 .DisposeMany()
-                .Subscribe();
+                .Subscribe()
+                .DisposeWith(Disposables);
 
             // OAPH to determine if the Organizations exists and is a Parent Org
             _hasParentOrg = this.WhenAnyValue(x => x.CurrentTimeSchedule.OrganizationGuid).Select(x => x == _organizationProvider.GetMasterOrgGuid()).ToProperty(this, x => x.HasParentOrg);
 
             // OAPH to determine if Organizations are enabled or not
-            _enableOrganizations = this.WhenAnyValue(vm => vm._clientStateProvider.EnableOrganizations).ToProperty(this, x => x.EnableOrganizations);
+            _enableOrganizations = this.WhenAnyValue(vm => vm._clientStateProvider.EnableOrganizations).ToProperty(this, x => x.EnableOrganizations).DisposeWith(Disposables);
+
+            // The dialog closes once, with its final result, and is not shown again: closing
+            // releases its subscriptions to the long-lived providers.
+            Result.ContinueWith(_ => Dispose(), TaskContinuationOptions.ExecuteSynchronously);
+
             // Set on the field, so no change notification is raised during construction.
             _title = @"Time Schedule";
 

@@ -131,12 +131,12 @@ namespace Sytaro.LandeLin.ViewModels
                 .Connect().Filter(x => x.TimeScheduleId == timeInterval.TimeScheduleId)
                                             .Count();
 
-            intervalCountObservable.Subscribe(x => { this.Log().Debug($"inner interval count {x}"); });
+            intervalCountObservable.Subscribe(x => { this.Log().Debug($"inner interval count {x}"); }).DisposeWith(Disposables);
 
             // Marshalled to the main thread before becoming a property, because the remove
             // command's canExecute reads it.
             _intervalCount = intervalCountObservable.ObserveOn(RxApp.MainThreadScheduler)
-                                                    .ToProperty(this, x => x.IntervalCount);
+                                                    .ToProperty(this, x => x.IntervalCount).DisposeWith(Disposables);
 
             if (timeIntervalMinutesSource == null)
             {
