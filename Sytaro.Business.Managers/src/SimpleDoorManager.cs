@@ -14,6 +14,7 @@ using Sytaro.Security;
 using Microsoft.AspNet.Identity.EntityFramework;
 using System.Security.Permissions;
 using System.Data.Entity;
+using Sytaro.Data.Contexts;
 
 namespace Sytaro.Business.Managers
 {
@@ -52,8 +53,12 @@ namespace Sytaro.Business.Managers
                 IEnumerable<Organization> orgList = orgRepository.Get();
                 Dictionary<Guid, string> orgNameCache = orgList.ToDictionary(org => org.OrganizationGuid, org => org.Name);
 
-                IEnumerable<Door> d = await repository.GetAllAsync();
-                return d.Select(x => ConvertToSimpleDoor(x, orgNameCache));
+                // Lazy loading is off, so the location the conversion reads is loaded with the doors.
+                using (CommonModelContext entityContext = new CommonModelContext())
+                {
+                    IEnumerable<Door> d = await repository.GetIQueryable(entityContext).Include(x => x.Location).Where(x => x.DeleteFlag == false).ToListAsync();
+                    return d.Select(x => ConvertToSimpleDoor(x, orgNameCache));
+                }
             }
             catch (FaultException ex)
             {

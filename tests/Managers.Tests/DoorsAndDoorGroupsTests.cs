@@ -115,6 +115,19 @@ namespace Managers.Tests
         }
 
         [Fact]
+        public void TheSimpleDoorList_NamesEachDoorsLocation()
+        {
+            var location = new LocationManager().UpdateLocation(new Location { LocationName = "Simple list wing", OrganizationGuid = _fixture.MasterOrganization.OrganizationGuid });
+            var newDoor = _fixture.NewDoor("Simple list door");
+            newDoor.LocationId = location.LocationId;
+            var door = new DoorManager().UpdateDoor(newDoor);
+
+            var simpleDoors = new SimpleDoorManager().GetAllSimpleDoorsAsync().Result;
+
+            Assert.Equal("Simple list wing", simpleDoors.Single(x => x.DoorId == door.DoorId).LocationName);
+        }
+
+        [Fact]
         public void TheDoorsLockMessageTrackers_AreReadWhileAnotherThreadChangesThem()
         {
             var trackers = new LockMessageTrackingManager();
