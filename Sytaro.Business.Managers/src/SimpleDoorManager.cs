@@ -56,7 +56,7 @@ namespace Sytaro.Business.Managers
                 // Lazy loading is off, so the location the conversion reads is loaded with the doors.
                 using (CommonModelContext entityContext = new CommonModelContext())
                 {
-                    IEnumerable<Door> d = await repository.GetIQueryable(entityContext).Include(x => x.Location).Where(x => x.DeleteFlag == false).ToListAsync();
+                    IEnumerable<Door> d = await repository.GetIQueryable(entityContext).Include(x => x.Location).Where(x => includeRemoved || x.DeleteFlag == false).ToListAsync();
                     return d.Select(x => ConvertToSimpleDoor(x, orgNameCache));
                 }
             }

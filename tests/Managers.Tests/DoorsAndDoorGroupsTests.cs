@@ -128,6 +128,24 @@ namespace Managers.Tests
         }
 
         [Fact]
+        public void TheSimpleDoorList_HoldsRemovedDoorsOnlyWhenAskedFor()
+        {
+            var doorManager = new DoorManager();
+            var kept = doorManager.UpdateDoor(_fixture.NewDoor("Simple list kept door"));
+            var removed = doorManager.UpdateDoor(_fixture.NewDoor("Simple list removed door"));
+            doorManager.RemoveDoor(removed.DoorId, false);
+            var simpleDoors = new SimpleDoorManager();
+
+            var withRemoved = simpleDoors.GetAllSimpleDoorsAsync(true).Result.Select(x => x.DoorId).ToList();
+            var withoutRemoved = simpleDoors.GetAllSimpleDoorsAsync(false).Result.Select(x => x.DoorId).ToList();
+
+            Assert.Contains(kept.DoorId, withRemoved);
+            Assert.Contains(removed.DoorId, withRemoved);
+            Assert.Contains(kept.DoorId, withoutRemoved);
+            Assert.DoesNotContain(removed.DoorId, withoutRemoved);
+        }
+
+        [Fact]
         public void TheDoorsLockMessageTrackers_AreReadWhileAnotherThreadChangesThem()
         {
             var trackers = new LockMessageTrackingManager();
