@@ -37,6 +37,46 @@ namespace WebApi.Tests
         }
 
         [Fact]
+        public void AnUpdateSkipsADoorPrivilegeWhoseDoorIsNotFound()
+        {
+            var doorId = (int)_fixture.Post("api/door/createdoor", new { ExternalId = "door-4201", Name = "Porters' lodge" })["DoorId"];
+            var scheduleId = _fixture.AlwaysScheduleId();
+            var accessProfileId = (int)_fixture.Post("api/accessprofile/createaccessprofile", new { ExternalId = "profile-4201", Name = "Porters" })["AccessProfileId"];
+            var stored = Assert.Single(_fixture.Put($"api/accessprofile/savedoorprivilegeassignment/{accessProfileId}", new { DoorId = doorId, TimeScheduleId = scheduleId })["DoorPrivileges"]);
+            var storedId = (int)stored["PrivilegeId"];
+
+            // The stored privilege moved to a door that is not found, and a new one without a door.
+            _fixture.Put($"api/accessprofile/updateaccessprofile/{accessProfileId}", new
+            {
+                AccessProfileId = accessProfileId,
+                Name = "Night porters",
+                DoorPrivileges = new object[]
+                {
+                    new { PrivilegeId = storedId, DoorExternalId = "door-4299", TimeScheduleId = scheduleId, Toggle = true },
+                    new { TimeScheduleId = scheduleId, Toggle = true }
+                }
+            });
+
+            var read = _fixture.Get("api/accessprofile/getaccessprofilebyexternalid/profile-4201");
+            Assert.Equal("Night porters", (string)read["Name"]);
+            var privilege = Assert.Single(read["DoorPrivileges"]);
+            Assert.Equal(doorId, (int)privilege["DoorId"]);
+            Assert.False((bool)privilege["Toggle"]);
+
+            // The stored privilege changed without naming its door keeps that door.
+            _fixture.Put($"api/accessprofile/updateaccessprofile/{accessProfileId}", new
+            {
+                AccessProfileId = accessProfileId,
+                Name = "Night porters",
+                DoorPrivileges = new object[] { new { PrivilegeId = storedId, TimeScheduleId = scheduleId, Toggle = true } }
+            });
+
+            privilege = Assert.Single(_fixture.Get("api/accessprofile/getaccessprofilebyexternalid/profile-4201")["DoorPrivileges"]);
+            Assert.Equal(doorId, (int)privilege["DoorId"]);
+            Assert.True((bool)privilege["Toggle"]);
+        }
+
+        [Fact]
         public void AnUpdateByIdWithoutAnExternalIdKeepsTheStoredOne()
         {
             var accessProfileId = (int)_fixture.Post("api/accessprofile/createaccessprofile", new { ExternalId = "profile-4101", Name = "Cleaners" })["AccessProfileId"];

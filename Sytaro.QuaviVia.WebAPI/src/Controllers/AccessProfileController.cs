@@ -234,12 +234,14 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                             doorFound = true;
                         }
                     }
-                    // An unresolved door is only logged here. Processing of the item still
-                    // continues into the add/update step below.
+                    // An item naming a door that is not found, or a new item without a door, is
+                    // skipped. A stored privilege updated without naming a door keeps its door.
                     if (!doorFound)
                     {
                         string verr = "An added door privilege did not have a door id or a valid DoorExternalId. Privilege item was skipped!";
                         this.Log(new LogEntry(LoggingEventType.Warning, $"API: UpdateAccessProfile - " +verr, null));
+                        if (!String.IsNullOrEmpty(privilege.DoorExternalId) || (privilege.PrivilegeId == 0 && (String.IsNullOrEmpty(privilege.ExternalId) || !profileDoorPrivExternalIds.Contains(privilege.ExternalId))))
+                            continue;
                     }
 
                     // Add or update the item
