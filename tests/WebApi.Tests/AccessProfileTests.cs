@@ -77,6 +77,47 @@ namespace WebApi.Tests
         }
 
         [Fact]
+        public void AnUpdateSkipsADoorGroupPrivilegeWhoseDoorGroupIsNotFound()
+        {
+            var doorGroupId = (int)_fixture.Post("api/door/createdoorgroup", new { ExternalId = "group-4301", Name = "Lodges" })["DoorGroupId"];
+            var scheduleId = _fixture.AlwaysScheduleId();
+            var accessProfileId = (int)_fixture.Post("api/accessprofile/createaccessprofile", new { ExternalId = "profile-4301", Name = "Wardens" })["AccessProfileId"];
+            var stored = Assert.Single(_fixture.Put($"api/accessprofile/savedoorgroupprivilegeassignment/{accessProfileId}", new { DoorGroupId = doorGroupId, TimeScheduleId = scheduleId })["DoorGroupPrivileges"]);
+            var storedId = (int)stored["PrivilegeId"];
+
+            // The stored privilege moved to a door group that is not found, and a new one naming
+            // an unknown door group.
+            _fixture.Put($"api/accessprofile/updateaccessprofile/{accessProfileId}", new
+            {
+                AccessProfileId = accessProfileId,
+                Name = "Night wardens",
+                DoorGroupPrivileges = new object[]
+                {
+                    new { PrivilegeId = storedId, DoorGroupExternalId = "group-4399", TimeScheduleId = scheduleId, Toggle = true },
+                    new { DoorGroupId = 434399, TimeScheduleId = scheduleId }
+                }
+            });
+
+            var read = _fixture.Get("api/accessprofile/getaccessprofilebyexternalid/profile-4301");
+            Assert.Equal("Night wardens", (string)read["Name"]);
+            var privilege = Assert.Single(read["DoorGroupPrivileges"]);
+            Assert.Equal(doorGroupId, (int)privilege["DoorGroupId"]);
+            Assert.False((bool)privilege["Toggle"]);
+
+            // The stored privilege changed without naming its door group keeps that group.
+            _fixture.Put($"api/accessprofile/updateaccessprofile/{accessProfileId}", new
+            {
+                AccessProfileId = accessProfileId,
+                Name = "Night wardens",
+                DoorGroupPrivileges = new object[] { new { PrivilegeId = storedId, TimeScheduleId = scheduleId, Toggle = true } }
+            });
+
+            privilege = Assert.Single(_fixture.Get("api/accessprofile/getaccessprofilebyexternalid/profile-4301")["DoorGroupPrivileges"]);
+            Assert.Equal(doorGroupId, (int)privilege["DoorGroupId"]);
+            Assert.True((bool)privilege["Toggle"]);
+        }
+
+        [Fact]
         public void AnUpdateByIdWithoutAnExternalIdKeepsTheStoredOne()
         {
             var accessProfileId = (int)_fixture.Post("api/accessprofile/createaccessprofile", new { ExternalId = "profile-4101", Name = "Cleaners" })["AccessProfileId"];

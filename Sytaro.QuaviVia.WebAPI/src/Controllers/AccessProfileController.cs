@@ -330,10 +330,14 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                         }
                     }
 
+                    // As for doors: an item naming a door group that is not found, or a new item
+                    // without one, is skipped; a stored privilege keeps its group when none is named.
                     if (!doorGroupFound)
                     {
                         string verr = "An added door group privilege did not have a door group id or a valid DoorGroupExternalId. Privilege item was skipped!";
                         this.Log(new LogEntry(LoggingEventType.Warning, $"API: UpdateAccessProfile - " + verr, null));
+                        if (privilege.DoorGroupId != 0 || !String.IsNullOrEmpty(privilege.DoorGroupExternalId) || (privilege.PrivilegeId == 0 && (String.IsNullOrEmpty(privilege.ExternalId) || !profileDoorGroupPrivExternalIds.Contains(privilege.ExternalId))))
+                            continue;
                     }
 
 
