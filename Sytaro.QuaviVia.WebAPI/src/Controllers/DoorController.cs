@@ -777,8 +777,10 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                         if (!value.AssignedDoorsExternalIds.Contains(externalId))
                         {
                             // The door is looked up again by ExternalId to obtain its DoorId for
-                            // the removal call.
+                            // the removal call; a door no longer found is skipped.
                             var door = doorManager.GetDoorByExternalId(externalId);
+                            if (door == null)
+                                continue;
                             manager.RemoveDoorFromDoorGroup(value.DoorGroupId, door.DoorId);
                             this.Log(string.Format("API : UpdateGroupDoor - Removed doorId {0} from door group {1} ({2}) ", externalId, value.Name, value.DoorGroupId));
                         }
