@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.Client.Entities;
 using Sytaro.Core.Enums;
+using Sytaro.Core.Enums.AdvancedFilter;
 using Splat;
 using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.ViewModels;
@@ -85,6 +88,25 @@ namespace Sections.Tests
 
             Assert.False(SectionsFixture.AsServer(() => SectionsFixture.Server<ICredentialService>().GetCredential(credential.CredentialId)).EnableMobileCredential);
             Assert.False(row.CanSave);
+        }
+
+        [Fact]
+        public void AdvancedFilter_OpensASavedFilterWithItsRules()
+        {
+            var startsWith = new AdvancedFilter<CredentialSearchableProperties, UsingRule, string> { SearchProperty = CredentialSearchableProperties.Name, SelectedRule = UsingRule.StartsWith, SearchValue = "Phone" };
+            var lessThan = new AdvancedFilter<CredentialSearchableProperties, UsingRule, string> { SearchProperty = CredentialSearchableProperties.CredentialId, SelectedRule = UsingRule.LessThan, SearchValue = "100" };
+            var isFalse = new AdvancedFilter<CredentialSearchableProperties, UsingRule, string> { SearchProperty = CredentialSearchableProperties.Blacklist, SelectedRule = UsingRule.IsFalse };
+            var after = new AdvancedFilter<CredentialSearchableProperties, UsingRule, string> { SearchProperty = CredentialSearchableProperties.ExpirationDate, SelectedRule = UsingRule.GreaterThan, SearchValue = new DateTime(2025, 1, 1).ToShortDateString() };
+
+            _ = new MobileCredentialAdvancedFilterGroupViewModel(new AdvancedFilterGroup<CredentialSearchableProperties, UsingRule, string>
+            {
+                Filters = new List<AdvancedFilter<CredentialSearchableProperties, UsingRule, string>> { startsWith, lessThan, isFalse, after }
+            });
+
+            Assert.Equal(UsingRule.StartsWith, startsWith.SelectedRule);
+            Assert.Equal(UsingRule.LessThan, lessThan.SelectedRule);
+            Assert.Equal(UsingRule.IsFalse, isFalse.SelectedRule);
+            Assert.Equal(UsingRule.GreaterThan, after.SelectedRule);
         }
 
         private static int FreePort()

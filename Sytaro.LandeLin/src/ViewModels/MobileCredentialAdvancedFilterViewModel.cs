@@ -145,10 +145,7 @@ namespace Sytaro.LandeLin.ViewModels
             // registration order, and the last one decides which input is shown.
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => IsPropertyType(PropertySearchType.Text, x)).Subscribe(x =>
             {
-                LoadAvailableUsingRules(PropertySearchType.Text);
-
-                // The first rule listed for the type becomes the default.
-                if (AvailableUsingRules != null) Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Text);
                 ShowDropDown = false;
                 ShowDatePicker = false;
                 ShowTextBox = true;
@@ -156,9 +153,7 @@ namespace Sytaro.LandeLin.ViewModels
             
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => IsPropertyType(PropertySearchType.Number, x)).Subscribe(x =>
             {
-                LoadAvailableUsingRules(PropertySearchType.Number);
-
-                if (AvailableUsingRules != null) Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Number);
                 ShowDropDown = false;
                 ShowDatePicker = false;
                 ShowTextBox = true;
@@ -168,9 +163,7 @@ namespace Sytaro.LandeLin.ViewModels
             // the condition.
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => IsPropertyType(PropertySearchType.Bool, x)).Subscribe(x =>
             {
-                LoadAvailableUsingRules(PropertySearchType.Bool);
-
-                if (AvailableUsingRules != null) Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Bool);
                 ShowDropDown = false;
                 ShowTextBox = false;
                 ShowDatePicker = false;
@@ -178,8 +171,7 @@ namespace Sytaro.LandeLin.ViewModels
             
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => IsPropertyType(PropertySearchType.DateTime, x)).Subscribe(x =>
             {
-                LoadAvailableUsingRules(PropertySearchType.DateTime);
-                if (AvailableUsingRules != null) Filter.SelectedRule = AvailableUsingRules[0].Item2;
+                LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.DateTime);
                 
                 // The date picker is restored only on the initial emission, when the search value
                 // was kept. It must parse with the same culture that ToShortDateString used to
@@ -273,6 +265,18 @@ namespace Sytaro.LandeLin.ViewModels
                 .InvokeCommand(this, x => x.LoadUsersCommand);
         }
         
+        /// <summary>
+        /// Loads the using rules of the property type and keeps the filter's rule when it is one of
+        /// them, as a saved filter opens; otherwise the first rule becomes the filter's rule.
+        /// </summary>
+        private void LoadAvailableUsingRulesKeepingTheRule(PropertySearchType searchType)
+        {
+            var savedRule = Filter.SelectedRule;
+            LoadAvailableUsingRules(searchType);
+            if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
+                Filter.SelectedRule = AvailableUsingRules[0].Item2;
+        }
+
         private void LoadAvailableUsingRules(PropertySearchType searchType)
         {
             AvailableUsingRules.Clear();
