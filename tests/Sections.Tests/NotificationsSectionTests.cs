@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.Client.Entities;
 using Sytaro.Core.Contracts;
+using Sytaro.Core.Enums.AdvancedFilter;
 using Sytaro.LandeLin.ViewModels;
 using Sytaro.Repositories.Interfaces;
 using Xunit;
@@ -147,6 +150,26 @@ namespace Sections.Tests
             dialog.IsUserGroupSelected = false;
 
             Assert.False(await dialog.AffirmativeCommand.CanExecute.FirstAsync());
+        }
+
+        [Fact]
+        public async Task EventsAdvancedSearch_LoadsASavedSearchWithItsRules()
+        {
+            var startsWith = new AdvancedFilter<NotificationEventSearchableProperties, UsingRule, string> { SearchProperty = NotificationEventSearchableProperties.NotificationMessage, SelectedRule = UsingRule.StartsWith, SearchValue = "Door" };
+            var after = new AdvancedFilter<NotificationEventSearchableProperties, UsingRule, string> { SearchProperty = NotificationEventSearchableProperties.GenerationDateTime, SelectedRule = UsingRule.GreaterThan, SearchValue = new DateTime(2025, 1, 1).ToShortDateString() };
+            var saved = new AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string>
+            {
+                SubFilterGroups = new List<AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string>>
+                {
+                    new AdvancedFilterGroup<NotificationEventSearchableProperties, UsingRule, string> { Filters = new List<AdvancedFilter<NotificationEventSearchableProperties, UsingRule, string>> { startsWith, after } }
+                }
+            };
+            var search = new NotificationEventAdvancedSearchViewModel(_fixture.Shell);
+
+            await search.LoadSelectedSavedAdvancedSearch.Execute(saved);
+
+            Assert.Equal(UsingRule.StartsWith, startsWith.SelectedRule);
+            Assert.Equal(UsingRule.GreaterThan, after.SelectedRule);
         }
 
         private async Task<EditNotificationGeneralViewModel> NewNotification(ManageNotificationsDynamicViewModel list)

@@ -176,12 +176,7 @@ namespace Sytaro.LandeLin.ViewModels
             // textbox
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => IsPropertyType(PropertySearchType.Text, x)).Subscribe(x =>
             {
-                LoadAvailableUsingRules(PropertySearchType.Text);
-
-                if (AvailableUsingRules != null)
-                {
-                    Filter.SelectedRule = AvailableUsingRules[0].Item2;
-                }
+                LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Text);
 
                 ShowDropDown = false;
                 ShowDatePicker = false;
@@ -191,12 +186,7 @@ namespace Sytaro.LandeLin.ViewModels
             // bool
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => IsPropertyType(PropertySearchType.Bool, x)).Subscribe(x =>
             {
-                LoadAvailableUsingRules(PropertySearchType.Bool);
-
-                if (AvailableUsingRules != null)
-                {
-                    Filter.SelectedRule = AvailableUsingRules[0].Item2;
-                }
+                LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.Bool);
 
                 ShowDropDown = false;
                 ShowTextBox = false;
@@ -206,12 +196,7 @@ namespace Sytaro.LandeLin.ViewModels
             // datetime
             this.WhenAnyValue(x => x.Filter.SearchProperty).Where(x => IsPropertyType(PropertySearchType.DateTime, x)).Subscribe(x =>
             {
-                LoadAvailableUsingRules(PropertySearchType.DateTime);
-
-                if (AvailableUsingRules != null)
-                {
-                    Filter.SelectedRule = AvailableUsingRules[0].Item2;
-                }
+                LoadAvailableUsingRulesKeepingTheRule(PropertySearchType.DateTime);
 
                 if (Filter.SearchValue != null && Filter.SearchValue != string.Empty)
                 {
@@ -290,6 +275,18 @@ namespace Sytaro.LandeLin.ViewModels
                 // from SearchValue.
                 Filter.SearchValue = x.Key.ToString();
             });
+        }
+
+        /// <summary>
+        /// Loads the using rules of the property type and keeps the filter's rule when it is one of
+        /// them, as a saved filter opens; otherwise the first rule becomes the filter's rule.
+        /// </summary>
+        private void LoadAvailableUsingRulesKeepingTheRule(PropertySearchType searchType)
+        {
+            var savedRule = Filter.SelectedRule;
+            LoadAvailableUsingRules(searchType);
+            if (AvailableUsingRules != null && !AvailableUsingRules.Any(r => Equals(r.Item2, savedRule)))
+                Filter.SelectedRule = AvailableUsingRules[0].Item2;
         }
 
         /// <summary>
