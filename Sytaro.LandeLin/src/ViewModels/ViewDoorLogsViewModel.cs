@@ -365,7 +365,7 @@ namespace Sytaro.LandeLin.ViewModels
             
             EditLogCommand = ReactiveCommand.Create((AuditLog log) =>
             {
-                HostScreen.Router.Navigate.Execute(new EditLogViewModel(screen, log, _auditLogProvider, 0, string.Format(Sytaro.Core.Properties.Resources.DoorLogsForDoor, CurrentDoor.Name)));
+                HostScreen.Router.Navigate.Execute(new EditLogViewModel(screen, log, _auditLogProvider, 0, string.Format(Sytaro.Core.Properties.Resources.DoorLogsForDoor, CurrentDoor.Name))).Subscribe();
                 return Unit.Default;
             });
 
