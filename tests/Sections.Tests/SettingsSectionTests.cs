@@ -4,7 +4,9 @@ using System.Reactive.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Threading.Tasks;
+using Splat;
 using Sytaro.Business.Contracts.ServiceContracts;
+using Sytaro.Core.Contracts;
 using Sytaro.LandeLin.Providers;
 using Sytaro.LandeLin.ViewModels;
 using Xunit;
@@ -67,6 +69,55 @@ namespace Sections.Tests
             await Assert.ThrowsAsync<TimeoutException>(async () => await tab.SaveCommand.Execute());
 
             await Eventually.True(() => _fixture.Bootstrapper.Shell.StatusUpdate == Sytaro.Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError"), "the failure is shown in the status line");
+        }
+
+        [Fact]
+        public async Task CredentialDefaultsTab_ShowsAFailedSaveInTheStatusLine()
+        {
+            _fixture.Bootstrapper.Shell.StatusUpdate = null;
+            var tab = new EditCredentialDefaultSettingsViewModel(_fixture.Shell, FailingServerSettingsProvider(), hasManagementPermissions: true);
+            tab.SaveConfirmation.RegisterHandler(interaction => interaction.SetOutput(true));
+            tab.Configuration = await Locator.Current.GetService<ISettingsProvider>().GetApplicationConfigurationAsync();
+
+            var result = await tab.SaveCommand.Execute();
+
+            Assert.Null(result.SavedObject);
+            await Eventually.True(() => _fixture.Bootstrapper.Shell.StatusUpdate == Sytaro.Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError"), "the failure is shown in the status line");
+        }
+
+        [Fact]
+        public async Task CredentialDefaultsTab_ShowsASaveThatThrowsInTheStatusLine()
+        {
+            _fixture.Bootstrapper.Shell.StatusUpdate = null;
+            var provider = (ISettingsProvider)new FailingProvider(typeof(ISettingsProvider)).GetTransparentProxy();
+            var tab = new EditCredentialDefaultSettingsViewModel(_fixture.Shell, provider, hasManagementPermissions: true);
+            tab.Configuration = await Locator.Current.GetService<ISettingsProvider>().GetApplicationConfigurationAsync();
+
+            await Assert.ThrowsAsync<TimeoutException>(async () => await tab.SaveCommand.Execute());
+
+            await Eventually.True(() => _fixture.Bootstrapper.Shell.StatusUpdate == Sytaro.Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError"), "the failure is shown in the status line");
+        }
+
+        /// <summary>
+        /// The client's settings provider over service calls that fail, as when the server cannot
+        /// be reached: it logs the error and returns no saved object.
+        /// </summary>
+        private static ISettingsProvider FailingServerSettingsProvider()
+        {
+            return new SettingsProvider(new FailingServiceFactory());
+        }
+
+        private sealed class FailingServiceFactory : IServiceFactory
+        {
+            public T CreateClient<T>() where T : IServiceContract
+            {
+                return (T)new FailingProvider(typeof(T)).GetTransparentProxy();
+            }
+
+            public T CreateDuplexClient<T>() where T : IServiceContract
+            {
+                return CreateClient<T>();
+            }
         }
 
         private sealed class FailingProvider : RealProxy

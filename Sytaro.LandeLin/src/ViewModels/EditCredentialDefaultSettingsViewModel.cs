@@ -203,8 +203,8 @@ namespace Sytaro.LandeLin.ViewModels
             SaveCommand = ReactiveCommand.CreateFromTask(async _ => await _settingsProvider.SaveAsync(Configuration), saveCanExecute);
             SaveCommand.Subscribe(async result =>
             {
-                // A save with no SavedObject leaves the configuration and the user prompt
-                // untouched.
+                // A save with no SavedObject is a save that failed (the provider logs the error and
+                // returns no object): the status line says so and the configuration stays.
                 if (result.SavedObject != null)
                 {
                     await _saveConfirmation.Handle(string.Format(Sytaro.Core.Properties.Resources.Settings_CredentialDefaultsSaved));
@@ -213,11 +213,17 @@ namespace Sytaro.LandeLin.ViewModels
                     // after the confirmation has been handled.
                     this._configuration = result.SavedObject as SytaroConfiguration;
                 }
+                else
+                {
+                    Locator.Current.GetService<ShellViewModel>().StatusUpdate = Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError", TranslationSource.Instance.CurrentCulture);
+                }
             });
-            // Save failures are logged. No confirmation appears, and the command stays usable.
+            // Save failures are logged and shown in the shell's status line. No confirmation
+            // appears, and the command stays usable.
             SaveCommand.ThrownExceptions.Subscribe(ex =>
             {
                 this.Log().ErrorException("Saving application settings failed.", ex);
+                Locator.Current.GetService<ShellViewModel>().StatusUpdate = Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError", TranslationSource.Instance.CurrentCulture);
             });
 
 
