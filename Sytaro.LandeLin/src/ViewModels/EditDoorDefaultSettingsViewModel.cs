@@ -137,8 +137,8 @@ namespace Sytaro.LandeLin.ViewModels
             SaveCommand = ReactiveCommand.CreateFromTask(() => _settingsProvider.SaveAsync(Configuration), canSave);
             SaveCommand.Subscribe(async result =>
             {
-                // A save with no SavedObject shows no confirmation and keeps the current
-                // Configuration.
+                // A save with no SavedObject is a save that failed (the provider logs the error and
+                // returns no object): the status line says so and the current Configuration stays.
                 if (result.SavedObject != null)
                 {
                     await _saveConfirmation.Handle(string.Format(Sytaro.Core.Properties.Resources.ResourceManager.GetString("Settings_DoorDefaultSaved", Sytaro.Core.Localization.TranslationSource.Instance.CurrentCulture)));
@@ -147,10 +147,16 @@ namespace Sytaro.LandeLin.ViewModels
                     // is raised and the PrivacyMode watcher does not run.
                     _configuration = result.SavedObject as SytaroConfiguration;
                 }
+                else
+                {
+                    Locator.Current.GetService<ShellViewModel>().StatusUpdate = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError", Sytaro.Core.Localization.TranslationSource.Instance.CurrentCulture);
+                }
             });
+            // A failed save is shown in the shell's status line, as the system settings tab does.
             SaveCommand.ThrownExceptions.Subscribe(ex =>
             {
                 System.Diagnostics.Trace.TraceError("Saving door default settings failed: {0}", ex);
+                Locator.Current.GetService<ShellViewModel>().StatusUpdate = Sytaro.Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError", Sytaro.Core.Localization.TranslationSource.Instance.CurrentCulture);
             });
 
             HeaderCommands = new List<CommandWrapper>()
