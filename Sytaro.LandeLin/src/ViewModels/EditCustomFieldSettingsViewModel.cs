@@ -76,7 +76,8 @@ namespace Sytaro.LandeLin.ViewModels
             {
                 // Property names are validated before anything reaches the provider. On failure
                 // the message goes through ValidationError, and the returned result has a null
-                // SavedObject, so the success handler below does nothing.
+                // SavedObject, so the handler below shows no confirmation and reports the save as
+                // failed in the status line.
                 if (!CustomFieldSettingsValidation.TryValidatePropertyNames(
                     Configuration?.CustomFieldSettings,
                     out var validationError
@@ -93,7 +94,7 @@ namespace Sytaro.LandeLin.ViewModels
                 .Subscribe(async result =>
                 {
                     // Only a non-null SavedObject counts as success. Otherwise Configuration keeps
-                    // the edited values.
+                    // the edited values and the status line says the save failed.
                     if (result.SavedObject != null)
                     {
                         await _saveConfirmation.Handle(string.Format(Core.Properties.Resources.ResourceManager.GetString("Settings_CustomFieldSaved", TranslationSource.Instance.CurrentCulture)));
@@ -101,6 +102,10 @@ namespace Sytaro.LandeLin.ViewModels
                         // copy. The lock is applied after that refresh.
                         Configuration = result.SavedObject as SytaroConfiguration;
                         CustomFieldDefinitionLockHelper.MarkAllPropertyNamesLocked(Configuration?.CustomFieldSettings, true);
+                    }
+                    else
+                    {
+                        Locator.Current.GetService<ShellViewModel>().StatusUpdate = Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError", TranslationSource.Instance.CurrentCulture);
                     }
                 });
             SaveCommand
