@@ -138,6 +138,20 @@ namespace Sections.Tests
             await Eventually.True(() => _fixture.Bootstrapper.Shell.StatusUpdate == Sytaro.Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError"), "the failure is shown in the status line");
         }
 
+        [Fact]
+        public async Task SystemTab_ShowsAFailedSaveInTheStatusLine()
+        {
+            _fixture.Bootstrapper.Shell.StatusUpdate = null;
+            var tab = new EditSystemSettingsViewModel(_fixture.Shell, FailingServerSettingsProvider(), hasManagementPermissions: true);
+            tab.SaveConfirmation.RegisterHandler(interaction => interaction.SetOutput(true));
+            tab.Configuration = await Locator.Current.GetService<ISettingsProvider>().GetApplicationConfigurationAsync();
+
+            var result = await tab.SaveCommand.Execute();
+
+            Assert.Null(result.SavedObject);
+            await Eventually.True(() => _fixture.Bootstrapper.Shell.StatusUpdate == Sytaro.Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError"), "the failure is shown in the status line");
+        }
+
         /// <summary>
         /// The client's settings provider over service calls that fail, as when the server cannot
         /// be reached: it logs the error and returns no saved object.

@@ -65,7 +65,9 @@ namespace Sytaro.LandeLin.ViewModels
             SaveCommand
                 .Subscribe(async result =>
                 {
-                    // Only a non-null SavedObject counts as a successful save.
+                    // Only a non-null SavedObject counts as a successful save. A null one is a save
+                    // that failed (the provider logs the error and returns no object): the status
+                    // line says so, as for a save that throws.
                     if (result.SavedObject != null)
                     {
                         // This message is read after the culture switch above, so it appears in
@@ -73,6 +75,10 @@ namespace Sytaro.LandeLin.ViewModels
                         var restartWarning = Core.Properties.Resources.ResourceManager.GetString("Settings_Saved", TranslationSource.Instance.CurrentCulture);
                         await _saveConfirmation.Handle(string.Format(restartWarning));
                         Configuration = result.SavedObject as SytaroConfiguration;
+                    }
+                    else
+                    {
+                        Locator.Current.GetService<ShellViewModel>().StatusUpdate = Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError", TranslationSource.Instance.CurrentCulture);
                     }
                 });
             SaveCommand
