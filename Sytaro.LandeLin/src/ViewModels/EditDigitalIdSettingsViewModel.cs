@@ -131,6 +131,8 @@ namespace Sytaro.LandeLin.ViewModels
 
             SaveCommand.Subscribe(async result =>
             {
+                // A null SavedObject is a save that failed (the provider logs the error and returns
+                // no object): the status line says so.
                 if (result.SavedObject != null)
                 {
                     await _saveConfirmation.Handle(string.Format(Core.Properties.Resources.ResourceManager.GetString("Settings_DigitalIdSaved", TranslationSource.Instance.CurrentCulture))); // Handles the confirmation
@@ -139,12 +141,18 @@ namespace Sytaro.LandeLin.ViewModels
                     // every save.
                     _configuration = result.SavedObject as SytaroConfiguration;
                 }
+                else
+                {
+                    Locator.Current.GetService<ShellViewModel>().StatusUpdate = Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError", TranslationSource.Instance.CurrentCulture);
+                }
             });
 
+            // A failed save is shown in the shell's status line, as the system settings tab does.
             SaveCommand.ThrownExceptions.Subscribe(
             ex =>
             {
                 this.Log().ErrorException("Error Saving Digital ID Settings", ex);
+                Locator.Current.GetService<ShellViewModel>().StatusUpdate = Core.Properties.Resources.ResourceManager.GetString("Settings_SaveError", TranslationSource.Instance.CurrentCulture);
             });
 
             // Fetches the logo media currently stored by the provider. Failures are only logged,
