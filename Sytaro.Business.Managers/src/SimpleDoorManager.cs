@@ -53,10 +53,11 @@ namespace Sytaro.Business.Managers
                 IEnumerable<Organization> orgList = orgRepository.Get();
                 Dictionary<Guid, string> orgNameCache = orgList.ToDictionary(org => org.OrganizationGuid, org => org.Name);
 
-                // Lazy loading is off, so the location the conversion reads is loaded with the doors.
+                // Lazy loading is off, so the location and extended properties the conversion reads
+                // are loaded with the doors.
                 using (CommonModelContext entityContext = new CommonModelContext())
                 {
-                    IEnumerable<Door> d = await repository.GetIQueryable(entityContext).Include(x => x.Location).Where(x => includeRemoved || x.DeleteFlag == false).ToListAsync();
+                    IEnumerable<Door> d = await repository.GetIQueryable(entityContext).Include(x => x.Location).Include(x => x.DoorExtendedProperties).Where(x => includeRemoved || x.DeleteFlag == false).ToListAsync();
                     return d.Select(x => ConvertToSimpleDoor(x, orgNameCache));
                 }
             }

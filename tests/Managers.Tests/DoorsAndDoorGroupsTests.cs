@@ -121,10 +121,12 @@ namespace Managers.Tests
             var newDoor = _fixture.NewDoor("Simple list door");
             newDoor.LocationId = location.LocationId;
             var door = new DoorManager().UpdateDoor(newDoor);
+            new DoorManager().UpdateDoorExtendedProperties(new DoorExtendedProperties { DoorId = door.DoorId, BatteryPowerRemaining = 80 });
 
             var simpleDoors = new SimpleDoorManager().GetAllSimpleDoorsAsync().Result;
 
             Assert.Equal("Simple list wing", simpleDoors.Single(x => x.DoorId == door.DoorId).LocationName);
+            Assert.Equal("80%", simpleDoors.Single(x => x.DoorId == door.DoorId).BatteryPowerRemaining);
         }
 
         [Fact]
