@@ -234,18 +234,19 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                             doorFound = true;
                         }
                     }
+                    bool isNewPrivilege = privilege.PrivilegeId == 0 && (String.IsNullOrEmpty(privilege.ExternalId) || !profileDoorPrivExternalIds.Contains(privilege.ExternalId));
                     // An item naming a door that is not found, or a new item without a door, is
                     // skipped. A stored privilege updated without naming a door keeps its door.
                     if (!doorFound)
                     {
                         string verr = "An added door privilege did not have a door id or a valid DoorExternalId. Privilege item was skipped!";
                         this.Log(new LogEntry(LoggingEventType.Warning, $"API: UpdateAccessProfile - " +verr, null));
-                        if (!String.IsNullOrEmpty(privilege.DoorExternalId) || (privilege.PrivilegeId == 0 && (String.IsNullOrEmpty(privilege.ExternalId) || !profileDoorPrivExternalIds.Contains(privilege.ExternalId))))
+                        if (!String.IsNullOrEmpty(privilege.DoorExternalId) || isNewPrivilege)
                             continue;
                     }
 
                     // Add or update the item
-                    if (privilege.PrivilegeId == 0 && (String.IsNullOrEmpty(privilege.ExternalId)|| !profileDoorPrivExternalIds.Contains(privilege.ExternalId)))
+                    if (isNewPrivilege)
                     {
                         var privDoorItem = privilege.ToEntity(id);
                         // ToEntity can yield null for a new door privilege. Such an item is logged
@@ -330,19 +331,20 @@ namespace Sytaro.QuaviVia.WebAPI.Controllers
                         }
                     }
 
+                    bool isNewPrivilege = privilege.PrivilegeId == 0 && (String.IsNullOrEmpty(privilege.ExternalId) || !profileDoorGroupPrivExternalIds.Contains(privilege.ExternalId));
                     // As for doors: an item naming a door group that is not found, or a new item
                     // without one, is skipped; a stored privilege keeps its group when none is named.
                     if (!doorGroupFound)
                     {
                         string verr = "An added door group privilege did not have a door group id or a valid DoorGroupExternalId. Privilege item was skipped!";
                         this.Log(new LogEntry(LoggingEventType.Warning, $"API: UpdateAccessProfile - " + verr, null));
-                        if (privilege.DoorGroupId != 0 || !String.IsNullOrEmpty(privilege.DoorGroupExternalId) || (privilege.PrivilegeId == 0 && (String.IsNullOrEmpty(privilege.ExternalId) || !profileDoorGroupPrivExternalIds.Contains(privilege.ExternalId))))
+                        if (privilege.DoorGroupId != 0 || !String.IsNullOrEmpty(privilege.DoorGroupExternalId) || isNewPrivilege)
                             continue;
                     }
 
 
                     // Add or update the item
-                    if (privilege.PrivilegeId == 0 && (String.IsNullOrEmpty(privilege.ExternalId) || !profileDoorGroupPrivExternalIds.Contains(privilege.ExternalId)))
+                    if (isNewPrivilege)
                     {
                         manager.SavePrivilege(privilege.ToEntity(id));
                         continue;
